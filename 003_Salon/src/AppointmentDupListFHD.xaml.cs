@@ -1,0 +1,133 @@
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Threading;
+using SalonDB;
+
+namespace Salon
+{
+    public partial class AppointmentDupListFHD : Window
+    {
+        List<Employee> empList = new List<Employee>();
+
+        public Pos pos;
+        /// <summary>
+        /// Set this before showing the window; Window_Loaded binds it as the grid's items, and null
+        /// shows an empty grid.
+        /// </summary>
+        public List<Appointment> DoubleAppListFinal { get; set; }
+        public Employee selectedEmployee;
+        public int selectedEmployee_Id;
+        public string selectedEmployee_Name;
+
+        public AppointmentDupListFHD()
+        {
+            InitializeComponent();
+            Util.FullScreen(this);
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            dataGrid1.ItemsSource = DoubleAppListFinal;
+        }
+
+        private void btnClose_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+
+        /// <summary>
+        /// With nothing selected or the first row selected, the selection does not move. Held down,
+        /// the RepeatButton raises Click repeatedly.
+        /// </summary>
+        private void btnUp_Click(object sender, RoutedEventArgs e)
+        {
+            int currentRowIndex = dataGrid1.SelectedIndex;
+ 
+            if (currentRowIndex < 0)
+            {
+                currentRowIndex = 0;
+                return;
+            }
+
+            int newRowIndex = currentRowIndex - 1;
+
+            if (newRowIndex < 0)
+            {
+                currentRowIndex = 0;
+                return;
+            }
+
+            if (newRowIndex >= 0)
+            {
+                dataGrid1.SelectedIndex = newRowIndex;
+                currentRowIndex = newRowIndex;
+
+                // The layout is updated first so the newly selected row can be scrolled into view.
+                dataGrid1.UpdateLayout();
+                dataGrid1.ScrollIntoView(dataGrid1.SelectedItem);
+            }
+        }
+
+        private void btnDown_Click(object sender, RoutedEventArgs e)
+        {
+            int currentRowIndex = dataGrid1.SelectedIndex;
+
+            // With no selection, index -1 becomes 0 and the first row is selected. In an empty
+            // grid -1 equals Count - 1 (0 - 1), so nothing happens.
+            if (currentRowIndex == (dataGrid1.Items.Count - 1))
+            {
+
+                currentRowIndex = (dataGrid1.Items.Count - 1);
+                return;
+            }
+
+            int newRowIndex = currentRowIndex + 1;
+
+            if (newRowIndex > dataGrid1.Items.Count - 1)
+            {
+                currentRowIndex = (dataGrid1.Items.Count - 1);
+                return;
+            }
+
+            if (newRowIndex <= dataGrid1.Items.Count - 1)
+            {
+                dataGrid1.SelectedIndex = newRowIndex;
+                currentRowIndex = newRowIndex;
+
+                dataGrid1.UpdateLayout();
+                dataGrid1.ScrollIntoView(dataGrid1.SelectedItem);
+            }
+        }
+
+        /// <summary>
+        /// DialogResult becomes true only when a row was selected and its edit window has closed.
+        /// With no selection the window just closes, and ShowDialog returns false.
+        /// </summary>
+        private void btnSelect_Click(object sender, RoutedEventArgs e)
+        {
+           var currentRowIndex = dataGrid1.SelectedIndex;
+
+           Appointment selected = dataGrid1.SelectedItem as Appointment;
+
+            if (selected != null)
+            {
+                AppointmentEditFHD editWindow = new AppointmentEditFHD();
+                editWindow.pos = pos;
+                editWindow.selectedAppointment = selected;
+                editWindow.Owner = this.Owner;
+
+                editWindow.ShowDialog();
+
+                DialogResult = true;
+            }
+
+            Close();
+        }
+
+    }
+
+  
+
+}

@@ -1,0 +1,7 @@
+namespace Salon
+{
+    /// <summary>
+    /// Callback signature whose handlers receive one text message.
+    /// </summary>
+    public delegate void NotifyDelegateWithMessage(string message);
+}

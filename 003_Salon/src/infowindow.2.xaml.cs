@@ -1,0 +1,24 @@
+namespace Salon {
+    using System;
+    using System.Windows;
+
+    public partial class InfoWindow : Window {
+        public Pos pos;
+
+        public InfoWindow() {
+            InitializeComponent();
+            Util.FullScreen(this);
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e) {
+            lblModel.Content = "Torrato Salon POS";
+            var version = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
+            var strVersion = string.Format(System.Globalization.CultureInfo.InvariantCulture, "v{0}.{1}.{2} (r{3})", version.Major,version.Minor,version.Build,version.Revision);
+            lblVersion.Content = strVersion;
+        }
+
+        private void btnClose_Click(object sender, RoutedEventArgs e) {
+            this.Close();
+        }
+    }
+}

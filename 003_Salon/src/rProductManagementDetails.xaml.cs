@@ -1,0 +1,200 @@
+namespace Salon
+{
+  using System;
+  using System.Collections.Generic;
+  using System.Data.SqlClient;
+  using System.Linq;
+  using System.Windows;
+  using Microsoft.VisualBasic;
+  using SalonDB;
+  using System.Printing;
+  using System.Windows.Controls;
+  using CrystalDecisions.Shared;
+  using CrystalDecisions.CrystalReports.Engine;
+  using System.Collections.ObjectModel;
+
+  public partial class rProductManagementDetails : Window
+  {
+    public Pos pos;
+
+    public int ServiceID { set; get; }
+    public string ServiceName { set; get; }
+
+    private ObservableCollection<ReportTemplate> reports = new ObservableCollection<ReportTemplate>();
+    public ObservableCollection<ReportTemplate> Reports
+    {
+      get { return reports; }
+      set { reports = value; }
+    }
+
+    public rProductManagementDetails()
+    {
+      this.InitializeComponent();
+      Util.FullScreen(this);
+    }
+
+    private void btnClose_Click(object sender, RoutedEventArgs e)
+    {
+      this.Close();
+    }
+
+
+    private void Window_Loaded(object sender, RoutedEventArgs e)
+    {
+      this.lblItemName.Content = this.ServiceName;
+      getInventoryHistoryFromDB();
+    }
+
+    private void getInventoryHistoryFromDB()
+    {
+      try
+      {
+        SalonDB.Model.ProductInventory model = new SalonDB.Model.ProductInventory();
+        List<SalonDB.Model.ProductInventory> lst = new List<SalonDB.Model.ProductInventory>();
+        // Fills lst with the inventory rows for this ServiceID; ServiceID and ServiceName must be
+        // set before the window loads.
+        model.GetInventoryInfo(lst, this.ServiceID);
+
+        // With no history rows the method returns before clearing, so the grid keeps whatever it
+        // already held.
+        if (lst.Count() <= 0)
+        {
+          return;
+        }
+
+
+        // Clears only after a non-empty result, so a reload replaces the rows instead of appending
+        // to them.
+        reports.Clear();
+        foreach (SalonDB.Model.ProductInventory item in lst)
+        {
+          ReportTemplate rpt = new ReportTemplate();
+
+          rpt.Column01 = item.Tr_date ?? "";
+          rpt.Column02 = this.getTrsactionType(item.Tr_type) ?? "";
+          rpt.Column03 = item.Qty_before.ToString() ?? "";
+          rpt.Column04 = item.Qty_transaction.ToString() ?? "";
+          rpt.Column05 = item.Qty_after.ToString() ?? "";
+          reports.Add(rpt);
+        }
+      }
+      catch (Exception ex)
+      {
+        MessageBox.Show("VoidInvoice-getVoidInvoiceDataFromDB() : " + ex.Message.ToString());
+      }
+    }
+
+    private String getTrsactionType(int parTrType)
+    {
+      string retString = "";
+
+      try
+      {
+        // Codes 1, 20 and 21 lower stock and 10, 11 and 12 raise it, as the labels' signs show.
+        // Code 22 and any unlisted code give an empty Type cell rather than an error.
+        switch (parTrType)
+        {
+          case 1:
+            retString = "Sales(-)";
+            break;
+          case 10:
+            retString = "Receiving(PO+)";
+            break;
+          case 11:
+            retString = "Adjustment(+)";
+            break;
+          case 12:
+            retString = "Return(+)";
+            break;
+          case 20:
+            retString = "Shortage(-)";
+            break;
+          case 21:
+            retString = "Adjustment(-)";
+            break;
+          case 22:
+            retString = "";
+            break;
+          default:
+            retString = "";
+            break;
+        }
+      }
+      catch (Exception ex)
+      {
+        MessageBox.Show("getTrsactionType() : " + ex.Message.ToString());
+      }
+
+      return retString;
+    }
+
+    private void btnPrint_Click(object sender, RoutedEventArgs e)
+    {
+      try
+      {
+        string tmpPrinterName = Global.ReceiptPrinterName;
+
+        // EPSON RECEIPT FORMAT
+        string printString = "";
+        // Receipt layout for a fixed-width thermal printer; each row is assembled from fixed-width
+        // pieces so the columns line up under the header.
+        printString = EscPrinterHelper.escCenter + EscPrinterHelper.escBigCharOn + "Creditcard Summary \n";
+        printString += EscPrinterHelper.escClear + "  Name  Inv.  Last4#  Type    Auth    Amt\n";
+        printString += "==========================================\n";
+        string tmpPrint = "";
+
+        for (int i = 0; i < reports.Count; i++)
+        {
+          tmpPrint = " ";
+
+          // The first column is always exactly 6 characters plus a space. Longer dates are cut and
+          // shorter ones are right-padded, e.g. "5/1" becomes "5/1   ".
+          if (reports[i].Column01.Length > 6)
+          {
+            tmpPrint += reports[i].Column01.Substring(0, 6) + " ";
+          }
+          else
+          {
+            tmpPrint += reports[i].Column01.PadRight(6) + " ";
+          }
+
+          tmpPrint += reports[i].Column09.PadLeft(6);
+
+
+
+          tmpPrint += reports[i].Column03.PadLeft(6);
+
+          // A value longer than 3 characters is cut to 3 and indented by two spaces, so this
+          // column is always 5 wide.
+          if (reports[i].Column05.Length > 3)
+          {
+            tmpPrint += "  " + reports[i].Column05.Substring(0, 3);
+          }
+          else
+          {
+            tmpPrint += reports[i].Column05.PadLeft(5);
+          }
+          tmpPrint += reports[i].Column07.PadLeft(8);
+          tmpPrint += reports[i].Column13.PadLeft(8);
+
+          printString += tmpPrint + "\n";
+        }// for
+
+        printString += "\n";
+        printString += EscPrinterHelper.escClear + EscPrinterHelper.escEmpOn;
+        printString += "\n";
+        printString += "\n\n\n";
+        printString += EscPrinterHelper.escCutPaperAfterFeed;
+        printString += "\n\n\n";
+
+        EscPrinterHelper.PrintString(tmpPrinterName, printString);
+      }
+      catch (Exception ex)
+      {
+        MessageBox.Show("SalesSummary-btnThermal() : btnPrint_Click() : " + ex.Message.ToString());
+      }
+    }
+  }
+
+
+}
