@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Data.SqlClient;
-using Ini;
 using SalonDB;
 
 namespace Salon
@@ -19,6 +18,9 @@ namespace Salon
         public int CheckForOpenDrawer { get; set; }
         
         public int CheckWhat { get; set; }
+
+        // The values checkPassword tests: 9 for CheckForOpenDrawer, 10 for CheckWhat.
+        public enum ButtonPW { OpenDrawer = 9, Management = 10 };
 
         private string superPassword = "<SUPER_PASSWORD>";
         private string superPassword2 = "<SUPER_PASSWORD_2>";
