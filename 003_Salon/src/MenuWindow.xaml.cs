@@ -59,7 +59,7 @@ namespace Salon
             // Any run mode not listed keeps the label's empty default, the same as Full.
             switch (ActivationDB.Global.RunMode)
             {
-                case ActivationDB.TrialMaker.RunModes.TrialMode:
+                case ActivationDB.TrialMaker.RunModes.Trial:
                     LblRunMode.Content = "Trial Mode";
                     break;
                 case ActivationDB.TrialMaker.RunModes.Expired:

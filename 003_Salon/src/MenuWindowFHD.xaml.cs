@@ -108,7 +108,7 @@ namespace Salon
 
             switch (ActivationDB.Global.RunMode)
             {
-                case ActivationDB.TrialMaker.RunModes.Running:
+                case ActivationDB.TrialMaker.RunModes.Trial:
                     LblRunMode.Content = "Trial Mode";
                     break;
 

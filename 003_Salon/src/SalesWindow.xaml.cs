@@ -1473,7 +1473,7 @@ namespace Salon
                 Service = (Service)(GetService(pos_x, pos_y).Clone());
                 if (Service == null) { return; }
 
-                if (Global.TrialLimitItems && ActivationDB.Global.RunMode == ActivationDB.TrialMaker.RunModes.TrialMode)
+                if (Global.TrialLimitItems && ActivationDB.Global.RunMode == ActivationDB.TrialMaker.RunModes.Trial)
                 {
                     switch (Service.Service_Type)
                     {

@@ -1364,7 +1364,7 @@ namespace Salon
                 // this order.
                 if (Global.TrialLimitItems)
                 {
-                    if (ActivationDB.Global.RunMode == ActivationDB.TrialMaker.RunModes.TRIAL)
+                    if (ActivationDB.Global.RunMode == ActivationDB.TrialMaker.RunModes.Trial)
                     {
                         switch (selectedService.Service_Type)
                         {

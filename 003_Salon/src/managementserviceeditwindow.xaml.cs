@@ -477,7 +477,7 @@ namespace Salon
                 }
 
                 // Check trial items.
-                if (SalonDB.Global.TrialLimitItems && ActivationDB.Global.RunMode == ActivationDB.TrialMaker.RunModes.eTrialMode)
+                if (SalonDB.Global.TrialLimitItems && ActivationDB.Global.RunMode == ActivationDB.TrialMaker.RunModes.Trial)
                 {
                     switch (selectedService.Service_Type)
                     {

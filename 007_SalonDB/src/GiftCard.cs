@@ -105,7 +105,7 @@ namespace SalonDB
                             giftcard_used = Reader["giftcard_used"].ToString();
                         }
 
-                        if ((!Global.TrialLimitItems) || (ActivationDB.Global.RunMode != ActivationDB.TrialMaker.RunModes.Developer)
+                        if ((!Global.TrialLimitItems) || (ActivationDB.Global.RunMode != ActivationDB.TrialMaker.RunModes.Trial)
                          || (giftcardList.Count < Global.TrialGiftCards))
                         {
                             giftcardList.Add(new GiftCard()

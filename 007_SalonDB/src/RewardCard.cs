@@ -115,7 +115,7 @@ namespace SalonDB
 
                                     // In trial mode at most Global.TrialRewardCards cards are
                                     // added. Later rows are still read but dropped.
-                                    if (Global.TrialLimitItems == true && (ActivationDB.Global.RunMode == ActivationDB.TrialMaker.RunModes.TRIAL_VERSION))
+                                    if (Global.TrialLimitItems == true && (ActivationDB.Global.RunMode == ActivationDB.TrialMaker.RunModes.Trial))
                                     {
                                         if (rewardcardList.Count < Global.TrialRewardCards)
                                         {
