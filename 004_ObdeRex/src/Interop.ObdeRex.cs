@@ -598,6 +598,55 @@ namespace ObdeRex {
         string TranslatePhoneNumber([System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string Number) ;
     }
     
+    /// JalvaNia coclass interface
+    [System.Runtime.InteropServices.ComImportAttribute()]
+    [System.Runtime.InteropServices.GuidAttribute("7AAA39BA-E407-4F34-B06B-F27E180F8736")]
+    [System.Runtime.InteropServices.CoClassAttribute(typeof(JalvaNiaClass))]
+    public interface JalvaNia : IJalvaNia, _IJalvaNiaEvents_Event {
+    }
+    
+    /// Events of the JalvaNia control
+    [System.Runtime.InteropServices.ComVisibleAttribute(false)]
+    [System.Runtime.InteropServices.TypeLibTypeAttribute(((short)(16)))]
+    public interface _IJalvaNiaEvents_Event {
+    }
+    
+    /// ScriptExtension coclass interface
+    [System.Runtime.InteropServices.ComImportAttribute()]
+    [System.Runtime.InteropServices.GuidAttribute("0A0A0C27-8EC2-489F-964E-56E01358DDA0")]
+    [System.Runtime.InteropServices.CoClassAttribute(typeof(ScriptExtensionClass))]
+    public interface ScriptExtension : IScriptExtension, _IScriptExtensionEvents_Event {
+    }
+    
+    /// _IScriptExtensionEvents Interface
+    [System.Runtime.InteropServices.ComImportAttribute()]
+    [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
+    [System.Runtime.InteropServices.TypeLibTypeAttribute(((short)(4096)))]
+    [System.Runtime.InteropServices.GuidAttribute("0B19D61D-BDA9-4951-B47E-D418737752EA")]
+    public interface _IScriptExtensionEvents {
+    }
+    
+    /// Events of the script extension object, connected through _IScriptExtensionEvents_EventProvider
+    [System.Runtime.InteropServices.ComEventInterfaceAttribute(typeof(_IScriptExtensionEvents), typeof(_IScriptExtensionEvents_EventProvider))]
+    [System.Runtime.InteropServices.ComVisibleAttribute(false)]
+    [System.Runtime.InteropServices.TypeLibTypeAttribute(((short)(16)))]
+    public interface _IScriptExtensionEvents_Event {
+    }
+    
+    /// CommPort coclass interface
+    [System.Runtime.InteropServices.ComImportAttribute()]
+    [System.Runtime.InteropServices.GuidAttribute("506BE83A-2FD4-4991-97F7-66B6D23BEEB4")]
+    [System.Runtime.InteropServices.CoClassAttribute(typeof(CommPortClass))]
+    public interface CommPort : ICommPort {
+    }
+    
+    /// TapiLocation coclass interface
+    [System.Runtime.InteropServices.ComImportAttribute()]
+    [System.Runtime.InteropServices.GuidAttribute("A990ABD0-C243-4A4C-BDD0-E895EDF459D9")]
+    [System.Runtime.InteropServices.CoClassAttribute(typeof(TapiLocationClass))]
+    public interface TapiLocation : ITapiLocation {
+    }
+    
     /// JalvaNiaClass
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.ComSourceInterfacesAttribute("ObdeRex._IJalvaNiaEvents\0\0")]

@@ -22,6 +22,18 @@ namespace ObdeRex {
 
         }
 
+        // Disconnects the sinks still advised and releases the connection point, once.
+        public void Finalize() {
+            if (m_ConnectionPoint == null) {
+                return;
+            }
+            foreach (_IScriptExtensionEvents_SinkHelper sink in m_aEventSinkHelpers) {
+                m_ConnectionPoint.Unadvise(sink.m_dwCookie);
+            }
+            Marshal.ReleaseComObject(m_ConnectionPoint);
+            m_ConnectionPoint = null;
+        }
+
         public _IScriptExtensionEvents_EventProvider(object container) {
             // The cast throws if the object does not expose IConnectionPointContainer. The
             // connection point and helper list stay null until Init runs.
