@@ -4,7 +4,6 @@ using System.Windows.Controls;
 
 
 using System.Windows.Media.TextFormatting;
-using KeyboardExPOS;
 
 using System.Data.SqlClient;
 using MySql.Data;

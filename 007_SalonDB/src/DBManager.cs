@@ -1309,6 +1309,9 @@ namespace SalonDB
                 if (!Employee.CreateTable())
                     return false;
 
+                if (!EmployeeService.CreateTable())
+                    return false;
+
                 if (!EmployeeClockInOut.CreateTable())
                     return false;
 

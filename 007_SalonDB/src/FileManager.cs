@@ -97,7 +97,7 @@ namespace SalonDB
 				// of the data file decide where the XML text is split.
 				while ((readLine = sr.ReadLine()) != null)
 				{
-					String decryptedTag = CryptorEngine.EnDeCryptor.Decrypt(readLine, true);
+					String decryptedTag = ActivationCryptoEngine.Crypto.Decrypt(readLine, true);
 					sw.WriteLine(decryptedTag);
 				}
 			}
@@ -129,7 +129,7 @@ namespace SalonDB
 			{
 				while ((readLine = sr.ReadLine()) != null)
 				{
-					String encryptedTag = CryptorEngine.EnDeCryptor.Encrypt(readLine, true);
+					String encryptedTag = ActivationCryptoEngine.Crypto.Encrypt(readLine, true);
 					sw.WriteLine(encryptedTag);
 				}
 			}

@@ -1,5 +1,5 @@
 using ActivationDB;
-using CryptorEngine;
+using ActivationCryptoEngine;
 using System;
 
 namespace SalonDB

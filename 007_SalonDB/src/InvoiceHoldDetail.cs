@@ -1067,6 +1067,7 @@ namespace SalonDB
                 query += ", ItemPrice decimal(18,2) ";
                 query += ", ItemName nvarchar(250) ";
                 query += ", ItemDesc nvarchar(250) ";
+                query += ", ItemDiscount decimal(18,2) ";
                 // ItemType is limited to 20 characters and Status to 10 characters. A longer value
                 // makes SQL Server reject the INSERT or UPDATE, so the method returns false after
                 // the message box.

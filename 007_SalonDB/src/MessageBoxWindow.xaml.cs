@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 
-namespace Salon
+namespace SalonDB
 {
     /// <summary>
     /// MessageboxWindow.xaml에 대한 상호 작용 논리
@@ -16,7 +16,6 @@ namespace Salon
         /// </summary>
         public String ReturnValue = string.Empty;
 
-        public Pos pos;
         public string title;
         public string message;
         public MessageBoxButton msgButton = MessageBoxButton.OK;
