@@ -29,6 +29,7 @@ namespace ActivationDB
         {
             this.regPath = regPath;
             this.regName = regName;
+            Global.RegFullPath = regPath + "\\" + regName;
             this.phone = phone;
             this.address = address;
             this.email = email;
