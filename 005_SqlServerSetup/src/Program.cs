@@ -11,7 +11,7 @@ namespace SqlServerSetup
             // dir is reused as the ini path, so extend it only after exe is built from the folder.
             dir += "\\Configuration.ini";
 
-            string param = "/IACCEPTSQLSERVERLICENSETERMS /SAPWD= \"<SA_PASSWORD>\" /ConfigurationFile=\"" + dir + "\"";
+            string param = "/IACCEPTSQLSERVERLICENSETERMS /SAPWD=\"<SA_PASSWORD>\" /ConfigurationFile=\"" + dir + "\"";
             var proc = System.Diagnostics.Process.Start(exe, param);
             proc.WaitForExit();
         }
