@@ -17,7 +17,7 @@ namespace ActivationDB
         public const string XmlFileName = "config.xml";
         public const string DataFileName = "config.dat";
 
-        public static string DbRmoteConnect;
+        public static string DbRmoteConnect = Properties.Settings.Default.ActivationConnectionString;
         public static string DbType;
         public static string DbServer;
         public static string DbPort;
