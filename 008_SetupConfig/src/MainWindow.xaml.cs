@@ -10,7 +10,7 @@ using BizSystemConfigurator;
 using Microsoft.Win32;
 
 using SalonDB;
-using CryptorEngine;
+using ActivationCryptoEngine;
 namespace SetupConfig
 {
     /// <summary>
@@ -305,7 +305,7 @@ namespace SetupConfig
                 // rebuild the same lines.
                 while ((strLine = sr.ReadLine()) != null)
                 {
-                    eStrLine = EnDeCryptor.Encrypt(strLine, true);
+                    eStrLine = Crypto.Encrypt(strLine, true);
                     sw.WriteLine(eStrLine);
                 }
 
@@ -341,7 +341,7 @@ namespace SetupConfig
             {
                 while ((strLine = sr.ReadLine()) != null)
                 {
-                    eStrLine = EnDeCryptor.Decrypt(strLine, true);
+                    eStrLine = Crypto.Decrypt(strLine, true);
                     sw.WriteLine(eStrLine);
                 }
             }
@@ -451,7 +451,7 @@ namespace SetupConfig
                 DBManager dbManager = new DBManager();
                
                 //1. Create New Databse
-                if (dbManager.Exists(txtBoxDBName.Text))
+                if (dbManager.Exists(txtBoxDBName.Text) == DBManager.eDBResult.OK)
                 {
                     success = dbManager.ExecuteSqlScript(sqlFilePath);
                     if (!success) return;
