@@ -1,0 +1,22 @@
+// Stand-in for the Crystal Reports runtime (CrystalDecisions.ReportSource), which no registry
+// serves: the contract of a cached report class.
+using System;
+using CrystalDecisions.CrystalReports.Engine;
+using CrystalDecisions.Shared;
+
+namespace CrystalDecisions.ReportSource
+{
+    public interface ICachedReport
+    {
+        bool IsCacheable { get; set; }
+        bool ShareDBLogonInfo { get; set; }
+        TimeSpan CacheTimeOut { get; set; }
+        ReportDocument CreateReport();
+        string GetCustomizedCacheKey(RequestContext request);
+    }
+
+    public static class CachedReportConstants
+    {
+        public static readonly TimeSpan DEFAULT_TIMEOUT = TimeSpan.FromHours(6);
+    }
+}
