@@ -153,23 +153,23 @@ namespace Salon {
 
                 //Check db existance
                 DBManager dbman = new DBManager();
-                // Only eError ends startup here; eNoData either creates the database and tables or
-                // continues, and any unrecognized result is handled like eExist through the
+                // Only NotConnect ends startup here; NoDatabase either creates the database and
+                // tables or continues, and any unrecognized result is handled like OK through the
                 // default label.
                 switch (dbman.Exists(Global.DB_NAME)) {
-                    case DBManager.eDBResult.eNoData:
+                    case DBManager.eDBResult.NoDatabase:
                         if (MyMessageBox.Show("No database in this system.\nDo you want to create new database?", MyMessageBox.STR_QUESTION, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes) {
                             if (dbman.CreateNewDatabase(Global.DB_NAME) == false) return false;
                             if (dbman.CreateAllTables() == false) return false;
                         }
                         // When the user declines to create the database, control still falls into
-                        // the eExist branch, so configuration and lists are loaded against a
+                        // the OK branch, so configuration and lists are loaded against a
                         // database that may not exist; those loads then return false.
-                        goto case DBManager.eDBResult.eExist;
-                    case DBManager.eDBResult.eError:
+                        goto case DBManager.eDBResult.OK;
+                    case DBManager.eDBResult.NotConnect:
 
                         return false;
-                    case DBManager.eDBResult.eExist:
+                    case DBManager.eDBResult.OK:
                     default:
 
                         //Initialize PosSystemConfig.

@@ -427,7 +427,7 @@ namespace SalonDB
         /// <summary>
         /// Opens master on port 18033. Only a login failure whose message matches this exact text
         /// for the user sa maps to NotConnect; every other exception maps to NoDatabase. A query
-        /// that completes returns OK.
+        /// that finds no database of that name returns NoDatabase, else OK.
         /// </summary>
         public DBManager.eDBResult Exists(string dbname)
         {
@@ -446,6 +446,8 @@ namespace SalonDB
                 cmd.CommandTimeout = 10;
 
                 int numDb = Convert.ToInt32(cmd.ExecuteScalar());
+                if (numDb == 0)
+                    return DBManager.eDBResult.NoDatabase;
             }
             catch (Exception err)
             {
