@@ -1329,6 +1329,7 @@ namespace SalonDB
                 if (!OrderDetail.CreateTable()) return false;
 
                 if (!Payment.CreateTable()) return false;
+                if (!CCTransaction.CreateTable()) return false;
 
                 if (!PosSystemConfig.CreateTable()) return false;
 
