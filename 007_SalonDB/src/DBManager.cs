@@ -1331,6 +1331,7 @@ namespace SalonDB
                 if (!OrderDetail.CreateTable()) return false;
 
                 if (!Payment.CreateTable()) return false;
+                if (!CCTransaction.CreateTable()) return false;
 
                 if (!PosSystemConfig.CreateTable()) return false;
 
