@@ -407,6 +407,31 @@ namespace SalonDB
         public static string SMS_SenderPhoneNo = "";
         #endregion
 
+        #region Settings kept in the systems table (PosSystemConfig)
+        public static string AutoSalesEmailReport = "0";
+        public static string AutoSalesEmailAddress = "";
+        public static string AutoSalesEmailTime = "";
+        public static bool AutomaticBatch = false;
+        public static string BatchTime = "11:00 PM";
+        public static string LastBatchDateTime = "";
+        public static bool AvailCashDrawerForCD = false;
+        public static string CreditCardProcessor = "";
+        public static bool SecondDisplay = false;
+        public static string TextColor2ndDisp = "Black";
+        public static string TopMessage2ndDisp = "";
+        public static string BottomMessage2ndDisp = "";
+        public static string CustomerPictureFolder = "";
+        public static string UseDefaultEmployee = "False";
+        public static string DefaultEmployeeID = "-1";
+        public static string UseEgiftCard = "0";
+        public static string UseTextReceipt = "0";
+        public static string SMS_OnlineBookingInformPhoneNo = "";
+        /// <summary>
+        /// Shown in the settings window; nothing in the program sets it.
+        /// </summary>
+        public static string LicenseKeyString = "";
+        #endregion
+
         #region EDC License
         public static bool edcLicense = false;
         public static string edcBusinessName = "";
@@ -448,7 +473,19 @@ namespace SalonDB
             SALE_BY_CUSTOMER_SUMMARY,
             SALE_BY_CUSTOMER_DETAIL,
             APPOINTMENT,
-            REWARD_POINT_CHANGE_HISTORY
+            REWARD_POINT_CHANGE_HISTORY,
+            SALES_BY_CATEGORY_CUSTOMER_DETAIL,
+            // The names the report windows give the same reports
+            EmployeeAll = EMPLOYEE_ALL, CustomerAll = CUSTOMER_ALL, Birthday = CUSTOMER_BIRTHDAY,
+            CLOCKINOUT = EMPLOYEE_CLOCKINOUT, ClockInOut = EMPLOYEE_CLOCKINOUT,
+            SALES_BY_EMPLOYEE_SUMMARY = SALE_BY_EMPLOYEE_SUMMARY, SaleByEmployeeSummary = SALE_BY_EMPLOYEE_SUMMARY, SaleByEmp_Summary = SALE_BY_EMPLOYEE_SUMMARY,
+            SALES_BY_EMPLOYEE_DETAIL = SALE_BY_EMPLOYEE_DETAIL, SaleByEmployeeDetail = SALE_BY_EMPLOYEE_DETAIL, SaleByEmp_Detail = SALE_BY_EMPLOYEE_DETAIL,
+            SALES_BY_CUSTOMER_SUMMARY = SALE_BY_CUSTOMER_SUMMARY, SaleByCustomerSummary = SALE_BY_CUSTOMER_SUMMARY, SaleByCustomer_Summary = SALE_BY_CUSTOMER_SUMMARY,
+            SALES_BY_CUSTOMER_DETAIL = SALE_BY_CUSTOMER_DETAIL, SaleByCustomerDetail = SALE_BY_CUSTOMER_DETAIL, SaleByCustomer_Detail = SALE_BY_CUSTOMER_DETAIL,
+            SALES_BY_CATEGORY = SALE_BY_CATEGORY_DETAIL, SaleByCategoryDetail = SALE_BY_CATEGORY_DETAIL, RecordByCategory_Detail = SALE_BY_CATEGORY_DETAIL,
+            SALES_BY_CATEGORY_SUMMARY = SALE_BY_CATEGORY_SUMMARY, SaleByCategoryCustomerDetail = SALES_BY_CATEGORY_CUSTOMER_DETAIL,
+            APPOINTMENT_BY_RESOURCE = APPOINTMENT, Appointment = APPOINTMENT,
+            REWARD_POINT_CHARGE_HISTORY = REWARD_POINT_CHANGE_HISTORY, PointChangeHistory = REWARD_POINT_CHANGE_HISTORY
         };
         #endregion
 

@@ -38,6 +38,42 @@ namespace SalonDB
             get;
             set;
         }
+        public static string SmtpSender = "";
+        public static string Smtp2 = "";
+        public static string SmtpId2 = "";
+        public static string SmtpPwd2 = "";
+        public static string SmtpPort2 = "587";
+        public static string SmtpSsl2 = "Yes";
+        public static string ConfirmWindowOption = "0";
+        public static string CombineCCReceipt = "False";
+        public static string Zeropay = "False";
+        public static string ZeropayRate = "0";
+        public static string ZeropayDescription = "Zeropay";
+        public static string ZeropayCashDC = "False";
+        public static string ZeropayCashDCRate = "0";
+        public static string ZeropayCashDCDescription = "Zeropay DC";
+        public static string ZeropayCashDCRateKinds = "%";
+        public int reward_expire_years = 1;
+        public int ItemDC_P1 = 1;
+        public int ItemDC_P2 = 3;
+        public int ItemDC_P3 = 5;
+        public int ItemDC_P4 = 10;
+        public int ItemDC_P5 = 20;
+        public double ItemDC_D1 = 1;
+        public double ItemDC_D2 = 3;
+        public double ItemDC_D3 = 5;
+        public double ItemDC_D4 = 10;
+        public double ItemDC_D5 = 20;
+        public int OrderDC_P1 = 1;
+        public int OrderDC_P2 = 3;
+        public int OrderDC_P3 = 5;
+        public int OrderDC_P4 = 10;
+        public int OrderDC_P5 = 20;
+        public double OrderDC_D1 = 1;
+        public double OrderDC_D2 = 3;
+        public double OrderDC_D3 = 5;
+        public double OrderDC_D4 = 10;
+        public double OrderDC_D5 = 20;
         public static int MaxRecipients
         {
             get;
@@ -99,6 +135,15 @@ namespace SalonDB
         private static string SqlText(object value)
         {
             return value == null ? string.Empty : value.ToString().Replace("'", "''");
+        }
+
+        /// <summary>
+        /// Writes one setting row of the settings window, with the value as a parameter.
+        /// </summary>
+        private static void UpdateSetting(DB db, string name, object value)
+        {
+            db.DbCommand("UPDATE systems SET system_configure_value = @value WHERE system_configure_name = @name",
+                new SqlParameter("@value", Convert.ToString(value)), new SqlParameter("@name", name));
         }
 
         // 2. Create : 시스템 설정 정보 읽어오기
@@ -267,6 +312,168 @@ namespace SalonDB
                             case "Sales for Check-In Emp Only":
                                 Global.SalesForCheckInEmployeeOnly = dbReader["system_configure_value"].ToString();
                                 break;
+                            case "Auto Sales Email Report":
+                                Global.AutoSalesEmailReport = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Auto Sales Email Address":
+                                Global.AutoSalesEmailAddress = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Auto Sales Email Time":
+                                Global.AutoSalesEmailTime = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Automatic Batch":
+                                Global.AutomaticBatch = Convert.ToBoolean(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "Batch Time":
+                                Global.BatchTime = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Last Batch Date Time":
+                                Global.LastBatchDateTime = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Cash Drawer for Credit Card":
+                                Global.AvailCashDrawerForCD = Convert.ToBoolean(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "Credit Card Processor":
+                                Global.CreditCardProcessor = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Second Display":
+                                Global.SecondDisplay = Convert.ToBoolean(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "Second Display Text Color":
+                                Global.TextColor2ndDisp = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Second Display Top Message":
+                                Global.TopMessage2ndDisp = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Second Display Bottom Message":
+                                Global.BottomMessage2ndDisp = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Customer Picture Folder":
+                                Global.CustomerPictureFolder = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Use Default Employee":
+                                Global.UseDefaultEmployee = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Default Employee ID":
+                                Global.DefaultEmployeeID = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Use eGift Card":
+                                Global.UseEgiftCard = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Use Text Receipt":
+                                Global.UseTextReceipt = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "SMS Online Booking Inform Phone No":
+                                Global.SMS_OnlineBookingInformPhoneNo = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "SmtpSender":
+                                SmtpSender = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Smtp2":
+                                Smtp2 = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "SmtpId2":
+                                SmtpId2 = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "SmtpPwd2":
+                                SmtpPwd2 = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "SmtpPort2":
+                                SmtpPort2 = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "SmtpSsl2":
+                                SmtpSsl2 = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Confirm Window Option":
+                                ConfirmWindowOption = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Combine CC Receipt":
+                                CombineCCReceipt = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Zeropay":
+                                Zeropay = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Zeropay Rate":
+                                ZeropayRate = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Zeropay Description":
+                                ZeropayDescription = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Zeropay Cash DC":
+                                ZeropayCashDC = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Zeropay Cash DC Rate":
+                                ZeropayCashDCRate = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Zeropay Cash DC Description":
+                                ZeropayCashDCDescription = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "Zeropay Cash DC Rate Kinds":
+                                ZeropayCashDCRateKinds = dbReader["system_configure_value"].ToString();
+                                break;
+                            case "reward_expire_years":
+                                reward_expire_years = Convert.ToInt32(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "ItemDC_P1":
+                                ItemDC_P1 = Convert.ToInt32(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "ItemDC_P2":
+                                ItemDC_P2 = Convert.ToInt32(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "ItemDC_P3":
+                                ItemDC_P3 = Convert.ToInt32(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "ItemDC_P4":
+                                ItemDC_P4 = Convert.ToInt32(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "ItemDC_P5":
+                                ItemDC_P5 = Convert.ToInt32(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "ItemDC_D1":
+                                ItemDC_D1 = Convert.ToDouble(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "ItemDC_D2":
+                                ItemDC_D2 = Convert.ToDouble(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "ItemDC_D3":
+                                ItemDC_D3 = Convert.ToDouble(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "ItemDC_D4":
+                                ItemDC_D4 = Convert.ToDouble(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "ItemDC_D5":
+                                ItemDC_D5 = Convert.ToDouble(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "OrderDC_P1":
+                                OrderDC_P1 = Convert.ToInt32(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "OrderDC_P2":
+                                OrderDC_P2 = Convert.ToInt32(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "OrderDC_P3":
+                                OrderDC_P3 = Convert.ToInt32(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "OrderDC_P4":
+                                OrderDC_P4 = Convert.ToInt32(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "OrderDC_P5":
+                                OrderDC_P5 = Convert.ToInt32(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "OrderDC_D1":
+                                OrderDC_D1 = Convert.ToDouble(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "OrderDC_D2":
+                                OrderDC_D2 = Convert.ToDouble(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "OrderDC_D3":
+                                OrderDC_D3 = Convert.ToDouble(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "OrderDC_D4":
+                                OrderDC_D4 = Convert.ToDouble(dbReader["system_configure_value"].ToString());
+                                break;
+                            case "OrderDC_D5":
+                                OrderDC_D5 = Convert.ToDouble(dbReader["system_configure_value"].ToString());
+                                break;
                         }
                     }
                     // The reader has to be closed before the next command on the same connection
@@ -414,6 +621,60 @@ namespace SalonDB
                         sql = "UPDATE systems SET system_configure_value = '" + SqlText(Global.DB_Backup_Location) + "' "
                             + "WHERE system_configure_name = 'Backup Folder'";
                         db.DbCommand(sql);
+                        UpdateSetting(db, "Auto Sales Email Report", Global.AutoSalesEmailReport);
+                        UpdateSetting(db, "Auto Sales Email Address", Global.AutoSalesEmailAddress);
+                        UpdateSetting(db, "Auto Sales Email Time", Global.AutoSalesEmailTime);
+                        UpdateSetting(db, "Automatic Batch", Global.AutomaticBatch);
+                        UpdateSetting(db, "Batch Time", Global.BatchTime);
+                        UpdateSetting(db, "Last Batch Date Time", Global.LastBatchDateTime);
+                        UpdateSetting(db, "Cash Drawer for Credit Card", Global.AvailCashDrawerForCD);
+                        UpdateSetting(db, "Credit Card Processor", Global.CreditCardProcessor);
+                        UpdateSetting(db, "Second Display", Global.SecondDisplay);
+                        UpdateSetting(db, "Second Display Text Color", Global.TextColor2ndDisp);
+                        UpdateSetting(db, "Second Display Top Message", Global.TopMessage2ndDisp);
+                        UpdateSetting(db, "Second Display Bottom Message", Global.BottomMessage2ndDisp);
+                        UpdateSetting(db, "Customer Picture Folder", Global.CustomerPictureFolder);
+                        UpdateSetting(db, "Use Default Employee", Global.UseDefaultEmployee);
+                        UpdateSetting(db, "Default Employee ID", Global.DefaultEmployeeID);
+                        UpdateSetting(db, "Use eGift Card", Global.UseEgiftCard);
+                        UpdateSetting(db, "Use Text Receipt", Global.UseTextReceipt);
+                        UpdateSetting(db, "SMS Online Booking Inform Phone No", Global.SMS_OnlineBookingInformPhoneNo);
+                        UpdateSetting(db, "SmtpSender", SmtpSender);
+                        UpdateSetting(db, "Smtp2", Smtp2);
+                        UpdateSetting(db, "SmtpId2", SmtpId2);
+                        UpdateSetting(db, "SmtpPwd2", SmtpPwd2);
+                        UpdateSetting(db, "SmtpPort2", SmtpPort2);
+                        UpdateSetting(db, "SmtpSsl2", SmtpSsl2);
+                        UpdateSetting(db, "Confirm Window Option", ConfirmWindowOption);
+                        UpdateSetting(db, "Combine CC Receipt", CombineCCReceipt);
+                        UpdateSetting(db, "Zeropay", Zeropay);
+                        UpdateSetting(db, "Zeropay Rate", ZeropayRate);
+                        UpdateSetting(db, "Zeropay Description", ZeropayDescription);
+                        UpdateSetting(db, "Zeropay Cash DC", ZeropayCashDC);
+                        UpdateSetting(db, "Zeropay Cash DC Rate", ZeropayCashDCRate);
+                        UpdateSetting(db, "Zeropay Cash DC Description", ZeropayCashDCDescription);
+                        UpdateSetting(db, "Zeropay Cash DC Rate Kinds", ZeropayCashDCRateKinds);
+                        UpdateSetting(db, "reward_expire_years", reward_expire_years);
+                        UpdateSetting(db, "ItemDC_P1", ItemDC_P1);
+                        UpdateSetting(db, "ItemDC_P2", ItemDC_P2);
+                        UpdateSetting(db, "ItemDC_P3", ItemDC_P3);
+                        UpdateSetting(db, "ItemDC_P4", ItemDC_P4);
+                        UpdateSetting(db, "ItemDC_P5", ItemDC_P5);
+                        UpdateSetting(db, "ItemDC_D1", ItemDC_D1);
+                        UpdateSetting(db, "ItemDC_D2", ItemDC_D2);
+                        UpdateSetting(db, "ItemDC_D3", ItemDC_D3);
+                        UpdateSetting(db, "ItemDC_D4", ItemDC_D4);
+                        UpdateSetting(db, "ItemDC_D5", ItemDC_D5);
+                        UpdateSetting(db, "OrderDC_P1", OrderDC_P1);
+                        UpdateSetting(db, "OrderDC_P2", OrderDC_P2);
+                        UpdateSetting(db, "OrderDC_P3", OrderDC_P3);
+                        UpdateSetting(db, "OrderDC_P4", OrderDC_P4);
+                        UpdateSetting(db, "OrderDC_P5", OrderDC_P5);
+                        UpdateSetting(db, "OrderDC_D1", OrderDC_D1);
+                        UpdateSetting(db, "OrderDC_D2", OrderDC_D2);
+                        UpdateSetting(db, "OrderDC_D3", OrderDC_D3);
+                        UpdateSetting(db, "OrderDC_D4", OrderDC_D4);
+                        UpdateSetting(db, "OrderDC_D5", OrderDC_D5);
 
                         sql = "UPDATE systems SET system_configure_value = '" + SqlText(PrintReceiptOption) + "' "
                             + "WHERE system_configure_name = 'Print Receipt Option'";
@@ -589,6 +850,61 @@ namespace SalonDB
                 // only read when their rows are added some other way.
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "AdminPwd", "0")) return false;
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "ReloadAppointment", "False")) return false;
+                // Settings of the settings window, seeded so that saving them finds their rows.
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Auto Sales Email Report", "0")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Auto Sales Email Address", "")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Auto Sales Email Time", "")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Automatic Batch", "False")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Batch Time", "11:00 PM")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Last Batch Date Time", "")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Cash Drawer for Credit Card", "False")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Credit Card Processor", "")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Second Display", "False")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Second Display Text Color", "Black")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Second Display Top Message", "")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Second Display Bottom Message", "")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Customer Picture Folder", "")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Use Default Employee", "False")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Default Employee ID", "-1")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Use eGift Card", "0")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Use Text Receipt", "0")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "SMS Online Booking Inform Phone No", "")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "SmtpSender", "")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Smtp2", "")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "SmtpId2", "")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "SmtpPwd2", "")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "SmtpPort2", "587")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "SmtpSsl2", "Yes")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Confirm Window Option", "0")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Combine CC Receipt", "False")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Zeropay", "False")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Zeropay Rate", "0")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Zeropay Description", "Zeropay")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Zeropay Cash DC", "False")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Zeropay Cash DC Rate", "0")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Zeropay Cash DC Description", "Zeropay DC")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Zeropay Cash DC Rate Kinds", "%")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "reward_expire_years", "1")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "ItemDC_P1", "1")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "ItemDC_P2", "3")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "ItemDC_P3", "5")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "ItemDC_P4", "10")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "ItemDC_P5", "20")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "ItemDC_D1", "1")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "ItemDC_D2", "3")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "ItemDC_D3", "5")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "ItemDC_D4", "10")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "ItemDC_D5", "20")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "OrderDC_P1", "1")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "OrderDC_P2", "3")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "OrderDC_P3", "5")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "OrderDC_P4", "10")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "OrderDC_P5", "20")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "OrderDC_D1", "1")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "OrderDC_D2", "3")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "OrderDC_D3", "5")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "OrderDC_D4", "10")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "OrderDC_D5", "20")) return false;
             }
             catch (Exception e)
             {
