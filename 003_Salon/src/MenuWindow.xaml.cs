@@ -22,7 +22,7 @@ using System.Net.Mail;
 using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
 using SAPBusinessObjects.WPF.Viewer;
-using Salon.Model;
+using SalonDB.Model;
 using POSLink;
 using System.Net.Security;
 using System.Globalization;
@@ -259,14 +259,14 @@ namespace Salon
                 string appDir = System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
                 appDir += "/";
 
-                // Fixed to EmpSummary, which is the only case the switch below handles. The file
+                // Fixed to SALE_BY_EMPLOYEE_SUMMARY, which is the only case the switch below handles. The file
                 // choice then depends only on Zeropay.
-                WhichReport = Global.eReportType.EmpSummary;
+                WhichReport = Global.eReportType.SALE_BY_EMPLOYEE_SUMMARY;
                 switch (WhichReport)
                 {
-                    case Global.eReportType.EmpSummary:     // Employee Sales Summary (Single day)
+                    case Global.eReportType.SALE_BY_EMPLOYEE_SUMMARY:     // Employee Sales Summary (Single day)
                         #region CREATE REPORT
-                        if (WhichReport == Global.eReportType.EmpSummary)
+                        if (WhichReport == Global.eReportType.SALE_BY_EMPLOYEE_SUMMARY)
                         {
                             if (PosSystemConfig.Zeropay == "True")
                             {
@@ -277,19 +277,19 @@ namespace Salon
                                 reportFile = "ReportSaleByEmployeeSummary.rpt";
                             }
                         }
-                        else if (WhichReport == Global.eReportType.EmpDetail)
+                        else if (WhichReport == Global.eReportType.SALE_BY_EMPLOYEE_DETAIL)
                         {
                             reportFile = "ReportSaleByEmployeeDetail.rpt";
                         }
-                        else if (WhichReport == Global.eReportType.CustomerSummary)
+                        else if (WhichReport == Global.eReportType.SALE_BY_CUSTOMER_SUMMARY)
                         {
                             reportFile = "ReportSaleByCustomerSummary.rpt";
                         }
-                        else if (WhichReport == Global.eReportType.CustomerDetail)
+                        else if (WhichReport == Global.eReportType.SALE_BY_CUSTOMER_DETAIL)
                         {
                             reportFile = "ReportSaleByCustomerDetail.rpt";
                         }
-                        else if (WhichReport == Global.eReportType.CategoryDetail)
+                        else if (WhichReport == Global.eReportType.SALE_BY_CATEGORY_DETAIL)
                         {
                             reportFile = "ReportSaleByCategoryDetail.rpt";
                         }
@@ -380,7 +380,7 @@ namespace Salon
                         int i = 0;
                         switch (WhichReport)
                         {
-                            case Global.eReportType.EmpSummary:     // Employee Sales Summary (Single day)
+                            case Global.eReportType.SALE_BY_EMPLOYEE_SUMMARY:     // Employee Sales Summary (Single day)
                                 #region Initialize Parameters
                                 // Each list must name exactly the parameters of its .rpt file. The
                                 // Zeropay file additionally takes pZeropay.

@@ -23,7 +23,7 @@ using System.Drawing.Imaging;
 using System.Collections.Generic;
 using System.Linq;
 using SalonDB;
-using Salon.Model;
+using SalonDB.Model;
 
 using Microsoft.Win32.SafeHandles;
 using System.Security.Permissions;
@@ -289,21 +289,21 @@ namespace Salon
                 String currentPath = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
                 currentPath = currentPath + @"/";
 
-                SalonDB.Global.eReportType typeOfReport = SalonDB.Global.eReportType.Sales_List_By_Employee_Summary;
+                SalonDB.Global.eReportType typeOfReport = SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_SUMMARY;
                 WhichReport = typeOfReport;
 
                 switch (typeOfReport)
                 {
-                    case SalonDB.Global.eReportType.Sales_List_By_Employee_Summary:
-                    case SalonDB.Global.eReportType.Sales_List_By_Employee_Details:
-                        if (typeOfReport == SalonDB.Global.eReportType.Sales_List_By_Employee_Summary)
+                    case SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_SUMMARY:
+                    case SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_DETAIL:
+                        if (typeOfReport == SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_SUMMARY)
                         {
                                 if (PosSystemConfig.Zeropay == "True")
                                     reportName = "ReportSaleByEmployeeSummary2.rpt";
                                 else
                                     reportName = "ReportSaleByEmployeeSummary.rpt";
                         }
-                        else if (typeOfReport == SalonDB.Global.eReportType.Sales_List_By_Employee_Details)
+                        else if (typeOfReport == SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_DETAIL)
                         {
                             if (PosSystemConfig.Zeropay == "True")
                                 reportName = "ReportSaleByEmployeeDetail2.rpt";
@@ -405,8 +405,8 @@ namespace Salon
                         string[] parameters = new string[0];
                         switch (typeOfReport)
                         {
-                            case SalonDB.Global.eReportType.Sales_List_By_Employee_Summary:
-                            case SalonDB.Global.eReportType.Sales_List_By_Employee_Details:
+                            case SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_SUMMARY:
+                            case SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_DETAIL:
                                 if (PosSystemConfig.Zeropay == "True")
                                     parameters = new string[] { "FromDate", "ToDate", "Employee", "pQty", "pSubTotal", "pTax", "pGrossSales", "pTip", "pTotal", "pCommission", "pDiscount", "pNetIncome", "pPaidByGiftCard", "pPaidByCash", "pPaidByCreditCard", "pPaidByPoint", "pVoidQty", "pVoidAmount", "pRefundQty", "pRefundAmount", "pVoidRefundQty", "pVoidRefundAmount", "pTotalPoint", "pPaidByCheck", "pZeropay" };
                                 else
@@ -590,16 +590,16 @@ namespace Salon
                 String currentPath = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
                 currentPath = currentPath + @"/";
 
-                SalonDB.Global.eReportType typeOfReport = SalonDB.Global.eReportType.Sales_List_By_Employee_Details;
+                SalonDB.Global.eReportType typeOfReport = SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_DETAIL;
                 WhichReport = typeOfReport;
 
                 switch (typeOfReport)
                 {
-                    case SalonDB.Global.eReportType.Sales_List_By_Employee_Summary:
-                    case SalonDB.Global.eReportType.Sales_List_By_Employee_Details:
+                    case SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_SUMMARY:
+                    case SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_DETAIL:
                         // typeOfReport is fixed to the detail type. The "2" file is chosen only
                         // when Zeropay is exactly "True".
-                        if (typeOfReport == SalonDB.Global.eReportType.Sales_List_By_Employee_Details)
+                        if (typeOfReport == SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_DETAIL)
                         {
                             if (PosSystemConfig.Zeropay == "True")
                                 reportName = "ReportSaleByEmployeeDetail2.rpt";
@@ -706,8 +706,8 @@ namespace Salon
                         string[] parameters = new string[0];
                         switch (typeOfReport)
                         {
-                            case SalonDB.Global.eReportType.Sales_List_By_Employee_Summary:
-                            case SalonDB.Global.eReportType.Sales_List_By_Employee_Details:
+                            case SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_SUMMARY:
+                            case SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_DETAIL:
                                 // Must match the parameter fields of the detail .rpt loaded above.
                                 if (PosSystemConfig.Zeropay == "True")
                                     parameters = new string[] { "FromDate", "ToDate", "Employee", "pQty", "pSubTotal", "pTax", "pGrossSales", "pTip", "pTotal", "pCommission", "pDiscount", "pNetIncome", "pPaidByGiftCard", "pPaidByCash", "pPaidByCreditCard", "pPaidByPoint", "pVoidQty", "pVoidAmount", "pRefundQty", "pRefundAmount", "pVoidRefundQty", "pVoidRefundAmount", "pTotalPoint", "pPaidByCheck", "pZeropay" };
@@ -1496,7 +1496,7 @@ namespace Salon
             {
                 if (!Util.sendEmail())
                     return;
-                MyMessageBox.Show("Email Sent - Success.", MyMessageBox.STR_INFORMATION);
+                MyMessageBox.Show("Email Sent - Success.", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.None);
 
             }
             catch (System.Net.Mail.SmtpException ex)
@@ -2260,13 +2260,13 @@ namespace Salon
                 String currentPath = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
                 currentPath = currentPath + @"/";
 
-                SalonDB.Global.eReportType typeOfReport = SalonDB.Global.eReportType.Sales_List_By_Employee_Summary;
+                SalonDB.Global.eReportType typeOfReport = SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_SUMMARY;
                 WhichReport = typeOfReport;
 
                 switch (typeOfReport)
                 {
-                    case SalonDB.Global.eReportType.Sales_List_By_Employee_Summary:
-                        if (typeOfReport == SalonDB.Global.eReportType.Sales_List_By_Employee_Summary)
+                    case SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_SUMMARY:
+                        if (typeOfReport == SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_SUMMARY)
                         {
                             // The flag must be exactly "True". "true" or "1" selects the plain
                             // report and the shorter parameter list.
@@ -2384,7 +2384,7 @@ namespace Salon
                         string[] parameters = new string[0];
                         switch (typeOfReport)
                         {
-                            case SalonDB.Global.eReportType.Sales_List_By_Employee_Summary:
+                            case SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_SUMMARY:
                                 // The names must match the parameter fields in the loaded .rpt.
                                 // The Zeropay list adds pZeropay and goes with the "2" report file
                                 // chosen above.
@@ -2610,13 +2610,13 @@ namespace Salon
                 currentPath = currentPath + @"/";
 
                 // EE11을 위해서 임시
-                SalonDB.Global.eReportType typeOfReport = SalonDB.Global.eReportType.Sales_List_By_Employee_Details;
+                SalonDB.Global.eReportType typeOfReport = SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_DETAIL;
                 WhichReport = typeOfReport;
 
                 switch (typeOfReport)
                 {
-                    case SalonDB.Global.eReportType.Sales_List_By_Employee_Summary:
-                        if (typeOfReport == SalonDB.Global.eReportType.Sales_List_By_Employee_Summary)
+                    case SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_SUMMARY:
+                        if (typeOfReport == SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_SUMMARY)
                         {
                             if (PosSystemConfig.Zeropay == "True")
                                 reportName = "ReportSaleByEmployeeSummary2.rpt";
@@ -2624,16 +2624,16 @@ namespace Salon
                                 reportName = "ReportSaleByEmployeeSummary.rpt";
                         }
                         break;
-                    case SalonDB.Global.eReportType.Sales_List_By_Employee_Details:
+                    case SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_DETAIL:
                         reportName = "ReportSaleByEmployeeDetail.rpt";
                         break;
-                    case SalonDB.Global.eReportType.Sales_List_By_Customer_Summary:
+                    case SalonDB.Global.eReportType.SALE_BY_CUSTOMER_SUMMARY:
                         reportName = "ReportSaleByCustomerSummary.rpt";
                         break;
-                    case SalonDB.Global.eReportType.Sales_List_By_Customer_Details:
+                    case SalonDB.Global.eReportType.SALE_BY_CUSTOMER_DETAIL:
                         reportName = "ReportSaleByCustomerDetail.rpt";
                         break;
-                    case SalonDB.Global.eReportType.Sales_List_By_Category:
+                    case SalonDB.Global.eReportType.SALE_BY_CATEGORY_DETAIL:
                         reportName = "ReportSaleByCategoryDetail.rpt";
                         break;
                 }
@@ -2730,13 +2730,13 @@ namespace Salon
                 string[] parameters = new string[0];
                 switch (typeOfReport)
                 {
-                    case SalonDB.Global.eReportType.Sales_List_By_Employee_Summary:
-                    case SalonDB.Global.eReportType.Sales_List_By_Employee_Details:
-                        if (typeOfReport == SalonDB.Global.eReportType.Sales_List_By_Employee_Summary)
+                    case SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_SUMMARY:
+                    case SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_DETAIL:
+                        if (typeOfReport == SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_SUMMARY)
                         {
                             parameters = new string[] { "FromDate", "ToDate", "Employee", "pQty", "pSubTotal", "pTax", "pGrossSales", "pTip", "pTotal", "pCommission", "pDiscount", "pNetIncome", "pPaidByGiftCard", "pPaidByCash", "pPaidByCreditCard", "pPaidByPoint", "pVoidQty", "pVoidAmount", "pRefundQty", "pRefundAmount", "pVoidRefundQty", "pVoidRefundAmount", "pTotalPoint", "pPaidByCheck" };
                         }
-                        else if (typeOfReport == SalonDB.Global.eReportType.Sales_List_By_Employee_Details)
+                        else if (typeOfReport == SalonDB.Global.eReportType.SALE_BY_EMPLOYEE_DETAIL)
                         {
                             parameters = new string[] { "FromDate", "ToDate", "Employee", "pQty", "pSubTotal", "pTax", "pGrossSales", "pTip", "pTotal", "pCommission", "pDiscount", "pNetIncome", "pPaidByGiftCard", "pPaidByCash", "pPaidByCreditCard", "pPaidByPoint", "pVoidQty", "pVoidAmount", "pRefundQty", "pRefundAmount", "pVoidRefundQty", "pVoidRefundAmount", "pTotalPoint", "pPaidByCheck" };
                         }

@@ -779,6 +779,18 @@ namespace SalonDB
         }
 
         /// <summary>
+        /// Run this after updateCloudCategoryID: writes each category, with its Parent_id rewired
+        /// to the local ids, back to its local row.
+        /// </summary>
+        public void updateLocalParentID(List<Category> parCategoryList)
+        {
+            foreach (Category item in parCategoryList)
+            {
+                item.updateCategoryToDB();
+            }
+        }
+
+        /// <summary>
         /// New cloud rows start at SyncStatus 9, the same value the sync methods set after a push
         /// or pull.
         /// </summary>

@@ -46,6 +46,14 @@ namespace SalonDB
         }
 
         /// <summary>
+        /// Appends the message to the day's log file, as ActivationDB.Log writes it.
+        /// </summary>
+        public static void writeLogToFile(string message)
+        {
+            ActivationDB.Log.Write(ActivationDB.Log.FileName, message);
+        }
+
+        /// <summary>
         /// When the program was installed: the time its executable was written into its folder.
         /// </summary>
         public static DateTime GetInstalledApplicationInformation()
