@@ -54,6 +54,18 @@ namespace SalonDB
         }
 
         /// <summary>
+        /// Sends a test message through the saved SMTP account to the sales-report address. False
+        /// when it could not be sent.
+        /// </summary>
+        public static bool sendEmail()
+        {
+            Email email = new Email(PosSystemConfig.SmtpId, PosSystemConfig.SmtpPwd, PosSystemConfig.Smtp,
+                Global.AutoSalesEmailAddress, PosSystemConfig.SmtpSender, "Test Email", "Test Email",
+                Convert.ToInt32(PosSystemConfig.SmtpPort), PosSystemConfig.SmtpSsl == "Yes");
+            return email.SendEmail();
+        }
+
+        /// <summary>
         /// When the program was installed: the time its executable was written into its folder.
         /// </summary>
         public static DateTime GetInstalledApplicationInformation()
