@@ -411,6 +411,7 @@ namespace SalonDB
         public static string AutoSalesEmailReport = "0";
         public static string AutoSalesEmailAddress = "";
         public static string AutoSalesEmailTime = "";
+        public static string AutoSalesEmailSentDate = "";
         public static bool AutomaticBatch = false;
         public static string BatchTime = "11:00 PM";
         public static string LastBatchDateTime = "";

@@ -321,6 +321,9 @@ namespace SalonDB
                             case "Auto Sales Email Time":
                                 Global.AutoSalesEmailTime = dbReader["system_configure_value"].ToString();
                                 break;
+                            case "Auto Email Sent Date":
+                                Global.AutoSalesEmailSentDate = dbReader["system_configure_value"].ToString();
+                                break;
                             case "Automatic Batch":
                                 Global.AutomaticBatch = Convert.ToBoolean(dbReader["system_configure_value"].ToString());
                                 break;
@@ -854,6 +857,9 @@ namespace SalonDB
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Auto Sales Email Report", "0")) return false;
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Auto Sales Email Address", "")) return false;
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Auto Sales Email Time", "")) return false;
+                // The menus write the sent date back with DateTime.Now.ToString() and read it with
+                // Convert.ToDateTime, so it starts as a date in the same form.
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Auto Email Sent Date", DateTime.MinValue.ToString())) return false;
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Automatic Batch", "False")) return false;
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Batch Time", "11:00 PM")) return false;
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Last Batch Date Time", "")) return false;
