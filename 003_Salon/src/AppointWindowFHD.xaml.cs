@@ -1246,7 +1246,7 @@ namespace Salon
                 // then throws, and the catch below reports it.
                 Customer selectedCustomer = customerList.Find(x => x.Customer_id == selectedAppointment.Appointment_customer_id);
 
-                AppointmentInformationFHD appointInfoWindow = new AppointmentInformationFHD();
+                AppointmentInformationWindow appointInfoWindow = new AppointmentInformationWindow();
 
                 appointInfoWindow.Owner = this;
                 appointInfoWindow.pos = this.pos;
@@ -1670,7 +1670,7 @@ namespace Salon
         private void listViewItem_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             Appointment SelectedAppointment = (Appointment)(sender as System.Windows.Controls.ListViewItem).Content;
-            AppointmentInformationFHD appointInfoWindow = new AppointmentInformationFHD();
+            AppointmentInformationWindow appointInfoWindow = new AppointmentInformationWindow();
             appointInfoWindow.Owner = this;
             appointInfoWindow.pos = this.pos;
             appointInfoWindow.selectedAppointment = SelectedAppointment;

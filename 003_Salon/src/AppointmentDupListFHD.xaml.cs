@@ -113,7 +113,7 @@ namespace Salon
 
             if (selected != null)
             {
-                AppointmentEditFHD editWindow = new AppointmentEditFHD();
+                AppointmentEditWindow editWindow = new AppointmentEditWindow();
                 editWindow.pos = pos;
                 editWindow.selectedAppointment = selected;
                 editWindow.Owner = this.Owner;

@@ -370,8 +370,8 @@ namespace Salon
         /// <summary>
         /// Compares at minute precision. For the closing check, both sides take the date of
         /// endTime, so an end of 18:15 against a close of 18:00 is refused. After
-        /// saveAppointmentInformation succeeds, the owner is cast to AppointmentWindow, moved to
-        /// the appointment's date and redrawn, and then this window closes.
+        /// saveAppointmentInformation succeeds, the owner (AppointmentWindow or AppointWindowFHD) is
+        /// moved to the appointment's date and redrawn, and then this window closes.
         /// </summary>
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
@@ -395,8 +395,15 @@ namespace Salon
                 if (saveAppointmentInformation() == true)
                 {               
                     AppointmentWindow aw = Owner as AppointmentWindow;
-                    aw.CurrentDate = tmpSelectedAppointment.Appointment_startTime;
-                    aw.RenderOnBodyOfTimeItem();
+                    if (aw != null)
+                    {
+                        aw.CurrentDate = tmpSelectedAppointment.Appointment_startTime;
+                        aw.RenderOnBodyOfTimeItem();
+                    }
+                    else if (Owner is AppointWindowFHD fhd)
+                    {
+                        fhd.CurrentDate = tmpSelectedAppointment.Appointment_startTime;
+                    }
                     Close();
                 }
             }

@@ -266,11 +266,10 @@ namespace Salon
                     }
                 }
 
-                (Owner as AppointmentWindow).RenderOnBodyOfTimeItem();
+                (Owner as AppointmentWindow)?.RenderOnBodyOfTimeItem();
 
-                // This is reached only after the owner's timetable has been redrawn. Owner must be
-                // an AppointmentWindow, or the cast gives null, the redraw throws, and the catch
-                // keeps this window open.
+                // An AppointmentWindow owner is redrawn here; AppointWindowFHD reloads its board
+                // itself once this window has closed.
                 this.Close();
             }
             catch (Exception ex)
@@ -296,7 +295,7 @@ namespace Salon
                         // stays open. changedList tells the caller the list was altered.
                         pos.appointmentList.Remove(selectedAppointment);
                         changedList = true;
-                        (Owner as AppointmentWindow).RenderOnBodyOfTimeItem();
+                        (Owner as AppointmentWindow)?.RenderOnBodyOfTimeItem();
                         Close();
                     }
                 }
