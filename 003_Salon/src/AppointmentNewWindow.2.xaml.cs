@@ -20,7 +20,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using System.Windows.Threading;
-using Salon.Util;
 using SalonDB;
 using MimeKit;
 using MimeKit.Text;
@@ -133,7 +132,7 @@ namespace Salon
             try
             {
                 InitializeComponent();
-                Util.Util.FullScreen(this);
+                Util.FullScreen(this);
             }
             catch (Exception err)
             {
@@ -149,7 +148,7 @@ namespace Salon
             try
             {
                 InitializeComponent();
-                Util.Util.FullScreen(this);
+                Util.FullScreen(this);
                 selectedCustomer = customer;
             }
             catch (Exception err)
@@ -167,7 +166,7 @@ namespace Salon
             try
             {
                 InitializeComponent();
-                Util.Util.FullScreen(this);
+                Util.FullScreen(this);
                 this.callPhoneNum = callPhoneNum;
             }
             catch (Exception err)

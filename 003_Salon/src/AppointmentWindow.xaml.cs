@@ -3,7 +3,6 @@
  */
 using System.Windows;
 using System.Windows.Controls;
-using Salon.Global;
 using SalonDB;
 
 namespace Salon

@@ -17,6 +17,12 @@ namespace SalonDB
     /// </summary>
     public class Appointment : INotifyPropertyChanged
     {
+        public const string APT_STATUS_APT = "Appointment";
+        public const string APT_STATUS_WAIT = "Waiting";
+        public const string APT_STATUS_ENTRY = "Entry";
+        public const string APT_STATUS_DONE = "Done";
+        public const string APT_STATUS_PAID = "Paid";
+
         /// <summary>
         /// Owned by this instance. appointmentClear empties this list in place, so any other holder
         /// of the same reference sees it emptied too.
@@ -163,6 +169,11 @@ namespace SalonDB
                 OnPropertyChanged("Appointment_customer_name");
             }
         }
+        /// <summary>
+        /// The customer's phone numbers at booking time, sent with the booking to the cloud copy.
+        /// </summary>
+        public string Appointment_customer_phone { get; set; }
+        public string Appointment_customer_mobilephone { get; set; }
         public int Status
         {
             get { return status; }
@@ -471,7 +482,9 @@ namespace SalonDB
         /// DateTime.MinValue makes the insert throw. appointment_waiting_time is not inserted and
         /// stays NULL.
         /// </summary>
-        public bool addAppointmentToDB()
+        /// <remarks>The booking windows pass true for a booking made at the counter; the insert is
+        /// the same either way.</remarks>
+        public bool addAppointmentToDB(bool local = true)
         {
             bool Method_Result = false;
             String query = "";
@@ -826,7 +839,7 @@ namespace SalonDB
         /// attaches one service, saves the appointment locally and marks the cloud row with status
         /// "1". This instance's fields and detail list hold the last booking afterwards.
         /// </summary>
-        public bool getOnlineAppointFromCloudDB(List<Service> serviceList)
+        public bool getOnlineAppointFromCloudDB(List<Service> serviceList, List<Category> categoryList = null)
         {
             bool Method_Result = false;
             String query = "";
@@ -919,6 +932,7 @@ namespace SalonDB
                             appointmentDetail.Service_price = service.Service_Price;
                             appointmentDetail.Service_type = service.Service_Type;
                             appointmentDetail.Service_id = service.Service_Id;
+                            appointmentDetail.Category_name = categoryList?.Find(x => x.Category_id == service.Service_Category_Id)?.Category_name;
 
                             // A fresh list for each booking, so a saved appointment never carries
                             // an earlier booking's service.
@@ -953,6 +967,73 @@ namespace SalonDB
 
             return Method_Result;
         }
+        /// <summary>
+        /// Copies a booking made at the counter to the cloud Appointment table, one row per booked
+        /// service found in serviceList. The row is marked imported (Status 1) and carries the local
+        /// id as Local_ID, so getOnlineAppointFromCloudDB never pulls it back.
+        /// </summary>
+        public bool addAppointmentToCloudDB(string parPhone, string parEmail, DateTime parStartTime, long parLocalId, List<Service> serviceList)
+        {
+            bool Method_Result = false;
+            try
+            {
+                MysqlConnection mysqlConnection = MysqlConnection.Instance();
+                mysqlConnection.DatabaseName = "evsarel_nailreport";
+                if (mysqlConnection.IsConnect())
+                {
+                    string name = appointment_customer_name ?? "";
+                    int space = name.IndexOf(' ');
+                    foreach (AppointmentDetail detail in appointmentDetailList)
+                    {
+                        if (!serviceList.Exists(x => x.Service_Id == detail.Service_id))
+                        {
+                            continue;
+                        }
+                        MySqlCommand cmd = new MySqlCommand(
+                            "Insert Into Appointment (StoreCode, Employee_ID, AppointmentDateTime, CustomerFirstName, CustomerLastName, CustomerPhoneNo, CustomerEmail, ServiceID, Status, Local_ID) "
+                            + "Values (@StoreCode, @EmployeeId, @DateTime, @FirstName, @LastName, @Phone, @Email, @ServiceId, 1, @LocalId)", mysqlConnection.Connection);
+                        cmd.Parameters.AddWithValue("@StoreCode", Global.HostStoreCode);
+                        cmd.Parameters.AddWithValue("@EmployeeId", appointment_employee_id);
+                        cmd.Parameters.AddWithValue("@DateTime", parStartTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                        cmd.Parameters.AddWithValue("@FirstName", space < 0 ? name : name.Substring(0, space));
+                        cmd.Parameters.AddWithValue("@LastName", space < 0 ? "" : name.Substring(space + 1));
+                        cmd.Parameters.AddWithValue("@Phone", parPhone ?? "");
+                        cmd.Parameters.AddWithValue("@Email", parEmail ?? "");
+                        cmd.Parameters.AddWithValue("@ServiceId", detail.Service_id);
+                        cmd.Parameters.AddWithValue("@LocalId", parLocalId);
+                        cmd.ExecuteNonQuery();
+                    }
+                    mysqlConnection.Close();
+                    Method_Result = true;
+                }
+            }
+            catch (Exception Ex)
+            {
+                MessageBox.Show(Ex.Message, "Error : addAppointmentToCloudDB", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+            return Method_Result;
+        }
+
+        /// <summary>
+        /// This store's cloud bookings from now on, or null when the cloud cannot be reached.
+        /// </summary>
+        public DataTable getLocalAppointmentFromCloudDB()
+        {
+            MysqlConnection mysqlConnection = MysqlConnection.Instance();
+            mysqlConnection.DatabaseName = "evsarel_nailreport";
+            if (!mysqlConnection.IsConnect())
+            {
+                return null;
+            }
+            MySqlCommand cmd = new MySqlCommand("Select * from Appointment where AppointmentDateTime > @FromTime and StoreCode = @StoreCode", mysqlConnection.Connection);
+            cmd.Parameters.AddWithValue("@FromTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+            cmd.Parameters.AddWithValue("@StoreCode", Global.HostStoreCode);
+            DataTable dataTable = new DataTable();
+            new MySqlDataAdapter(cmd).Fill(dataTable);
+            mysqlConnection.Close();
+            return dataTable;
+        }
+
         /// <summary>
         /// Sets Status on the cloud row whose Appointment_ID equals parID. The singleton is reset
         /// first so this update gets a new instance, which is why the database name is set again.

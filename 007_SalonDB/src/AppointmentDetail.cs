@@ -76,6 +76,13 @@ namespace SalonDB
             set { this.parent_category_name = value; }
             get { return parent_category_name; }
         }
+        /// <summary>
+        /// Set by the booking window while a booking is made: who does the service and for how
+        /// many minutes.
+        /// </summary>
+        public int Employee_id { get; set; }
+        public string Item_Employee { get; set; }
+        public int ServiceDuration { get; set; }
         public Int32 Category_id
         {
             set { this.category_id = value; }

@@ -504,7 +504,7 @@ namespace SalonDB
         #region eViewType
         public enum eViewType
         {
-            Day, Week
+            Day, Week, DAY = Day, WEEK = Week
         };
         #endregion
         public static string StyleCategory = "NewGlassButton";
