@@ -841,7 +841,7 @@ namespace Salon
                         if ((bool)this.radBtnProduct.IsChecked)
                         {
                             selectedService.updateCloudProductReorder(this.txtReorderLevel.Text, this.txtinventory.Text, selectedService.Service_Id);
-                            selectedService.updateCloudProductTotal(selectedService.Service_Id);
+                            selectedService.updateCloudProductTotal(new List<Service> { selectedService });
                         }
                     }
                 }

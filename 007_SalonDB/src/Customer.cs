@@ -188,6 +188,12 @@ namespace SalonDB
             set { customer_sales_total = value; }
         }
 
+        // Paths of the customer's pictures, stored in the Pic_Path1 to Pic_Path4 columns.
+        public string Customer_picture1 { get; set; }
+        public string Customer_picture2 { get; set; }
+        public string Customer_picture3 { get; set; }
+        public string Customer_picture4 { get; set; }
+
         /// <summary>
         /// Resets every stored field to its "unset" value: 0, an empty string, or DateTime.MinValue
         /// (what Convert.ToDateTime(null) returns). customer_sales_total is not reset.
@@ -352,7 +358,11 @@ namespace SalonDB
                                 customer_saved_point = customer_saved_point,
                                 customer_memo = customer_memo,
                                 customer_reward_card_id = customer_reward_card_id,
-                                customer_check_reward_card_pin = customer_check_reward_card_pin
+                                customer_check_reward_card_pin = customer_check_reward_card_pin,
+                                Customer_picture1 = drTable["Pic_Path1"].ToString(),
+                                Customer_picture2 = drTable["Pic_Path2"].ToString(),
+                                Customer_picture3 = drTable["Pic_Path3"].ToString(),
+                                Customer_picture4 = drTable["Pic_Path4"].ToString()
                             });
                     }
 
@@ -1059,6 +1069,33 @@ namespace SalonDB
         }
 
         /// <summary>
+        /// Updates this customer's row with a ready SET list, such as " Pic_Path1 = 'C:\a.jpg' ".
+        /// </summary>
+        public bool updateCustomerToDBwString(string setFields)
+        {
+            DB db = new DB();
+            try
+            {
+                if (!db.DbConnect())
+                    return false;
+                db.DbOpen();
+                System.Data.SqlClient.SqlCommand sqlCmd = new System.Data.SqlClient.SqlCommand("UPDATE customers SET " + setFields + " WHERE customer_id = @customer_id", db.conn);
+                sqlCmd.Parameters.AddWithValue("@customer_id", customer_id);
+                return sqlCmd.ExecuteNonQuery() > 0;
+            }
+            catch (Exception ex)
+            {
+                System.Windows.MessageBox.Show(ex.Message, "Error : updateCustomerToDBwString",
+                    MessageBoxButton.OK, MessageBoxImage.Error);
+                return false;
+            }
+            finally
+            {
+                db.DbClose();
+            }
+        }
+
+        /// <summary>
         /// Deletes the row with this customer_id. The id is an int, so concatenating it into the
         /// SQL yields only digits and a minus sign. The method returns true whenever the command
         /// runs, even if no row matched. Id 0 matches no row.
@@ -1179,6 +1216,7 @@ namespace SalonDB
                 strSql += ", MobileCarrierId int ";
                 strSql += ", MobileCarrierName nvarchar(100) ";
                 strSql += ", MobileCarrierUrl nvarchar(100) "; 
+                strSql += ", Pic_Path1 nvarchar(500), Pic_Path2 nvarchar(500), Pic_Path3 nvarchar(500), Pic_Path4 nvarchar(500) ";
                 
                 DBManager dbManager = new DBManager();
                 if (!dbManager.CreateTableInDB("Customers", strSql))
@@ -1214,6 +1252,9 @@ namespace SalonDB
                     return false;
                 if (!dbManager.CheckExistColumnInDB("Customers", "MobileCarrierUrl", "nvarchar(100)"))
                     return false;  
+                for (int i = 1; i <= 4; i++)
+                    if (!dbManager.CheckExistColumnInDB("Customers", "Pic_Path" + i, "nvarchar(500)"))
+                        return false;
                 
             }
             catch (Exception ex)

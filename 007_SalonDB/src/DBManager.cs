@@ -1319,6 +1319,7 @@ namespace SalonDB
                     return false;
 
                 if (!GiftCardHistory.CreateTable()) return false;
+                if (!GiftCardWeborder.CreateTable()) return false;
 
                 if (!InvoiceHold.CreateTable()) return false;
 

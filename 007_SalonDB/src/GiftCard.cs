@@ -55,6 +55,9 @@ namespace SalonDB
 
         public double Giftcard_refill_amount { get; set; }
 
+        // Transaction id of the web order (GiftCardWeborder) this card was issued for; empty otherwise.
+        public string Egiftcard_id { get; set; } = string.Empty;
+
         private static string EscapeSql(string value)
         {
             return value == null ? value : value.Replace("'", "''");
@@ -115,7 +118,8 @@ namespace SalonDB
                                 giftcard_status = giftcard_status,
                                 giftcard_reg_date = giftcard_reg_date,
                                 giftcard_last_use_date = giftcard_last_use_date,
-                                giftcard_used = giftcard_used
+                                giftcard_used = giftcard_used,
+                                Egiftcard_id = Reader["egiftcard_id"].ToString()
                             });
                         }
                     }
@@ -155,10 +159,10 @@ namespace SalonDB
                     dB.DbOpen();
 
                     strQuery += "INSERT INTO giftcards ";
-                    strQuery += "(giftcard_id, giftcard_amount, giftcard_reg_date, giftcard_status, giftcard_used) ";
+                    strQuery += "(giftcard_id, giftcard_amount, giftcard_reg_date, giftcard_status, giftcard_used, egiftcard_id) ";
                     strQuery += "VALUES ('" + EscapeSql(giftcard_id) + "', " + giftcard_amount +
-                                ", '" + giftcard_reg_date + "', '" + EscapeSql(giftcard_status) + "'" + ", '" + EscapeSql(giftcard_used) + "')";
-                    if (dB.DbCommand(strQuery))
+                                ", '" + giftcard_reg_date + "', '" + EscapeSql(giftcard_status) + "'" + ", '" + EscapeSql(giftcard_used) + "', @egiftcard_id)";
+                    if (dB.DbCommand(strQuery, new SqlParameter("@egiftcard_id", Egiftcard_id ?? string.Empty)))
                     {
                         blnRetFlag = true;
                     }
@@ -276,6 +280,7 @@ namespace SalonDB
                 strQuery += ", giftcard_last_use_date datetime ";
                 strQuery += ", giftcard_status varchar(20) ";
                 strQuery += ", giftcard_used varchar(10) ";
+                strQuery += ", egiftcard_id varchar(50) ";
 
                 DBManager dbManager = new DBManager();
                 if (!dbManager.CreateTableInDB("GiftCards", strQuery))

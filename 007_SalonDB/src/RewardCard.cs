@@ -41,6 +41,8 @@ namespace SalonDB
             get { return rewardcard_reg_date; }
             set { rewardcard_reg_date = value; }
         }
+        // When a used card was made available again; expiry then counts from this date.
+        public DateTime RewardCard_renew_date { get; set; }
         public DateTime RewardCard_last_use_date
         {
             get { return rewardcard_last_use_date; }
@@ -108,6 +110,7 @@ namespace SalonDB
                             rewardcard_reg_date = Convert.ToDateTime(dbReader["rewardcard_reg_date"]);
                         if (dbReader["rewardcard_last_use_date"] != DBNull.Value)
                             rewardcard_last_use_date = Convert.ToDateTime(dbReader["rewardcard_last_use_date"]);
+                        DateTime renewDate = dbReader["rewardcard_renew_date"] != DBNull.Value ? Convert.ToDateTime(dbReader["rewardcard_renew_date"]) : Convert.ToDateTime(null);
                         if (dbReader["rewardcard_customer_id"] != DBNull.Value)
                             rewardcard_customer_id = Convert.ToInt32(dbReader["rewardcard_customer_id"]);
                         if (dbReader["rewardcard_customer_name"] != DBNull.Value)
@@ -126,6 +129,7 @@ namespace SalonDB
                                                 rewardcard_status = rewardcard_status,
                                                 rewardcard_reg_date = rewardcard_reg_date,
                                                 rewardcard_last_use_date = rewardcard_last_use_date,
+                                                RewardCard_renew_date = renewDate,
                                                 rewardcard_customer_id = rewardcard_customer_id,
                                                 rewardcard_customer_name = rewardcard_customer_name
                                             }
@@ -141,6 +145,7 @@ namespace SalonDB
                                             rewardcard_status = rewardcard_status,
                                             rewardcard_reg_date = rewardcard_reg_date,
                                             rewardcard_last_use_date = rewardcard_last_use_date,
+                                            RewardCard_renew_date = renewDate,
                                             rewardcard_customer_id = rewardcard_customer_id,
                                             rewardcard_customer_name = rewardcard_customer_name
                                         }
@@ -235,8 +240,14 @@ namespace SalonDB
                     if (rewardcard_customer_id != Convert.ToInt32(null))
                         strCommand = strCommand + ", rewardcard_customer_id = "
                             + rewardcard_customer_id + "";
+                    SqlParameter[] renewParameter = null;
+                    if (RewardCard_renew_date != Convert.ToDateTime(null))
+                    {
+                        strCommand = strCommand + ", rewardcard_renew_date = @rewardcard_renew_date";
+                        renewParameter = new[] { new SqlParameter("@rewardcard_renew_date", RewardCard_renew_date) };
+                    }
                     strCommand = strCommand + " WHERE rewardcard_id = '" + SqlText(rewardcard_id) + "'";
-                    db.DbCommand(strCommand);
+                    db.DbCommand(strCommand, renewParameter);
                     flag = true;
                 }
             }
@@ -300,6 +311,7 @@ namespace SalonDB
                 strCommand += ", rewardcard_reg_date datetime ";
                 strCommand += ", rewardcard_last_use_date datetime ";
                 strCommand += ", rewardcard_status varchar(20) ";
+                strCommand += ", rewardcard_renew_date datetime ";
 
                 DBManager dbmgr = new DBManager();
                 if (!dbmgr.CreateTableInDB("RewardCards", strCommand))

@@ -187,6 +187,11 @@ namespace SalonDB
             set { product_code = value; }
         }
 
+        // "Y" when the item is shown on the cloud (web) side, else "N".
+        public string Service_cloud { get; set; }
+        // Length of the service in minutes, as text; an appointment takes it as its duration.
+        public string Service_Duration { get; set; }
+
         #endregion
 
         // CREATE TABLE
@@ -214,6 +219,7 @@ namespace SalonDB
                 Query += ", service_point_from varchar(50) ";
                 Query += ", service_point_rate_or_amount decimal(10, 2) ";
                 Query += ", service_manual_price varchar(3) ";
+                Query += ", reorder_level int, product_code varchar(50), service_cloud char(1), service_duration varchar(10) ";
 
                 DBManager db = new DBManager();
                 if (!db.CreateTableInDB("Services", Query))
@@ -458,7 +464,9 @@ namespace SalonDB
                                     item_type = item_type,
                                     service_manual_price = service_manual_price,
                                     reorder_level = reorder_level,
-                                    product_code = product_code
+                                    product_code = product_code,
+                                    Service_cloud = reader["service_cloud"].ToString(),
+                                    Service_Duration = reader["service_duration"].ToString()
                                 });
                         }
                     }
@@ -616,7 +624,7 @@ namespace SalonDB
                     Query += "(service_category_id, service_name, service_price, service_pos_x, service_pos_y, service_description, service_btn_color, service_font_color, service_status, service_added_date, ";
                     Query += "service_type, service_tax_rate, ";
                     Query += "service_commission_from, service_commission_rate_or_amount, service_point_from, service_point_rate_or_amount, item_type, ";
-                    Query += "service_manual_price, reorder_level, product_code";
+                    Query += "service_manual_price, reorder_level, product_code, service_cloud, service_duration";
                     Query += ") VALUES ( ";
                     Query += "@service_category_id, @service_name, @service_price, @service_pos_x, @service_pos_y, @service_description, ";
                     Query += "@service_btn_color, @service_font_color, @service_status, @service_added_date, ";
@@ -624,7 +632,7 @@ namespace SalonDB
                     Query += "@service_commission_from, @service_commission_rate_or_amount, ";
                     Query += "@service_point_from, @service_point_rate_or_amount, ";
                     Query += "@item_type, ";
-                    Query += "@service_manual_price, @reorder_level, @product_code";
+                    Query += "@service_manual_price, @reorder_level, @product_code, @service_cloud, @service_duration";
                     Query += ")";
 
                     SqlCommand cmd = new SqlCommand(Query, db.conn);
@@ -648,6 +656,8 @@ namespace SalonDB
                     cmd.Parameters.AddWithValue("@service_manual_price", service_manual_price);
                     cmd.Parameters.AddWithValue("@reorder_level", reorder_level);
                     cmd.Parameters.AddWithValue("@product_code", product_code);
+                    cmd.Parameters.AddWithValue("@service_cloud", (object)Service_cloud ?? DBNull.Value);
+                    cmd.Parameters.AddWithValue("@service_duration", (object)Service_Duration ?? DBNull.Value);
 
                     // Returning from inside the try still runs the finally block, so the
                     // connection is closed.
@@ -722,7 +732,7 @@ namespace SalonDB
                     Query += "item_type = @item_type , ";
                     Query += "service_manual_price = @service_manual_price , ";
                     Query += "reorder_level = @reorder_level , ";
-                    Query += "product_code = @product_code ";
+                    Query += "product_code = @product_code , service_cloud = @service_cloud , service_duration = @service_duration ";
                     Query += "WHERE service_id = @service_id";
                     SqlCommand cmd = new SqlCommand(Query, db.conn);
                     cmd.Parameters.AddWithValue("@service_category_id", service_category_id);
@@ -745,6 +755,8 @@ namespace SalonDB
                     cmd.Parameters.AddWithValue("@service_manual_price", service_manual_price);
                     cmd.Parameters.AddWithValue("@reorder_level", reorder_level);
                     cmd.Parameters.AddWithValue("@product_code", product_code);
+                    cmd.Parameters.AddWithValue("@service_cloud", (object)Service_cloud ?? DBNull.Value);
+                    cmd.Parameters.AddWithValue("@service_duration", (object)Service_Duration ?? DBNull.Value);
                     cmd.Parameters.AddWithValue("@service_id", service_id);
 
                     if (cmd.ExecuteNonQuery() == 0)
@@ -1481,6 +1493,38 @@ namespace SalonDB
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "Get Category Information", MessageBoxButton.OK, MessageBoxImage.Hand);
+            }
+            finally
+            {
+                dbCon.Close();
+            }
+        }
+
+        /// <summary>
+        /// Sends a product's reorder level and current stock to its row in the cloud.
+        /// </summary>
+        public void updateCloudProductReorder(string parReorderLevel, string parInventory, int parServiceID)
+        {
+            SalonDB.Model.MysqlConnection.SetInstanceToNull();
+            SalonDB.Model.MysqlConnection dbCon = SalonDB.Model.MysqlConnection.Instance();
+            dbCon.DatabaseName = "acctname_nailreport";
+
+            try
+            {
+                if (dbCon.IsConnect())
+                {
+                    MySql.Data.MySqlClient.MySqlCommand cmd = new MySql.Data.MySqlClient.MySqlCommand(
+                        "UPDATE Services SET ReorderLevel = @reorder_level, Inventory = @inventory WHERE Service_ID = @service_id And StoreCode = @store_code", dbCon.Connection);
+                    cmd.Parameters.AddWithValue("@reorder_level", parReorderLevel);
+                    cmd.Parameters.AddWithValue("@inventory", parInventory);
+                    cmd.Parameters.AddWithValue("@service_id", parServiceID);
+                    cmd.Parameters.AddWithValue("@store_code", Global.HostStoreCode);
+                    cmd.ExecuteNonQuery();
+                }
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.Message, "updateCloudProductReorder", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
             finally
             {

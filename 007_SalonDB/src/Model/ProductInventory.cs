@@ -387,6 +387,33 @@ namespace SalonDB.Model
             return Result;
         }
 
+        /// <summary>
+        /// The stock after the latest movement of this service's product; 0 when it has none.
+        /// </summary>
+        public long GetCurrentInventoryServeID(int parServiceID)
+        {
+            DB MyDB = new DB();
+            try
+            {
+                if (MyDB.DbConnect() == true)
+                {
+                    MyDB.DbOpen();
+                    SqlCommand MyCmd = new SqlCommand(Service.QueryGetCurrentInventory, MyDB.conn);
+                    MyCmd.Parameters.AddWithValue("@SERVICEID", parServiceID);
+                    using (SqlDataReader MyRs = MyCmd.ExecuteReader())
+                    {
+                        if (MyRs.Read())
+                            return Convert.ToInt64(MyRs["qty_after"]);
+                    }
+                }
+            }
+            finally
+            {
+                MyDB.DbClose();
+            }
+            return 0;
+        }
+
         //CURRENT INVENTORY
         public int GetCurrentInventory(string parProductCode)
         {
