@@ -381,9 +381,6 @@ namespace SalonDB
         /// needs to allow for null.
         /// </summary>
         public static string UseCloudingReport;
-        // "1" when gift cards bought on the web (the cloud's e-gift orders) are used here.
-        public static string UseEgiftCard;
-        public static string CustomerPictureFolder = string.Empty;
         public static int LineDisplayTime;
         public static int LineDisplayBlinkTime;
         public static string UseLineDisplay = string.Empty;

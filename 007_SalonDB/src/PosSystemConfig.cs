@@ -87,7 +87,6 @@ namespace SalonDB
         public string view_appoint_hours;
         public string check_control_employee;
         public string reward_card_name;
-        public int reward_expire_years;
         public string check_reward_card;
         public string check_reward_card_pin_accu;
         public string check_reward_card_pin_pay;
@@ -207,9 +206,6 @@ namespace SalonDB
                                 break;
                             case "reward_card_name":
                                 reward_card_name = dbReader["system_configure_value"].ToString();
-                                break;
-                            case "reward_expire_years":
-                                reward_expire_years = Convert.ToInt32(dbReader["system_configure_value"]);
                                 break;
                             case "check_reward_card":
                                 check_reward_card = dbReader["system_configure_value"].ToString();
@@ -583,8 +579,6 @@ namespace SalonDB
                         sql = "UPDATE systems SET system_configure_value = '" + SqlText(reward_card_name) + "' "
                             + "WHERE system_configure_name = 'reward_card_name'";
                         db.DbCommand(sql);
-                        db.DbCommand("UPDATE systems SET system_configure_value = @value WHERE system_configure_name = 'reward_expire_years'",
-                            new SqlParameter("@value", reward_expire_years.ToString()));
                         sql = "UPDATE systems SET system_configure_value = '" + SqlText(check_reward_card) + "' "
                             + "WHERE system_configure_name = 'check_reward_card'";
                         db.DbCommand(sql);
@@ -841,7 +835,6 @@ namespace SalonDB
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "service_tax_rate", "8.875")) return false;
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "product_tax_rate", "8.875")) return false;
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "reward_card_name", "REWARD")) return false;
-                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "reward_expire_years", "1")) return false;
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "saved_point_rate", "10")) return false;
 
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Smtp", "smtp.gmail.com")) return false;
