@@ -411,6 +411,7 @@ namespace SalonDB
         public static string AutoSalesEmailReport = "0";
         public static string AutoSalesEmailAddress = "";
         public static string AutoSalesEmailTime = "";
+        public static string AutoSalesEmailSentDate = "";
         public static bool AutomaticBatch = false;
         public static string BatchTime = "11:00 PM";
         public static string LastBatchDateTime = "";
@@ -504,7 +505,7 @@ namespace SalonDB
         #region eViewType
         public enum eViewType
         {
-            Day, Week
+            Day, Week, DAY = Day, WEEK = Week
         };
         #endregion
         public static string StyleCategory = "NewGlassButton";
