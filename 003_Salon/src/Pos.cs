@@ -26,6 +26,7 @@ namespace Salon {
         public List<Appointment> appointmentList = new List<Appointment>();
         public List<Service> serviceList = new List<Service>();
         public List<GiftCard> giftcardList = new List<GiftCard>();
+        public List<GiftCardWeborder> eGiftcardList = new List<GiftCardWeborder>();
         public List<GiftCardHistory> giftcardhistoryList = new List<GiftCardHistory>();
         public List<EmployeeService> employeeServiceList= new List<EmployeeService>();
         public List<RewardCard> rewardcardList = new List<RewardCard>();

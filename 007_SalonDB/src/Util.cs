@@ -27,6 +27,39 @@ namespace SalonDB
         }
 
         /// <summary>
+        /// True when the text is one or more digits, such as an ID or a numeric password.
+        /// </summary>
+        public static bool checkNumericNumber(string text)
+        {
+            return System.Text.RegularExpressions.Regex.IsMatch(text ?? "", @"^[0-9]+$");
+        }
+
+        /// <summary>
+        /// True for a person's name: letters of any script (Hangul included), spaces, and . ' -.
+        /// </summary>
+        public static bool checkKoreanName(string name)
+        {
+            return System.Text.RegularExpressions.Regex.IsMatch(name ?? "", @"^\p{L}[\p{L} .'-]*$");
+        }
+
+        /// <summary>
+        /// True for a 10-digit phone number, written with or without ( ) - . and spaces, such as
+        /// "(212) 555-0100" or "212.555.0100".
+        /// </summary>
+        public static bool checkPhoneNumber(string phoneNumber)
+        {
+            return System.Text.RegularExpressions.Regex.IsMatch(phoneNumber ?? "", @"^[0-9() .-]+$") && getPhoneNumber(phoneNumber).Length == 10;
+        }
+
+        /// <summary>
+        /// The digits of a phone number, as it is stored: "(212) 555-0100" gives "2125550100".
+        /// </summary>
+        public static string getPhoneNumber(string phoneNumber)
+        {
+            return System.Text.RegularExpressions.Regex.Replace(phoneNumber ?? "", "[^0-9]", "");
+        }
+
+        /// <summary>
         /// Ends every running process with this name (no ".exe").
         /// </summary>
         public static void KillProcess(string processName)
