@@ -92,6 +92,12 @@ namespace SalonDB
             set { company_fax = value; }
         }
 
+        public string Company_website { get; set; } = "";
+        /// <summary>
+        /// "1" lets appointments run past business hours, "0" keeps them inside.
+        /// </summary>
+        public string Company_allow_beyond_hours { get; set; } = "1";
+
         decimal company_point_ratio;
         public decimal Company_point_ratio
         {
@@ -361,6 +367,12 @@ namespace SalonDB
                             case "company_fax":
                                 company_fax = reader["company_info_value"].ToString();
                                 break;
+                            case "company_website":
+                                Company_website = reader["company_info_value"].ToString();
+                                break;
+                            case "company_allow_beyond_hours":
+                                Company_allow_beyond_hours = reader["company_info_value"].ToString();
+                                break;
                             case "company_point_ratio":
                                 // Convert.ToDecimal parses with the current culture. A value it
                                 // cannot parse throws, which stops the loop: later rows stay
@@ -560,6 +572,10 @@ namespace SalonDB
 
                         sqlQuery = "UPDATE company SET company_info_value = '" + SqlText(company_fax) + "' WHERE company_info_name = 'company_fax'";
                         db.DbCommand(sqlQuery);
+
+                        sqlQuery = "UPDATE company SET company_info_value = @value WHERE company_info_name = @name";
+                        db.DbCommand(sqlQuery, new SqlParameter("@value", Company_website ?? ""), new SqlParameter("@name", "company_website"));
+                        db.DbCommand(sqlQuery, new SqlParameter("@value", Company_allow_beyond_hours ?? "1"), new SqlParameter("@name", "company_allow_beyond_hours"));
 
                         sqlQuery = "UPDATE company SET company_info_value = '" + SqlText(company_email) + "' WHERE company_info_name = 'company_email'";
                         db.DbCommand(sqlQuery);
@@ -825,6 +841,12 @@ namespace SalonDB
                     return false;
 
                 if (!manager.InsertNewCompanyRecordToDB("Company", "company_fax", ""))
+                    return false;
+
+                if (!manager.InsertNewCompanyRecordToDB("Company", "company_website", ""))
+                    return false;
+
+                if (!manager.InsertNewCompanyRecordToDB("Company", "company_allow_beyond_hours", "1"))
                     return false;
 
                 // The default ratio is 1.00. It is read back with Convert.ToDecimal.

@@ -59,6 +59,14 @@ namespace SalonDB
         }
 
         /// <summary>
+        /// An OK-only message with a title and no icon.
+        /// </summary>
+        public static MessageBoxResult Show(string message, string title)
+        {
+            return Show(message, title, MessageBoxButton.OK, MessageBoxImage.None);
+        }
+
+        /// <summary>
         /// Shortcut for an OK-only message with no title and no icon. The result is OK or None.
         /// </summary>
         public static MessageBoxResult Show(string message)

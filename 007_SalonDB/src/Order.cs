@@ -1564,6 +1564,46 @@ namespace SalonDB
         }
 
         /// <summary>
+        /// As GetTop10Orders, over the last year when parUseOneYear is set and over the last six
+        /// months when it is not; a last-visit range, when given (parFrom is not MinValue), also
+        /// bounds the payment dates.
+        /// </summary>
+        public void GetTop10Orders(Dictionary<int, int> parTop10Customers, bool parUseOneYear, DateTime parFrom, DateTime parTo)
+        {
+            parTop10Customers.Clear();
+            String queryString = " Select Top(10) Customer_ID, Sum(Order_Total) as SalesOrder From Orders " +
+                                 "Where  datetime_payment > " + (parUseOneYear ? "DATEADD(year,-1,GETDATE())" : "DATEADD(month,-6,GETDATE())") + " and Customer_ID <> 0 " +
+                                 (parFrom == DateTime.MinValue ? "" : "and datetime_payment >= @from and datetime_payment <= @to ") +
+                                 " Group By Customer_ID";
+
+            DB myDB = new DB();
+            try
+            {
+                if (myDB.DbConnect())
+                {
+                    myDB.DbOpen();
+
+                    myDB.DbCommand(queryString, new SqlParameter("@from", parFrom), new SqlParameter("@to", parTo));
+                    SqlDataReader dataReader = myDB.DbExecuteReader();
+
+                    while (dataReader.Read())
+                    {
+                        parTop10Customers.Add(Convert.ToInt32(dataReader["Customer_ID"]), Convert.ToInt32(dataReader["SalesOrder"]));
+                    }
+                    dataReader.Close();
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message + "\r\n\r\n" + queryString, "GetTop10Orders", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+            finally
+            {
+                myDB.DbClose();
+            }
+        }
+
+        /// <summary>
         /// Fills the dictionary with customer id mapped to whole-dollar sales. It is cleared first,
         /// so on a connection failure or an error the caller gets an empty or partly filled
         /// dictionary. Errors are shown in a message box and nothing is thrown.
@@ -2826,6 +2866,32 @@ namespace SalonDB
             }
 
             return resultValue;
+        }
+
+        /// <summary>
+        /// Deletes every order, order detail and payment, and starts the order numbers again so
+        /// that the next order gets parInvoiceNo.
+        /// </summary>
+        public void InitOrderTBID(string parInvoiceNo)
+        {
+            DB db = new DB();
+            try
+            {
+                if (db.DbConnect())
+                {
+                    db.DbOpen();
+                    db.DbCommand("TRUNCATE TABLE order_details; TRUNCATE TABLE payments; TRUNCATE TABLE orders; "
+                        + "DBCC CHECKIDENT ('orders', RESEED, @invoiceNo)", new SqlParameter("@invoiceNo", Convert.ToInt64(parInvoiceNo)));
+                }
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.Message, "Error : InitOrderTBID", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+            finally
+            {
+                db.DbClose();
+            }
         }
 
         /// <summary>

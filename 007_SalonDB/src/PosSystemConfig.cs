@@ -146,6 +146,33 @@ namespace SalonDB
                 new SqlParameter("@value", Convert.ToString(value)), new SqlParameter("@name", name));
         }
 
+        /// <summary>
+        /// Tells the cloud report database whether the store with this code uses it ("1") or no
+        /// longer does ("0"). Without a cloud connection nothing is written.
+        /// </summary>
+        public void updateStoreConnectStatus(string parStoreCode, string parStatus)
+        {
+            SalonDB.Model.MysqlConnection.SetInstanceToNull();
+            SalonDB.Model.MysqlConnection dbCon = SalonDB.Model.MysqlConnection.Instance();
+            dbCon.DatabaseName = "evsarel_nailreport";
+            try
+            {
+                if (dbCon.IsConnect())
+                {
+                    MySql.Data.MySqlClient.MySqlCommand cmd = new MySql.Data.MySqlClient.MySqlCommand(
+                        "UPDATE Stores SET ConnectStatus = @status WHERE StoreCode = @storeCode", dbCon.Connection);
+                    cmd.Parameters.AddWithValue("@status", parStatus);
+                    cmd.Parameters.AddWithValue("@storeCode", parStoreCode);
+                    cmd.ExecuteNonQuery();
+                    dbCon.Close();
+                }
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.Message, "Error : updateStoreConnectStatus", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+        }
+
         // 2. Create : 시스템 설정 정보 읽어오기
         public bool GetPosInfoDB()
         {

@@ -67,6 +67,10 @@ namespace SalonDB
         public int ServiceTemp_id { get { return serviceTemp_id; } set { serviceTemp_id = value; } }      //DBType=Temp ID used in Pull
 
         public int Cloud_id { get { return cloud_id; } set { cloud_id = value; } }
+        /// <summary>
+        /// "Y" when the service is sent to the cloud report, "N" when it is not.
+        /// </summary>
+        public string Service_cloud { get; set; } = "N";
 
 
         public int Service_Id
@@ -214,6 +218,7 @@ namespace SalonDB
                 Query += ", service_point_from varchar(50) ";
                 Query += ", service_point_rate_or_amount decimal(10, 2) ";
                 Query += ", service_manual_price varchar(3) ";
+                Query += ", service_cloud char(1) ";
 
                 DBManager db = new DBManager();
                 if (!db.CreateTableInDB("Services", Query))
@@ -392,6 +397,10 @@ namespace SalonDB
                         if (reader["reorder_level"] != DBNull.Value)
                         {
                             reorder_level = Convert.ToInt32(reader["reorder_level"]);
+                        }
+                        if (reader["service_cloud"] != DBNull.Value)
+                        {
+                            Service_cloud = reader["service_cloud"].ToString();
                         }
                         if (reader["product_code"] != DBNull.Value)
                         {
@@ -1010,6 +1019,30 @@ namespace SalonDB
         }
 
         // Cloud
+
+        /// <summary>
+        /// Sets the cloud flag ("Y" or "N") of every service in the local database.
+        /// </summary>
+        public void updateCloudOptionsForServices(string parCloud)
+        {
+            DB db = new DB();
+            try
+            {
+                if (db.DbConnect())
+                {
+                    db.DbOpen();
+                    db.DbCommand("UPDATE services SET service_cloud = @cloud", new SqlParameter("@cloud", parCloud));
+                }
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.Message, "Error : updateCloudOptionsForServices", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+            finally
+            {
+                db.DbClose();
+            }
+        }
 
         public void deleteServiceToCloud(int parService_ID)
         {

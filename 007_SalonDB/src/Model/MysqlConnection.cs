@@ -86,6 +86,33 @@ namespace SalonDB.Model
         }
 
         /// <summary>
+        /// Why the last test connection failed.
+        /// </summary>
+        public string ErrorMessage { get; private set; } = string.Empty;
+
+        /// <summary>
+        /// Tests a connection to the given host with the given user and the saved passcode, before
+        /// they are saved; the test connection is closed again. On failure ErrorMessage tells why.
+        /// </summary>
+        public bool IsConnect(string host, string user)
+        {
+            try
+            {
+                string connstring = string.Format("Server=" + host + "; database={0}; UID=" + user + "; password =" + Global.HostPasscode, databaseName);
+                using (MySqlConnection test = new MySqlConnection(connstring))
+                {
+                    test.Open();
+                }
+                return true;
+            }
+            catch (Exception e)
+            {
+                ErrorMessage = e.Message;
+                return false;
+            }
+        }
+
+        /// <summary>
         /// Close connection
         /// </summary>
         public void Close()
