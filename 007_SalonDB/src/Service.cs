@@ -1023,6 +1023,30 @@ namespace SalonDB
 
         // Cloud
 
+        /// <summary>
+        /// Sets the cloud flag ("Y" or "N") of every service in the local database.
+        /// </summary>
+        public void updateCloudOptionsForServices(string parCloud)
+        {
+            DB db = new DB();
+            try
+            {
+                if (db.DbConnect())
+                {
+                    db.DbOpen();
+                    db.DbCommand("UPDATE services SET service_cloud = @cloud", new SqlParameter("@cloud", parCloud));
+                }
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.Message, "Error : updateCloudOptionsForServices", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+            finally
+            {
+                db.DbClose();
+            }
+        }
+
         public void deleteServiceToCloud(int parService_ID)
         {
             SalonDB.Model.MysqlConnection.SetInstanceToNull();
