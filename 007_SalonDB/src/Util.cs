@@ -60,6 +60,75 @@ namespace SalonDB
         }
 
         /// <summary>
+        /// True for an amount of money: digits with at most two decimals, such as "12", "12.5"
+        /// or "$1,234.50".
+        /// </summary>
+        public static bool checkCurrencyNumber(string text)
+        {
+            return System.Text.RegularExpressions.Regex.IsMatch(text ?? "", @"^\$?(?=[0-9.])[0-9,]*(\.[0-9]{0,2})?$");
+        }
+
+        /// <summary>
+        /// True when the text holds only what an amount box may show: digits, "." "," "$" and
+        /// spaces.
+        /// </summary>
+        public static bool isAllowedChar(string text)
+        {
+            return System.Text.RegularExpressions.Regex.IsMatch(text ?? "", @"^[0-9.,$ ]*$");
+        }
+
+        /// <summary>
+        /// The digits and decimal point of the text: "$1,234.50" gives "1234.50", "1234-5678"
+        /// gives "12345678".
+        /// </summary>
+        public static string getNumeric(string text)
+        {
+            return System.Text.RegularExpressions.Regex.Replace(text ?? "", "[^0-9.]", "");
+        }
+
+        /// <summary>
+        /// Rounds through decimal, so an amount such as 12.345, which a double holds as
+        /// 12.34499..., still rounds as written: 12.35 away from zero.
+        /// </summary>
+        public static double MyRound(double value, int digits, MidpointRounding mode)
+        {
+            return (double)Math.Round((decimal)value, digits, mode);
+        }
+
+        /// <summary>
+        /// An amount rounded to cents, halves away from zero.
+        /// </summary>
+        public static double roundBalance(double amount)
+        {
+            return MyRound(amount, 2, MidpointRounding.AwayFromZero);
+        }
+
+        /// <summary>
+        /// The tax on one line: its amount at a rate in percent, rounded to cents. 40.00 at 8
+        /// gives 3.20.
+        /// </summary>
+        public static double calTax(double amount, double ratePercent)
+        {
+            return roundBalance(amount * ratePercent / 100);
+        }
+
+        /// <summary>
+        /// The total due: balance plus tax, in cents.
+        /// </summary>
+        public static double calTotal(double balance, double tax)
+        {
+            return roundBalance(balance + tax);
+        }
+
+        /// <summary>
+        /// Midnight of the Sunday that starts the week of the given day.
+        /// </summary>
+        public static DateTime StartOfWeek(DateTime day)
+        {
+            return day.Date.AddDays(-(int)day.DayOfWeek);
+        }
+
+        /// <summary>
         /// Ends every running process with this name (no ".exe").
         /// </summary>
         public static void KillProcess(string processName)
