@@ -1,6 +1,5 @@
 namespace Salon
 {
-    using Salon.View_Model;
     using SalonDB;
     using System;
     using System.Collections.Generic;
