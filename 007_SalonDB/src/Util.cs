@@ -27,6 +27,39 @@ namespace SalonDB
         }
 
         /// <summary>
+        /// True when the text is one or more digits, such as an ID or a numeric password.
+        /// </summary>
+        public static bool checkNumericNumber(string text)
+        {
+            return System.Text.RegularExpressions.Regex.IsMatch(text ?? "", @"^[0-9]+$");
+        }
+
+        /// <summary>
+        /// True for a person's name: letters of any script (Hangul included), spaces, and . ' -.
+        /// </summary>
+        public static bool checkKoreanName(string name)
+        {
+            return System.Text.RegularExpressions.Regex.IsMatch(name ?? "", @"^\p{L}[\p{L} .'-]*$");
+        }
+
+        /// <summary>
+        /// True for a 10-digit phone number, written with or without ( ) - . and spaces, such as
+        /// "(212) 555-0100" or "212.555.0100".
+        /// </summary>
+        public static bool checkPhoneNumber(string phoneNumber)
+        {
+            return System.Text.RegularExpressions.Regex.IsMatch(phoneNumber ?? "", @"^[0-9() .-]+$") && getPhoneNumber(phoneNumber).Length == 10;
+        }
+
+        /// <summary>
+        /// The digits of a phone number, as it is stored: "(212) 555-0100" gives "2125550100".
+        /// </summary>
+        public static string getPhoneNumber(string phoneNumber)
+        {
+            return System.Text.RegularExpressions.Regex.Replace(phoneNumber ?? "", "[^0-9]", "");
+        }
+
+        /// <summary>
         /// Ends every running process with this name (no ".exe").
         /// </summary>
         public static void KillProcess(string processName)
@@ -43,6 +76,26 @@ namespace SalonDB
         public static string GetCurrentProgramDirectoryPath()
         {
             return AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/');
+        }
+
+        /// <summary>
+        /// Appends the message to the day's log file, as ActivationDB.Log writes it.
+        /// </summary>
+        public static void writeLogToFile(string message)
+        {
+            ActivationDB.Log.Write(ActivationDB.Log.FileName, message);
+        }
+
+        /// <summary>
+        /// Sends a test message through the saved SMTP account to the sales-report address. False
+        /// when it could not be sent.
+        /// </summary>
+        public static bool sendEmail()
+        {
+            Email email = new Email(PosSystemConfig.SmtpId, PosSystemConfig.SmtpPwd, PosSystemConfig.Smtp,
+                Global.AutoSalesEmailAddress, PosSystemConfig.SmtpSender, "Test Email", "Test Email",
+                Convert.ToInt32(PosSystemConfig.SmtpPort), PosSystemConfig.SmtpSsl == "Yes");
+            return email.SendEmail();
         }
 
         /// <summary>
