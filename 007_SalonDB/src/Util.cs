@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Windows;
+using System.Windows.Media;
 using Microsoft.Win32;
 
 namespace SalonDB
@@ -153,6 +157,79 @@ namespace SalonDB
         public static void writeLogToFile(string message)
         {
             ActivationDB.Log.Write(ActivationDB.Log.FileName, message);
+        }
+
+        /// <summary>
+        /// Logs an error caught by the caller, under its title, to the day's log file.
+        /// </summary>
+        public static void TraceErrMsg(Exception ex, string title)
+        {
+            Trace.WriteLine(title + " : " + ex);
+            writeLogToFile(title + " : " + ex.Message);
+        }
+
+        /// <summary>
+        /// Appends a time-stamped line to the named file in the program's folder.
+        /// </summary>
+        public static void logMessageToFile(string fileName, string message)
+        {
+            try
+            {
+                File.AppendAllText(Path.Combine(GetCurrentProgramDirectoryPath(), fileName),
+                    string.Format("{0:G} : {1}{2}", DateTime.Now, message, Environment.NewLine));
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>
+        /// The rows of a table, for LINQ; none for a null table.
+        /// </summary>
+        public static IEnumerable<DataRow> getRows(DataTable table)
+        {
+            return table == null ? Enumerable.Empty<DataRow>() : table.Rows.Cast<DataRow>();
+        }
+
+        /// <summary>
+        /// The salon's details from the company record, one per line: 0 corporation name, 1
+        /// name, 2 phone, 3 address, 4 city, 5 state, 6 zip code. Empty when it cannot be read.
+        /// </summary>
+        public static string updateBusinessInfo()
+        {
+            Company company = new Company();
+            if (!company.GetCompanyInfo())
+            {
+                return string.Empty;
+            }
+            return string.Join("\n", company.Company_corporation_name, company.Company_name, company.Company_phone,
+                company.Company_address1, company.Company_city, company.Company_state, company.Company_zip);
+        }
+
+        /// <summary>
+        /// True when a window of type T is open; with a name, only one of that name counts.
+        /// </summary>
+        public static bool IsWindowOpen<T>(string name = "") where T : Window
+        {
+            return Application.Current.Windows.OfType<T>().Any(w => string.IsNullOrEmpty(name) || w.Name.Equals(name));
+        }
+
+        /// <summary>
+        /// The first element of type T inside the visual tree of parent, searched depth first;
+        /// null when there is none.
+        /// </summary>
+        public static T GetVisualChild<T>(Visual parent) where T : Visual
+        {
+            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
+            {
+                Visual child = (Visual)VisualTreeHelper.GetChild(parent, i);
+                T found = child as T ?? GetVisualChild<T>(child);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
         }
 
         /// <summary>
