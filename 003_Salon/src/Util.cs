@@ -1,10 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Data;
-using System.Linq;
-using System.Windows;
-using SalonDB;
-
 namespace Salon
 {
     /// <summary>
@@ -24,29 +17,6 @@ namespace Salon
             card.Track1Data = pos.MSR.track1Data;
             card.Track2Data = pos.MSR.track2Data;
             card.Track3Data = pos.MSR.track3Data;
-        }
-
-        /// <summary>
-        /// True when a window of type T is open in this program; with a name given, only a window
-        /// of that Name counts.
-        /// </summary>
-        public static bool IsWindowOpen<T>(string name = "") where T : Window
-        {
-            return Application.Current.Windows.OfType<T>().Any(w => string.IsNullOrEmpty(name) || w.Name == name);
-        }
-
-        public static IEnumerable<DataRow> getRows(DataTable table)
-        {
-            return table.Rows.Cast<DataRow>();
-        }
-
-        /// <summary>
-        /// Writes the error to the trace log and shows its message under the caption given.
-        /// </summary>
-        public static void TraceErrMsg(Exception ex, string caption = "Error")
-        {
-            System.Diagnostics.Trace.WriteLine(caption + " : " + ex);
-            MyMessageBox.Show(ex.Message, caption, MessageBoxButton.OK, MessageBoxImage.Error);
         }
     }
 }
