@@ -2915,7 +2915,7 @@ namespace Salon
 
                         // CAPTURED, APPROVED, VOIDED and PROCESSED go on to save the sale. Every
                         // other result returns before anything is written.
-                        switch (pccharge.StartPCCharge(PCCharge.TRANSACTION.SALES))
+                        switch (pccharge.StartPCCharge(PCCharge.TRANSACTION.SALE))
                         {
                             case PCCharge.PCResult.CAPTURED:
                                 t.Abort();
@@ -2936,14 +2936,14 @@ namespace Salon
                                 Activate();
                                 MyMessageBox.Show("Processed Complete!");
                                 break;
-                            case PCCharge.PCResult.CARDERROR:
+                            case PCCharge.PCResult.NOT_CAPTURED:
                                 t.Abort();
                                 Activate();
                                 MyMessageBox.Show("Card Error. Please check if the credit card number is correct.",
                                     "PCCharge Server", MessageBoxButton.OK, MessageBoxImage.Hand);
                                 return;
 
-                            case PCCharge.PCResult.DECLINED:
+                            case PCCharge.PCResult.NOT_APPROVED:
                                 t.Abort();
                                 Activate();
                                 MyMessageBox.Show("Declined.");
@@ -2960,7 +2960,7 @@ namespace Salon
                                 return;
 
 
-                            case PCCharge.PCResult.SERVER_NOT_FOUND:
+                            case PCCharge.PCResult.NOT_RUN_SERVER:
                                 t.Abort();
                                 Activate();
                                 MyMessageBox.Show("PcCharge must be running to swipe a card.", "PCCharge Server", MessageBoxButton.OK, MessageBoxImage.Hand);

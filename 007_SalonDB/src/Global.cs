@@ -451,6 +451,8 @@ namespace SalonDB
         /// How long the completion message stays on the display.
         /// </summary>
         public static int LINEDISPLAY_COMPLETE_TIME = 3000;
+        /// <summary>The on-screen keyboard mode that asks for a discount amount.</summary>
+        public const int KEYBOARD_OPTION_89 = 89;
         public static string LINEDISPLAY_COMPLETE_MSG0 = string.Empty;
         public static string LINEDISPLAY_COMPLETE_MSG1 = string.Empty;
         #endregion
@@ -497,7 +499,7 @@ namespace SalonDB
             /// <summary>
             /// The explicit values keep these codes fixed if members are reordered.
             /// </summary>
-            SUCCESS = 0, FAIL = 1 , ERROR_PRINTING = 2
+            SUCCESS = 0, FAIL = 1 , ERROR_PRINTING = 2, FAIL_ETC = 3, FAIL_ORDERING = 4
         }
 
         #endregion

@@ -296,6 +296,11 @@ namespace SalonDB
             get { return card_auth_code; }
             set { card_auth_code = value; }
         }
+        /// <summary>Zeropay card surcharge of the order, stored in order_zeropay.</summary>
+        public double Order_zeropay { get; set; }
+        /// <summary>Zeropay cash discount and a partly approved card deposit, kept for the receipt.</summary>
+        public double Order_zeropayCashDC { get; set; }
+        public double PartialApprovedDeposit { get; set; }
 
         private String card_troutd;
         public String Card_troutd
@@ -802,6 +807,7 @@ namespace SalonDB
                         {
                             this.tax_rate_product = Convert.ToDouble(dataReader["tax_rate_product"]);
                         }
+                        this.Order_zeropay = dataReader["order_zeropay"] != System.DBNull.Value ? Convert.ToDouble(dataReader["order_zeropay"]) : 0;
                         if (dataReader["card_type"] != System.DBNull.Value)
                         {
                             this.card_type = dataReader["card_type"].ToString();
@@ -911,6 +917,7 @@ namespace SalonDB
                             payment_method_savedpoint = this.payment_method_savedpoint,
                             tax_rate_service = this.tax_rate_service,
                             tax_rate_product = this.tax_rate_product,
+                            Order_zeropay = this.Order_zeropay,
                             
                             card_type = this.card_type,
                             card_last_code = this.card_last_code,
@@ -2065,6 +2072,7 @@ namespace SalonDB
                     {
                         queryString += ", tax_rate_product";
                     }
+                    queryString += ", order_zeropay";
                     if (this.card_type != null)
                     {
                         queryString += ", card_type";
@@ -2265,6 +2273,7 @@ namespace SalonDB
                     {
                         queryString += ", @tax_rate_product";
                     }
+                    queryString += ", @order_zeropay";
                     if (this.card_type != null)
                     {
                         queryString += ", @card_type";
@@ -2386,6 +2395,7 @@ namespace SalonDB
                     sqlCommand.Parameters.AddWithValue("@payment_method_savedpoint", this.payment_method_savedpoint);
                     sqlCommand.Parameters.AddWithValue("@tax_rate_service", this.tax_rate_service);
                     sqlCommand.Parameters.AddWithValue("@tax_rate_product", this.tax_rate_product);
+                    sqlCommand.Parameters.AddWithValue("@order_zeropay", this.Order_zeropay);
                     if (this.card_type != null)
                     {
                         sqlCommand.Parameters.AddWithValue("@card_type", this.card_type);
@@ -2895,6 +2905,32 @@ namespace SalonDB
         }
 
         /// <summary>
+        /// Links the card terminal rows of this sale, saved before the order existed, to its order
+        /// number: the unbatched CCTransactions rows with the order's auth code.
+        /// </summary>
+        public void updateInvoiceNoInCCTrTB()
+        {
+            DB db = new DB();
+            try
+            {
+                if (db.DbConnect())
+                {
+                    db.DbOpen();
+                    db.DbCommand("UPDATE CCTransactions SET InvoiceNos = @invoiceNo WHERE AuthCode = @authCode AND BatchNum = '-1'",
+                        new SqlParameter("@invoiceNo", this.order_id.ToString()), new SqlParameter("@authCode", this.card_auth_code ?? string.Empty));
+                }
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.Message, "Error : updateInvoiceNoInCCTrTB", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+            finally
+            {
+                db.DbClose();
+            }
+        }
+
+        /// <summary>
         /// Builds the column definitions for the orders table. Column names here must match the
         /// names the readers look up and the writers set. Renaming one side without the other
         /// breaks every load.
@@ -2950,6 +2986,7 @@ namespace SalonDB
                     // the rounding happens in the database, not here.
                     queryString += ", tax_rate_service decimal(18, 2)   ";
                     queryString += ", tax_rate_product  decimal(18, 2)  ";
+                    queryString += ", order_zeropay decimal(18, 2)  ";
                     // Points are decimal(10,2), so the largest value the column can hold is
                     // 99,999,999.99.
                     queryString += ", saving_point decimal(10, 2)   ";
