@@ -38,6 +38,8 @@ namespace Salon {
         public Company company = new Company();
 
         public List<InvoiceHold> invoiceHoldList = new List<InvoiceHold>();
+        /// <summary>The card deposit of a sale that the terminal approved only in part.</summary>
+        public double prepaidDeposit;
         #endregion
 
         #region initialize
