@@ -41,7 +41,7 @@ namespace Salon.Tests
             string data = request.ByteToStr(request.GetData());
             Assert.Equal(Packet.eCmd.RegisterRequest, new Packet().GetCmd(request.GetCmd()));
             Assert.Equal("SN;CPU;MB;MAC", data);
-            Assert.Equal(data.Length, Util.ConvertHexToDecimal(request.GetLength()));
+            Assert.Equal(data.Length, ActivationDB.Util.ConvertHexToDecimal(request.GetLength()));
             Assert.Equal(CheckSum.CalculateChecksum(data), request.ByteToStr(request.GetCheckSum()));
 
             Assert.True(server.SendMessage(request, Packet.eCmd.ActivationCode, "CODE"));

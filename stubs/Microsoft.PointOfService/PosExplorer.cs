@@ -1,6 +1,7 @@
-// Stand-in for POS for .NET (Microsoft.PointOfService), the device layer of card readers and
-// receipt printers, which no registry serves. No device is rebuilt: the explorer finds none, so
-// no device object is ever created, and asking for one fails as it does when nothing is attached.
+// Stand-in for POS for .NET (Microsoft.PointOfService), the device layer of card readers, receipt
+// printers, cash drawers and line displays, which no registry serves. No device is rebuilt: the
+// explorer finds none, so no device object is ever created, and asking for one fails as it does
+// when nothing is attached.
 using System;
 
 namespace Microsoft.PointOfService
@@ -9,6 +10,8 @@ namespace Microsoft.PointOfService
     {
         public const string Msr = "Msr";
         public const string PosPrinter = "PosPrinter";
+        public const string CashDrawer = "CashDrawer";
+        public const string LineDisplay = "LineDisplay";
     }
 
     public class DeviceInfo
@@ -136,5 +139,21 @@ namespace Microsoft.PointOfService
         public abstract void CutPaper(int percentage);
         public abstract void ClearOutput();
         public abstract void SetBitmap(int bitmapNumber, PrinterStation station, string fileName, int width, int alignment);
+    }
+
+    public abstract class CashDrawer : PosCommon
+    {
+        public abstract void OpenDrawer();
+    }
+
+    public enum DisplayTextMode
+    {
+        Normal
+    }
+
+    public abstract class LineDisplay : PosCommon
+    {
+        public abstract void ClearText();
+        public abstract void DisplayTextAt(int row, int column, string data, DisplayTextMode attribute);
     }
 }
