@@ -26,6 +26,7 @@ namespace Salon {
         public List<Appointment> appointmentList = new List<Appointment>();
         public List<Service> serviceList = new List<Service>();
         public List<GiftCard> giftcardList = new List<GiftCard>();
+        public List<GiftCardWeborder> eGiftcardList = new List<GiftCardWeborder>();
         public List<GiftCardHistory> giftcardhistoryList = new List<GiftCardHistory>();
         public List<EmployeeService> employeeServiceList= new List<EmployeeService>();
         public List<RewardCard> rewardcardList = new List<RewardCard>();
@@ -37,6 +38,8 @@ namespace Salon {
         public Company company = new Company();
 
         public List<InvoiceHold> invoiceHoldList = new List<InvoiceHold>();
+        /// <summary>The card deposit of a sale that the terminal approved only in part.</summary>
+        public double prepaidDeposit;
         #endregion
 
         #region initialize

@@ -1321,6 +1321,7 @@ namespace SalonDB
                     return false;
 
                 if (!GiftCardHistory.CreateTable()) return false;
+                if (!GiftCardWeborder.CreateTable()) return false;
 
                 if (!InvoiceHold.CreateTable()) return false;
 
