@@ -27,9 +27,4 @@ namespace CrystalDecisions.CrystalReports.Engine
         {
         }
     }
-
-    /// <summary>The base of a report class compiled together with its report file.</summary>
-    public class ReportClass : ReportDocument
-    {
-    }
 }

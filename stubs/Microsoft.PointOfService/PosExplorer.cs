@@ -9,6 +9,8 @@ namespace Microsoft.PointOfService
     {
         public const string Msr = "Msr";
         public const string PosPrinter = "PosPrinter";
+        public const string CashDrawer = "CashDrawer";
+        public const string LineDisplay = "LineDisplay";
     }
 
     public class DeviceInfo
@@ -136,5 +138,21 @@ namespace Microsoft.PointOfService
         public abstract void CutPaper(int percentage);
         public abstract void ClearOutput();
         public abstract void SetBitmap(int bitmapNumber, PrinterStation station, string fileName, int width, int alignment);
+    }
+
+    public abstract class CashDrawer : PosCommon
+    {
+        public abstract void OpenDrawer();
+    }
+
+    public enum DisplayTextMode
+    {
+        Normal
+    }
+
+    public abstract class LineDisplay : PosCommon
+    {
+        public abstract void ClearText();
+        public abstract void DisplayTextAt(int row, int column, string data, DisplayTextMode attribute);
     }
 }

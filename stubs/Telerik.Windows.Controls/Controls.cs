@@ -35,10 +35,15 @@ namespace Telerik.Windows.Controls
             SelectedDatesChanged += (sender, e) => SelectionChanged?.Invoke(this, e);
         }
 
+        /// <summary>Single is the WPF calendar's own single-date selection, its default.</summary>
+        public static readonly new DependencyProperty SelectionModeProperty = DependencyProperty.Register(
+            "SelectionMode", typeof(Calendar.DateSelectionMode), typeof(RadCalendar),
+            new PropertyMetadata(Calendar.DateSelectionMode.Single));
+
         public new Calendar.DateSelectionMode SelectionMode
         {
-            get { return Calendar.DateSelectionMode.Single; }
-            set { base.SelectionMode = CalendarSelectionMode.SingleDate; }
+            get { return (Calendar.DateSelectionMode)GetValue(SelectionModeProperty); }
+            set { SetValue(SelectionModeProperty, value); }
         }
     }
 
