@@ -1,6 +1,7 @@
-// Stand-in for POS for .NET (Microsoft.PointOfService), the device layer of card readers and
-// receipt printers, which no registry serves. No device is rebuilt: the explorer finds none, so
-// no device object is ever created, and asking for one fails as it does when nothing is attached.
+// Stand-in for POS for .NET (Microsoft.PointOfService), the device layer of card readers, receipt
+// printers, cash drawers and line displays, which no registry serves. No device is rebuilt: the
+// explorer finds none, so no device object is ever created, and asking for one fails as it does
+// when nothing is attached.
 using System;
 
 namespace Microsoft.PointOfService
