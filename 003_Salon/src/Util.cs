@@ -6,6 +6,23 @@ namespace Salon
     /// </summary>
     public class Util : SalonDB.Util
     {
+        /// <summary>
+        /// Thread body that shows the progress window modally while a card transaction runs; the
+        /// thread must be STA. An interrupt closes the window.
+        /// </summary>
+        public static void TreadProcessing()
+        {
+            ProcessbarWindow window = new ProcessbarWindow();
+            try
+            {
+                window.ShowDialog();
+            }
+            catch (System.Threading.ThreadInterruptedException)
+            {
+                window.Close();
+            }
+        }
+
         public static void getCardInfoFromMSR(SalonDB.Card card, Pos pos)
         {
             card.CardAccountNumber = pos.MSR.accountNumber;
