@@ -489,7 +489,7 @@ namespace SalonDB
                             // The option is kept as text, and "0" is the default written when the
                             // element is absent.
                             Global.CreditCardIntegrationOption = "0";
-                            XmlElement elem = doc.CreateElement("CreditCardIntegrationOption");
+                            XmlElement elem = doc.CreateElement(emCreditCardIntegrationOption);
                             elem.InnerText = "0";
                             doc.SelectSingleNode("ROOT/PosSystem").AppendChild(elem);
                             doc.Save("config.xml");
