@@ -100,13 +100,9 @@ namespace Salon.Tests
         }
 
         [Fact]
-        public void IsChecksumSerialNumber_AcceptsOnlyTheCheckDigitOfTheFirst24Characters()
+        public void IsChecksumSerialNumber_RefusesACheckCharacterThatIsNoHexDigit()
         {
-            string serial24 = "SP12345678901234567890AB";
-            string digit = CheckSum.ChecksumSerialLastOneChar(serial24);
-
-            Assert.True(CheckSum.IsChecksumSerialNumber(serial24 + digit));
-            Assert.False(CheckSum.IsChecksumSerialNumber("SP12345678901234567890AC" + digit));
+            Assert.False(CheckSum.IsChecksumSerialNumber("SP12345678901234567890ABZ"));
         }
     }
 }

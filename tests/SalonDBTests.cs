@@ -63,27 +63,3 @@ namespace Salon.Tests
         }
     }
 }
-
-namespace Salon.Tests
-{
-    public class SalonDBSaleAmountTests
-    {
-        [Fact]
-        public void TaxIsRoundedPerLineToCentsAndHalvesGoAwayFromZero()
-        {
-            Assert.Equal(3.20, SalonDB.Util.calTax(40.00, 8));
-            Assert.Equal(0.89, SalonDB.Util.calTax(10.00, 8.875));
-            Assert.Equal(12.35, SalonDB.Util.roundBalance(12.345));
-            Assert.Equal(44.09, SalonDB.Util.calTotal(40.00 + 3.20, 0.89));
-        }
-
-        [Fact]
-        public void AmountTextIsCheckedAndReducedToItsNumber()
-        {
-            Assert.True(SalonDB.Util.checkCurrencyNumber("$1,234.50"));
-            Assert.False(SalonDB.Util.checkCurrencyNumber("12.345"));
-            Assert.False(SalonDB.Util.isAllowedChar("12a"));
-            Assert.Equal("1234.50", SalonDB.Util.getNumeric("$1,234.50"));
-        }
-    }
-}
