@@ -1,6 +1,6 @@
 /*
  * The second (customer facing) screen during a sale: the lines of the open ticket, as
- * SecondDisplayGrid rows, and their total; it follows the ticket as lines are added or removed.
+ * SecondDisplayGrid rows, and their subtotal; it follows the ticket as lines are added or removed.
  */
 using System;
 using System.Collections.ObjectModel;
@@ -68,9 +68,10 @@ namespace Salon
             {
                 Qty = od.Item_qty.ToString(),
                 Description = od.Item_description,
-                Price = string.Format("{0:0.00}", od.Item_price * od.Item_qty)
+                Price = string.Format("{0:0.00}", od.Item_price - od.Discount)
             }).ToList();
-            lTotal.Text = string.Format("Total  $ {0:#,##0.00}", OrderDetailList.Sum(od => od.Item_price * od.Item_qty));
+            // Each line counts once at its price less its discount, as the sale screen sums it.
+            lTotal.Text = string.Format("Subtotal  $ {0:#,##0.00}", OrderDetailList.Sum(od => od.Item_price - od.Discount));
         }
     }
 }
