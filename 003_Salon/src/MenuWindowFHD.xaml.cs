@@ -1712,6 +1712,7 @@ namespace Salon
 
         private void Window_Activated(object sender, EventArgs e)
         {
+            new Thread(sendAppointmentEmailAuto).Start();
         }
 
         private void button_Click(object sender, RoutedEventArgs e)
