@@ -1341,6 +1341,7 @@ namespace SalonDB
                 if (!RewardCardHistory.CreateTable()) return false;
 
                 if (!Service.CreateTable()) return false;
+                if (!Model.ProductInventory.CreateTable()) return false;
 
                 if (!RewardPointChangeHistory.CreateTable())
                     return false;

@@ -388,6 +388,16 @@ namespace SalonDB.Model
         }
 
         /// <summary>
+        /// Defines the Product_Inventory table, the stock ledger of the products.
+        /// </summary>
+        public static bool CreateTable()
+        {
+            string query = "inventory_id bigint IDENTITY(1,1), service_id int, product_code varchar(50), order_id bigint, orderDetail_id bigint, ";
+            query += "tr_date datetime, tr_type int, qty_transaction int, qty_before int, qty_after int, active bit ";
+            return new DBManager().CreateTableInDB("Product_Inventory", query);
+        }
+
+        /// <summary>
         /// The stock after the latest movement of this service's product; 0 when it has none.
         /// </summary>
         public long GetCurrentInventoryServeID(int parServiceID)
