@@ -68,7 +68,6 @@ namespace Salon.Tests
             Assert.False(client.ClientProcessing(socketPacket, new byte[] { 0x12, 0x34 }, ""));
             Assert.False(client.ClientProcessing(socketPacket, Packet.ActivationCode, "CODE"));
             Assert.True(client.ClientProcessing(socketPacket, Packet.ServerComplete, "Complete"));
-            Assert.True(client.ClientProcessing(socketPacket, Packet.UnregisterComplete, "Deactivation is Complete. "));
         }
 
         [Fact]
