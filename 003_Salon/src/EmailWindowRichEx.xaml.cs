@@ -20,11 +20,6 @@ namespace Salon
         /// </summary>
         Pos pos;
 
-        // Set by the caller before the window loads: "RewardExpired" fills To with the e-mail
-        // addresses of Customers.
-        public string EmailKinds { get; set; }
-        public List<Customer> Customers { get; set; }
-
         enum BoxStatus
         {
             Editor, Browser, Code,
@@ -61,11 +56,7 @@ namespace Salon
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            if (EmailKinds == "RewardExpired")
-            {
-                BtnTo.IsEnabled = false;
-                TxtBoxTo.Text = string.Join(",", Customers.Where(x => !string.IsNullOrEmpty(x.Customer_email)).Select(x => x.Customer_email));
-            }
+
         }
 
         private void BtnConvertHtml_Click(object sender, RoutedEventArgs e)
