@@ -14,6 +14,7 @@ using MailKit.Security;
 using System.ComponentModel;
 using System.Windows.Threading;
 using System.Threading;
+using SalonDataSet = SalonDB.SalonDataSet;
 
 namespace Salon
 {
