@@ -1496,7 +1496,7 @@ namespace Salon
             {
                 if (!Util.sendEmail())
                     return;
-                MyMessageBox.Show("Email Sent - Success.", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.None);
+                MyMessageBox.Show("Email Sent - Success.", MyMessageBox.STR_INFORMATION);
 
             }
             catch (System.Net.Mail.SmtpException ex)
