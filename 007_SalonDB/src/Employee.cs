@@ -319,7 +319,7 @@ namespace SalonDB
                 {
                     foreach (Employee employee in employeeList)
                     {
-                        string query = "INSERT INTO Employees (Employee_ID, employee_firstname, employee_lastname, StoreCode) ";
+                        string query = "INSERT INTO Employees (Employee_ID, FirstName, LastName, StoreCode) ";
                         query += "VALUES (@employeeId, @firstName, @lastName, @storeCode)";
                         MySqlCommand cmd = new MySqlCommand(query, dbCon.Connection);
                         cmd.Parameters.AddWithValue("@employeeId", employee.Employee_id);
