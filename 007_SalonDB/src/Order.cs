@@ -1572,15 +1572,13 @@ namespace SalonDB
 
         /// <summary>
         /// As GetTop10Orders, over the last year when parUseOneYear is set and over the last six
-        /// months when it is not; a last-visit range, when given (parFrom is not MinValue), also
-        /// bounds the payment dates.
+        /// months when it is not.
         /// </summary>
         public void GetTop10Orders(Dictionary<int, int> parTop10Customers, bool parUseOneYear, DateTime parFrom, DateTime parTo)
         {
             parTop10Customers.Clear();
             String queryString = " Select Top(10) Customer_ID, Sum(Order_Total) as SalesOrder From Orders " +
                                  "Where  datetime_payment > " + (parUseOneYear ? "DATEADD(year,-1,GETDATE())" : "DATEADD(month,-6,GETDATE())") + " and Customer_ID <> 0 " +
-                                 (parFrom == DateTime.MinValue ? "" : "and datetime_payment >= @from and datetime_payment <= @to ") +
                                  " Group By Customer_ID";
 
             DB myDB = new DB();
@@ -1590,7 +1588,7 @@ namespace SalonDB
                 {
                     myDB.DbOpen();
 
-                    myDB.DbCommand(queryString, new SqlParameter("@from", parFrom), new SqlParameter("@to", parTo));
+                    myDB.DbCommand(queryString);
                     SqlDataReader dataReader = myDB.DbExecuteReader();
 
                     while (dataReader.Read())
