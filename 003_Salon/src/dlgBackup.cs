@@ -34,7 +34,7 @@ namespace Salon
         /// <summary>
         /// The backup file of the given day: [backup location]\[English weekday]\[database].bak
         /// </summary>
-        public static string BackupFileName(DateTime day)
+        private static string BackupFileName(DateTime day)
         {
             return Global.DB_Backup_Location + "\\" + day.DayOfWeek.ToString() + "\\" + Global.DB_NAME + "." + Global.DbBackupFileExtendName;
         }
