@@ -1684,6 +1684,8 @@ namespace Salon
             appointInfoWindow.appointmentDetailList = SelectedAppointment.AppointmentDetailList; // appointment and appointment_service table  join modified 
 
             appointInfoWindow.ShowDialog();
+            // The list is reloaded after the dialog so edits made there appear on the board.
+            displayAppointment();
         }
 
         private void btnWaitingListUp_Click(object sender, RoutedEventArgs e)
