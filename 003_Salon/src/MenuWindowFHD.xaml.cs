@@ -1662,7 +1662,7 @@ namespace Salon
                 {
                     for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
                     {
-                        if (ds.Tables[0].Rows[i]["Customer_Email"].ToString().Length > 5 || ds.Tables[0].Rows[i]["Customer_Email"].ToString().Contains("@") == true)
+                        if (ds.Tables[0].Rows[i]["Customer_Email"].ToString().Length > 5 && ds.Tables[0].Rows[i]["Customer_Email"].ToString().Contains("@") == true)
                         {
                             Company comp = pos.company;
 
