@@ -1,7 +1,7 @@
 /*
- * The menu's Card Tip: today's approved card sales; the selected one gets its tip added on the
- * card terminal (an ADJUST through dlgPaymentSP30, which writes the tip to the transaction, the
- * order and its payment).
+ * The menu's Card Tip: the approved card sales not yet batched; the selected one gets its tip
+ * added on the card terminal (an ADJUST through dlgPaymentSP30, which writes the tip to the
+ * transaction, the order and its payment).
  */
 using System;
 using System.Data;
@@ -26,7 +26,10 @@ namespace Salon
         }
 
         /// <summary>
-        /// Loads today's approved card transactions (Status 1, or 2 once a tip was added).
+        /// Loads the approved card transactions still open for adjustment (BatchNum '-1' until the
+        /// batch stamps them; Status 1, or 2 once a tip was added) that the tip update can take:
+        /// a terminal reference to adjust and an InvoiceNos that is a single order number, which
+        /// leaves out the "* n" partial approvals and the "Terminal" rows.
         /// </summary>
         private void getCCTransactionsFromDB()
         {
@@ -34,9 +37,9 @@ namespace Salon
             {
                 using (SqlConnection connection = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO))
                 {
-                    SqlCommand command = new SqlCommand("select * from CCTransactions where TrDate >= @dtFrom and TrDate < @dtTo and Status in (1, 2) order by TrDate", connection);
-                    command.Parameters.Add("@dtFrom", SqlDbType.DateTime).Value = DateTime.Today;
-                    command.Parameters.Add("@dtTo", SqlDbType.DateTime).Value = DateTime.Today.AddDays(1);
+                    SqlCommand command = new SqlCommand("select * from CCTransactions where BatchNum = @BatchNum and Status in (1, 2)"
+                        + " and RefNum <> '' and InvoiceNos <> '' and InvoiceNos not like '%[^0-9]%' order by TrDate", connection);
+                    command.Parameters.Add("@BatchNum", SqlDbType.NVarChar, 50).Value = "-1";
                     DataTable table = new DataTable();
                     new SqlDataAdapter(command).Fill(table);
                     dgBox.ItemsSource = table.DefaultView;
