@@ -514,6 +514,7 @@ namespace SalonDB
             cloneOrder.commission_amount_product = this.commission_amount_product * -1;
             cloneOrder.tax_rate_service = this.tax_rate_service;
             cloneOrder.tax_rate_product = this.tax_rate_product;
+            cloneOrder.Order_zeropay = this.Order_zeropay * -1;
 
             cloneOrder.card_type = this.card_type;
             cloneOrder.card_last_code = this.card_last_code;
@@ -1119,6 +1120,7 @@ namespace SalonDB
                         {
                             this.tax_rate_product = Convert.ToDouble(dataReader["tax_rate_product"]);
                         }
+                        this.Order_zeropay = dataReader["order_zeropay"] != System.DBNull.Value ? Convert.ToDouble(dataReader["order_zeropay"]) : 0;
                         if (dataReader["card_type"] != System.DBNull.Value)
                         {
                             this.card_type = dataReader["card_type"].ToString();
@@ -1224,6 +1226,7 @@ namespace SalonDB
                             payment_method_savedpoint = this.payment_method_savedpoint,
                             tax_rate_service = this.tax_rate_service,
                             tax_rate_product = this.tax_rate_product,
+                            Order_zeropay = this.Order_zeropay,
                             
                             card_type = this.card_type,
                             card_last_code = this.card_last_code,
@@ -1426,6 +1429,7 @@ namespace SalonDB
                         {
                             this.tax_rate_product = Convert.ToDouble(dataReader["tax_rate_product"]);
                         }
+                        this.Order_zeropay = dataReader["order_zeropay"] != System.DBNull.Value ? Convert.ToDouble(dataReader["order_zeropay"]) : 0;
                         if (dataReader["card_type"] != System.DBNull.Value)
                         {
                             this.card_type = dataReader["card_type"].ToString();
@@ -1579,7 +1583,7 @@ namespace SalonDB
             parTop10Customers.Clear();
             String queryString = " Select Top(10) Customer_ID, Sum(Order_Total) as SalesOrder From Orders " +
                                  "Where  datetime_payment > " + (parUseOneYear ? "DATEADD(year,-1,GETDATE())" : "DATEADD(month,-6,GETDATE())") + " and Customer_ID <> 0 " +
-                                 " Group By Customer_ID";
+                                 " Group By Customer_ID Order By SalesOrder DESC";
 
             DB myDB = new DB();
             try
@@ -1823,6 +1827,7 @@ namespace SalonDB
                         {
                             this.tax_rate_product = Convert.ToDouble(dataReader["tax_rate_product"]);
                         }
+                        this.Order_zeropay = dataReader["order_zeropay"] != System.DBNull.Value ? Convert.ToDouble(dataReader["order_zeropay"]) : 0;
                         if (dataReader["card_type"] != System.DBNull.Value)
                         {
                             this.card_type = dataReader["card_type"].ToString();
@@ -2071,6 +2076,7 @@ namespace SalonDB
                         queryString += ", tax_rate_product";
                     }
                     queryString += ", order_zeropay";
+                    queryString += ", order_cashdiscount";
                     if (this.card_type != null)
                     {
                         queryString += ", card_type";
@@ -2272,6 +2278,7 @@ namespace SalonDB
                         queryString += ", @tax_rate_product";
                     }
                     queryString += ", @order_zeropay";
+                    queryString += ", @order_cashdiscount";
                     if (this.card_type != null)
                     {
                         queryString += ", @card_type";
@@ -2394,6 +2401,7 @@ namespace SalonDB
                     sqlCommand.Parameters.AddWithValue("@tax_rate_service", this.tax_rate_service);
                     sqlCommand.Parameters.AddWithValue("@tax_rate_product", this.tax_rate_product);
                     sqlCommand.Parameters.AddWithValue("@order_zeropay", this.Order_zeropay);
+                    sqlCommand.Parameters.AddWithValue("@order_cashdiscount", this.Order_zeropayCashDC);
                     if (this.card_type != null)
                     {
                         sqlCommand.Parameters.AddWithValue("@card_type", this.card_type);
@@ -2965,6 +2973,7 @@ namespace SalonDB
                     queryString += ", payment_method_id int ";
                     queryString += ", payment_method_cash decimal(18,2) ";
                     queryString += ", payment_method_creditcard decimal(18,2) ";
+                    queryString += ", payment_method_check decimal(18,2) ";
                     queryString += ", payment_method_giftcard decimal(18,2) ";
                     queryString += ", payment_method_savedpoint decimal(18,2) ";
                     queryString += ", order_tip decimal(18,2) ";
@@ -2985,6 +2994,7 @@ namespace SalonDB
                     queryString += ", tax_rate_service decimal(18, 2)   ";
                     queryString += ", tax_rate_product  decimal(18, 2)  ";
                     queryString += ", order_zeropay decimal(18, 2)  ";
+                    queryString += ", order_cashdiscount decimal(18, 2)  ";
                     // Points are decimal(10,2), so the largest value the column can hold is
                     // 99,999,999.99.
                     queryString += ", saving_point decimal(10, 2)   ";
