@@ -170,7 +170,8 @@ namespace SalonDB
             }
         }
         /// <summary>
-        /// The customer's phone numbers at booking time, sent with the booking to the cloud copy.
+        /// The booked customer's phone numbers, sent with the booking to the cloud copy. A booking
+        /// window sets them; GetAppointmentInfo fills the phone from the customer's row.
         /// </summary>
         public string Appointment_customer_phone { get; set; }
         public string Appointment_customer_mobilephone { get; set; }
@@ -320,6 +321,8 @@ namespace SalonDB
         
 
                         dataAdapter.Fill(dataSet.Appointments);
+                    // The booked customers' phones, which the cloud copy of each booking sends.
+                    new SqlDataAdapter("SELECT customer_id, customer_phone FROM customers", aDB.conn).Fill(dataSet.customers);
 
                     appointments.Clear();
                     foreach (DataRow dataRow in dataSet.Appointments.Rows)
@@ -361,6 +364,10 @@ namespace SalonDB
 
                         if (dataRow[dataSet.Appointments.Columns["appointment_customer_name"]] != DBNull.Value)
                             appointment.appointment_customer_name = Convert.ToString(dataRow[dataSet.Appointments.Columns["appointment_customer_name"]]);
+
+                        DataRow customer = dataSet.customers.Select("customer_id = " + appointment.appointment_customer_id).FirstOrDefault();
+                        if (customer != null && customer["customer_phone"] != DBNull.Value)
+                            appointment.Appointment_customer_phone = Convert.ToString(customer["customer_phone"]);
 
                         if (dataRow[dataSet.Appointments.Columns["Status"]] != DBNull.Value)
                             appointment.status = Convert.ToInt32(dataRow[dataSet.Appointments.Columns["Status"]]);
@@ -742,6 +749,7 @@ namespace SalonDB
                 sqlQuery += ", appointment_waiting_time datetime ";
                 sqlQuery += ", appointment_employee_name nvarchar(100) ";
                 sqlQuery += ", appointment_customer_name nvarchar(100) ";
+                sqlQuery += ", Status int ";
 
 
                 var aDBManager = new DBManager();
