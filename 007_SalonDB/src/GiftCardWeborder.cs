@@ -9,8 +9,9 @@ namespace SalonDB
 {
     /// <summary>
     /// A gift card bought on the web (an e-gift order). The orders come from the cloud table
-    /// GiftcardWeborders of this store; a local copy is kept in GiftCardWeborders. Once a physical
-    /// card is issued for an order, GiftcardNumber holds that card's number.
+    /// GiftcardWeborders of this store; a local copy is kept in giftcard_weborders, where the card
+    /// value is the subtotal and a deleted order is marked deleted. Once a physical card is issued
+    /// for an order, GiftcardNumber holds that card's number.
     /// </summary>
     public class GiftCardWeborder
     {
@@ -30,7 +31,7 @@ namespace SalonDB
         }
 
         /// <summary>
-        /// Orders deleted in the cloud (Status "2") are deleted here too.
+        /// Orders deleted in the cloud (Status "2") are marked deleted here too.
         /// </summary>
         public bool updateLocalDeleteInfoFromCloud()
         {
@@ -122,7 +123,7 @@ namespace SalonDB
         }
 
         /// <summary>
-        /// Loads the local copy of the orders into list.
+        /// Loads the local copy of the orders that are not deleted into list.
         /// </summary>
         public bool GetEGiftCardInfo(List<GiftCardWeborder> list)
         {
@@ -134,9 +135,9 @@ namespace SalonDB
                     return false;
                 db.DbOpen();
                 DataTable table = new DataTable();
-                new SqlDataAdapter("SELECT * FROM GiftCardWeborders", db.conn).Fill(table);
+                new SqlDataAdapter("SELECT * FROM giftcard_weborders WHERE deleted = 0", db.conn).Fill(table);
                 foreach (DataRow row in table.Rows)
-                    list.Add(FromRow(row, "egiftcard_id", "transaction_id", "card_value", "giftcard_number", "sync_status"));
+                    list.Add(FromRow(row, "egiftcard_id", "transaction_id", "subtotal", "giftcard_number", "sync_status"));
                 return true;
             }
             catch (Exception e)
@@ -152,18 +153,18 @@ namespace SalonDB
 
         public bool addEGiftCardToDB()
         {
-            return LocalCommand("INSERT INTO GiftCardWeborders (egiftcard_id, transaction_id, card_value, giftcard_number, sync_status) "
+            return LocalCommand("INSERT INTO giftcard_weborders (egiftcard_id, transaction_id, subtotal, giftcard_number, sync_status) "
                 + "VALUES (@egiftcard_id, @transaction_id, @card_value, @giftcard_number, @sync_status)");
         }
 
         public bool updateGiftCardToDB()
         {
-            return LocalCommand("UPDATE GiftCardWeborders SET giftcard_number = @giftcard_number, sync_status = @sync_status WHERE transaction_id = @transaction_id");
+            return LocalCommand("UPDATE giftcard_weborders SET giftcard_number = @giftcard_number, sync_status = @sync_status WHERE transaction_id = @transaction_id");
         }
 
         public bool deleteEGiftCardFromDB()
         {
-            return LocalCommand("DELETE FROM GiftCardWeborders WHERE transaction_id = @transaction_id");
+            return LocalCommand("UPDATE giftcard_weborders SET deleted = 1 WHERE transaction_id = @transaction_id");
         }
 
         private bool LocalCommand(string query)
@@ -189,8 +190,9 @@ namespace SalonDB
 
         public static bool CreateTable()
         {
-            string query = "egiftcard_id int, transaction_id varchar(50), card_value decimal(10, 2), giftcard_number varchar(50), sync_status int ";
-            return new DBManager().CreateTableInDB("GiftCardWeborders", query);
+            string query = "egiftcard_id int, transaction_id varchar(50), subtotal decimal(10, 2), tax decimal(10, 2) DEFAULT 0, giftcard_number varchar(50), sync_status int "
+                + ", deleted int DEFAULT 0, createdAt datetime DEFAULT GETDATE() ";
+            return new DBManager().CreateTableInDB("giftcard_weborders", query);
         }
     }
 }
