@@ -14,6 +14,11 @@ namespace SalonDB
     public class Employee
     {
         public int Employee_id { get; set; }
+        /// <summary>
+        /// The employee_id of the row this employee was read from or last written to. An update
+        /// finds its row by it, so the update may change the ID.
+        /// </summary>
+        private int storedEmployeeId;
         public string Employee_password { get; set; }
         public string Employee_first_name { get; set; }
         public string Employee_last_name { get; set; }
@@ -113,7 +118,7 @@ namespace SalonDB
             }
             catch (Exception ex)
             {
-                MyMessageBox.Show(ex.Message, "Error : GetEmployeeInfo", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(ex.Message, "Error : GetEmployeeInfo", MessageBoxButton.OK, MessageBoxImage.Error);
                 bRet = false;
             }
             finally
@@ -127,6 +132,7 @@ namespace SalonDB
         {
             Employee employee = new Employee();
                 if (dr["employee_id"] != DBNull.Value) employee.Employee_id = Convert.ToInt32(dr["employee_id"]);
+                employee.storedEmployeeId = employee.Employee_id;
                 if (dr["employee_password"] != DBNull.Value) employee.Employee_password = dr["employee_password"].ToString();
                 if (dr["employee_first_name"] != DBNull.Value) employee.Employee_first_name = dr["employee_first_name"].ToString();
                 if (dr["employee_last_name"] != DBNull.Value) employee.Employee_last_name = dr["employee_last_name"].ToString();
@@ -177,7 +183,7 @@ namespace SalonDB
 
         public bool updateEmployeeToDB()
         {
-            return ExecuteEmployeeCommand("UPDATE employees SET employee_password = @employee_password, employee_first_name = @employee_first_name, employee_last_name = @employee_last_name, employee_dob = @employee_dob, employee_mobile = @employee_mobile, employee_email = @employee_email, employee_address1 = @employee_address1, employee_address2 = @employee_address2, employee_city = @employee_city, employee_state = @employee_state, employee_zip = @employee_zip, employee_position = @employee_position, employee_salary_type = @employee_salary_type, employee_salary_amount = @employee_salary_amount, employee_commission_rate_service = @employee_commission_rate_service, employee_commission_rate_product = @employee_commission_rate_product, employee_added_date = @employee_added_date, employee_work_mon = @employee_work_mon, employee_work_mon_start = @employee_work_mon_start, employee_work_mon_end = @employee_work_mon_end, employee_work_tue = @employee_work_tue, employee_work_tue_start = @employee_work_tue_start, employee_work_tue_end = @employee_work_tue_end, employee_work_wed = @employee_work_wed, employee_work_wed_start = @employee_work_wed_start, employee_work_wed_end = @employee_work_wed_end, employee_work_thu = @employee_work_thu, employee_work_thu_start = @employee_work_thu_start, employee_work_thu_end = @employee_work_thu_end, employee_work_fri = @employee_work_fri, employee_work_fri_start = @employee_work_fri_start, employee_work_fri_end = @employee_work_fri_end, employee_work_sat = @employee_work_sat, employee_work_sat_start = @employee_work_sat_start, employee_work_sat_end = @employee_work_sat_end, employee_work_sun = @employee_work_sun, employee_work_sun_start = @employee_work_sun_start, employee_work_sun_end = @employee_work_sun_end, no_open_drawer = @no_open_drawer, employee_btn_color = @employee_btn_color WHERE employee_id = @employee_id", "updateEmployeeToDB");
+            return ExecuteEmployeeCommand("UPDATE employees SET employee_password = @employee_password, employee_first_name = @employee_first_name, employee_last_name = @employee_last_name, employee_dob = @employee_dob, employee_mobile = @employee_mobile, employee_email = @employee_email, employee_address1 = @employee_address1, employee_address2 = @employee_address2, employee_city = @employee_city, employee_state = @employee_state, employee_zip = @employee_zip, employee_position = @employee_position, employee_salary_type = @employee_salary_type, employee_salary_amount = @employee_salary_amount, employee_commission_rate_service = @employee_commission_rate_service, employee_commission_rate_product = @employee_commission_rate_product, employee_added_date = @employee_added_date, employee_work_mon = @employee_work_mon, employee_work_mon_start = @employee_work_mon_start, employee_work_mon_end = @employee_work_mon_end, employee_work_tue = @employee_work_tue, employee_work_tue_start = @employee_work_tue_start, employee_work_tue_end = @employee_work_tue_end, employee_work_wed = @employee_work_wed, employee_work_wed_start = @employee_work_wed_start, employee_work_wed_end = @employee_work_wed_end, employee_work_thu = @employee_work_thu, employee_work_thu_start = @employee_work_thu_start, employee_work_thu_end = @employee_work_thu_end, employee_work_fri = @employee_work_fri, employee_work_fri_start = @employee_work_fri_start, employee_work_fri_end = @employee_work_fri_end, employee_work_sat = @employee_work_sat, employee_work_sat_start = @employee_work_sat_start, employee_work_sat_end = @employee_work_sat_end, employee_work_sun = @employee_work_sun, employee_work_sun_start = @employee_work_sun_start, employee_work_sun_end = @employee_work_sun_end, no_open_drawer = @no_open_drawer, employee_btn_color = @employee_btn_color WHERE employee_id = @stored_employee_id", "updateEmployeeToDB");
         }
 
         public bool deleteEmployeeToDB()
@@ -200,11 +206,12 @@ namespace SalonDB
                     SqlCommand cmd = new SqlCommand(query, db.conn);
                     AddParameters(cmd);
                     bRet = cmd.ExecuteNonQuery() > 0;
+                    if (bRet) storedEmployeeId = Employee_id;
                 }
             }
             catch (Exception ex)
             {
-                MyMessageBox.Show(ex.Message, "Error : " + caller, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(ex.Message, "Error : " + caller, MessageBoxButton.OK, MessageBoxImage.Error);
                 bRet = false;
             }
             finally
@@ -220,6 +227,7 @@ namespace SalonDB
         private void AddParameters(SqlCommand cmd)
         {
             cmd.Parameters.AddWithValue("@employee_id", Employee_id);
+            cmd.Parameters.AddWithValue("@stored_employee_id", storedEmployeeId);
             cmd.Parameters.AddWithValue("@employee_password", (object)Employee_password ?? DBNull.Value);
             cmd.Parameters.AddWithValue("@employee_first_name", (object)Employee_first_name ?? DBNull.Value);
             cmd.Parameters.AddWithValue("@employee_last_name", (object)Employee_last_name ?? DBNull.Value);
@@ -294,7 +302,7 @@ namespace SalonDB
             }
             catch (Exception ex)
             {
-                MyMessageBox.Show(ex.Message, "Error : deleteEmployeesToCloud", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(ex.Message, "Error : deleteEmployeesToCloud", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             finally
             {
@@ -333,7 +341,7 @@ namespace SalonDB
             }
             catch (Exception ex)
             {
-                MyMessageBox.Show(ex.Message, "Error : SyncCloudDB (Employee)", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(ex.Message, "Error : SyncCloudDB (Employee)", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             finally
             {

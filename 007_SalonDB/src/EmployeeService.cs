@@ -49,7 +49,7 @@ namespace SalonDB
             }
             catch (Exception ex)
             {
-                MyMessageBox.Show(ex.Message, "Error : GetEmployeeService", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(ex.Message, "Error : GetEmployeeService", MessageBoxButton.OK, MessageBoxImage.Error);
                 bRet = false;
             }
             finally
@@ -90,7 +90,7 @@ namespace SalonDB
             }
             catch (Exception ex)
             {
-                MyMessageBox.Show(ex.Message, "Error : " + caller, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(ex.Message, "Error : " + caller, MessageBoxButton.OK, MessageBoxImage.Error);
                 bRet = false;
             }
             finally
@@ -134,7 +134,7 @@ namespace SalonDB
             }
             catch (Exception ex)
             {
-                MyMessageBox.Show(ex.Message, "Error : " + caller, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(ex.Message, "Error : " + caller, MessageBoxButton.OK, MessageBoxImage.Error);
             }
             finally
             {
