@@ -876,17 +876,37 @@ namespace SalonDB
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "SmtpFrom", "test@test.com")) return false;
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "MaxRecipients", "100")) return false;
 
-                // Settings with no seeded row here, such as the SMS and cloud-report settings, are
-                // only read when their rows are added some other way.
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "AdminPwd", "0")) return false;
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "ReloadAppointment", "False")) return false;
-                // Settings of the settings window, seeded so that saving them finds their rows.
+                // Settings of the settings window and the menus, seeded so that saving them finds
+                // their rows.
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "print_receipts", "0")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "View Appoint Hours", "1")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Automatic Email for Appointment", "0")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Print Receipt Option", "0")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Tip Printing", "False")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Backup Folder", "")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Sales for Check-In Emp Only", "False")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Use Clouding Report", "0")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Host Address", "")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Username", "")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Passcode", "")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Store Code", "")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Use Premium SMS", "0")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "SMS SID", "0")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "SMS Auth Token", "0")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "SMS Sender Phone No", "")) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Card MID Number", "")) return false;
+                // A terminal MID of "0000" skips the menus' MID check until a batch stores the
+                // terminal's own number.
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Term MID Number", "0000")) return false;
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Auto Sales Email Report", "0")) return false;
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Auto Sales Email Address", "")) return false;
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Auto Sales Email Time", "")) return false;
                 // The menus write the sent date back with DateTime.Now.ToString() and read it with
                 // Convert.ToDateTime, so it starts as a date in the same form.
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Auto Email Sent Date", DateTime.MinValue.ToString())) return false;
+                if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Appointment Email Sent Date", DateTime.MinValue.ToString())) return false;
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Automatic Batch", "False")) return false;
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Batch Time", "11:00 PM")) return false;
                 if (!dbmgr.InsertNewSystemConfigToDB("Systems", "Last Batch Date Time", "")) return false;
