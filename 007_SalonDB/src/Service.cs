@@ -280,7 +280,9 @@ namespace SalonDB
                 service_manual_price = this.service_manual_price,
                 current_inventory = this.current_inventory,
                 reorder_level = this.reorder_level,
-                product_code = this.product_code
+                product_code = this.product_code,
+                Service_cloud = this.Service_cloud,
+                Service_Duration = this.Service_Duration
             };
         }
 
@@ -466,7 +468,8 @@ namespace SalonDB
                                     reorder_level = reorder_level,
                                     product_code = product_code,
                                     Service_cloud = reader["service_cloud"].ToString(),
-                                    Service_Duration = reader["service_duration"].ToString()
+                                    // A NULL duration reads as "0", the form the edit windows store for none.
+                                    Service_Duration = reader["service_duration"] == DBNull.Value ? "0" : reader["service_duration"].ToString()
                                 });
                         }
                     }
