@@ -1,0 +1,25 @@
+using SalonDB;
+using Xunit;
+
+namespace Salon.Tests
+{
+    public class SalonDBModelTests
+    {
+        [Fact]
+        public void CloneAndCancel_NegatesTheZeropaySurcharge()
+        {
+            Order voided = (Order)new Order { Order_zeropay = 3.5 }.CloneAndCancel();
+
+            Assert.Equal(-3.5, voided.Order_zeropay);
+        }
+
+        [Fact]
+        public void ServiceClone_KeepsTheCloudFlagAndDuration()
+        {
+            Service copy = (Service)new Service { Service_cloud = "Y", Service_Duration = "45" }.Clone();
+
+            Assert.Equal("Y", copy.Service_cloud);
+            Assert.Equal("45", copy.Service_Duration);
+        }
+    }
+}
