@@ -46,20 +46,20 @@ namespace SalonDB
                 case MessageBoxImage.None:
                     if (msgButton == MessageBoxButton.OK)
                     {
-                        image.UriSource = new System.Uri("/Salon;component/Images/btOK.png", UriKind.Relative);
+                        image.UriSource = new System.Uri("/SalonDB;component/Images/btOK.png", UriKind.Relative);
                     }
                     break;
                 case MessageBoxImage.Hand:
-                    image.UriSource = new System.Uri("/Salon;component/Images/iError.png", UriKind.Relative);
+                    image.UriSource = new System.Uri("/SalonDB;component/Images/iError.png", UriKind.Relative);
                     break;
                 case MessageBoxImage.Question:
-                    image.UriSource = new System.Uri("/Salon;component/Images/iQuestion.png", UriKind.Relative);
+                    image.UriSource = new System.Uri("/SalonDB;component/Images/iQuestion.png", UriKind.Relative);
                     break;
                 case MessageBoxImage.Asterisk:
-                    image.UriSource = new System.Uri("/Salon;component/Images/iInfo.png", UriKind.Relative);
+                    image.UriSource = new System.Uri("/SalonDB;component/Images/iInfo.png", UriKind.Relative);
                     break;
                 case MessageBoxImage.Exclamation:
-                    image.UriSource = new System.Uri("/Salon;component/Images/iWarning.png", UriKind.Relative);
+                    image.UriSource = new System.Uri("/SalonDB;component/Images/iWarning.png", UriKind.Relative);
                     break;
             }
             // The source has to be assigned between BeginInit and EndInit.
