@@ -29,24 +29,16 @@ namespace Salon
                 return;
             }
 
-            // The activation settings of the config, as 002 reads them.
-            ActivationDB.Global.ServerIP = Global.ServerIP;
-            ActivationDB.Global.ServerPort = Global.ServerPort;
-            ActivationDB.Global.Phone = Global.Phone;
-            ActivationDB.Global.Address = Global.Address;
-            ActivationDB.Global.Email = Global.Email;
-            ActivationDB.Global.RegPath = Global.RegPath;
-            ActivationDB.Global.RegName = Global.RegName;
-            ActivationDB.Global.RegFullPath = Global.RegPath + "\\" + Global.RegName;
-            ActivationDB.Global.TrialDays = Global.TrialDays;
-            ActivationDB.Global.TrialRunTimes = Global.TrialRunTimes;
-
             ActivationDB.Global.RunMode = new TrialMaker(Global.RegPath, Global.RegName, Global.TrialDays, Global.TrialRunTimes,
                 Global.Phone, Global.Address, Global.Email, Global.ServerIP, Global.ServerPort,
                 ActivationDB.Global.MySQLID, ActivationDB.Global.MySQLPassword, ActivationDB.Global.MySQLDatabase).ShowDialog();
 
             if (ActivationDB.Global.RunMode == TrialMaker.RunModes.Expired || ActivationDB.Global.RunMode == TrialMaker.RunModes.UnKnown)
             {
+                MyMessageBox.Show(ActivationDB.Global.RunMode == TrialMaker.RunModes.Expired
+                    ? "The activation period has ended, or the program was neither registered nor started as a trial."
+                    : "The trial and activation check could not be completed.",
+                    MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Hand);
                 this.Close();
                 return;
             }
