@@ -1,4 +1,4 @@
-// Stand-in for the link to the PC-Charge payment server that PCCharge drives: it holds the request
+// Stand-in for the PC-Charge client library (namespace SIM) that SalonDB.PCCharge drives: it holds the request
 // fields and checks the card itself, but no payment server is reached, so Process() answers as if
 // the server were not running, and no reply is ever read.
 using System;
