@@ -64,9 +64,4 @@ namespace CrystalDecisions.Shared
     public class ParameterFields : List<ParameterField>
     {
     }
-
-    /// <summary>The request a cached report is asked for.</summary>
-    public class RequestContext
-    {
-    }
 }

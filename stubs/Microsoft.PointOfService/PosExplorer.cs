@@ -9,7 +9,6 @@ namespace Microsoft.PointOfService
     public static class DeviceType
     {
         public const string Msr = "Msr";
-        public const string PosPrinter = "PosPrinter";
         public const string CashDrawer = "CashDrawer";
         public const string LineDisplay = "LineDisplay";
     }

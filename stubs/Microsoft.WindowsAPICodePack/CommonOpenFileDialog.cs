@@ -1,5 +1,5 @@
 // Stand-in for the Windows API Code Pack (Microsoft.WindowsAPICodePack), which no registry
-// serves: its open dialog, handed to the Windows Forms folder browser or open-file dialog.
+// serves: its open dialog as a folder picker, handed to the Windows Forms folder browser.
 using System.Windows;
 using System.Windows.Interop;
 
@@ -7,7 +7,6 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
 {
     public enum CommonFileDialogResult
     {
-        None,
         Ok,
         Cancel
     }
@@ -24,23 +23,11 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
             owner.AssignHandle(new WindowInteropHelper(ownerWindow).Handle);
             try
             {
-                if (IsFolderPicker)
+                using (var dialog = new System.Windows.Forms.FolderBrowserDialog { SelectedPath = InitialDirectory })
                 {
-                    using (var dialog = new System.Windows.Forms.FolderBrowserDialog { SelectedPath = InitialDirectory })
-                    {
-                        if (dialog.ShowDialog(owner) != System.Windows.Forms.DialogResult.OK)
-                            return CommonFileDialogResult.Cancel;
-                        FileName = dialog.SelectedPath;
-                    }
-                }
-                else
-                {
-                    using (var dialog = new System.Windows.Forms.OpenFileDialog { InitialDirectory = InitialDirectory })
-                    {
-                        if (dialog.ShowDialog(owner) != System.Windows.Forms.DialogResult.OK)
-                            return CommonFileDialogResult.Cancel;
-                        FileName = dialog.FileName;
-                    }
+                    if (dialog.ShowDialog(owner) != System.Windows.Forms.DialogResult.OK)
+                        return CommonFileDialogResult.Cancel;
+                    FileName = dialog.SelectedPath;
                 }
                 return CommonFileDialogResult.Ok;
             }

@@ -18,11 +18,6 @@ namespace SAPBusinessObjects.WPF.Viewer
         public static readonly DependencyProperty TotalPageNumberProperty =
             DependencyProperty.Register("TotalPageNumber", typeof(int), typeof(ViewerCore), new PropertyMetadata(0));
 
-        public int TotalPageNumber
-        {
-            get { return (int)GetValue(TotalPageNumberProperty); }
-        }
-
         public object ReportSource { get; set; }
         public ParameterFields ParameterFieldInfo { get; set; }
         public Constants.SidePanelKind ToggleSidePanel { get; set; }

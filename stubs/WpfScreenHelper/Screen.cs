@@ -20,11 +20,6 @@ namespace WpfScreenHelper
             get { return System.Windows.Forms.Screen.AllScreens.Select(s => new Screen(s)); }
         }
 
-        public static Screen PrimaryScreen
-        {
-            get { return new Screen(System.Windows.Forms.Screen.PrimaryScreen); }
-        }
-
         public Rect Bounds
         {
             get { return new Rect(screen.Bounds.X, screen.Bounds.Y, screen.Bounds.Width, screen.Bounds.Height); }
