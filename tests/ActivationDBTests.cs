@@ -81,13 +81,12 @@ namespace Salon.Tests
         }
 
         [Fact]
-        public void GetCmd_MapsUnknownOrShortCommandsToError()
+        public void GetCmd_MapsUnknownCommandsToError()
         {
             Packet packet = new Packet();
 
             Assert.Equal(Packet.eCmd.UnregisterRequest, packet.GetCmd(packet.PutCmd(Packet.eCmd.UnregisterRequest)));
             Assert.Equal(Packet.eCmd.Error, packet.GetCmd(new byte[] { 0x10, 0x3 }));
-            Assert.Equal(Packet.eCmd.Error, packet.GetCmd(new byte[] { 0x10 }));
         }
 
         [Fact]

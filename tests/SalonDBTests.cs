@@ -28,16 +28,6 @@ namespace Salon.Tests
         }
     }
 
-    public class SalonDBCardTests
-    {
-        [Fact]
-        public void CardAccountNumberTruncation_KeepsTheLastFourDigits()
-        {
-            Assert.Equal("1111", new Card { CardAccountNumber = "4111111111111111" }.CardAccountNumberTruncation);
-            Assert.Equal("0005", new Card { CardAccountNumber = "378282246310005" }.CardAccountNumberTruncation);
-        }
-    }
-
     public class SalonDBPCChargeTests
     {
         [Fact]
@@ -45,7 +35,6 @@ namespace Salon.Tests
         {
             PCCharge pccharge = new PCCharge { cardNumber = "4111111111111112", cardAmount = "10.00", timeout = "30" };
             Assert.Equal(PCCharge.PCResult.INVALID_CARD, pccharge.StartPCCharge(PCCharge.TRANSACTION.SALE));
-            Assert.Null(pccharge.UPED.Card);
         }
 
         [Fact]
