@@ -6,11 +6,12 @@ namespace Salon.Tests
     public class SalonDBModelTests
     {
         [Fact]
-        public void CloneAndCancel_NegatesTheZeropaySurcharge()
+        public void CloneAndCancel_NegatesTheZeropaySurchargeAndCashDiscount()
         {
-            Order voided = (Order)new Order { Order_zeropay = 3.5 }.CloneAndCancel();
+            Order voided = (Order)new Order { Order_zeropay = 3.5, Order_zeropayCashDC = 2 }.CloneAndCancel();
 
             Assert.Equal(-3.5, voided.Order_zeropay);
+            Assert.Equal(-2, voided.Order_zeropayCashDC);
         }
 
         [Fact]

@@ -515,6 +515,7 @@ namespace SalonDB
             cloneOrder.tax_rate_service = this.tax_rate_service;
             cloneOrder.tax_rate_product = this.tax_rate_product;
             cloneOrder.Order_zeropay = this.Order_zeropay * -1;
+            cloneOrder.Order_zeropayCashDC = this.Order_zeropayCashDC * -1;
 
             cloneOrder.card_type = this.card_type;
             cloneOrder.card_last_code = this.card_last_code;
@@ -809,6 +810,7 @@ namespace SalonDB
                             this.tax_rate_product = Convert.ToDouble(dataReader["tax_rate_product"]);
                         }
                         this.Order_zeropay = dataReader["order_zeropay"] != System.DBNull.Value ? Convert.ToDouble(dataReader["order_zeropay"]) : 0;
+                        this.Order_zeropayCashDC = dataReader["order_cashdiscount"] != System.DBNull.Value ? Convert.ToDouble(dataReader["order_cashdiscount"]) : 0;
                         if (dataReader["card_type"] != System.DBNull.Value)
                         {
                             this.card_type = dataReader["card_type"].ToString();
@@ -919,6 +921,7 @@ namespace SalonDB
                             tax_rate_service = this.tax_rate_service,
                             tax_rate_product = this.tax_rate_product,
                             Order_zeropay = this.Order_zeropay,
+                            Order_zeropayCashDC = this.Order_zeropayCashDC,
                             
                             card_type = this.card_type,
                             card_last_code = this.card_last_code,
@@ -1121,6 +1124,7 @@ namespace SalonDB
                             this.tax_rate_product = Convert.ToDouble(dataReader["tax_rate_product"]);
                         }
                         this.Order_zeropay = dataReader["order_zeropay"] != System.DBNull.Value ? Convert.ToDouble(dataReader["order_zeropay"]) : 0;
+                        this.Order_zeropayCashDC = dataReader["order_cashdiscount"] != System.DBNull.Value ? Convert.ToDouble(dataReader["order_cashdiscount"]) : 0;
                         if (dataReader["card_type"] != System.DBNull.Value)
                         {
                             this.card_type = dataReader["card_type"].ToString();
@@ -1227,6 +1231,7 @@ namespace SalonDB
                             tax_rate_service = this.tax_rate_service,
                             tax_rate_product = this.tax_rate_product,
                             Order_zeropay = this.Order_zeropay,
+                            Order_zeropayCashDC = this.Order_zeropayCashDC,
                             
                             card_type = this.card_type,
                             card_last_code = this.card_last_code,
@@ -1430,6 +1435,7 @@ namespace SalonDB
                             this.tax_rate_product = Convert.ToDouble(dataReader["tax_rate_product"]);
                         }
                         this.Order_zeropay = dataReader["order_zeropay"] != System.DBNull.Value ? Convert.ToDouble(dataReader["order_zeropay"]) : 0;
+                        this.Order_zeropayCashDC = dataReader["order_cashdiscount"] != System.DBNull.Value ? Convert.ToDouble(dataReader["order_cashdiscount"]) : 0;
                         if (dataReader["card_type"] != System.DBNull.Value)
                         {
                             this.card_type = dataReader["card_type"].ToString();
@@ -1828,6 +1834,7 @@ namespace SalonDB
                             this.tax_rate_product = Convert.ToDouble(dataReader["tax_rate_product"]);
                         }
                         this.Order_zeropay = dataReader["order_zeropay"] != System.DBNull.Value ? Convert.ToDouble(dataReader["order_zeropay"]) : 0;
+                        this.Order_zeropayCashDC = dataReader["order_cashdiscount"] != System.DBNull.Value ? Convert.ToDouble(dataReader["order_cashdiscount"]) : 0;
                         if (dataReader["card_type"] != System.DBNull.Value)
                         {
                             this.card_type = dataReader["card_type"].ToString();
