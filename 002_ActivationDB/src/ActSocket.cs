@@ -202,9 +202,9 @@ namespace ActivationDB
 
                 {
 
-                    // Disconnect throws if the socket was never connected, for example a listening
-                    // socket, and Close is then skipped.
-                    socket.Disconnect(false);
+                    // Disconnect is called only on a connected socket; a listening socket is just
+                    // closed.
+                    if (socket.Connected) socket.Disconnect(false);
 
                     socket.Close();
 
