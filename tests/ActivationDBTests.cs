@@ -59,6 +59,17 @@ namespace Salon.Tests
         }
 
         [Fact]
+        public void CopyTo_MarksTheTargetChangedWhenOnlyTheSerialNumberTypeDiffers()
+        {
+            ActivateRecord target = new ActivateRecord { SnType = "Trial" };
+
+            new ActivateRecord { SnType = "Full" }.CopyTo(target);
+
+            Assert.Equal("Full", target.SnType);
+            Assert.True(target.Changed);
+        }
+
+        [Fact]
         public void ClientProcessing_EndsOnFailureUnknownReplyOrMissingRecord_AndGoesOnAfterCompletion()
         {
             SocketClient client = new SocketClient();

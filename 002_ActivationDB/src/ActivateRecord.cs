@@ -660,9 +660,9 @@ namespace ActivationDB
         {
             clonedItem.ID = this.ID;
             clonedItem.SerialNumber = this.SerialNumber;
-            // Only SnType goes straight to the field, so a differing type neither notifies nor
+            // SnType goes through its setter like the others, so a differing type notifies and
             // marks the target changed.
-            clonedItem.snType = this.snType;
+            clonedItem.SnType = this.SnType;
             clonedItem.ProcessorID = this.ProcessorID;
             clonedItem.BaseboardSN = this.BaseboardSN;
             clonedItem.MacAddr = this.MacAddr;
