@@ -22,8 +22,8 @@ namespace ActivationDB
     public class DBManager : DB
     {
         /// <summary>
-        /// Runs the text exactly as given. True means DbConnect succeeded and DbCommand threw
-        /// nothing. If DbConnect returns false, the result is false and no message is shown.
+        /// Runs the text exactly as given. True means DbConnect succeeded and DbCommand returned
+        /// true. If DbConnect returns false, the result is false and no message is shown.
         /// </summary>
         public bool SendQueryToDB(string inputQuery)
         {
@@ -34,8 +34,7 @@ namespace ActivationDB
                 if (DbConnect())
                 {
                     DbOpen();
-                    DbCommand(query);
-                    bResult = true;
+                    bResult = DbCommand(query);
                 }
             }
             catch (Exception ex)
@@ -83,8 +82,7 @@ namespace ActivationDB
                         + "END "
                         ;
 
-                    db.DbCommand(query);
-                    bResult = true;
+                    bResult = db.DbCommand(query);
                 }
             }
             catch (Exception ex)
@@ -117,8 +115,7 @@ namespace ActivationDB
                     // QuoteLiteral doubles quotes, so O'Neil becomes O''Neil inside the literals.
                     query = "IF EXISTS(SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = '" + QuoteLiteral(tableName) + "' AND COLUMN_NAME = '" + QuoteLiteral(oldColumnName) + "') "
                         + "EXEC sp_rename '" + QuoteLiteral(tableName) + "." + QuoteLiteral(oldColumnName) + "', '" + QuoteLiteral(newColumnName) + "', 'COLUMN' ";
-                    DbCommand(query);
-                    bResult = true;
+                    bResult = DbCommand(query);
                 }
             }
             catch (Exception ex)
@@ -158,8 +155,7 @@ namespace ActivationDB
                     query += ") ";
                     query += "END ";
 
-                    DbCommand(query);
-                    bResult = true;
+                    bResult = DbCommand(query);
 
                 }
             }
@@ -196,8 +192,7 @@ namespace ActivationDB
                     query += "(system_configure_name, system_configure_value) VALUES ('" + QuoteLiteral(data1) + "', '" + QuoteLiteral(data2) + "') ";
                     query += "END";
 
-                    // Unlike the other methods here, this one checks DbCommand's result. The early
-                    // return still runs the finally, so the connection is closed.
+                    // The early return still runs the finally, so the connection is closed.
                     if (DbCommand(query))
                         bResult = true;
                     else
@@ -219,8 +214,7 @@ namespace ActivationDB
         }
 
         /// <summary>
-        /// Same insert-if-absent rule as InsertNewSystemConfigToDB, keyed on company_info_name, but
-        /// DbCommand's return value is not checked.
+        /// Same insert-if-absent rule as InsertNewSystemConfigToDB, keyed on company_info_name.
         /// </summary>
         public bool InsertNewCompanyRecordToDB(string tableName, string data1, string data2)
         {
@@ -238,8 +232,7 @@ namespace ActivationDB
                     query += "(company_info_name, company_info_value )VALUES ('" + QuoteLiteral(data1) + "', '" + QuoteLiteral(data2) + "')";
                     query += "END";
 
-                    DbCommand(query);
-                    bResult = true;
+                    bResult = DbCommand(query);
 
                 }
             }
@@ -321,8 +314,8 @@ namespace ActivationDB
                             new SqlRowsCopiedEventHandler(OnSqlRowsCopied);
                         bulkCopy.NotifyAfter = 50;
 
-                        // A failed bulk copy is only written to the console. The method still goes
-                        // on to the final count and returns true.
+                        // A failed bulk copy is written to the console and rethrown, so the method
+                        // shows a message box and returns false.
                         try 
                         {
                             // Write from the source to the destination. 
@@ -331,6 +324,7 @@ namespace ActivationDB
                         catch (Exception ex)
                         {
                             Console.WriteLine(ex.Message);
+                            throw;
                         }
                         finally
                         {
@@ -367,8 +361,8 @@ namespace ActivationDB
 
         /// <summary>
         /// Sends the whole file as one batch. Unlike ExecuteSqlScript it does not split on GO, and
-        /// the server does not accept GO as a statement. Errors reach only the console; callers get
-        /// no result.
+        /// the server does not accept GO as a statement. Errors go to the console and a message box;
+        /// callers get no result.
         /// </summary>
         public static void  ImportSqlFileBySqlCmd()
         {
@@ -386,6 +380,7 @@ namespace ActivationDB
                 catch (Exception e)
                 {
                     Console.WriteLine(e.Message);
+                    MessageBox.Show(e.Message, "Error : ImportSqlFileBySqlCmd", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
         }
@@ -400,12 +395,11 @@ namespace ActivationDB
                 {
 
                     DbOpen();
-                    query = "IF NOT EXISTS(SELECT * FROM sys.database WHERE name = N'" + QuoteLiteral(tableName) + "' AND type = 'U') BEGIN ";
-                    query += "CREATE DATABASE [dbo].[" + QuoteIdentifier(tableName) + "] ";
+                    query = "IF NOT EXISTS(SELECT * FROM sys.databases WHERE name = N'" + QuoteLiteral(tableName) + "') BEGIN ";
+                    query += "CREATE DATABASE [" + QuoteIdentifier(tableName) + "] ";
                     query += "END ";
 
-                    DbCommand(query);
-                    bResult = true;
+                    bResult = DbCommand(query);
 
                 }
             }
@@ -701,6 +695,7 @@ namespace ActivationDB
                         catch (Exception ex)
                         {
                             Console.WriteLine(ex.Message);
+                            throw;
                         }
                         finally
                         {

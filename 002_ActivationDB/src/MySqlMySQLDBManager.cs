@@ -16,8 +16,7 @@ namespace ActivationDB
     {
         /// <summary>
         /// Errors from connect or open are shown only in a message box and are not logged here. A
-        /// false from DbCommand still yields true, because DbCommand logs its failures instead of
-        /// throwing.
+        /// false from DbCommand, which logs its failures instead of throwing, is returned as is.
         /// </summary>
         public bool SendQueryToMySQLDB(string inputQuery)
         {
@@ -28,8 +27,7 @@ namespace ActivationDB
                 if (base.DbConnect())
                 {
                     base.DbOpen();
-                    base.DbCommand(query);
-                    result = true;
+                    result = base.DbCommand(query);
                 }
             }
             catch (Exception e)
@@ -68,8 +66,7 @@ namespace ActivationDB
                     query += "END ";
                     query += "END ";
 
-                    db.DbCommand(query);
-                    result = true;
+                    result = db.DbCommand(query);
                 }
             }
             catch (Exception e)
@@ -100,8 +97,7 @@ namespace ActivationDB
                     query = "IF EXISTS(SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = '" + tableName + "' AND COLUMN_NAME = '" + oldColumnName + "') ";
                     query += "EXEC sp_rename '" + tableName + "." + oldColumnName + "', '" + newColumnName + "', 'COLUMN' ";
 
-                    base.DbCommand(query);
-                    result = true;
+                    result = base.DbCommand(query);
                 }
             }
             catch (Exception e)
@@ -139,8 +135,7 @@ namespace ActivationDB
                     query += ") ";
                     query += "END ";
 
-                    base.DbCommand(query);
-                    result = true;
+                    result = base.DbCommand(query);
                 }
             }
             catch (Exception e)
@@ -180,9 +175,8 @@ namespace ActivationDB
                     query += "(system_configure_name, system_configure_value) VALUES ('" + name + "', '" + value + "') ";
                     query += "END";
 
-                    // Unlike the sibling methods, a false from DbCommand is passed on to the
-                    // caller. The finally block still closes the connection before the early
-                    // return.
+                    // A false from DbCommand is passed on to the caller. The finally block still
+                    // closes the connection before the early return.
                     if (!base.DbCommand(query))
                         return false;
                     result = true;
@@ -223,8 +217,7 @@ namespace ActivationDB
                     query += "(company_info_name, company_info_value )VALUES ('" + name + "', '" + value + "')";
                     query += "END";
 
-                    base.DbCommand(query);
-                    result = true;
+                    result = base.DbCommand(query);
                 }
             }
             catch (Exception e)
@@ -253,12 +246,9 @@ namespace ActivationDB
                 if (base.DbConnect())
                 {
                     base.DbOpen();
-                    query = "IF NOT EXISTS(SELECT * FROM sys.database WHERE name = N'" + tableName + "' AND type = 'U') BEGIN ";
-                    query += "CREATE DATABASE [mySqlDBo].[" + tableName + "] ";
-                    query += "END ";
+                    query = "CREATE DATABASE IF NOT EXISTS `" + tableName.Replace("`", "``") + "` ";
 
-                    base.DbCommand(query);
-                    result = true;
+                    result = base.DbCommand(query);
                 }
             }
             catch (Exception e)

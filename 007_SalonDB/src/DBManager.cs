@@ -321,13 +321,14 @@ namespace SalonDB
                     // IDataReader returned by the SqlCommand.
                     try
                     {
-                        // A failure inside WriteToServer is only written to the console. The outer
-                        // method still goes on and reports success.
+                        // A failure inside WriteToServer is written to the console and rethrown, so
+                        // the outer method shows a message box and returns false.
                         bulkCopy.WriteToServer(reader);
                     }
                     catch (Exception err)
                     {
                         Console.WriteLine(err.Message);
+                        throw;
                     }
                     finally
                     {
@@ -365,7 +366,7 @@ namespace SalonDB
         public static void ImportSqlFileBySqlCmd()
         {
             // The script runs as one batch with no GO splitting. Errors are written to the console
-            // only, so the caller is never told about a failure.
+            // and shown in a message box; the caller gets no result.
             string script = File.ReadAllText(@"C:\inserts.sql");
 
             using (SqlConnection conn = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO))
@@ -381,6 +382,7 @@ namespace SalonDB
                 catch (Exception err)
                 {
                     Console.WriteLine(err.Message);
+                    MessageBox.Show(err.Message, "Error : ImportSqlFileBySqlCmd", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
         }
@@ -397,8 +399,8 @@ namespace SalonDB
 
                 this.DbOpen();
 
-                query = "IF NOT EXISTS(SELECT * FROM sys.database WHERE name = N'" + tableName + "' AND type = 'U') BEGIN ";
-                query += "CREATE DATABASE [dbo].[" + tableName + "] ";
+                query = "IF NOT EXISTS(SELECT * FROM sys.databases WHERE name = N'" + tableName + "') BEGIN ";
+                query += "CREATE DATABASE [" + tableName + "] ";
                 query += "END ";
 
                 this.DbCommand(query);
@@ -682,13 +684,14 @@ namespace SalonDB
                     // IDataReader returned by the SqlCommand.
                     try
                     {
-                        // As above, a bulk-copy error is written to the console and the method
-                        // still returns true.
+                        // As above, a bulk-copy error is written to the console and rethrown, so
+                        // the method shows a message box and returns false.
                         bulkCopy.WriteToServer(reader);
                     }
                     catch (Exception err)
                     {
                         Console.WriteLine(err.Message);
+                        throw;
                     }
                     finally
                     {
