@@ -380,6 +380,7 @@ namespace ActivationDB
                     if (activateRecordHistory.Description != null)
                         query += ", @Description ";
                     query += ") ";
+                    query = query.Replace("( , ", "( ");
 
                     // Execute Command
                     SqlCommand myCommand = new SqlCommand(query, myConnection.conn);
@@ -501,6 +502,7 @@ namespace ActivationDB
                         query += ", AddedDate = @AddedDate ";
                     if (activateRecordHistory.Description != null)
                         query += ", Description = @Description ";
+                    query = query.Replace("SET , ", "SET ");
                     query += "WHERE ID = @ID ";
 
                     // Execute Command

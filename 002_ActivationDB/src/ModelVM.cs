@@ -242,7 +242,7 @@ namespace ActivationDB
                     if (model.Type != null)    query += ", Type ";
                     if (model.AddedDate != default(DateTime)) query += ", AddedDate ";
                     if (model.Status != null) query += ", Status ";
-                    if (model.Desc != null) query += ", Desc ";
+                    if (model.Desc != null) query += ", [Desc] ";
 
                     query += ") ";
 
@@ -257,6 +257,7 @@ namespace ActivationDB
                     if (model.Desc != null) query += ", @Desc ";
 
                     query += ") ";
+                    query = query.Replace("( , ", "( ");
 
                     SqlCommand cmd = new SqlCommand(query, db.conn);
 
@@ -294,6 +295,7 @@ namespace ActivationDB
                         model.ID = Convert.ToInt64(reader["ID"]);
                     }
                 }
+                else return false;
             }
             catch (Exception ex)
             {
@@ -332,7 +334,8 @@ namespace ActivationDB
                     if (model.Type != null)    query += ", Type = @Type ";
                     if (model.AddedDate != default(DateTime)) query += ", AddedDate = @AddedDate ";
                     if (model.Status != null) query += ", Status = @Status ";
-                    if (model.Desc != null) query += ", Desc = @Desc ";
+                    if (model.Desc != null) query += ", [Desc] = @Desc ";
+                    query = query.Replace("SET , ", "SET ");
                     query += "WHERE ID = @ID ";
 
                     SqlCommand cmd = new SqlCommand(query, db.conn);
@@ -409,15 +412,14 @@ namespace ActivationDB
             {
                 // 실제 활성화 기록
                 query += "ID int IDENTITY(1,1) PRIMARY KEY ";
-                query += ", Name nvarchar(100) PRIMARY KEY ";
+                query += ", Name nvarchar(100) UNIQUE ";
                 query += ", Code nvarchar(250) ";
                 query += ", Type nvarchar(250) ";
                 query += ", Status nvarchar(250) ";
                 query += ", AddedDate datetime ";
                 query += ", ExpireDate datetime ";
-                query += ", Status nvarchar(50) ";
                 query += ", ActivateType nvarchar(50) ";
-                query += ", Desc ntext ";
+                query += ", [Desc] ntext ";
 
                 DBManager dbMgr = new DBManager();
 

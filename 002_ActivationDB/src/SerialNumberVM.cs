@@ -341,6 +341,7 @@ namespace ActivationDB
                     if (serialNumber.Count >= 0) query += ", @Count ";
                     if (serialNumber.Description != null) query += ", @Description ";
                     query += ") ";
+                    query = query.Replace("( , ", "( ");
                     
                     SqlCommand addSM_cmd = new SqlCommand(query, db.conn);
                     if (serialNumber.SN != null) addSM_cmd.Parameters.AddWithValue("@SerialNumber", serialNumber.SN);
@@ -425,6 +426,7 @@ namespace ActivationDB
                     if (serialNumber.Type != null) query += ", Type = @Type ";
                     if (serialNumber.Count >= 0) query += ", Count = @Count ";
                     if (serialNumber.Description != null) query += ", Description = @Description ";
+                    query = query.Replace("SET , ", "SET ");
                     query += "WHERE ID = @ID ";
                     
                     SqlCommand cmd = new SqlCommand(query, db.conn);
@@ -516,7 +518,7 @@ namespace ActivationDB
             try
             {
                 query += "ID int IDENTITY(1,1) PRIMARY KEY ";
-                query += ", SerialNumber nvarchar(100) PRIMARY KEY ";
+                query += ", SerialNumber nvarchar(100) UNIQUE ";
                 query += ", CreatedDate datetime ";
                 query += ", ActivatedDate datetime ";
                 query += ", ModifiedDate datetime ";
