@@ -135,7 +135,7 @@ namespace ActivationDB
             catch (MySqlException e1)
             {
                 Log.Write("log", "(Error) : DbExecuteReader() in DB.cs : " + e1.Message);
-                MessageBox.Show("{0} SQL Excute Error ", e1.ToString());
+                MessageBox.Show(e1.Message, "SQL Excute Error");
             }
             finally { }
             return reader;
@@ -160,10 +160,8 @@ namespace ActivationDB
                 if (db.DbConnect())
                 {
                     db.DbOpen();
-                    db.DbCommand(query);
-                    // result only means that no exception escaped. The value returned by DbCommand
-                    // is not consulted.
-                    result = true;
+                    // result is the value returned by DbCommand, so an SQL error gives false.
+                    result = db.DbCommand(query);
                 }
             }
             catch (Exception e)
@@ -211,8 +209,7 @@ namespace ActivationDB
                     query += "END ";
                     query += "END ";
 
-                    db.DbCommand(query);
-                    result = true;
+                    result = db.DbCommand(query);
                 }
             }
             catch (Exception e)
@@ -251,8 +248,7 @@ namespace ActivationDB
                     query = "IF EXISTS(SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = '" + tableName + "' AND COLUMN_NAME = '" + oldColumnName + "') ";
                     query += "EXEC sp_rename '" + tableName + "." + oldColumnName + "', '" + newColumnName + "', 'COLUMN' ";
 
-                    db.DbCommand(query);
-                    result = true;
+                    result = db.DbCommand(query);
                 }
             }
             catch (Exception e)
@@ -301,8 +297,7 @@ namespace ActivationDB
                     query += "VALUES ('" + name + "', '" + value + "')";
                     query += "END";
 
-                    db.DbCommand(query);
-                    result = true;
+                    result = db.DbCommand(query);
                 }
             }
             catch (Exception e)
@@ -349,8 +344,7 @@ namespace ActivationDB
                     query += "VALUES ('" + name + "', '" + value + "')";
                     query += "END";
 
-                    db.DbCommand(query);
-                    result = true;
+                    result = db.DbCommand(query);
                 }
             }
             catch (Exception e)

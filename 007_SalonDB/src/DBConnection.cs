@@ -137,7 +137,7 @@ namespace SalonDB
             {
                 // On a SQL error this returns null, so a caller that reads without a check will
                 // fail with a null reference.
-                MessageBox.Show("{0} SQL Excute Error ", DBExecuteReader.ToString());
+                MessageBox.Show(DBExecuteReader.Message, "SQL Excute Error");
             }
             return dbReader;
         }
