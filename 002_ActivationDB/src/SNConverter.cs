@@ -9,7 +9,7 @@ namespace ActivationDB
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            string valueString = (string)value;
+            string valueString = (string)value ?? string.Empty;
 
             string resultString = string.Empty;
             
