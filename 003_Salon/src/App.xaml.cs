@@ -29,6 +29,7 @@ namespace Salon
                                       + "\n\nApplication Exiting ... ",
                                "Exception thrown");
                 System.Windows.Application.Current.Shutdown();
+                return;
             }
             if (mutex.WaitOne(0, false))
             {
@@ -87,8 +88,10 @@ namespace Salon
                     if (Environment.OSVersion.Version.Major >= 6)
                     {
                         string argument = @"""" + appPath.TrimEnd('\\') + @""" /G Users:F /T /E";
-                        var process = System.Diagnostics.Process.Start("CACLS", argument);
-                        process.WaitForExit();
+                        using (var process = System.Diagnostics.Process.Start("CACLS", argument))
+                        {
+                            process.WaitForExit();
+                        }
                     }
                 }
             }
