@@ -542,8 +542,8 @@ namespace Salon
                 {
                     case "Waiting":
                         DateTime today = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 0, 0, 0);
-                        // Only the day of the month is compared with today's.
-                        if (item.Appointment_startTime.Day == today.Day)
+                        // Only the date is compared with today's.
+                        if (item.Appointment_startTime.Date == today)
                         {
                             waitingList.Add(item);
                         }
@@ -1463,6 +1463,8 @@ namespace Salon
             Appointment app = new Appointment();
 
             System.Windows.FrameworkElement button = e.Source as System.Windows.FrameworkElement;
+            if (button.Tag == null)
+                return;
             app.Appointment_subject = "Subject  " + button.Name + "  " + button.Tag;
 
             double selectedButtonHeight = Convert.ToDouble(((Button)sender).Height);
@@ -1478,9 +1480,9 @@ namespace Salon
             // drops the opening minute.
             int hourParser = openTime.Hour + selectHourSlot(selectedButtonHeight);
             int minuteParser = 0;
-            // The cut-off is a fixed 50 pixels into the hour, not half the hour height. At 90 px
-            // per hour, a remainder of 60 gives :30 and a remainder of 40 gives :00.
-            if (selectMinSlot(selectedButtonHeight) > 50.0)
+            // The cut-off is half the hour height. At 90 px per hour, a remainder of 60 gives :30
+            // and a remainder of 40 gives :00.
+            if (selectMinSlot(selectedButtonHeight) > heightPerHour / 2)
                 minuteParser = 30;
             else
                 minuteParser = 0;
@@ -1741,7 +1743,7 @@ namespace Salon
 
         private void btnSales_Click(object sender, RoutedEventArgs e)
         {
-            if (!Util.IsWindowOpen<SalesWindow>(string.Empty))
+            if (!Util.IsWindowOpen<SalesWindowFHD>(string.Empty))
             {
                 new SalesWindowFHD() { pos = this.pos }.Show();
             }
@@ -1758,6 +1760,8 @@ namespace Salon
             }
 
             // This window closes whether the sales window was opened or only focused.
+            dispatcherTimer.Stop();
+            dt1Min.Stop();
             this.Close();
         }
 

@@ -2094,7 +2094,7 @@ namespace Salon
         {
             try
             {
-                if (!Util.IsWindowOpen<AppointmentWindow>("AppointmentWindowFHD"))
+                if (!Util.IsWindowOpen<AppointWindowFHD>(string.Empty))
                 {
                     AppointWindowFHD newAppointWin = new AppointWindowFHD();
                     newAppointWin.pos = this.pos;
