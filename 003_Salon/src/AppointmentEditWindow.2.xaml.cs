@@ -304,9 +304,8 @@ namespace Salon
                         if (element.Name.ToString() == ("btnTopCategory" + category.Category_id.ToString()))
                         {
                             // Clearing before rebuilding keeps only the children of the clicked
-                            // top category. Creating sub category buttons does not touch
-                            // selectedTopCategoryId, so the value used for new services stays the
-                            // default.
+                            // top category. The selected ids and the grid stay until a sub
+                            // category is clicked.
                             this.SubCategory.Children.Clear();
                             this.createSubCategoryButtons(category.Category_id);
                         }
@@ -317,8 +316,9 @@ namespace Salon
                         // Check if the selected button is the same with the sub categoy item name
                         if (element.Name.ToString() == ("btnSubCategory" + category.Category_id.ToString()))
                         {
-                            // Later service clicks read this id, so it must be set before the grid
-                            // is rebuilt.
+                            // Later service clicks read these ids, so they must be set before the
+                            // grid is rebuilt. The top id is the clicked sub category's parent.
+                            this.selectedTopCategoryId = category.Parent_id;
                             this.selectedSubCategoryId = category.Category_id;
                             this.createServiceButtons(category.Category_id);
                         }
@@ -756,9 +756,9 @@ namespace Salon
                 comBoxStartHour.Text = string.Format("{0:tt hh}", startTime);
                 comBoxStartMinute.Text = string.Format("{0:mm}", startTime);
 
-                // Both branches do the same assignment. The ToInt32 call still throws on empty
-                // text, which the catch reports.
-                if (Convert.ToInt32(comBoxEndMinute.Text) == 0)
+                // Both branches do the same assignment. Empty text, before any end minute is
+                // selected, takes the first branch.
+                if (string.IsNullOrEmpty(comBoxEndMinute.Text) || Convert.ToInt32(comBoxEndMinute.Text) == 0)
                 {
                     comBoxEndMinute.Text = string.Format("{0:mm}", endTime);
                     comBoxEndHour.Text = string.Format("{0:tt hh}", endTime);
@@ -865,8 +865,9 @@ namespace Salon
                     timeOfSelectedApp += TimeSpan.FromMinutes(1.0);
                 }
 
-                // Only the store close time is checked here. Overlap with other bookings is not.
-                if (timeOfSelectedApp > storeCloseTime)
+                // Only the store close time is checked here, to the whole minute as on save.
+                // Overlap with other bookings is not.
+                if (TimeSpan.FromMinutes(Math.Floor(timeOfSelectedApp.TotalMinutes)) > storeCloseTime)
                 {
                     MyMessageBox.Show("Check the Start/End Time.", "calculateServiceDurationTime",
                         MessageBoxButton.OK, MessageBoxImage.Exclamation);
@@ -906,8 +907,12 @@ namespace Salon
                 double serviceTime = Convert.ToDouble(((RadComboBoxItem)comBoxDuration.SelectedItem).Tag);
                 TimeSpan storeCloseTime = new TimeSpan(closeTime.Hour, closeTime.Minute, 0);
                 TimeSpan timeOfSelectedApp = new TimeSpan(Convert.ToInt32(((RadComboBoxItem)comBoxStartHour.SelectedItem).Tag), Convert.ToInt32(((RadComboBoxItem)comBoxStartMinute.SelectedItem).Content), 0) + TimeSpan.FromHours(serviceTime);
+                if (this.pos.posSystemConfig.time_per_hour == 12)
+                {
+                    timeOfSelectedApp += TimeSpan.FromMinutes(1.0);
+                }
                 
-                if (timeOfSelectedApp > storeCloseTime)
+                if (TimeSpan.FromMinutes(Math.Floor(timeOfSelectedApp.TotalMinutes)) > storeCloseTime)
                 {
                     MyMessageBox.Show("Check the Start/End Time.", "calculateServiceStartTime",
                         MessageBoxButton.OK, MessageBoxImage.Exclamation);
@@ -924,14 +929,18 @@ namespace Salon
                         Convert.ToInt32(((RadComboBoxItem)comBoxStartMinute.SelectedItem).Content),
                         0);
                     endTime = startTime + TimeSpan.FromHours(serviceTime);
+                    if (this.pos.posSystemConfig.time_per_hour == 12)
+                    {
+                        endTime = endTime + TimeSpan.FromMinutes(1.0);
+                    }
                 }
             }
-            catch(Exception)
+            catch(Exception exception)
             {
-                return_value = false;
+                MyMessageBox.Show(exception.Message, MyMessageBox.STR_ERROR + " : calculateServiceStartTime", MessageBoxButton.OK, MessageBoxImage.Hand);
+                return false;
             }
-            // Runs on both success and exception, so a failed parse still becomes the rollback
-            // point.
+            // Runs only on success, so the rollback point stays at the last accepted state.
             prevComItemTime();
 
             return return_value;
@@ -953,8 +962,8 @@ namespace Salon
                 TimeSpan timeOfEndApp = new TimeSpan(Convert.ToInt32(((RadComboBoxItem)comBoxEndHour.SelectedItem).Tag), 
                                         Convert.ToInt32(((RadComboBoxItem)comBoxEndMinute.SelectedItem).Content), 0);
                 
-                // Only equality is rejected here. An end hour before the start passes this check.
-                if (timeOfStartApp == timeOfEndApp)
+                // An end equal to or before the start is rejected here.
+                if (timeOfStartApp >= timeOfEndApp)
                 {
                     MyMessageBox.Show("Check the Start/End Time.\nThe End Time cannot be earlier than the Start Time.", "calculateServiceEndTime",
                         MessageBoxButton.OK, MessageBoxImage.Exclamation);
@@ -964,9 +973,10 @@ namespace Salon
                 {
                     MyMessageBox.Show("Check the Start/End Time.", "calculateServiceEndTime",
                         MessageBoxButton.OK, MessageBoxImage.Exclamation);
-                    // Returns true after the warning, so the caller still applies an end hour past
-                    // closing.
-                    return true;
+                    // Returns false after the warning, so the caller does not apply an end hour
+                    // past closing; the last accepted selections are restored.
+                    setPrevComItemTime();
+                    return false;
                 }
                 
                 // Skipped on both early returns, so the rollback point stays at the last accepted
@@ -1013,9 +1023,10 @@ namespace Salon
                 {
                     MyMessageBox.Show("Check the Start/End Time.", "calculateServiceEndTime",
                         MessageBoxButton.OK, MessageBoxImage.Exclamation);
-                    // As with the end hour, true lets the caller apply a minute past closing after
-                    // the warning.
-                    return true;
+                    // As with the end hour, false keeps the caller from applying a minute past
+                    // closing after the warning.
+                    setPrevComItemTime();
+                    return false;
                 }
                 
                 prevComItemTime();
@@ -1037,12 +1048,15 @@ namespace Salon
                 EmployeeSelectWindow window = new EmployeeSelectWindow();
                 window.employeeList = pos.employeeList;
                 window.ShowDialog();
-                // A dialog closed without choosing sets this to whatever the dialog returns.
-                // Presumably that is null, in which case save would later fail on
-                // selectedEmployee.
-                this.selectedEmployee = window.selectedEmployee;
-                // The info boxes read tmpSelectedAppointment ids, so they do not change until
-                // SetAppointmentTime or save updates those ids.
+                // A dialog closed without choosing keeps the current employee.
+                if (window.selectedEmployee != null)
+                {
+                    this.selectedEmployee = window.selectedEmployee;
+                    // The info boxes read tmpSelectedAppointment ids, so the chosen employee is
+                    // written to the clone before they are refreshed.
+                    this.tmpSelectedAppointment.Appointment_employee_id = this.selectedEmployee.Employee_id;
+                    this.tmpSelectedAppointment.Appointment_employee_name = this.selectedEmployee.Employee_name;
+                }
                 setCstEmpInfoBox();
             }
             catch (Exception exception)
@@ -1061,6 +1075,10 @@ namespace Salon
                 window.pos = pos;
                 window.ShowDialog();
                 this.selectedCustomer = window.selectedCustomer;
+                if (this.selectedCustomer != null)
+                {
+                    this.tmpSelectedAppointment.Appointment_customer_id = this.selectedCustomer.Customer_id;
+                }
                 setCstEmpInfoBox();
             }
             catch (Exception exception)
@@ -1117,7 +1135,7 @@ namespace Salon
                 lblSwitch.Content = sSWITCH_SERVICE;
                 btnSwitch.Background = Brushes.LightPink;
 
-                // Taken before the boxes are filled, so the first snapshot is all null.
+                // Taken before the boxes are filled, and taken again once they are preselected.
                 prevComItemTime();
                 // Load the service list to create the service buttons
                 serviceList = pos.serviceList;
@@ -1170,6 +1188,7 @@ namespace Salon
                 // timePerHour, which setComboBoxTime and the duration checks need.
                 Load_TimePanel();
                 Load_AppointmentTime();
+                prevComItemTime();
 
                 // Create the service buttons
                 Load_ServicePanel();
@@ -1338,6 +1357,8 @@ namespace Salon
                     return;
                 }
 
+                var servicePrice = orderService.Service_Price;
+
                 // The price prompt runs before the type check, so a gift card or product may be
                 // priced and then rejected.
                 if (orderService.Service_manual_price == "Yes")
@@ -1349,9 +1370,9 @@ namespace Salon
 
                     if (window.DialogResult == true)
                     {
-                        // Changes the price on the shared Service object from pos.serviceList, not
-                        // on a copy.
-                        orderService.Service_Price = window.outPrice;
+                        // Keeps the entered price for this order only. The shared Service object
+                        // from pos.serviceList is not changed.
+                        servicePrice = window.outPrice;
                     }
                 }
 
@@ -1372,7 +1393,7 @@ namespace Salon
                     this.appointmentCollection.Add(new AppointmentDetail
                     {
                         Service_id = orderService.Service_Id,
-                        Service_price = orderService.Service_Price,
+                        Service_price = servicePrice,
                         Service_type = orderService.Service_Type,
                         Service_description = orderService.Service_Description,
                         Service_name = orderService.Service_Name,
@@ -1649,8 +1670,7 @@ namespace Salon
             {
                 int selectedIndex = ServiceListView.SelectedIndex;
 
-                // SelectedIndex never equals Count. At the last item, Count is assigned as the
-                // index, which the list rejects by leaving nothing selected.
+                // SelectedIndex never equals Count. At the last item the selection stays there.
                 if (selectedIndex == ServiceListView.Items.Count)
                 {
                     selectedIndex = ServiceListView.Items.Count;
@@ -1658,7 +1678,7 @@ namespace Salon
                 else
                 {
                     int num2 = selectedIndex + 1;
-                    if (num2 <= ServiceListView.Items.Count)
+                    if (num2 < ServiceListView.Items.Count)
                     {
                         ServiceListView.SelectedIndex = num2;
                         selectedIndex = num2;
@@ -2852,11 +2872,9 @@ namespace Salon
                 int employeeID = Convert.ToInt32(tagToken[3]);
                 String firstName = tagToken[1];
                 String lastName = tagToken[2];
-                selectedEmployee = employeeList.Find(x => x.Employee_id == employeeID);
-                // The employee is changed on the clone before the time checks, so a rejected time
-                // still leaves the new employee.
-                this.tmpSelectedAppointment.Appointment_employee_id = employeeID;
-                this.tmpSelectedAppointment.Appointment_employee_name = selectedEmployee.Employee_name;
+                Employee slotEmployee = employeeList.Find(x => x.Employee_id == employeeID);
+                // The employee is changed on the clone only after the time checks pass, so a
+                // rejected time keeps the current employee.
 
                 // Change the appointment time
                 double serviceTime = Convert.ToDouble(((RadComboBoxItem)comBoxDuration.SelectedItem).Tag);
@@ -2870,6 +2888,10 @@ namespace Salon
                     houridx, 0, 0);
 
                 DateTime endTime = startTime.AddHours(serviceTime);
+                if (this.pos.posSystemConfig.time_per_hour == 12)
+                {
+                    endTime = endTime.AddMinutes(1.0);
+                }
 
                 if (new DateTime(endTime.Year, endTime.Month, endTime.Day, endTime.Hour, endTime.Minute, 0) >
                     new DateTime(endTime.Year, endTime.Month, endTime.Day, closeTime.Hour, closeTime.Minute, 0))
@@ -2891,6 +2913,9 @@ namespace Salon
                     MyMessageBox.Show("Reservations cannot be made.", "", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     return;
                 }
+                selectedEmployee = slotEmployee;
+                this.tmpSelectedAppointment.Appointment_employee_id = employeeID;
+                this.tmpSelectedAppointment.Appointment_employee_name = selectedEmployee.Employee_name;
                 this.startTime = startTime;
                 this.endTime = endTime;
                
