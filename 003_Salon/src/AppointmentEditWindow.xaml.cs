@@ -257,8 +257,8 @@ namespace Salon
                 btnSwitch.Background = Brushes.LightPink;
 
                 // At this point the hour and minute boxes have no items yet and Duration has no
-                // selection, so every saved previous item is null until a later accepted change
-                // stores real ones.
+                // selection, so every saved previous item is null until the snapshot taken after
+                // Load_AppointmentTime stores real ones.
                 prevComItemTime();   // 서비스 확정후 처리되지 않은 부분을 변경하기위해 이전 정보 저장
 
                 serviceList = pos.serviceList;
@@ -314,6 +314,7 @@ namespace Salon
                 setCstEmpInfoBox(); // 기존 customer와 employee 표시               
                 Load_TimePanel();  // 시간표 그리기
                 Load_AppointmentTime();  // appointment 시간 설정
+                prevComItemTime();
                 Load_ServicePanel();  // Service 버튼 표시
                 
                 // The Duration box has no handler in XAML. Attaching all five handlers here, after
@@ -658,7 +659,7 @@ namespace Salon
                 comBoxStartHour.Text = String.Format("{0:tt hh}", startTime);
                 comBoxStartMinute.Text = String.Format("{0:mm}", startTime);
 
-                if (Convert.ToInt32(comBoxEndMinute.Text) == 0)
+                if (string.IsNullOrEmpty(comBoxEndMinute.Text) || Convert.ToInt32(comBoxEndMinute.Text) == 0)
                 {
                     comBoxEndMinute.Text = String.Format("{0:mm}", endTime);
                     comBoxEndHour.Text = String.Format("{0:tt hh}", endTime);
@@ -767,7 +768,8 @@ namespace Salon
                 // step.
                 if (pos.posSystemConfig.time_per_hour == 12) timeEnd += TimeSpan.FromMinutes(1);
 
-                if (timeEnd > closeTimeSpan)
+                // Checked to the whole minute, as on save.
+                if (TimeSpan.FromMinutes(Math.Floor(timeEnd.TotalMinutes)) > closeTimeSpan)
                 {
                     MyMessageBox.Show("Check the Start/End Time.", "calculateServiceDurationTime", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                     setPrevComItemTime();
@@ -804,8 +806,9 @@ namespace Salon
 
                 TimeSpan timeStart = new TimeSpan(Convert.ToInt32((((RadComboBoxItem)comBoxStartHour.SelectedItem).Tag)), Convert.ToInt32((((RadComboBoxItem)comBoxStartMinute.SelectedItem).Content)), 0);
                 TimeSpan timeEnd = timeStart + TimeSpan.FromHours(during_h);
+                if (pos.posSystemConfig.time_per_hour == 12) timeEnd += TimeSpan.FromMinutes(1);
                 
-                if (timeEnd > closeTimeSpan)
+                if (TimeSpan.FromMinutes(Math.Floor(timeEnd.TotalMinutes)) > closeTimeSpan)
                 {
                     MyMessageBox.Show("Check the Start/End Time.", "calculateServiceStartTime", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                     setPrevComItemTime();
@@ -814,13 +817,14 @@ namespace Salon
 
                 startTime = new DateTime(startTime.Year, startTime.Month, startTime.Day, Convert.ToInt32((((RadComboBoxItem)comBoxStartHour.SelectedItem).Tag)), Convert.ToInt32((((RadComboBoxItem)comBoxStartMinute.SelectedItem).Content)), 0);
                 endTime = startTime + TimeSpan.FromHours(during_h);
+                if (pos.posSystemConfig.time_per_hour == 12) endTime += TimeSpan.FromMinutes(1);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                success = false;
+                MyMessageBox.Show(ex.Message, MyMessageBox.STR_ERROR + " : calculateServiceStartTime", MessageBoxButton.OK, MessageBoxImage.Error);
+                return false;
             }
-            // Runs whether or not the try block failed, so the restore point always becomes
-            // whatever is selected now.
+            // Runs only on success, so the restore point stays at the last accepted state.
             prevComItemTime();  // 계산된 시간 변경을 위해 원래 값 업데이트
             return success;
         }
@@ -828,7 +832,8 @@ namespace Salon
         /// <summary>
         /// Only checks the end boxes against the start boxes and the closing time; it does not
         /// change endTime. When this returns true, the caller takes the hour from the end hour Tag.
-        /// Equal start and end return false, and the selections are not restored.
+        /// An end equal to or earlier than the start returns false, and the selections are not
+        /// restored.
         /// </summary>
         private bool calculateServiceEndHourTime() // Hour에 따라 End time 계산하는 함수
         {
@@ -840,7 +845,7 @@ namespace Salon
                 TimeSpan timeStart = new TimeSpan(Convert.ToInt32((((RadComboBoxItem)comBoxStartHour.SelectedItem).Tag)), Convert.ToInt32((((RadComboBoxItem)comBoxStartMinute.SelectedItem).Content)), 0);
                 TimeSpan timeEnd = new TimeSpan(Convert.ToInt32((((RadComboBoxItem)comBoxEndHour.SelectedItem).Tag)), Convert.ToInt32((((RadComboBoxItem)comBoxEndMinute.SelectedItem).Content)), 0);
 
-                if (timeStart == timeEnd)
+                if (timeStart >= timeEnd)
                 {
                     MyMessageBox.Show("Check the Start/End Time.\nThe End Time cannot be earlier than the Start Time.", "calculateServiceEndTime", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                     return false;
@@ -849,7 +854,8 @@ namespace Salon
                 if (timeEnd > closeTimeSpan)
                 {
                     MyMessageBox.Show("Check the Start/End Time.", "calculateServiceEndTime", MessageBoxButton.OK, MessageBoxImage.Exclamation);
-                    return true;
+                    setPrevComItemTime();
+                    return false;
                 }
                 
                 prevComItemTime();  // 계산된 시간 변경을 위해 원래 값 업데이트
@@ -892,7 +898,8 @@ namespace Salon
                 if (timeEnd > closeTimeSpan)
                 {
                     MyMessageBox.Show("Check the Start/End Time.", "calculateServiceEndTime", MessageBoxButton.OK, MessageBoxImage.Exclamation);
-                    return true;
+                    setPrevComItemTime();
+                    return false;
                 }
 
                 prevComItemTime();  // 계산된 시간 변경을 위해 원래 값 업데이트
@@ -918,7 +925,12 @@ namespace Salon
                 empSelectWindow.employeeList = pos.employeeList;
                 empSelectWindow.ShowDialog();
 
-                selectedEmployee = empSelectWindow.selectedEmployee;
+                if (empSelectWindow.selectedEmployee != null)
+                {
+                    selectedEmployee = empSelectWindow.selectedEmployee;
+                    tmpSelectedAppointment.Appointment_employee_id = selectedEmployee.Employee_id;
+                    tmpSelectedAppointment.Appointment_employee_name = selectedEmployee.Employee_name;
+                }
                 setCstEmpInfoBox();
             }
             catch (Exception ex)
@@ -940,6 +952,10 @@ namespace Salon
                 cstListWindow.ShowDialog();
 
                 selectedCustomer = cstListWindow.selectedCustomer;
+                if (selectedCustomer != null)
+                {
+                    tmpSelectedAppointment.Appointment_customer_id = selectedCustomer.Customer_id;
+                }
                 setCstEmpInfoBox();
             }
             catch(Exception ex)
@@ -1180,10 +1196,10 @@ namespace Salon
 
         /// <summary>
         /// Adds the service at the given cell of the current sub-category. When the service asks
-        /// for a manual price, the price dialog runs first, and a confirmed price is written onto
-        /// the Service object itself, which is the one held in serviceList. Gift cards and products
-        /// are refused after that dialog. A cell with no service yields an empty Service that the
-        /// Service_Id check skips, but the totals are still recomputed.
+        /// for a manual price, the price dialog runs first, and a confirmed price is used for this
+        /// line only; the Service object held in serviceList keeps its price. Gift cards and
+        /// products are refused after that dialog. A cell with no service yields an empty Service
+        /// that the Service_Id check skips, but the totals are still recomputed.
         /// </summary>
         private void orderService(int pos_x, int pos_y)
         {
@@ -1192,6 +1208,7 @@ namespace Salon
                 Service svc = new Service();
                 svc = getService(pos_x, pos_y);
                 if (svc == null) return;
+                double svcPrice = svc.Service_Price;
 
                 if (svc.Service_manual_price == "Yes")
                 {
@@ -1202,7 +1219,7 @@ namespace Salon
 
                     if (spWindow.DialogResult == true)
                     {
-                        svc.Service_Price = spWindow.outPrice;
+                        svcPrice = spWindow.outPrice;
                     }
                 }
 
@@ -1224,7 +1241,7 @@ namespace Salon
                     appointmentCollection.Add(new AppointmentDetail()
                     {
                         Service_id = svc.Service_Id,
-                        Service_price = svc.Service_Price,
+                        Service_price = svcPrice,
                         Service_type = svc.Service_Type,
                         Service_description = svc.Service_Description,
                         Service_name = svc.Service_Name,
@@ -1444,9 +1461,9 @@ namespace Salon
         /// <summary>
         /// Decides by the tapped button's name. btnTopCategory plus an id rebuilds the sub-category
         /// strip for that top category; btnSubCategory plus an id makes it the current sub-category
-        /// and redraws the service grid. Tapping a top category changes neither selected id, so the
-        /// grid and the ids that orderService records stay on the earlier sub-category until a sub
-        /// button is tapped.
+        /// and its parent the current top category, and redraws the service grid. Tapping a top
+        /// category changes neither selected id, so the grid and the ids that orderService records
+        /// stay on the earlier sub-category until a sub button is tapped.
         /// </summary>
         private void btnCategoryExcute(object sender, RoutedEventArgs e)
         {
@@ -1468,6 +1485,7 @@ namespace Salon
                     {
                         if (fe.Name.ToString() == "btnSubCategory" + nCategory.Category_id.ToString())
                         {
+                            selectedTopCategoryId = nCategory.Parent_id;
                             selectedSubCategoryId = nCategory.Category_id;
                             createServiceButtons(nCategory.Category_id);  // choose한  버튼 서비스 표시
                         }
@@ -1715,7 +1733,7 @@ namespace Salon
                 else
                 {
                     int next = position + 1;
-                    if (next <= ServiceListView.Items.Count)
+                    if (next < ServiceListView.Items.Count)
                     {
                         ServiceListView.SelectedIndex = next;
                         position = next;
@@ -2823,8 +2841,8 @@ namespace Salon
         /// Moves the edited appointment to the tapped column and hour. The start is on the whole
         /// hour, the Duration box keeps the length, and the date comes from CurrentDate, so a tap
         /// after moving to another day also moves the date. For example, row 3 with an opening at 9
-        /// and a duration of 1.5 gives 12:00 to 13:30. The employee is written before the checks
-        /// run.
+        /// and a duration of 1.5 gives 12:00 to 13:30. The employee is written only after the checks
+        /// pass.
         /// </summary>
         private void SetAppointmentTime(object sender, RoutedEventArgs e)  // 시간표 페널에서 종업원 버튼 선택 시 이벤트 발생
         {
@@ -2841,15 +2859,12 @@ namespace Salon
                 string empFirstName = str_param[1];
                 string empLastName = str_param[2];
 
-                selectedEmployee = employeeList.Find(delegate (Employee x) { return x.Employee_id == employeeID; });
-                tmpSelectedAppointment.Appointment_employee_id = employeeID;
-                tmpSelectedAppointment.Appointment_employee_name = selectedEmployee.Employee_name;
-
                 double during_h = Convert.ToDouble((((RadComboBoxItem)comBoxDuration.SelectedItem).Tag));
 
                 // 선택지 선택한 Start시간과 After사 service 시간에 해당하는 End 시간 설정
                 DateTime app_Start = new DateTime(CurrentDate.Year, CurrentDate.Month, CurrentDate.Day, hour_start, 0, 0);
                 DateTime app_End = app_Start.AddHours(during_h);
+                if (pos.posSystemConfig.time_per_hour == 12) app_End = app_End.AddMinutes(1);
 
                 // Refuses an end past closing. With a close of 18:00, a 17:00 start with 1.5 hours
                 // ends at 18:30 and is refused.
@@ -2872,6 +2887,9 @@ namespace Salon
                     return;
                 }
 
+                selectedEmployee = employeeList.Find(delegate (Employee x) { return x.Employee_id == employeeID; });
+                tmpSelectedAppointment.Appointment_employee_id = employeeID;
+                tmpSelectedAppointment.Appointment_employee_name = selectedEmployee.Employee_name;
                 startTime = app_Start;
                 endTime = app_End;
                 tmpSelectedAppointment.Appointment_startTime = startTime;
