@@ -262,6 +262,10 @@ namespace Salon
                                 return;
                             }
                         }
+                        else
+                        {
+                            combinedAppList.Add(selectedAppointment);
+                        }
                     }
                     else
                     {
