@@ -216,6 +216,7 @@ namespace Salon
                 dispatcherTimer.Tick += new EventHandler(dispatcherTimer_Tick);
                 dispatcherTimer.Interval = new TimeSpan(0, 0, 1);
                 dispatcherTimer.Start();
+                this.Closed += (s, args) => dispatcherTimer.Stop();
                 lbl_Current_Time.Content = DateTime.Now.ToString();
                 if (pos.posSystemConfig.time_per_hour == 12)
                 {
@@ -354,23 +355,24 @@ namespace Salon
 
                 msg.Body = bodyBuilder.ToMessageBody();
 
-                var client = new MailKit.Net.Smtp.SmtpClient();
+                using (var client = new MailKit.Net.Smtp.SmtpClient())
+                {
+                    // A non-numeric SmtpPort throws here and lands in the catch below, so nothing is
+                    // sent.
+                    int port = Convert.ToInt32(PosSystemConfig.SmtpPort);
 
-                // A non-numeric SmtpPort throws here and lands in the catch below, so nothing is
-                // sent.
-                int port = Convert.ToInt32(PosSystemConfig.SmtpPort);
+                    // SslOnConnect makes MailKit begin TLS as soon as the socket opens, so the
+                    // configured port must expect an immediate TLS handshake.
+                    client.Connect(PosSystemConfig.Smtp, port, SecureSocketOptions.SslOnConnect);
 
-                // SslOnConnect makes MailKit begin TLS as soon as the socket opens, so the
-                // configured port must expect an immediate TLS handshake.
-                client.Connect(PosSystemConfig.Smtp, port, SecureSocketOptions.SslOnConnect);
+                    client.Authenticate(PosSystemConfig.SmtpId, PosSystemConfig.SmtpPwd);
 
-                client.Authenticate(PosSystemConfig.SmtpId, PosSystemConfig.SmtpPwd);
-
-                client.Send(msg);
-                // Disconnect(true) sends QUIT before closing. A failure while connecting,
-                // authenticating or sending is shown in a plain message box, and the saved
-                // appointment stays saved.
-                client.Disconnect(true);
+                    client.Send(msg);
+                    // Disconnect(true) sends QUIT before closing. A failure while connecting,
+                    // authenticating or sending is shown in a plain message box, and the saved
+                    // appointment stays saved.
+                    client.Disconnect(true);
+                }
             }
             catch (Exception err)
             {
@@ -473,6 +475,11 @@ namespace Salon
             catch
             {
                 MyMessageBox.Show("Invalid End Time", "", MessageBoxButton.OK, MessageBoxImage.Information);
+                return false;
+            }
+            if (endTime > new DateTime(endTime.Year, endTime.Month, endTime.Day, closeTime.Hour, closeTime.Minute, 0))
+            {
+                MyMessageBox.Show("Select an End Time.", "", MessageBoxButton.OK, MessageBoxImage.Information);
                 return false;
             }
             if (selectedCustomer == null)
@@ -787,6 +794,7 @@ namespace Salon
                 {
                     return;
                 }
+                double servicePrice = service.Service_Price;
                 if (service.Service_manual_price == "Yes")
                 {
                     SalesPriceWindow salesPriceWindow = new SalesPriceWindow();
@@ -795,7 +803,7 @@ namespace Salon
                     salesPriceWindow.ShowDialog();
                     if (salesPriceWindow.DialogResult == true)
                     {
-                        service.Service_Price = salesPriceWindow.outPrice;
+                        servicePrice = salesPriceWindow.outPrice;
                     }
                 }
                 if (service.Service_Type == "Giftcard")
@@ -817,7 +825,7 @@ namespace Salon
                     appointmentCollection.Add(new AppointmentDetail
                     {
                         Service_id = service.Service_Id,
-                        Service_price = service.Service_Price,
+                        Service_price = servicePrice,
                         Service_description = service.Service_Description,
                         Service_name = service.Service_Name,
                         Service_type = service.Service_Type,
@@ -859,9 +867,9 @@ namespace Salon
                 balance = Math.Round(balance, 2);
                 tax = Math.Round(tax, 2);
                 total = Math.Round(total, 2);
-                Balance.Content = string.Format("{0:C\0.00}", balance);
-                Total.Content = string.Format("{0:C\0.00}", total);
-                Tax.Content = string.Format("{0:C\0.00}", tax);
+                Balance.Content = string.Format("{0:C2}", balance);
+                Total.Content = string.Format("{0:C2}", total);
+                Tax.Content = string.Format("{0:C2}", tax);
                 this._total = total;
                 this._balance = balance;
                 this._tax = tax;
@@ -1276,7 +1284,7 @@ namespace Salon
             try
             {
                 int current_idx = this.ServiceListView.SelectedIndex;
-                if (current_idx == this.ServiceListView.Items.Count)
+                if (current_idx == this.ServiceListView.Items.Count - 1)
                 {
                     current_idx = this.ServiceListView.Items.Count;
                     return;
@@ -1284,7 +1292,7 @@ namespace Salon
                 else
                 {
                     int select_idx = current_idx + 1;
-                    if (select_idx <= this.ServiceListView.Items.Count)
+                    if (select_idx < this.ServiceListView.Items.Count)
                     {
                         this.ServiceListView.SelectedIndex = select_idx;
                         current_idx = select_idx;

@@ -827,9 +827,9 @@ namespace Salon
                 taxValue = Math.Round(taxValue, 2);
                 totalValue = Math.Round(totalValue, 2);
 
-                Balance.Text = String.Format("{0:C\0.00}", balanceValue);
-                Total.Text = String.Format("{0:C\0.00}", totalValue);
-                Tax.Text = String.Format("{0:C\0.00}", taxValue);
+                Balance.Text = String.Format("{0:C2}", balanceValue);
+                Total.Text = String.Format("{0:C2}", totalValue);
+                Tax.Text = String.Format("{0:C2}", taxValue);
 
                 // The rounded figures are kept alongside the displayed text.
                 _total = totalValue;

@@ -2055,7 +2055,7 @@ namespace Salon
                 else
                 {
                     int nextIndex = selectedIndex + 1;
-                    if (nextIndex <= ServiceListView.Items.Count)
+                    if (nextIndex < ServiceListView.Items.Count)
                     {
                         ServiceListView.SelectedIndex = nextIndex;
                         selectedIndex = nextIndex;

@@ -670,9 +670,9 @@ namespace Salon
 				tax = Math.Round(tax, 2);
 				total = Math.Round(total, 2);
 
-				Balance.Text = string.Format("{0:C\0.00}", balance);
-				Total.Text = string.Format("{0:C\0.00}", total);
-				Tax.Text = string.Format("{0:C\0.00}", tax);
+				Balance.Text = string.Format("{0:C2}", balance);
+				Total.Text = string.Format("{0:C2}", total);
+				Tax.Text = string.Format("{0:C2}", tax);
 
 				// The same rounded figures are kept in the fields after being shown.
 				_total = total;
