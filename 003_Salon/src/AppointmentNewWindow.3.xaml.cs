@@ -82,9 +82,8 @@ namespace Salon
                 // and the initial SelectedIndex do not fire calculateServiceTime before startTime
                 // and the minute list are set up.
                 comBoxDuration.SelectionChanged += new SelectionChangedEventHandler(comBoxDuration_SelectionChanged);
-                // This needs comBoxStartMinute to have a selected item. setComboBoxTime only adds
-                // items and selects none, so SelectedItem may be null here, and the resulting
-                // exception is caught and shown inside calculateServiceTime.
+                // This needs comBoxStartMinute to have a selected item. setComboBoxTime selects
+                // the entry matching the minute of startTime, so SelectedItem is set here.
                 calculateServiceTime();
                 // Top categories are built before services so that selectedTopCategoryId is set
                 // before getFirstSubCategoryBySortId looks up its children.
@@ -110,6 +109,7 @@ namespace Salon
                 dispatcherTimer.Tick += new EventHandler(dispatcherTimer_Tick);
                 dispatcherTimer.Interval = new TimeSpan(0, 0, 1);
                 dispatcherTimer.Start();
+                this.Closed += (s, args) => dispatcherTimer.Stop();
                 lbl_Current_Time.Content = DateTime.Now.ToString();
 
                 // With 12 slots per hour the 20 duration entries are rewritten from 15-minute
@@ -232,7 +232,11 @@ namespace Salon
                 NetworkCred.Password = PosSystemConfig.SmtpPwd;
                 smtp.Credentials = NetworkCred;
 
-                smtp.Send(msg);
+                using (msg)
+                using (smtp)
+                {
+                    smtp.Send(msg);
+                }
             }
             catch (Exception ex) { MessageBox.Show("Account-sendEmail() : " + ex.Message.ToString()); }
 
@@ -289,6 +293,12 @@ namespace Salon
             if (DateTime.Compare(startTime, endTime) > 0)
             {
                 MyMessageBox.Show("Select the correct Start/End Time.", "", MessageBoxButton.OK, MessageBoxImage.Information);
+                return false;
+            }
+
+            if (endTime > new DateTime(endTime.Year, endTime.Month, endTime.Day, closeTime.Hour, closeTime.Minute, 0))
+            {
+                MyMessageBox.Show("Select an End Time.", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return false;
             }
 
@@ -384,6 +394,7 @@ namespace Salon
                         comBoxEndHour.Items.Add(item);
                         s++;
                     }
+                    comBoxStartMinute.SelectedIndex = startTime.Minute / (60 / timePerHour);
                 }
             }
             catch (Exception ex) { MessageBox.Show(ex.Message, "Error : setComboBoxTime", MessageBoxButton.OK, MessageBoxImage.Error); }
@@ -686,6 +697,7 @@ namespace Salon
                 selectedService = getService(pos_x, pos_y);
                 
                 if (selectedService == null) return;
+                var servicePrice = selectedService.Service_Price;
 
                 /* Ask the price upon placing the service */
                 /* if Ask the price...*/
@@ -697,7 +709,7 @@ namespace Salon
                     spWindow.ShowDialog();
                     if (spWindow.DialogResult == true)
                     {
-                        selectedService.Service_Price = spWindow.outPrice;
+                        servicePrice = spWindow.outPrice;
                     }
                 }
                 
@@ -720,7 +732,7 @@ namespace Salon
                     appointmentCollection.Add(new AppointmentDetail
                     {
                         Service_id = selectedService.Service_Id,
-                        Service_price = selectedService.Service_Price,
+                        Service_price = servicePrice,
                         Service_description = selectedService.Service_Description,
                         Service_name = selectedService.Service_Name,
                         Service_type = selectedService.Service_Type,
@@ -765,9 +777,9 @@ namespace Salon
                 tax = Math.Round(tax, 2);
                 total = Math.Round(total, 2);
 
-                Balance.Content = string.Format("{0:C\0.00}", subtotal);
-                Total.Content = string.Format("{0:C\0.00}", total);
-                Tax.Content = string.Format("{0:C\0.00}", tax);
+                Balance.Content = string.Format("{0:C}", subtotal);
+                Total.Content = string.Format("{0:C}", total);
+                Tax.Content = string.Format("{0:C}", tax);
 
                 _total = total;
                 _balance = subtotal;
@@ -1120,8 +1132,7 @@ namespace Salon
             try
             {
                 int currentIndex = ServiceListView.SelectedIndex;
-                // SelectedIndex can reach Items.Count here, which is past the last item. Setting
-                // that index leaves nothing selected.
+                // The selection stops at the last item, Items.Count - 1.
                 if (currentIndex == ServiceListView.Items.Count)
                 {
                     currentIndex = ServiceListView.Items.Count;
@@ -1129,7 +1140,7 @@ namespace Salon
                 else
                 {
                     int Index = currentIndex + 1;
-                    if (Index <= ServiceListView.Items.Count)
+                    if (Index < ServiceListView.Items.Count)
                     {
                         ServiceListView.SelectedIndex = Index;
                         currentIndex = Index;
