@@ -169,6 +169,7 @@ namespace Salon
                 timer.Tick += new EventHandler(dispatcherTimer_Tick);
                 timer.Interval = new TimeSpan(0, 0, 1); //1 seconds
                 timer.Start();
+                this.Closed += (s, args) => timer.Stop();
                 // Filled at once so the clock is not blank until the first one-second tick.
                 lbl_Current_Time.Content = System.DateTime.Now.ToString();
 
@@ -362,8 +363,9 @@ namespace Salon
         }
 
         /// <summary>
-        /// Rebuilds start and end from the combo boxes, asks for a customer if none is set, and
-        /// then validates order and service count. It returns true only when the database insert
+        /// Rebuilds start and end from the combo boxes, checks the rebuilt end against closing time
+        /// unless hours beyond closing are allowed, asks for a customer if none is set, and then
+        /// validates order and service count. It returns true only when the database insert
         /// reports success.
         /// </summary>
         private bool saveAppointmentInformation()
@@ -395,6 +397,11 @@ namespace Salon
             catch
             {
                 MyMessageBox.Show("Invalid End Time", "", MessageBoxButton.OK, MessageBoxImage.Information);
+                return false;
+            }
+            if (pos.company.Company_allow_beyond_hours == "0" && endTime > new System.DateTime(endTime.Year, endTime.Month, endTime.Day, closeTime.Hour, closeTime.Minute, 0))
+            {
+                MyMessageBox.Show("Select an End Time.", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return false;
             }
 
@@ -532,6 +539,7 @@ namespace Salon
                     Console.WriteLine("Tag: {0}", item.Tag);
                     comBoxEndHour.Items.Add(item);
                 }
+                comBoxStartMinute.SelectedIndex = startTime.Minute / (60 / timePerHour);
 
             }
             catch (Exception ex)
@@ -690,12 +698,8 @@ namespace Salon
                 int Anow_minure = Convert.ToInt32(((ComboBoxItem)comBoxStartMinute.SelectedItem).Content);
                 startTime = new System.DateTime(startTime.Year, startTime.Month, startTime.Day, startTime.Hour, Anow_minure, 0);
                 endTime = startTime + System.TimeSpan.FromMinutes(duration);
-                // The same one-minute step is added here. Because duration is already whole
-                // minutes, a 30-minute total from 10:00 ends at 10:31 with 12 slots per hour.
-                if (pos.posSystemConfig.time_per_hour == 12)
-                {
-                    endTime = endTime.AddMinutes(1);
-                }
+                // Because duration is already whole minutes, no extra minute is added here; a
+                // 30-minute total from 10:00 ends at 10:30 with 12 slots per hour.
                 comBoxEndHour.Text = String.Format("{0:tt hh}", endTime);
                 comBoxEndMinute.Text = String.Format("{0:mm}", endTime);
             }
@@ -998,6 +1002,7 @@ namespace Salon
                 selectedService = getService(pos_x, pos_y);
                 if (selectedService == null)
                     return;
+                double servicePrice = selectedService.Service_Price;
 
                 // manual price setting
                 if (selectedService.Service_manual_price == "Yes")
@@ -1009,7 +1014,7 @@ namespace Salon
 
                     if (salesPriceWindow.DialogResult == true)
                     {
-                        selectedService.Service_Price = salesPriceWindow.outPrice;
+                        servicePrice = salesPriceWindow.outPrice;
                     }
                 }
 
@@ -1034,7 +1039,7 @@ namespace Salon
                     appointmentCollection.Add(new AppointmentDetail
                     {
                         Service_id = selectedService.Service_Id,
-                        Service_price = selectedService.Service_Price,
+                        Service_price = servicePrice,
                         Service_description = selectedService.Service_Description,
                         Service_name = selectedService.Service_Name,
                         Service_type = selectedService.Service_Type,
@@ -1085,9 +1090,9 @@ namespace Salon
                 tax = Math.Round(tax, 2);
                 total = Math.Round(total, 2);
 
-                Balance.Content = String.Format("{0:C\0.00}", balance);
-                Total.Content = String.Format("{0:C\0.00}", total);
-                Tax.Content = String.Format("{0:C\0.00}", tax);
+                Balance.Content = String.Format("{0:C2}", balance);
+                Total.Content = String.Format("{0:C2}", total);
+                Tax.Content = String.Format("{0:C2}", tax);
 
                 _total = total;
                 _balance = balance;
@@ -1492,7 +1497,7 @@ namespace Salon
                 else
                 {
                     int count = rowIndex + 1;
-                    if (count <= ServiceListView.Items.Count)
+                    if (count < ServiceListView.Items.Count)
                     {
                         ServiceListView.SelectedIndex = count;
                         rowIndex = count;
