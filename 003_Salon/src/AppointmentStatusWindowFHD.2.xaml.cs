@@ -89,7 +89,7 @@ namespace Salon
                             var itemType = String.Empty;
                             // Find returns null when no service has this id, and reading Item_type
                             // from it then throws before the empty check is reached.
-                            itemType = pos.serviceList.Find(x => x.Service_Id == aptDetail.Service_id).Item_type;
+                            itemType = pos.serviceList.Find(x => x.Service_Id == aptDetail.Service_id)?.Item_type;
                             if (string.IsNullOrEmpty(itemType)) continue;
 
                             // The checks are independent, so an item type containing several
@@ -120,7 +120,7 @@ namespace Salon
                             if (aptDetail.Appointment_id != ap.Appointment_id) continue;
 
                             var itemType = String.Empty;
-                            itemType = pos.serviceList.Find(x => x.Service_Id == aptDetail.Service_id).Item_type;
+                            itemType = pos.serviceList.Find(x => x.Service_Id == aptDetail.Service_id)?.Item_type;
                             if (string.IsNullOrEmpty(itemType)) continue;
 
                             // These service tallies are built up here but never shown on any

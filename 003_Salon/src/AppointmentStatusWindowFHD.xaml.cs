@@ -85,7 +85,7 @@ namespace Salon
                                 if (aptDetail.Appointment_id == appointment.Appointment_id)
                                 {
                                     string item_type = String.Empty;
-                                    item_type = pos.serviceList.Find(x => x.Service_Id == aptDetail.Service_id).Item_type;
+                                    item_type = pos.serviceList.Find(x => x.Service_Id == aptDetail.Service_id)?.Item_type;
                                     if (!String.IsNullOrEmpty(item_type))
                                     {
                                         if (item_type.Contains("MANICURE"))
@@ -116,7 +116,7 @@ namespace Salon
                                 if (aptDetail.Appointment_id == appointment.Appointment_id)
                                 {
                                     string item_type = String.Empty;
-                                    item_type = pos.serviceList.Find(x => x.Service_Id == aptDetail.Service_id).Item_type;
+                                    item_type = pos.serviceList.Find(x => x.Service_Id == aptDetail.Service_id)?.Item_type;
                                     if (!String.IsNullOrEmpty(item_type))
                                     {
                                         if (item_type.Contains("MANICURE"))

@@ -58,7 +58,7 @@ namespace Salon
                                 if (aptDetail.Appointment_id == apt.Appointment_id)
                                 {
                                     string group = string.Empty;
-                                    group = pos.serviceList.Find(x => x.Service_Id == aptDetail.Service_id).Item_type;
+                                    group = pos.serviceList.Find(x => x.Service_Id == aptDetail.Service_id)?.Item_type;
 
                                     if (!string.IsNullOrEmpty(group))
                                     {
@@ -82,7 +82,7 @@ namespace Salon
                                 if (aptDetail.Appointment_id == apt.Appointment_id)
                                 {
                                     string group = string.Empty;
-                                    group = pos.serviceList.Find(x => x.Service_Id == aptDetail.Service_id).Item_type;
+                                    group = pos.serviceList.Find(x => x.Service_Id == aptDetail.Service_id)?.Item_type;
 
                                     if (!string.IsNullOrEmpty(group))
                                     {
