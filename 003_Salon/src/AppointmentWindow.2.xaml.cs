@@ -226,6 +226,7 @@ namespace Salon
                 // The timer ticks once a second and only refreshes the clock label.
                 dispatcherTimer.Interval = new TimeSpan(0, 0, 1);
                 dispatcherTimer.Start();
+                this.Closed += (s, args) => dispatcherTimer.Stop();
                 // The label is filled at once so it is not empty during the first second.
                 lbl_Current_Time.Content = System.DateTime.Now.ToString();
             }
@@ -935,6 +936,10 @@ namespace Salon
             int dragged_index = openTime.Hour + this.selectHourSlot(buttonHeight);
 
             string[] split = null; // 문자열로 구분
+            if (FE.Tag == null)
+            {
+                return;
+            }
             char[] delemiter = { '_' };
             split = FE.Tag.ToString().Split(delemiter);
             // split[0] is btn_ , so you shouldn't use it.
