@@ -309,6 +309,7 @@ namespace Salon
                 // The clock label is refreshed once a second on the UI thread.
                 System.Windows.Threading.DispatcherTimer dispatcherTimer = new System.Windows.Threading.DispatcherTimer();
                 dispatcherTimer.Tick += new EventHandler(dispatcherTimer_Tick); dispatcherTimer.Interval = new TimeSpan(0, 0, 1); dispatcherTimer.Start();
+                Closed += (s2, e2) => dispatcherTimer.Stop();
 
                 // Filled at once so the label is not blank during the first second.
                 lbl_Current_Time.Content = DateTime.Now.ToString();
@@ -344,8 +345,8 @@ namespace Salon
         public void RenderOnBodyOfTimeItem()
         {
             initGlobalValue();
-            // Waiting entries are collected by comparing the day-of-month number of the start time
-            // with today's, not with currentDate's. The waiting list therefore follows the real
+            // Waiting entries are collected by comparing the date of the start time with today's,
+            // not with currentDate's. The waiting list therefore follows the real
             // calendar day while the grid pages through other dates.
             waitingList.Clear();
             foreach (Appointment app in appointmentList)
@@ -354,7 +355,7 @@ namespace Salon
                 if (status == "Waiting")
                 {
                     DateTime currDay = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 0, 0, 0);
-                    if (app.Appointment_startTime.Day == currDay.Day)
+                    if (app.Appointment_startTime.Date == currDay.Date)
                         waitingList.Add(app);
                 }
             }
@@ -1143,6 +1144,8 @@ namespace Salon
             Appointment appt = new Appointment();
 
             var tempCtrl = e.Source as FrameworkElement;
+            if (tempCtrl.Tag == null)
+                return;
             appt.Appointment_subject = "Subject  " + tempCtrl.Name + "  " + tempCtrl.Tag;
 
             double btnHeight = Convert.ToDouble(((Button)sender).Height);
