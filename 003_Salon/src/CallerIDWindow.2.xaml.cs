@@ -99,9 +99,13 @@ namespace Salon
             calendar.DispalyMode = CalendarMode.Month;
             if (!string.IsNullOrEmpty(currentText))
             {
-                // DateTime.Parse throws on text it cannot read, for example text that was typed by
-                // hand.
-                calendar.selectedDate = DateTime.Parse(currentText);
+                // Text that is not a date, for example text typed by hand, leaves the calendar's
+                // own default date.
+                DateTime parsedDate;
+                if (DateTime.TryParse(currentText, out parsedDate))
+                {
+                    calendar.selectedDate = parsedDate;
+                }
             }
             calendar.ShowDialog();
             if (calendar.DialogResult == true)
@@ -258,6 +262,14 @@ namespace Salon
                         }
                     }
 
+                    //start date only or end date only filter
+                    else if (string.IsNullOrEmpty(phoneNumber) && (string.IsNullOrEmpty(TxtBoxStartDate.Text) || string.IsNullOrEmpty(TxtBoxEndDate.Text)))
+                    {
+                        if ((string.IsNullOrEmpty(TxtBoxStartDate.Text) || callerID.AddedDate > startDate) && (string.IsNullOrEmpty(TxtBoxEndDate.Text) || callerID.AddedDate < endDate))
+                        {
+                            filteredCallerIDList.Add(callerID);
+                        }
+                    }
                     //number, start date and end date filter
                     else if (!string.IsNullOrEmpty(phoneNumber) && !string.IsNullOrEmpty(TxtBoxStartDate.Text) && !string.IsNullOrEmpty(TxtBoxEndDate.Text))
                     {
