@@ -150,9 +150,12 @@ namespace Salon
 
             if (!string.IsNullOrEmpty(txtBoxText))
             {
-                // DateTime.Parse throws a FormatException when the box holds text that is not a
-                // date.
-                detailCalendarPopUp.selectedDate = DateTime.Parse(txtBoxText);
+                // Text that is not a date leaves the calendar's own default date.
+                DateTime parsedDate;
+                if (DateTime.TryParse(txtBoxText, out parsedDate))
+                {
+                    detailCalendarPopUp.selectedDate = parsedDate;
+                }
             }
 
             // ShowDialog blocks until the calendar closes, so returnDate is already set when the
@@ -260,7 +263,7 @@ namespace Salon
         /// </summary>
         private void btnSearchKeywork_Click(object sender, RoutedEventArgs e)
         {
-            string txtSearch = this.txtBoxKeyword.Text.ToLower();
+            string txtSearch = Regex.Escape(this.txtBoxKeyword.Text.ToLower());
             txtSearch.Replace("-", "").Replace("(", "").Replace(")", "").Replace(" ", "").Replace(".", "");
 
             this.filteredCallerIDList.Clear();
@@ -305,8 +308,8 @@ namespace Salon
                     ////search name
                     if (!string.IsNullOrEmpty(txtSearch) && string.IsNullOrEmpty(this.TxtBoxStartDate.Text) && string.IsNullOrEmpty(this.TxtBoxEndDate.Text))
                     {
-                        // Keyword-only case: the keyword is used as a case-insensitive regular
-                        // expression pattern, so "55" matches any name or phone number that
+                        // Keyword-only case: the keyword is matched literally and
+                        // case-insensitively, so "55" matches any name or phone number that
                         // contains 55 anywhere.
                         if (Regex.IsMatch(selectCallerID.Name.ToString(), txtSearch, RegexOptions.IgnoreCase)
                             || Regex.IsMatch(selectCallerID.PhoneNum, txtSearch, RegexOptions.IgnoreCase))
@@ -339,12 +342,13 @@ namespace Salon
                         }
                     }
                     ////search date : startdate < date < enddate
-                    else if (string.IsNullOrEmpty(txtSearch) && !string.IsNullOrEmpty((string)this.TxtBoxStartDate.Text) && !string.IsNullOrEmpty((string)this.TxtBoxEndDate.Text))
+                    else if (string.IsNullOrEmpty(txtSearch) && (!string.IsNullOrEmpty((string)this.TxtBoxStartDate.Text) || !string.IsNullOrEmpty((string)this.TxtBoxEndDate.Text)))
                     {
                         // Date-only case: both bounds are strict, so with the start normalized to
                         // 00:00:00 and the end to 23:59:59, calls on either boundary day are kept
-                        // unless they fall exactly on those instants.
-                        if ((selectCallerID.AddedDate > this.startDate) && (selectCallerID.AddedDate < this.endDate))
+                        // unless they fall exactly on those instants. A bound whose box is empty
+                        // is not applied.
+                        if ((string.IsNullOrEmpty(this.TxtBoxStartDate.Text) || selectCallerID.AddedDate > this.startDate) && (string.IsNullOrEmpty(this.TxtBoxEndDate.Text) || selectCallerID.AddedDate < this.endDate))
                         {
                             this.filteredCallerIDList.Add(selectCallerID);
                         }
