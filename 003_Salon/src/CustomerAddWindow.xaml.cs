@@ -456,6 +456,11 @@ namespace Salon
                                 result = true;
                                 return result;
                             }
+                            else
+                            {
+                                MyMessageBox.Show("This reward card cannot be added.", MyMessageBox.STR_WARNING, MessageBoxButton.OK, MessageBoxImage.Warning);
+                                return false;
+                            }
                         }
                         else
                         {
