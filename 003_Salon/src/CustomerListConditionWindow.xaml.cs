@@ -599,6 +599,11 @@ namespace Salon
                     {
                         UseLastVisitDate = true;
                     }
+                    else
+                    {
+                        // No preset: only the typed dates below count, not those of an earlier OK.
+                        LastVistFrom = LastVistTo = DateTime.MinValue;
+                    }
 
                     // Parsed with the current culture, matching the ToShortDateString text the
                     // calendar buttons write. A typed date replaces any range set by a preset.
@@ -614,6 +619,8 @@ namespace Salon
                     //==========================================================
                     // Check From/To Date
                     //==========================================================
+                    // A Start date without an End date runs up to now, as the presets do.
+                    if ((LastVistTo == DateTime.MinValue) && (LastVistFrom != DateTime.MinValue)) { LastVistTo = DateTime.Now; }
                     if(LastVistFrom > LastVistTo)
                     {
                         MyMessageBox.Show("Check the Start/End Date. The \"End Date\" cannot be earlier than the \"Start Date\".", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Information);
@@ -730,6 +737,7 @@ namespace Salon
                 this.btnTop10.IsChecked = false;
             else
                 this.btnTop10.IsChecked = true;
+            e.Handled = true;
         }
     }
 }
