@@ -468,25 +468,25 @@ namespace Salon
                     this.DtPkBirthToMonth.Text = this.Now.Month.ToString();
                     this.DtPkBirthToDay.Text = lastDayOfMonth.Day.ToString();
                     break;
-                // For example, on 15 March this gives 3/15 to 4/14: the month moves ahead one, and
-                // the day is yesterday's day.
+                // For example, on 15 March this gives 3/15 to 4/14: the end is one month ahead,
+                // less one day.
                 case "BtnNextMonth":
                     this.DtPkBirthFromMonth.Text = nowDate.Month.ToString();
                     this.DtPkBirthFromDay.Text = nowDate.Day.ToString();
-                    this.DtPkBirthToMonth.Text = nowDate.AddMonths(1).Month.ToString();
-                    this.DtPkBirthToDay.Text = nowDate.AddDays(-1).Day.ToString();
+                    this.DtPkBirthToMonth.Text = nowDate.AddMonths(1).AddDays(-1).Month.ToString();
+                    this.DtPkBirthToDay.Text = nowDate.AddMonths(1).AddDays(-1).Day.ToString();
                     break;
                 case "Btn2Months":
                     this.DtPkBirthFromMonth.Text = nowDate.AddMonths(1).Month.ToString();
                     this.DtPkBirthFromDay.Text = nowDate.Day.ToString();
-                    this.DtPkBirthToMonth.Text = nowDate.AddMonths(2).Month.ToString();
-                    this.DtPkBirthToDay.Text = nowDate.AddDays(-1).Day.ToString();
+                    this.DtPkBirthToMonth.Text = nowDate.AddMonths(2).AddDays(-1).Month.ToString();
+                    this.DtPkBirthToDay.Text = nowDate.AddMonths(2).AddDays(-1).Day.ToString();
                     break;
                 case "Btn3Months":
                     this.DtPkBirthFromMonth.Text = nowDate.AddMonths(2).Month.ToString();
                     this.DtPkBirthFromDay.Text = nowDate.Day.ToString();
-                    this.DtPkBirthToMonth.Text = nowDate.AddMonths(3).Month.ToString();
-                    this.DtPkBirthToDay.Text = nowDate.AddDays(-1).Day.ToString();
+                    this.DtPkBirthToMonth.Text = nowDate.AddMonths(3).AddDays(-1).Month.ToString();
+                    this.DtPkBirthToDay.Text = nowDate.AddMonths(3).AddDays(-1).Day.ToString();
                     break;
                 case "BtnThisWeek":
                     this.DtPkBirthFromMonth.Text = nowDate.Month.ToString();
@@ -653,6 +653,8 @@ namespace Salon
                     {
                         this.BirthDayTo = Convert.ToInt32(this.DtPkBirthToDay.Text);
                     }
+                    this.LastVistFrom = new DateTime();
+                    this.LastVistTo = new DateTime();
                     if (seletedLastVisitButton != null)
                     {
                         this.UseLastVisitDate = true;
@@ -674,6 +676,8 @@ namespace Salon
                         this.LastVistTo = this.LastVistTo.AddHours(23).AddMinutes(59).AddSeconds(59);
                     }
 
+                    // A "From" date without a "To" date runs up to now, as the presets do.
+                    if (this.LastVistTo == new DateTime() && this.LastVistFrom != new DateTime()) { this.LastVistTo = DateTime.Now; }
                     // Also catches a typed "From" date later than a preset "To" date.
                     if (this.LastVistFrom > this.LastVistTo)
                     {
