@@ -611,15 +611,14 @@ namespace Salon
                     break;
                 // Runs from today to the day before the same date next month. On the 15th of month
                 // 5 that gives From 5/15, To 6/14. AddMonths wraps month 12 to 1. On the 1st,
-                // AddDays(-1) falls in the previous month, so the To day becomes its last day,
-                // such as 30 or 31.
+                // the To day is the last day of the current month.
                 case "BtnNextMonth":
                     // Next Month : Today ~ next month
                     this.DtPkBirthFromMonth.Text = choiceDay.Month.ToString();
                     this.DtPkBirthFromDay.Text = choiceDay.Day.ToString();
 
-                    this.DtPkBirthToMonth.Text = choiceDay.AddMonths(1).Month.ToString();
-                    this.DtPkBirthToDay.Text = (choiceDay.AddDays(-1)).Day.ToString();
+                    this.DtPkBirthToMonth.Text = choiceDay.AddMonths(1).AddDays(-1).Month.ToString();
+                    this.DtPkBirthToDay.Text = choiceDay.AddMonths(1).AddDays(-1).Day.ToString();
                     break;
                 // Same pattern shifted one month ahead: on the 15th of month 5 it gives 6/15 to
                 // 7/14.
@@ -628,8 +627,8 @@ namespace Salon
                     this.DtPkBirthFromMonth.Text = (choiceDay.AddMonths(1)).Month.ToString();
                     this.DtPkBirthFromDay.Text = choiceDay.Day.ToString();
 
-                    this.DtPkBirthToMonth.Text = (choiceDay.AddMonths(2)).Month.ToString();
-                    this.DtPkBirthToDay.Text = (choiceDay.AddDays(-1)).Day.ToString();
+                    this.DtPkBirthToMonth.Text = (choiceDay.AddMonths(2).AddDays(-1)).Month.ToString();
+                    this.DtPkBirthToDay.Text = (choiceDay.AddMonths(2).AddDays(-1)).Day.ToString();
                     break;
                 // Two months ahead: on the 15th of month 5 it gives 7/15 to 8/14.
                 case "Btn3Months":
@@ -637,8 +636,8 @@ namespace Salon
                     this.DtPkBirthFromMonth.Text = (choiceDay.AddMonths(2)).Month.ToString();
                     this.DtPkBirthFromDay.Text = choiceDay.Day.ToString();
 
-                    this.DtPkBirthToMonth.Text = (choiceDay.AddMonths(3)).Month.ToString();
-                    this.DtPkBirthToDay.Text = (choiceDay.AddDays(-1)).Day.ToString();
+                    this.DtPkBirthToMonth.Text = (choiceDay.AddMonths(3).AddDays(-1)).Month.ToString();
+                    this.DtPkBirthToDay.Text = (choiceDay.AddMonths(3).AddDays(-1)).Day.ToString();
                     break;
                 #endregion
 
@@ -906,6 +905,8 @@ namespace Salon
                     {
                         BirthDayTo = Convert.ToInt32(DtPkBirthToDay.Text);
                     }
+                    LastVistFrom = default(DateTime);
+                    LastVistTo = default(DateTime);
                     // 마지막 방문
                     if (radioButtonLastVisit != null)
                     {
@@ -932,9 +933,9 @@ namespace Salon
                     }
 
 
-                    // If only a start date is typed, To stays default(DateTime), the minimum
-                    // value, so this check fires and an end date is in effect required. Returning
-                    // keeps the window open for correction.
+                    // If only a start date is typed, the range runs up to now, as the presets do.
+                    // Returning keeps the window open for correction.
+                    if (LastVistTo == default(DateTime) && LastVistFrom != default(DateTime)) { LastVistTo = DateTime.Now; }
                     if (LastVistFrom > LastVistTo)
                     {
                         // 시작일이 종료일 보다 뒤에 오는 상황을 방지한다.
