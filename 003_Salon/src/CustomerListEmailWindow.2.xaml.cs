@@ -86,9 +86,9 @@ namespace Salon {
             try
             {
                 var keyword = txtBoxKeyword.Text.ToLower();
-                    // The result of this chain is discarded, so the keyword still holds the
-                    // dashes, brackets, spaces and dots the user typed.
-                    keyword.Replace("-", "").Replace("(", "").Replace(")", "").Replace(" ", "").Replace(".", "");
+                    // The dashes, brackets, spaces and dots the user typed are removed from the
+                    // keyword.
+                    keyword = keyword.Replace("-", "").Replace("(", "").Replace(")", "").Replace(" ", "").Replace(".", "");
                 filteredCustomerList.Clear();
                 if (!string.IsNullOrEmpty(keyword))
                 {
@@ -102,17 +102,17 @@ namespace Salon {
                             filteredCustomerList.Add(c);
                             continue;
                         }
-                        if (System.Text.RegularExpressions.Regex.IsMatch(c.Customer_first_name, keyword, System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+                        if (System.Text.RegularExpressions.Regex.IsMatch(c.Customer_first_name ?? "", keyword, System.Text.RegularExpressions.RegexOptions.IgnoreCase))
                         {
                             filteredCustomerList.Add(c);
                             continue;
                         }
-                        if (System.Text.RegularExpressions.Regex.IsMatch(c.Customer_last_name, keyword, System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+                        if (System.Text.RegularExpressions.Regex.IsMatch(c.Customer_last_name ?? "", keyword, System.Text.RegularExpressions.RegexOptions.IgnoreCase))
                         {
                             filteredCustomerList.Add(c);
                             continue;
                         }
-                        if (System.Text.RegularExpressions.Regex.IsMatch(c.Customer_mobile, keyword, System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+                        if (System.Text.RegularExpressions.Regex.IsMatch(c.Customer_mobile ?? "", keyword, System.Text.RegularExpressions.RegexOptions.IgnoreCase))
                         {
                             filteredCustomerList.Add(c);
                             continue;
@@ -246,7 +246,7 @@ namespace Salon {
         {
             try
             {
-                var keyword = txtBoxKeyword.Text.ToLower();
+                var keyword = System.Text.RegularExpressions.Regex.Escape(txtBoxKeyword.Text.ToLower());
                 filteredCustomerList.Clear();
                 // An empty box puts back the unfiltered list.
                 if (!string.IsNullOrEmpty(keyword))
@@ -413,9 +413,10 @@ namespace Salon {
             filteredCustomerList.Clear();
 
             // A single birth month takes precedence over the birthday range when both are enabled.
+            // Year > 1000 drops unset dates of birth (year 1), so they are not counted as January.
             if (useMonth)
             {
-                filteredCustomerList = pos.customerList.Where(x => x.Customer_dob.Month == BirthMonth).ToList();
+                filteredCustomerList = pos.customerList.Where(x => x.Customer_dob.Month == BirthMonth && x.Customer_dob.Year > 1000).ToList();
             }
             else if (useBirthday)
             {
@@ -424,7 +425,7 @@ namespace Salon {
                 // and May 1-10.
                 if (BirthMonthFrom <= BirthMonthTo)
                 {
-                    filteredCustomerList = pos.customerList.Where(x => x.Customer_dob.Month >= BirthMonthFrom && x.Customer_dob.Month <= BirthMonthTo).ToList();
+                    filteredCustomerList = pos.customerList.Where(x => x.Customer_dob.Month >= BirthMonthFrom && x.Customer_dob.Month <= BirthMonthTo && x.Customer_dob.Year > 1000).ToList();
                     List<Customer> forRemove = filteredCustomerList.Where(x => x.Customer_dob.Month == BirthMonthFrom && x.Customer_dob.Day < BirthDayFrom || x.Customer_dob.Month == BirthMonthTo && x.Customer_dob.Day > BirthDayTo).ToList();
                     filteredCustomerList = filteredCustomerList.Except(forRemove).ToList();
                 }
@@ -433,19 +434,18 @@ namespace Salon {
                     // A range that wraps the year end, such as from 11/20 to 2/5, is built from
                     // November-December plus January-February. These two month sets never overlap,
                     // so no customer is added twice.
-                    filteredCustomerList = pos.customerList.Where(x => x.Customer_dob.Month >= BirthMonthFrom && x.Customer_dob.Month <= 12).ToList();
-                    filteredCustomerList.AddRange(pos.customerList.Where(x => x.Customer_dob.Month >= 1 && x.Customer_dob.Month <= BirthMonthTo).ToList());
+                    filteredCustomerList = pos.customerList.Where(x => x.Customer_dob.Month >= BirthMonthFrom && x.Customer_dob.Month <= 12 && x.Customer_dob.Year > 1000).ToList();
+                    filteredCustomerList.AddRange(pos.customerList.Where(x => x.Customer_dob.Month >= 1 && x.Customer_dob.Month <= BirthMonthTo && x.Customer_dob.Year > 1000).ToList());
                     List<Customer> forRemove = filteredCustomerList.Where(x => x.Customer_dob.Month == BirthMonthFrom && x.Customer_dob.Day < BirthDayFrom || x.Customer_dob.Month == BirthMonthTo && x.Customer_dob.Day > BirthDayTo).ToList();
                     filteredCustomerList = filteredCustomerList.Except(forRemove).ToList();
                 }
             }
 
-            // An empty list here is treated as "no earlier filter", so the last-visit range is
-            // applied to all customers. A birthday filter that matched nobody is therefore widened
-            // again.
+            // When no birthday or month filter is enabled, the last-visit range is applied to all
+            // customers.
             if (useLastVisisDate)
             {
-                if(filteredCustomerList.Count > 0)
+                if(useMonth || useBirthday)
                 {
                     filteredCustomerList = filteredCustomerList.Where(x => x.Customer_lastVisitDate >= LastVistFrom && x.Customer_lastVisitDate <= LastVistTo).ToList();
                 }
