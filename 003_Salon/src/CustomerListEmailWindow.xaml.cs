@@ -136,22 +136,22 @@ namespace Salon
                 {
                     foreach (Customer customer in pos.customerList)
                     {
-                        // The keyword is used as a case-insensitive regex pattern. A match on the
-                        // id skips the remaining fields.
-                        if (Regex.IsMatch(customer.Customer_id.ToString(), keyword, RegexOptions.IgnoreCase))
+                        // The escaped keyword is matched case-insensitively as plain text. A match
+                        // on the id skips the remaining fields.
+                        if (Regex.IsMatch(customer.Customer_id.ToString(), Regex.Escape(keyword), RegexOptions.IgnoreCase))
                         {
                             filteredCustomerList.Add(customer);
                             continue;
                         }
-                        else if (Regex.IsMatch(customer.Customer_first_name, keyword, RegexOptions.IgnoreCase))
+                        else if (!string.IsNullOrEmpty(customer.Customer_first_name) && Regex.IsMatch(customer.Customer_first_name, Regex.Escape(keyword), RegexOptions.IgnoreCase))
                         {
                             filteredCustomerList.Add(customer);
                         }
-                        else if (Regex.IsMatch(customer.Customer_last_name, keyword, RegexOptions.IgnoreCase))
+                        else if (!string.IsNullOrEmpty(customer.Customer_last_name) && Regex.IsMatch(customer.Customer_last_name, Regex.Escape(keyword), RegexOptions.IgnoreCase))
                         {
                             filteredCustomerList.Add(customer);
                         }
-                        else if (Regex.IsMatch(customer.Customer_mobile, keyword, RegexOptions.IgnoreCase))
+                        else if (!string.IsNullOrEmpty(customer.Customer_mobile) && !string.IsNullOrEmpty(deformatter_keyword) && Regex.IsMatch(customer.Customer_mobile, Regex.Escape(deformatter_keyword), RegexOptions.IgnoreCase))
                         {
                             filteredCustomerList.Add(customer);
                         }
@@ -308,7 +308,7 @@ namespace Salon
 
         /// <summary>
         /// Rebuilds filteredCustomerList from pos.customerList on every keystroke. The lowered text
-        /// is used as a case-insensitive regex and searched within the id, first name, last name,
+        /// is escaped, matched case-insensitively and searched within the id, first name, last name,
         /// mobile, reward card id and the abbreviated birth month name, in that order. The first
         /// field that matches adds the customer once. For example, typing "mar" keeps customers
         /// born in March under an English culture, and also anyone named Mark or Omar. An empty box
@@ -318,7 +318,7 @@ namespace Salon
         {
             try
             {
-                string filterWord = txtBoxKeyword.Text.ToLower();
+                string filterWord = Regex.Escape(txtBoxKeyword.Text.ToLower());
 
                 filteredCustomerList.Clear();
                 if (!string.IsNullOrEmpty(filterWord))
@@ -373,8 +373,7 @@ namespace Salon
             }
             catch (Exception error)
             {
-                // An invalid pattern, such as an unclosed parenthesis typed into the box, raises
-                // ArgumentException and is reported here.
+                // Any exception raised while filtering is reported here.
                 MessageBox.Show(error.Message, "Error : Searched", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
@@ -485,7 +484,7 @@ namespace Salon
                 // both day bounds apply to that one month.
                 if (BirthMonthFrom <= BirthMonthTo)
                 {
-                    filteredCustomerList = pos.customerList.Where(x => (x.Customer_dob.Month >= BirthMonthFrom && x.Customer_dob.Month <= BirthMonthTo)).ToList();
+                    filteredCustomerList = pos.customerList.Where(x => (x.Customer_dob.Month >= BirthMonthFrom && x.Customer_dob.Month <= BirthMonthTo) && x.Customer_dob.Year > 1000).ToList();
                     List<Customer> excepted = filteredCustomerList.Where(x => (x.Customer_dob.Month == BirthMonthFrom && x.Customer_dob.Day < BirthDayFrom) || (x.Customer_dob.Month == BirthMonthTo && x.Customer_dob.Day > BirthDayTo)).ToList();
 
                     // Except also removes duplicates from the result.
@@ -496,8 +495,8 @@ namespace Salon
                     // Range across New Year, for example Nov 20 to Feb 10: months 11 to 12 and
                     // months 1 to 2 are joined, then November days before 20 and February days
                     // after 10 are dropped.
-                    filteredCustomerList = pos.customerList.Where(x => (x.Customer_dob.Month >= BirthMonthFrom && x.Customer_dob.Month <= 12)).ToList();
-                    filteredCustomerList.AddRange(pos.customerList.Where(x => (x.Customer_dob.Month >= 1 && x.Customer_dob.Month <= BirthMonthTo)).ToList());
+                    filteredCustomerList = pos.customerList.Where(x => (x.Customer_dob.Month >= BirthMonthFrom && x.Customer_dob.Month <= 12) && x.Customer_dob.Year > 1000).ToList();
+                    filteredCustomerList.AddRange(pos.customerList.Where(x => (x.Customer_dob.Month >= 1 && x.Customer_dob.Month <= BirthMonthTo) && x.Customer_dob.Year > 1000).ToList());
 
                     List<Customer> excepted = filteredCustomerList.Where(x => (x.Customer_dob.Month == BirthMonthFrom && x.Customer_dob.Day < BirthDayFrom) || (x.Customer_dob.Month == BirthMonthTo && x.Customer_dob.Day > BirthDayTo)).ToList();
 
