@@ -54,7 +54,7 @@ namespace Salon
                 dgCustomers.SelectedIndex--;
             }
             // ScrollIntoView still runs at the first row, so the selected row stays visible.
-            dgCustomers.ScrollIntoView(dgCustomers.SelectedItem);
+            if (dgCustomers.SelectedItem != null) dgCustomers.ScrollIntoView(dgCustomers.SelectedItem);
         }
 
         private void btnDown_Click(object sender, RoutedEventArgs e)
@@ -63,7 +63,7 @@ namespace Salon
             {
                 dgCustomers.SelectedIndex++;
             }
-            dgCustomers.ScrollIntoView(dgCustomers.SelectedItem);
+            if (dgCustomers.SelectedItem != null) dgCustomers.ScrollIntoView(dgCustomers.SelectedItem);
         }
 
 
@@ -127,19 +127,19 @@ namespace Salon
                             continue;
                         }
 
-                        if (Regex.IsMatch(c.Customer_first_name, searchData, RegexOptions.IgnoreCase))
+                        if (!String.IsNullOrEmpty(c.Customer_first_name) && Regex.IsMatch(c.Customer_first_name, searchData, RegexOptions.IgnoreCase))
                         {
                             filteredCustomerList.Add(c);
                             continue;
                         }
 
-                        if (Regex.IsMatch(c.Customer_last_name, searchData, RegexOptions.IgnoreCase))
+                        if (!String.IsNullOrEmpty(c.Customer_last_name) && Regex.IsMatch(c.Customer_last_name, searchData, RegexOptions.IgnoreCase))
                         {
                             filteredCustomerList.Add(c);
                             continue;
                         }
 
-                        if (Regex.IsMatch(c.Customer_mobile, searchData, RegexOptions.IgnoreCase))
+                        if (!String.IsNullOrEmpty(c.Customer_mobile) && Regex.IsMatch(c.Customer_mobile, searchData, RegexOptions.IgnoreCase))
                         {
                             filteredCustomerList.Add(c);
                             continue;
@@ -312,7 +312,7 @@ namespace Salon
             try
             {
                 String searchData = txtBoxKeyword.Text.ToLower();
-                searchData = searchData.Replace("-", "").Replace("(", "").Replace(")", "").Replace(" ", "").Replace(".", "");
+                searchData = Regex.Escape(searchData.Replace("-", "").Replace("(", "").Replace(")", "").Replace(" ", "").Replace(".", ""));
 
                 // The same list instance is cleared and refilled on every keystroke, so
                 // Items.Refresh is needed for the grid to show the new contents.
@@ -326,9 +326,8 @@ namespace Salon
                     {
                         if (!String.IsNullOrEmpty(c.Customer_id.ToString()))
                         {
-                            // The keyword is used as a regular expression pattern, so characters
-                            // such as "[" or "*" change the match or throw; the catch below shows
-                            // the error.
+                            // The keyword is escaped, so characters such as "[" or "*" are
+                            // matched as plain text.
                             if (Regex.IsMatch(c.Customer_id.ToString(), searchData, RegexOptions.IgnoreCase))
                             {
                                 filteredCustomerList.Add(c);
@@ -429,7 +428,7 @@ namespace Salon
                             {
                                 if (!String.IsNullOrEmpty(c.Customer_mobile.ToString()) && c.Customer_mobile.ToString().Length == 10)
                                 {
-                                    if (Regex.IsMatch(c.Customer_mobile.ToString().Substring(6), searchData, RegexOptions.IgnoreCase))
+                                    if (Regex.IsMatch(c.Customer_mobile.ToString().Substring(6), Regex.Escape(searchData), RegexOptions.IgnoreCase))
                                     {
                                         filteredCustomerList.Add(c);
                                     }
@@ -439,7 +438,7 @@ namespace Salon
                             {
                                 if (!String.IsNullOrEmpty(c.Customer_mobile.ToString()) && c.Customer_mobile.ToString().Length == 10)
                                 {
-                                    if (Regex.IsMatch(c.Customer_mobile.ToString().Substring(3), searchData, RegexOptions.IgnoreCase))
+                                    if (Regex.IsMatch(c.Customer_mobile.ToString().Substring(3), Regex.Escape(searchData), RegexOptions.IgnoreCase))
                                     {
                                         filteredCustomerList.Add(c);
                                     }
