@@ -54,7 +54,7 @@ namespace Salon
             {
                 dgCustomers.SelectedIndex -= 1;
             }
-            dgCustomers.ScrollIntoView(dgCustomers.SelectedItem);
+            if (dgCustomers.SelectedItem != null) dgCustomers.ScrollIntoView(dgCustomers.SelectedItem);
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace Salon
             {
                 dgCustomers.SelectedIndex += 1;
             }
-            dgCustomers.ScrollIntoView(dgCustomers.SelectedItem);
+            if (dgCustomers.SelectedItem != null) dgCustomers.ScrollIntoView(dgCustomers.SelectedItem);
         }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace Salon
             try
             {
                 var keyword = txtBoxKeyword.Text.ToLower();
-                keyword.Replace("-", "").Replace("(", "").Replace(")", "").Replace(" ", "").Replace(".", "");
+                keyword = keyword.Replace("-", "").Replace("(", "").Replace(")", "").Replace(" ", "").Replace(".", "");
 
                 filteredCustomerList.Clear();
 
@@ -440,8 +440,8 @@ namespace Salon
                             // Substring(3) is "1234567" and Substring(0) is the full number.
                             if (filteredString.Length == 4 || filteredString.Length == 7 || filteredString.Length == 10)
                             {
-                                if (customer.Customer_mobile.Substring(6) == filteredString ||
-                                    customer.Customer_mobile.Substring(3) == filteredString ||
+                                if ((customer.Customer_mobile.Length >= 6 && customer.Customer_mobile.Substring(6) == filteredString) ||
+                                    (customer.Customer_mobile.Length >= 3 && customer.Customer_mobile.Substring(3) == filteredString) ||
                                     customer.Customer_mobile.Substring(0) == filteredString)
                                 {
                                     //phone
@@ -459,7 +459,7 @@ namespace Salon
                             continue;
                         }
                         else if (System.Text.RegularExpressions.Regex.IsMatch(string.Format("{0:MMM}", customer.Customer_dob).ToUpper(),
-                                     filteredString.ToUpper(), System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+                                     System.Text.RegularExpressions.Regex.Escape(filteredString.ToUpper()), System.Text.RegularExpressions.RegexOptions.IgnoreCase))
                         {
                             continue;
                         }
@@ -513,7 +513,7 @@ namespace Salon
                                 // "5551234567".
                                 if( !string.IsNullOrEmpty(customer.Customer_mobile.ToString()) 
                                     && customer.Customer_mobile.ToString().Length == 10
-                                    && System.Text.RegularExpressions.Regex.IsMatch(customer.Customer_mobile.ToString().Substring(6), keyword, System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+                                    && System.Text.RegularExpressions.Regex.IsMatch(customer.Customer_mobile.ToString().Substring(6), System.Text.RegularExpressions.Regex.Escape(keyword), System.Text.RegularExpressions.RegexOptions.IgnoreCase))
                                 {
                                     //phone
                                     filteredCustomerList.Add(customer);
@@ -523,7 +523,7 @@ namespace Salon
                             {
                                 if (!string.IsNullOrEmpty(customer.Customer_mobile.ToString())
                                     && customer.Customer_mobile.ToString().Length == 10
-                                    && System.Text.RegularExpressions.Regex.IsMatch(customer.Customer_mobile.ToString().Substring(3), keyword, System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+                                    && System.Text.RegularExpressions.Regex.IsMatch(customer.Customer_mobile.ToString().Substring(3), System.Text.RegularExpressions.Regex.Escape(keyword), System.Text.RegularExpressions.RegexOptions.IgnoreCase))
                                 {
                                     //phone
                                     filteredCustomerList.Add(customer);
