@@ -31,9 +31,10 @@ namespace Salon
             {
                 this.txtBoxCustomerId.Text = selectedCustomer.Customer_id.ToString();
                 this.txtBoxCustomerName.Text = selectedCustomer.Customer_name;
+                double mobileNumber;
                 if (!string.IsNullOrEmpty(selectedCustomer.Customer_mobile))
-                    this.txtBoxCustomerPhone.Text = string.Format("{0:###-###-####}",
-                        Convert.ToDouble(selectedCustomer.Customer_mobile));
+                    this.txtBoxCustomerPhone.Text = double.TryParse(selectedCustomer.Customer_mobile, out mobileNumber)
+                        ? string.Format("{0:###-###-####}", mobileNumber) : selectedCustomer.Customer_mobile;
                 if (!string.IsNullOrEmpty(selectedCustomer.Customer_memo))
                     this.txtBoxCustomerMemo.Text = selectedCustomer.Customer_memo.ToString();
             }
@@ -56,14 +57,14 @@ namespace Salon
             // row.
             if (dgView.SelectedIndex > 0)
                 dgView.SelectedIndex--;
-            dgView.ScrollIntoView(dgView.SelectedItem);
+            if (dgView.SelectedItem != null) dgView.ScrollIntoView(dgView.SelectedItem);
         }
 
         private void btnDown_Click(object sender, RoutedEventArgs e)
         {
             if (dgView.SelectedIndex < dgView.Items.Count - 1)
                 dgView.SelectedIndex++;
-            dgView.ScrollIntoView(dgView.SelectedItem);
+            if (dgView.SelectedItem != null) dgView.ScrollIntoView(dgView.SelectedItem);
         }
 
         private void btnAdd_Click(object sender, RoutedEventArgs e)

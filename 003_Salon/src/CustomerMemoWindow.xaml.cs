@@ -108,7 +108,7 @@ namespace Salon
         //윈도우가 로드될떄
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            // Any exception, such as a mobile number that is not numeric, jumps to the error box
+            // Any exception jumps to the error box
             // and skips the remaining steps, so later fields and the note text may stay empty.
             try
             {
@@ -141,9 +141,11 @@ namespace Salon
                     {                        
                         // The mobile string is parsed as a number and grouped by the digit
                         // pattern; for example "6045551234" becomes 6045551234 and shows as
-                        // 604-555-1234, while text that does not parse throws and lands in the
-                        // catch below.
-                        txtBoxCustomerPhone.Text = string.Format("{0:###-###-####}", Convert.ToDouble(selectedCustomer.Customer_mobile));
+                        // 604-555-1234, while text that does not parse is shown as stored.
+                        double mobileNumber;
+                        txtBoxCustomerPhone.Text = double.TryParse(selectedCustomer.Customer_mobile, out mobileNumber)
+                            ? string.Format("{0:###-###-####}", mobileNumber)
+                            : selectedCustomer.Customer_mobile;
                     }
                     else
                     {

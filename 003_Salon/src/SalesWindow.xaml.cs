@@ -137,7 +137,8 @@ namespace Salon
                         if (!string.IsNullOrEmpty(selectedCustomer.Customer_last_name)) { TxtBoxCustomerLastName.Text = selectedCustomer.Customer_last_name; }
                         if (!string.IsNullOrEmpty(selectedCustomer.Customer_mobile))
                         {
-                            TxtBoxCustomerMobile.Text = string.Format("{0:###-###-####}", Convert.ToDouble(selectedCustomer.Customer_mobile));
+                            double mobileNumber;
+                            TxtBoxCustomerMobile.Text = double.TryParse(selectedCustomer.Customer_mobile, out mobileNumber) ? string.Format("{0:###-###-####}", mobileNumber) : selectedCustomer.Customer_mobile;
                         }
                         else
                         {
@@ -230,7 +231,8 @@ namespace Salon
                     {
                         if (!string.IsNullOrEmpty(selectedCustomer.Customer_mobile))
                         {
-                            TxtBoxCustomerMobile.Text = string.Format("{0:###-###-####}", Convert.ToDouble(selectedCustomer.Customer_mobile));
+                            double mobileNumber;
+                            TxtBoxCustomerMobile.Text = double.TryParse(selectedCustomer.Customer_mobile, out mobileNumber) ? string.Format("{0:###-###-####}", mobileNumber) : selectedCustomer.Customer_mobile;
                         }
                         else
                         {
@@ -1083,7 +1085,8 @@ namespace Salon
                         if (!string.IsNullOrEmpty(selectedCustomer.Customer_last_name)) { TxtBoxCustomerLastName.Text = selectedCustomer.Customer_last_name; }
                         if (!string.IsNullOrEmpty(selectedCustomer.Customer_mobile))
                         {
-                            TxtBoxCustomerMobile.Text = string.Format("{0:###-###-####}", Convert.ToDouble(selectedCustomer.Customer_mobile));
+                            double mobileNumber;
+                            TxtBoxCustomerMobile.Text = double.TryParse(selectedCustomer.Customer_mobile, out mobileNumber) ? string.Format("{0:###-###-####}", mobileNumber) : selectedCustomer.Customer_mobile;
                         }
                         else
                         {
@@ -1142,7 +1145,8 @@ namespace Salon
                     TxtBoxCustomerLastName.Text = selectedCustomer.Customer_last_name;
                     if (!string.IsNullOrEmpty(selectedCustomer.Customer_mobile))
                     {
-                        TxtBoxCustomerMobile.Text = string.Format("{0:###-###-####}", Convert.ToDouble(selectedCustomer.Customer_mobile));
+                        double mobileNumber;
+                        TxtBoxCustomerMobile.Text = double.TryParse(selectedCustomer.Customer_mobile, out mobileNumber) ? string.Format("{0:###-###-####}", mobileNumber) : selectedCustomer.Customer_mobile;
                     }
                     else
                     {

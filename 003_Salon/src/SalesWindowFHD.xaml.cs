@@ -136,7 +136,8 @@ namespace Salon
                         }
                         if (!string.IsNullOrEmpty(selectedCustomer.Customer_mobile))
                         {
-                            TxtBoxCustomerMobile.Text = string.Format("{0:###-###-####}", Convert.ToDouble(selectedCustomer.Customer_mobile));
+                            double mobileNumber;
+                            TxtBoxCustomerMobile.Text = double.TryParse(selectedCustomer.Customer_mobile, out mobileNumber) ? string.Format("{0:###-###-####}", mobileNumber) : selectedCustomer.Customer_mobile;
                         }
                         else
                         {
@@ -265,7 +266,8 @@ namespace Salon
                     {
                         if (!string.IsNullOrEmpty(selectedCustomer.Customer_mobile))
                         {
-                            TxtBoxCustomerMobile.Text = string.Format("{0:###-###-####}", Convert.ToDouble(selectedCustomer.Customer_mobile));
+                            double mobileNumber;
+                            TxtBoxCustomerMobile.Text = double.TryParse(selectedCustomer.Customer_mobile, out mobileNumber) ? string.Format("{0:###-###-####}", mobileNumber) : selectedCustomer.Customer_mobile;
                         }
                         else
                         {
@@ -950,7 +952,8 @@ namespace Salon
                             }
                             if (!string.IsNullOrEmpty(selectedCustomer.Customer_mobile))
                             {
-                                TxtBoxCustomerMobile.Text = string.Format("{0:###-###-####}", Convert.ToDouble(selectedCustomer.Customer_mobile));
+                                double mobileNumber;
+                                TxtBoxCustomerMobile.Text = double.TryParse(selectedCustomer.Customer_mobile, out mobileNumber) ? string.Format("{0:###-###-####}", mobileNumber) : selectedCustomer.Customer_mobile;
                             }
                             else
                             {
@@ -1010,7 +1013,8 @@ namespace Salon
 
                     if (this.selectedCustomer.Customer_mobile != null && this.selectedCustomer.Customer_mobile != string.Empty)
                     {
-                        TxtBoxCustomerMobile.Text = string.Format("{0:###-###-####}", Convert.ToDouble(this.selectedCustomer.Customer_mobile));
+                        double mobileNumber;
+                        TxtBoxCustomerMobile.Text = double.TryParse(this.selectedCustomer.Customer_mobile, out mobileNumber) ? string.Format("{0:###-###-####}", mobileNumber) : this.selectedCustomer.Customer_mobile;
                     }
                     else
                     {

@@ -87,10 +87,11 @@ namespace Salon
                     txtBoxCustomerId.Text = selectedCustomer.Customer_id.ToString();
                     txtBoxCustomerName.Text = selectedCustomer.Customer_name;
                     // The mobile number goes through a double so the digit pattern can be applied,
-                    // for example "4165551234" becomes "416-555-1234". Non-numeric text throws and
-                    // goes to the catch below. Leading zeros are lost.
+                    // for example "4165551234" becomes "416-555-1234". Non-numeric text is shown as
+                    // stored. Leading zeros are lost.
+                    double mobileNumber;
                     if(!String.IsNullOrEmpty(selectedCustomer.Customer_mobile))
-                        txtBoxCustomerPhone.Text = string.Format("{0:###-###-####}", Convert.ToDouble(selectedCustomer.Customer_mobile));
+                        txtBoxCustomerPhone.Text = double.TryParse(selectedCustomer.Customer_mobile, out mobileNumber) ? string.Format("{0:###-###-####}", mobileNumber) : selectedCustomer.Customer_mobile;
                     else
                         txtBoxCustomerPhone.Text = "";
 
