@@ -134,10 +134,10 @@ namespace Salon
                 // is DateTime.MinValue again.
                 this.TxtBoxDOB.Text = (customer.Customer_dob == DateTime.MinValue) ? null : customer.Customer_dob.ToShortDateString();
                 // The stored mobile is read as a number and reformatted for display. Example:
-                // "5551234567" becomes "(555) 123-4567". A stored value that is not numeric throws
-                // here, and the catch below stops the rest of the profile (carrier, pictures) from
-                // being filled in.
-                this.TxtBoxMobile.Text = (string.IsNullOrEmpty(customer.Customer_mobile)) ? "" : Convert.ToDouble(customer.Customer_mobile).ToString("(###) ###-####");
+                // "5551234567" becomes "(555) 123-4567". A stored value that is not numeric is
+                // shown as stored.
+                double mobileNumber;
+                this.TxtBoxMobile.Text = (string.IsNullOrEmpty(customer.Customer_mobile)) ? "" : double.TryParse(customer.Customer_mobile, out mobileNumber) ? mobileNumber.ToString("(###) ###-####") : customer.Customer_mobile;
                 this.TxtBoxEmail.Text = customer.Customer_email;
                 this.TxtBoxAddress1.Text = customer.Customer_address1;
                 this.TxtBoxAddress2.Text = customer.Customer_address2;
@@ -491,6 +491,14 @@ namespace Salon
                 this.txtBoxRegDate.Text = "";
                 this.txtBoxLastVisitDate.Text = "";
                 this.txtBoxSavedPoint.Text = "";
+                TxtBoxDOB.Clear();
+                TxtBoxMemo.Clear();
+                txtBoxRewardCardID.Text = string.Empty;
+                ComBoxCarrier.Text = "";
+                Picture1.Source = null;
+                Picture2.Source = null;
+                Picture3.Source = null;
+                Picture4.Source = null;
             }
             catch (Exception ex)
             {
@@ -818,7 +826,7 @@ namespace Salon
                 {
                     dgCustomers.SelectedIndex--;
                 }
-                dgCustomers.ScrollIntoView(dgCustomers.SelectedItem);
+                if (dgCustomers.SelectedItem != null) dgCustomers.ScrollIntoView(dgCustomers.SelectedItem);
 
                 e.Handled = true;
             }
@@ -837,7 +845,7 @@ namespace Salon
                 {
                     dgCustomers.SelectedIndex++;
                 }
-                dgCustomers.ScrollIntoView(dgCustomers.SelectedItem);
+                if (dgCustomers.SelectedItem != null) dgCustomers.ScrollIntoView(dgCustomers.SelectedItem);
 
                 e.Handled = true;
             }
@@ -1248,6 +1256,11 @@ namespace Salon
 
         private void Picture_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
+            if (selectedCustomer == null)
+            {
+                MyMessageBox.Show("Select a customer.", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Information);
+                return;
+            }
             Button btn = (Button)sender;
 
             string strFilePath = "";

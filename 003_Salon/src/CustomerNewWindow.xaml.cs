@@ -155,9 +155,10 @@ namespace Salon
 
                 TxtBoxDOB.Text = (customer.Customer_dob == null || customer.Customer_dob == default(DateTime)) ? null : customer.Customer_dob.ToShortDateString();
                 // Mobile numbers are stored as bare digits and shown through a numeric mask, so
-                // "1234567890" becomes "(123) 456-7890". A stored value that is not a number
-                // throws, and the catch below leaves the remaining fields unfilled.
-                TxtBoxMobile.Text = string.IsNullOrEmpty(customer.Customer_mobile) ? "" : Convert.ToDouble(customer.Customer_mobile).ToString("(###) ###-####");
+                // "1234567890" becomes "(123) 456-7890". A stored value that is not a number is
+                // shown as stored.
+                double mobileNumber;
+                TxtBoxMobile.Text = string.IsNullOrEmpty(customer.Customer_mobile) ? "" : double.TryParse(customer.Customer_mobile, out mobileNumber) ? mobileNumber.ToString("(###) ###-####") : customer.Customer_mobile;
 
                 TxtBoxEmail.Text = customer.Customer_email;
                 TxtBoxAddress1.Text = customer.Customer_address1;
@@ -505,6 +506,17 @@ namespace Salon
                 txtBoxRegDate.Text = "";
                 txtBoxLastVisitDate.Text = "";
                 txtBoxSavedPoint.Text = "";
+                TxtBoxDOB.Clear();
+                TxtBoxMemo.Clear();
+                txtRewardID.Text = "";
+                txtBoxRewardCardID.Text = string.Empty;
+                txtRewardActivatedDate.Text = "";
+                txtRewardExpiredDate.Text = "";
+                ComBoxCarrier.Text = "";
+                Picture1.Source = null;
+                Picture2.Source = null;
+                Picture3.Source = null;
+                Picture4.Source = null;
             }
             catch (Exception ex)
             {
@@ -865,7 +877,7 @@ namespace Salon
                 {
                     dgCustomers.SelectedIndex--;
                 }
-                dgCustomers.ScrollIntoView(dgCustomers.SelectedItem);
+                if (dgCustomers.SelectedItem != null) dgCustomers.ScrollIntoView(dgCustomers.SelectedItem);
                 e.Handled = true;
             }
             catch (Exception ex)
@@ -884,7 +896,7 @@ namespace Salon
                 {
                     dgCustomers.SelectedIndex++;
                 }
-                dgCustomers.ScrollIntoView(dgCustomers.SelectedItem);
+                if (dgCustomers.SelectedItem != null) dgCustomers.ScrollIntoView(dgCustomers.SelectedItem);
                 e.Handled = true;
             }
             catch (Exception ex)
@@ -1272,6 +1284,11 @@ namespace Salon
         /// </summary>
         private void Picture_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
+            if (selectedCustomer == null)
+            {
+                MyMessageBox.Show("Select a customer.", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Information);
+                return;
+            }
             Button btn = (Button)sender;
             string filePath = "";
             string dbFieldName = "";
