@@ -54,12 +54,19 @@ namespace Salon
                 // Each picture path is optional, and an empty one leaves its Image blank.
                 if (!string.IsNullOrEmpty(selectedCustomer.Customer_picture1))
                 {
-                    img1.BeginInit();
-                    // new Uri needs an absolute path or URI. A relative one throws
-                    // UriFormatException, and the catch then skips every later picture.
-                    img1.UriSource = new Uri(selectedCustomer.Customer_picture1);
-                    img1.EndInit();
-                    Picture1.Source = img1;
+                    try
+                    {
+                        img1.BeginInit();
+                        // new Uri needs an absolute path or URI. A relative one throws
+                        // UriFormatException, which the catch below reports before the next picture.
+                        img1.UriSource = new Uri(selectedCustomer.Customer_picture1);
+                        img1.EndInit();
+                        Picture1.Source = img1;
+                    }
+                    catch (Exception ex)
+                    {
+                        MyMessageBox.Show(ex.Message, MyMessageBox.STR_ERROR + " : Window_Loaded", MessageBoxButton.OK, MessageBoxImage.Error);
+                    }
 
                 }
                 
@@ -67,19 +74,33 @@ namespace Salon
 
                 if (!string.IsNullOrEmpty(selectedCustomer.Customer_picture2))
                 {
-                    img2.BeginInit();
-                    img2.UriSource = new Uri(selectedCustomer.Customer_picture2);
-                    img2.EndInit();
-                    Picture2.Source = img2;
+                    try
+                    {
+                        img2.BeginInit();
+                        img2.UriSource = new Uri(selectedCustomer.Customer_picture2);
+                        img2.EndInit();
+                        Picture2.Source = img2;
+                    }
+                    catch (Exception ex)
+                    {
+                        MyMessageBox.Show(ex.Message, MyMessageBox.STR_ERROR + " : Window_Loaded", MessageBoxButton.OK, MessageBoxImage.Error);
+                    }
 
                 }
 
                 if (!string.IsNullOrEmpty(selectedCustomer.Customer_picture3))
                 {
-                    img3.BeginInit();
-                    img3.UriSource = new Uri(selectedCustomer.Customer_picture3);
-                    img3.EndInit();
-                    Picture3.Source = img3;
+                    try
+                    {
+                        img3.BeginInit();
+                        img3.UriSource = new Uri(selectedCustomer.Customer_picture3);
+                        img3.EndInit();
+                        Picture3.Source = img3;
+                    }
+                    catch (Exception ex)
+                    {
+                        MyMessageBox.Show(ex.Message, MyMessageBox.STR_ERROR + " : Window_Loaded", MessageBoxButton.OK, MessageBoxImage.Error);
+                    }
 
                 }
 
