@@ -130,10 +130,10 @@ namespace Salon
                 DateTime nowDate = DateTime.Today;
 
                 var conn = new System.Data.SqlClient.SqlConnection(Global.DB_REMOTE_CONNECT_INFO);
-                // Month and day bounds are tested independently. A row matches only if its month
-                // is within fromMonth..toMonth and its day is within fromDay..toDay. For example,
-                // 3/10 to 4/20 selects 3/15 and 4/15, but not 3/25 or 4/05.
-                var command = new System.Data.SqlClient.SqlCommand("Select *, Month(customer_dob) as BirthMonth, Day(customer_dob) as BirthDay From Customers Where Month(customer_dob) >= @fromMonth and Month(customer_dob) <= @toMonth and Day(customer_dob) >= @fromDay and Day(customer_dob) <= @toDay", conn) { CommandType = System.Data.CommandType.Text };
+                // Month and day are combined as month * 100 + day and compared with the bounds.
+                // For example, 3/10 to 4/20 selects 3/15, 3/25 and 4/05. A range whose start is
+                // later than its end wraps the year, such as 12/20 to 1/10.
+                var command = new System.Data.SqlClient.SqlCommand("Select *, Month(customer_dob) as BirthMonth, Day(customer_dob) as BirthDay From Customers Where ((@fromMonth * 100 + @fromDay <= @toMonth * 100 + @toDay and Month(customer_dob) * 100 + Day(customer_dob) >= @fromMonth * 100 + @fromDay and Month(customer_dob) * 100 + Day(customer_dob) <= @toMonth * 100 + @toDay) or (@fromMonth * 100 + @fromDay > @toMonth * 100 + @toDay and (Month(customer_dob) * 100 + Day(customer_dob) >= @fromMonth * 100 + @fromDay or Month(customer_dob) * 100 + Day(customer_dob) <= @toMonth * 100 + @toDay)))", conn) { CommandType = System.Data.CommandType.Text };
                 command.Parameters.AddWithValue("@fromMonth", this.cboFromMonth.SelectedItem);
                 command.Parameters.AddWithValue("@toMonth", this.cboToMonth.SelectedItem);
                 command.Parameters.AddWithValue("@fromDay", this.cboFromDay.SelectedItem);
@@ -435,12 +435,12 @@ namespace Salon
                 var fileStreamInner = new System.IO.FileStream(imageTargetforEmail, System.IO.FileMode.Create);
                 DrawingVisual drawingVisualInner = new DrawingVisual();
                 DrawingContext drawingContextInner = drawingVisualInner.RenderOpen();
-                // The 400x280 drawing is scaled into 379x245 and rendered at 80 dpi. The saved
+                // The 400x280 drawing is scaled into 379x245 and rendered at 96 dpi. The saved
                 // file is PNG-encoded regardless of its .jpg name.
                 drawingContextInner.DrawImage(img.Source, new Rect(new System.Windows.Size(379, 245)));
                 drawingContextInner.Close();
 
-                var bitmapInner = new RenderTargetBitmap((int)img.Width, (int)img.Height, 80, 80, System.Windows.Media.PixelFormats.Default);
+                var bitmapInner = new RenderTargetBitmap((int)img.Width, (int)img.Height, 96, 96, System.Windows.Media.PixelFormats.Default);
                 bitmapInner.Render(drawingVisualInner);
                 BitmapFrame bitmapImageInner = BitmapFrame.Create(bitmapInner);
                 PngBitmapEncoder image1Inner = new PngBitmapEncoder();
@@ -545,10 +545,11 @@ namespace Salon
         /// </summary>
         void sendEmail(string strCustomerName, string parEmail)
         {
+            System.Net.Mail.MailMessage message = null;
             try
             {
                 Company company = pos.company;
-                System.Net.Mail.MailMessage message = new System.Net.Mail.MailMessage();
+                message = new System.Net.Mail.MailMessage();
 
                 message.To.Add(parEmail);
                 // The SMTP login name doubles as the From address, so it must be a valid email
@@ -593,13 +594,18 @@ namespace Salon
                 smtp.Send(message);
                 // Disposing the attachments releases the handle on the coupon file, so a later
                 // Apply can recreate it with FileMode.Create. An exception in Send skips this
-                // line.
+                // line, and the message is then disposed below.
                 message.Attachments.Dispose();
 
             }
             catch (Exception ex)
             {
                 MessageBox.Show("Account-sendEmail() : " + ex.Message.ToString());
+            }
+            finally
+            {
+                if (message != null)
+                    message.Dispose();
             }
         }
 
@@ -644,7 +650,7 @@ namespace Salon
 
                 for (int i = 0; i < items.Count; i++)
                 {
-                    name = items[i].Customer_first_name +" "+ items[i].Customer_first_name;
+                    name = items[i].Customer_first_name +" "+ items[i].Customer_last_name;
 
                     // The non-short-circuit & evaluates both sides. Comparing a null string with
                     // "" does not throw, so a null mobile still falls to the else branch.
