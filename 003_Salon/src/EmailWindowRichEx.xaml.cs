@@ -232,9 +232,10 @@ namespace Salon
                                 case BoxStatus.Browser: break;
                                 case BoxStatus.Code: break;
                             }
-                            // Going to Code always overwrites the raw box from the editor,
-                            // whichever pane was shown before.
-                            m_htmlCode.Text = m_richTextEditor.HTML;
+                            // Going to Code overwrites the raw box from the editor when another
+                            // pane was shown before.
+                            if (prevBoxStatus != BoxStatus.Code)
+                                m_htmlCode.Text = m_richTextEditor.HTML;
 
                             m_richTextEditor.Visibility = Visibility.Collapsed;
                             m_webBrowser.Visibility = Visibility.Collapsed;
@@ -268,14 +269,13 @@ namespace Salon
 
                     string tempStr = string.Empty;
 
-                    // Customers without an e-mail address are skipped, and the comma is added for
-                    // every index after the first, so if the first customer has no address the
-                    // list starts with a comma.
+                    // Customers without an e-mail address are skipped, and the comma is added
+                    // before every address after the first one added.
                     for (int i = 0; i < customerList.Count; i++)
                     {
                         if (!string.IsNullOrEmpty(customerList[i].Customer_email))
                         {
-                            if (i != 0)
+                            if (tempStr.Length != 0)
                                 tempStr += ",";
 
                             tempStr += customerList[i].Customer_email;
