@@ -71,7 +71,7 @@ namespace Salon
             }
 
             int next = index + 1;
-            if (next <= dataGrid1.Items.Count)
+            if (next < dataGrid1.Items.Count)
             {
                 dataGrid1.SelectedIndex = next;
                 dataGrid1.UpdateLayout();
