@@ -568,9 +568,9 @@ namespace Salon
 
             if (result == MessageBoxResult.Yes)
             {
-                int employee_id = Convert.ToInt32(this.TxtBoxID.Text);
                 try
                 {
+                    int employee_id = Convert.ToInt32(this.TxtBoxID.Text);
                     Employee emp = employeeList.Find(x => x.Employee_id == employee_id);
                     if (emp.Employee_position == "Manager" && emp.Employee_last_name.ToUpper() == "OWNER")
                     {
@@ -637,6 +637,7 @@ namespace Salon
         {
             string newKeyword = this.TxtBoxKeyword.Text.ToLower();
             string keywordNoSpecial = newKeyword.Replace("-", "").Replace("(", "").Replace(")", "").Replace(" ", "").Replace(".", "");
+            newKeyword = Regex.Escape(newKeyword);
             filteredEmployeeList.Clear();
             if (!String.IsNullOrEmpty(newKeyword))
             {
@@ -654,11 +655,11 @@ namespace Salon
                     {
                         filteredEmployeeList.Add(x);
                     }
-                    else if (Regex.IsMatch(x.Employee_position, newKeyword, RegexOptions.IgnoreCase))
+                    else if (Regex.IsMatch(x.Employee_position ?? "", newKeyword, RegexOptions.IgnoreCase))
                     {
                         filteredEmployeeList.Add(x);
                     }
-                    else if (Regex.IsMatch(x.Employee_mobile, newKeyword, RegexOptions.IgnoreCase))
+                    else if (Regex.IsMatch(x.Employee_mobile ?? "", newKeyword, RegexOptions.IgnoreCase))
                     {
                         filteredEmployeeList.Add(x);
                     }
@@ -843,6 +844,7 @@ namespace Salon
             try
             {
                 string newKeyword = this.TxtBoxKeyword.Text.ToLower();
+                newKeyword = Regex.Escape(newKeyword);
                 filteredEmployeeList.Clear();
                 if (!String.IsNullOrEmpty(newKeyword))
                 {
