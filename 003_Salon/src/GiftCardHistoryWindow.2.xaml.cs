@@ -45,8 +45,8 @@ namespace Salon
 
         private void btnArrowUp_Click(object sender, RoutedEventArgs e)
         {
-            // The synthetic key goes to whichever element has keyboard focus, so it moves the grid
-            // row only while the grid holds focus.
+            // The key goes to whichever element holds keyboard focus, so the grid is focused first.
+            dgGiftCardHistory.Focus();
             KeyEventArgs keyEventArgs = new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, System.Windows.Input.Key.Up);
             keyEventArgs.RoutedEvent = Keyboard.KeyDownEvent;
             InputManager.Current.ProcessInput(keyEventArgs);
@@ -55,6 +55,7 @@ namespace Salon
 
         private void btnArrowDown_Click(object sender, RoutedEventArgs e)
         {
+            dgGiftCardHistory.Focus();
             KeyEventArgs keyEventArgs = new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, System.Windows.Input.Key.Down);
             keyEventArgs.RoutedEvent = Keyboard.KeyDownEvent;
             InputManager.Current.ProcessInput(keyEventArgs);

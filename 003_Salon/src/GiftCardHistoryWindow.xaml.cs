@@ -63,14 +63,15 @@ namespace Salon
 
         private void btnArrowUp_Click(object sender, RoutedEventArgs e)
         {
-            // The key goes to whichever element holds keyboard focus; unlike the page buttons,
-            // this one does not focus the grid first.
+            // The key goes to whichever element holds keyboard focus, so the grid is focused first.
+            dgGiftCardHistory.Focus();
             InputManager.Current.ProcessInput(new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, Key.Up) { RoutedEvent = Keyboard.KeyDownEvent });
             e.Handled = true;
         }
 
         private void btnArrowDown_Click(object sender, RoutedEventArgs e)
         {
+            dgGiftCardHistory.Focus();
             InputManager.Current.ProcessInput(new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, Key.Down) { RoutedEvent = Keyboard.KeyDownEvent });
             e.Handled = true;
         }

@@ -50,8 +50,9 @@ namespace Salon
 
         private void btnArrowUp_Click(object sender, RoutedEventArgs e)
         {
-            // The key goes to whatever has focus, which is the grid after selectFirstCell.
+            // The key goes to whatever has focus, so the grid is focused first.
             // RepeatButton repeats it while the button is held.
+            dgRewardCardHistory.Focus();
             var _event = new KeyEventArgs(
  Keyboard.PrimaryDevice,
  Keyboard.PrimaryDevice.ActiveSource, 0, Key.Up) { RoutedEvent = Keyboard.KeyDownEvent };
@@ -61,6 +62,7 @@ namespace Salon
 
         private void btnArrowDown_Click(object sender, RoutedEventArgs e)
         {
+            dgRewardCardHistory.Focus();
             var _event = new KeyEventArgs(
  Keyboard.PrimaryDevice,
  Keyboard.PrimaryDevice.ActiveSource, 0, Key.Down) { RoutedEvent = Keyboard.KeyDownEvent };
