@@ -64,7 +64,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
-                MyMessageBox.Show(ex.Message, "Error : enable MSR ", MessageBoxButton.OK, MessageBoxImage.Error);
+                Dispatcher.Invoke(new Action(() => MyMessageBox.Show(ex.Message, "Error : enable MSR ", MessageBoxButton.OK, MessageBoxImage.Error)));
             }
         }
 
@@ -77,7 +77,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
-                MyMessageBox.Show(ex.Message, "Error : disable MSR ", MessageBoxButton.OK, MessageBoxImage.Error);
+                Dispatcher.Invoke(new Action(() => MyMessageBox.Show(ex.Message, "Error : disable MSR ", MessageBoxButton.OK, MessageBoxImage.Error)));
             }
         }
 
@@ -118,6 +118,7 @@ namespace Salon
                     {
                         // By this point TextChanged has already removed '?', ';' and spaces, so
                         // only dashes are left to strip here.
+                        if (pos.giftcardList.Exists(x => ReferenceEquals(x, newGiftCard))) newGiftCard = new GiftCard();
                         newGiftCard.GiftCard_id = txtBoxGiftCardID.Text.Replace("-", "").Replace(" ", "");
                     }
                     catch (Exception)
@@ -142,7 +143,8 @@ namespace Salon
                     return;
                 }
 
-                if (Convert.ToDouble(txtBoxGiftCardPoint.Text.Replace("$", "").Replace(" ", "")) > 0)
+                double addPoint;
+                if (!double.TryParse(txtBoxGiftCardPoint.Text.Replace("$", "").Replace(" ", ""), out addPoint) || addPoint > 0)
                 {
                     try
                     {
@@ -252,7 +254,8 @@ namespace Salon
                 return;
             }
 
-            if (Convert.ToDouble(txtBoxGiftCardPoint.Text.Replace("$", "").Replace(" ", "")) > 0)
+            double refillPoint;
+            if (!double.TryParse(txtBoxGiftCardPoint.Text.Replace("$", "").Replace(" ", ""), out refillPoint) || refillPoint > 0)
             {
                 try
                 {
@@ -582,7 +585,8 @@ namespace Salon
             }
             catch (Exception ex)
             {
-                MyMessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                // This runs on the worker thread, so the message is shown through the UI thread.
+                Dispatcher.Invoke(new Action(() => MyMessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error)));
             }
 
             // The reader stays disabled between swipes until the next worker enables it again.
