@@ -41,6 +41,12 @@ namespace Salon
 
         private void btnClose_Click(object sender, RoutedEventArgs e)
         {
+            if (Global.AvailOposSwipeCard && pos.MSR != null)
+            {
+                disableMSR();
+                stopBackGroundThread();
+            }
+
             this.DialogResult = false;
             this.Close();
         }
@@ -129,6 +135,11 @@ namespace Salon
 
             if(checkGiftCard(cardNo))
             {
+                if (Global.AvailOposSwipeCard && pos.MSR != null)
+                {
+                    disableMSR();
+                    stopBackGroundThread();
+                }
                 this.Close();
             }
         }
@@ -248,8 +259,8 @@ namespace Salon
         
         /// <summary>
         /// Builds selectedGiftcards from slots 1 to 4 in order. It sets MultiGiftcard whenever at
-        /// least one slot holds a number longer than 3 characters. The lookup uses the slot text
-        /// exactly as entered, so a card that is not found adds a null entry to the list.
+        /// least one slot holds a number longer than 3 characters. The lookup uses the digits of
+        /// the slot text, as checkGiftCard does; a card that is not found adds a null entry to the list.
         /// </summary>
         private void setReturnCards() 
         {
@@ -268,7 +279,7 @@ namespace Salon
                     giftcardTemp = pos.giftcardList.Find(
                             delegate(GiftCard s)
                             {
-                                return s.GiftCard_id == (this.txtGiftCardNo1.Text);
+                                return s.GiftCard_id == Util.getNumeric(this.txtGiftCardNo1.Text);
                             });
                     selectedGiftcards.Add(giftcardTemp);
                 }
@@ -279,7 +290,7 @@ namespace Salon
                     giftcardTemp = pos.giftcardList.Find(
                             delegate(GiftCard s)
                             {
-                                return s.GiftCard_id == (this.txtGiftCardNo2.Text);
+                                return s.GiftCard_id == Util.getNumeric(this.txtGiftCardNo2.Text);
                             });
                     selectedGiftcards.Add(giftcardTemp);
                 }
@@ -290,7 +301,7 @@ namespace Salon
                     giftcardTemp = pos.giftcardList.Find(
                             delegate(GiftCard s)
                             {
-                                return s.GiftCard_id == (this.txtGiftCardNo3.Text);
+                                return s.GiftCard_id == Util.getNumeric(this.txtGiftCardNo3.Text);
                             });
                     selectedGiftcards.Add(giftcardTemp);
                 }
@@ -301,7 +312,7 @@ namespace Salon
                     giftcardTemp = pos.giftcardList.Find(
                             delegate(GiftCard s)
                             {
-                                return s.GiftCard_id == (this.txtGiftCardNo4.Text);
+                                return s.GiftCard_id == Util.getNumeric(this.txtGiftCardNo4.Text);
                             });
                     selectedGiftcards.Add(giftcardTemp);
                 }
@@ -457,6 +468,11 @@ namespace Salon
         // background operation.  
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MyMessageBox.Show(e.Error.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             newCard = new Card();
             Util.getCardInfoFromMSR(newCard, pos);
             txtBoxGiftCardID.Text = newCard.CardAccountNumber;
@@ -496,8 +512,8 @@ namespace Salon
             }
             catch (Exception theException)
             {
-                // This runs on the worker thread, not the UI thread.
-                MyMessageBox.Show(theException.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                // This runs on the worker thread, so the message is shown through the UI thread.
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => MyMessageBox.Show(theException.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error)));
             }
 
             if (SalonDB.Global.AvailOposSwipeCard && pos.MSR != null)
@@ -589,7 +605,7 @@ namespace Salon
                     // The branch below fills the first free slot after the highest filled one.
                     // Slots are filled in order 1 to 4, so a slot counts as used when its number
                     // is longer than 3 characters.
-                    if (this.txtGiftCardNo4.Text.ToString().Length <= 4)
+                    if (this.txtGiftCardNo4.Text.ToString().Length <= 3)
                     {
 
                         if (this.txtGiftCardNo3.Text.ToString().Length > 3)
@@ -617,6 +633,11 @@ namespace Salon
                             this.txtGiftCardNo1.Text = this.txtBoxGiftCardID.Text;
                             this.txtGiftCardAmt1.Text = Convert.ToDecimal(decGiftCardAmt).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                         }
+                    }
+                    else
+                    {
+                        MyMessageBox.Show("All four gift card slots are in use.", "", MessageBoxButton.OK, MessageBoxImage.Information);
+                        return;
                     }
                 }
             }
