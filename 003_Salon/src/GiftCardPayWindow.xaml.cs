@@ -78,6 +78,11 @@ namespace Salon
 
         private void btnClose_Click(object sender, RoutedEventArgs e)
         {
+            if (Global.AvailOposSwipeCard && pos.MSR != null)
+            {
+                disableMSR();
+                stopBackGroundThread();
+            }
             this.DialogResult = false;
             this.Close();
         }
@@ -170,6 +175,12 @@ namespace Salon
             if (!checkGiftCard(card.CardAccountNumber))
             {
                 return;
+            }
+
+            if (Global.AvailOposSwipeCard && pos.MSR != null)
+            {
+                disableMSR();
+                stopBackGroundThread();
             }
 
             this.Close();
@@ -278,7 +289,7 @@ namespace Salon
 
         /// <summary>
         /// Builds a new list each time. Each slot holding at least 3 characters is looked up by
-        /// exact id match against its text and appended. List.Find returns null when nothing
+        /// exact id match against the digits of its text and appended. List.Find returns null when nothing
         /// matches, and that null is added as it is.
         /// </summary>
         private void setReturnCards()
@@ -290,25 +301,25 @@ namespace Salon
                 if (txtGiftCardNo1.Text.ToString().Length >= 3)
                 {                  
                     MultiGiftcard = true;
-                    selectedGC = pos.giftcardList.Find(x => x.GiftCard_id == txtGiftCardNo1.Text);
+                    selectedGC = pos.giftcardList.Find(x => x.GiftCard_id == Util.getNumeric(txtGiftCardNo1.Text));
                     selectedGiftcards.Add(selectedGC);
                 }
                 if (txtGiftCardNo2.Text.ToString().Length >= 3)
                 {
                     MultiGiftcard = true;
-                    selectedGC = pos.giftcardList.Find(x => x.GiftCard_id == txtGiftCardNo2.Text);
+                    selectedGC = pos.giftcardList.Find(x => x.GiftCard_id == Util.getNumeric(txtGiftCardNo2.Text));
                     selectedGiftcards.Add(selectedGC);
                 }
                 if (txtGiftCardNo3.Text.ToString().Length >= 3)
                 {
                     MultiGiftcard = true;
-                    selectedGC = pos.giftcardList.Find(x => x.GiftCard_id == txtGiftCardNo3.Text);
+                    selectedGC = pos.giftcardList.Find(x => x.GiftCard_id == Util.getNumeric(txtGiftCardNo3.Text));
                     selectedGiftcards.Add(selectedGC);
                 }
                 if (txtGiftCardNo4.Text.ToString().Length >= 3)
                 {
                     MultiGiftcard = true;
-                    selectedGC = pos.giftcardList.Find(x => x.GiftCard_id == txtGiftCardNo4.Text);
+                    selectedGC = pos.giftcardList.Find(x => x.GiftCard_id == Util.getNumeric(txtGiftCardNo4.Text));
                     selectedGiftcards.Add(selectedGC);
                 }
             }
@@ -481,10 +492,16 @@ namespace Salon
         /// <summary>
         /// Runs on the UI thread after the polling loop ends. It reads the card into a new Card,
         /// puts its account number in the entry box unchecked (the clerk still presses Enter), and
-        /// starts polling again, so reads repeat until stopBackGroundThread.
+        /// starts polling again, so reads repeat until stopBackGroundThread. A worker that ended with
+        /// an error shows it and starts no new one.
         /// </summary>
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MyMessageBox.Show(e.Error.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             newCard = new Card();
             Util.getCardInfoFromMSR(newCard, pos);
             txtBoxGiftCardID.Text = newCard.CardAccountNumber;
@@ -536,7 +553,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
-                MyMessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => MyMessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error)));
             }
 
             if (Global.AvailOposSwipeCard && pos.MSR != null)
@@ -622,7 +639,7 @@ namespace Salon
                     // The chain picks the slot after the highest filled one. For example, with
                     // slots 1 and 2 filled the card goes to slot 3, and with slot 3 filled it is
                     // written to slot 4.
-                    if (txtGiftCardNo4.Text.ToString().Length <=4)
+                    if (txtGiftCardNo4.Text.ToString().Length < 3)
                     {
                         if (txtGiftCardNo3.Text.ToString().Length >= 3 )
                         {
@@ -652,7 +669,12 @@ namespace Salon
 
             // With TotalAmount "$50.00", adding cards worth 30 and 25 gives 30 and then 55; 55 >=
             // 50 sets boEnough, and the total shows "55.00".
-            decAccumulatedGiftcardAmt = decAccumulatedGiftcardAmt + (decGiftCardAmt);
+            if (txtBoxGiftCardID.Text.ToString().Length >= 3 &&
+                (txtBoxGiftCardID.Text == txtGiftCardNo1.Text || txtBoxGiftCardID.Text == txtGiftCardNo2.Text ||
+                 txtBoxGiftCardID.Text == txtGiftCardNo3.Text || txtBoxGiftCardID.Text == txtGiftCardNo4.Text))
+            {
+                decAccumulatedGiftcardAmt = decAccumulatedGiftcardAmt + (decGiftCardAmt);
+            }
             if (decAccumulatedGiftcardAmt >= Convert.ToDouble(TotalAmount.Replace("$",""))) {
                 boEnough = true;
             }
