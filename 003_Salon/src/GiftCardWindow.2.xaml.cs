@@ -155,6 +155,8 @@ namespace Salon
         private void btnUpdate_Click(object sender, RoutedEventArgs e)
         {
             bool bIsGoodData = true;
+            String newGiftCardId = null;
+            double newGiftCardAmount = 0;
 
             if (selectedGiftCard == null)
             {
@@ -167,9 +169,9 @@ namespace Salon
             // characters, e.g. "1234-5678 90" becomes "1234567890".
             if (txtBoxGiftCardID.Text.Replace("-", "").Replace(" ", "").Length <= 10)
             {
-                // Each field is written into the shared card object as soon as its check passes,
-                // ahead of the save prompt below.
-                selectedGiftCard.GiftCard_id = txtBoxGiftCardID.Text.Replace("-", "").Replace(" ", "");
+                // Each field is held locally once its check passes and written into the shared
+                // card object only after the save prompt below.
+                newGiftCardId = txtBoxGiftCardID.Text.Replace("-", "").Replace(" ", "");
             }
             else
             {
@@ -182,7 +184,7 @@ namespace Salon
             if (txtBoxGiftCardAmount.Text.Length > 0) {
                 try
                 {
-                    selectedGiftCard.GiftCard_amount = Convert.ToDouble(txtBoxGiftCardAmount.Text.Replace("$", "").Replace(" ", ""));
+                    newGiftCardAmount = Convert.ToDouble(txtBoxGiftCardAmount.Text.Replace("$", "").Replace(" ", ""));
                 }
                 catch
                 {
@@ -201,13 +203,15 @@ namespace Salon
                 return;
             }
 
-            selectedGiftCard.GiftCard_status = txtBoxGiftCardStatus.Text;
-
             MessageBoxResult ret = SalonDB.MyMessageBox.Show("Do you want to save the information on this gift card?",
                                                      SalonDB.MyMessageBox.STR_QUESTION, MessageBoxButton.YesNo, MessageBoxImage.Question);
 
             if (bIsGoodData && ret == MessageBoxResult.Yes)
             {
+                selectedGiftCard.GiftCard_id = newGiftCardId;
+                selectedGiftCard.GiftCard_amount = newGiftCardAmount;
+                selectedGiftCard.GiftCard_status = txtBoxGiftCardStatus.Text;
+
                 try
                 {
                     // On success the grid goes back to the full list, dropping any keyword filter,

@@ -143,6 +143,8 @@ namespace Salon
         private void btnUpdate_Click(object sender, RoutedEventArgs e)
         {
             Boolean updateGood = true;
+            string newGiftCardId = null;
+            double newGiftCardAmount = 0;
 
             // selected 된 GC 가 없음
             if (selectedGiftCard == null)
@@ -154,8 +156,9 @@ namespace Salon
             // GC ID 체크
             if (txtBoxGiftCardID.Text.Replace("-", "").Replace(" ", "").Length <= 10)
             {
-                // The selected card is edited in memory before the save question below.
-                selectedGiftCard.GiftCard_id = txtBoxGiftCardID.Text.Replace("-", "").Replace(" ", "");
+                // The new values are held here and written into the selected card only after the
+                // save question below is answered Yes.
+                newGiftCardId = txtBoxGiftCardID.Text.Replace("-", "").Replace(" ", "");
             }
             else
             {
@@ -170,7 +173,7 @@ namespace Salon
             {
                 try
                 {
-                    selectedGiftCard.GiftCard_amount = Convert.ToDouble(txtBoxGiftCardAmount.Text.Replace("$", "").Replace(" ", ""));
+                    newGiftCardAmount = Convert.ToDouble(txtBoxGiftCardAmount.Text.Replace("$", "").Replace(" ", ""));
                 }
                 catch
                 {
@@ -187,13 +190,16 @@ namespace Salon
                 return;
             }
 
-            // GC status
-            selectedGiftCard.GiftCard_status = txtBoxGiftCardStatus.Text;
             var result = MyMessageBox.Show("Do you want to save the information on this gift card?",
                 MyMessageBox.STR_QUESTION, MessageBoxButton.YesNo, MessageBoxImage.Question);
 
             if (updateGood && result == MessageBoxResult.Yes)
             {
+                selectedGiftCard.GiftCard_id = newGiftCardId;
+                selectedGiftCard.GiftCard_amount = newGiftCardAmount;
+                // GC status
+                selectedGiftCard.GiftCard_status = txtBoxGiftCardStatus.Text;
+
                 try
                 {
                     if (selectedGiftCard.updateGiftCardToDB())
