@@ -43,6 +43,7 @@ namespace Salon
             // shown first.
             btnAmount.IsChecked = true;
 
+            outBalance = inBalance;
             txtBoxBalace.Text = string.Format("{0:$#,##0.00}", inBalance);
 
             txtItemName.Text = ItemDescription;
@@ -173,8 +174,12 @@ namespace Salon
                     string sPct = openKeyboard(88);
                     if (sPct != null && sPct != "" && sPct != "-1")
                     {
-                        dcPercent = Convert.ToInt16(sPct.Replace("$", ""));
-                        dcAmount = inBalance * dcPercent / 100;
+                        double dPct;
+                        if (double.TryParse(sPct.Replace("$", ""), out dPct))
+                        {
+                            dcPercent = (int)dPct;
+                            dcAmount = inBalance * dPct / 100;
+                        }
                     }                        
                     break;
                 case "btnDC1Dollar":
@@ -195,8 +200,9 @@ namespace Salon
                 case "btnDC100Dollar":
                     // Only this option passes inBalance to the keyboard as its Amount.
                     string sAmout = openKeyboard(Global.KEYBOARD_OPTION_89);
-                    if (sAmout != null && sAmout != "" && sAmout != "-1")
-                        dcAmount = Convert.ToDouble((sAmout).Replace("$", ""));
+                    double dAmount;
+                    if (sAmout != null && sAmout != "" && sAmout != "-1" && double.TryParse((sAmout).Replace("$", ""), out dAmount))
+                        dcAmount = dAmount;
                     break;
             }
 
@@ -328,12 +334,21 @@ namespace Salon
                 {
                     if (inBalance - dcAmount >= 0)   // 잔액이 0보다 클 경우에만 계산함 
                     {
-                        if (inBalance - dcAmount > 0)   // balance의 잔액이 0이 되었을경우 할인 적용이 안됨 
+                        // A typed discount equal to the whole balance leaves a balance of 0.
+                        if (inBalance - dcAmount >= 0)
                         {
                             outBalance = inBalance - dcAmount;
                             putDC(dcAmount);
                             putBalance(outBalance);
                         }
+                    }
+                    else
+                    {
+                        // A typed discount above the balance resets to zero, as btnDC_Click does.
+                        dcAmount = 0;
+                        outBalance = inBalance;
+                        putDC(dcAmount);
+                        putBalance(outBalance);
                     }
                 }
             }
