@@ -538,6 +538,14 @@ namespace Salon
                 // values before the database update runs.
                 Category selectCategory = pos.categoryList.Find(x => x.Category_id == this.category_id);
 
+                var oldName = selectCategory.Category_name;
+                var oldFontcolor = selectCategory.Category_fontcolor;
+                var oldBackgroundcolor = selectCategory.Category_backgroundcolor;
+                var oldSortOrder = selectCategory.Sort_order;
+                var oldLastModified = selectCategory.Last_modified;
+                var oldStatus = selectCategory.Category_status;
+                var oldParentName = selectCategory.Parent_category_name;
+
                 // 1. 입력 value를 객체에 담는다.
                 if (currentStatus == 3)
                 {
@@ -604,7 +612,16 @@ namespace Salon
                     MyMessageBox.Show("Category cannot be updated.", MyMessageBox.STR_WARNING, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 }
 
-                retResult = true;
+                if (!retResult)
+                {
+                    selectCategory.Category_name = oldName;
+                    selectCategory.Category_fontcolor = oldFontcolor;
+                    selectCategory.Category_backgroundcolor = oldBackgroundcolor;
+                    selectCategory.Sort_order = oldSortOrder;
+                    selectCategory.Last_modified = oldLastModified;
+                    selectCategory.Category_status = oldStatus;
+                    selectCategory.Parent_category_name = oldParentName;
+                }
 
             }
             catch (Exception ex)
