@@ -531,11 +531,14 @@ namespace Salon
             if (!validCategoryTextBox())
                 return isFinished;
 
+            Category category = null;
+            Category backup = new Category();
             try
             {
                 // The changes below are applied to the cached object in place, before
-                // updateCategoryToDB runs.
-                Category category = pos.categoryList.Find(x => x.Category_id == this.category_id);
+                // updateCategoryToDB runs, and are undone if the update does not succeed.
+                category = pos.categoryList.Find(x => x.Category_id == this.category_id);
+                copyCategoryFields(category, backup);
 
                 if (currentStatus == 3)
                 {
@@ -589,12 +592,14 @@ namespace Salon
                 {
                     MyMessageBox.Show("Category cannot be updated.", MyMessageBox.STR_WARNING, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 }
-                isFinished = true;
             }
             catch (Exception ex)
             {
                 MyMessageBox.Show(ex.Message, "Error : Update a Category", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
+
+            if (!isFinished && category != null)
+                copyCategoryFields(backup, category);
 
             return isFinished;
         }
@@ -636,6 +641,18 @@ namespace Salon
             }
 
             return isFinished;
+        }
+
+        private static void copyCategoryFields(Category source, Category target)
+        {
+            target.Category_name = source.Category_name;
+            target.Category_fontcolor = source.Category_fontcolor;
+            target.Category_backgroundcolor = source.Category_backgroundcolor;
+            target.Sort_order = source.Sort_order;
+            target.Last_modified = source.Last_modified;
+            target.Category_status = source.Category_status;
+            target.Parent_id = source.Parent_id;
+            target.Parent_category_name = source.Parent_category_name;
         }
 
         private bool validCategoryTextBox()
