@@ -292,6 +292,17 @@ namespace Salon
             }
             catch (Exception ex)
             {
+                if (sqlConnection.State == System.Data.ConnectionState.Open)
+                {
+                    try
+                    {
+                        SqlCommand cmdReset = new SqlCommand("USE MASTER ALTER DATABASE [SALON] SET MULTI_USER", sqlConnection);
+                        cmdReset.ExecuteNonQuery();
+                    }
+                    catch (SqlException)
+                    {
+                    }
+                }
                 SalonDB.MyMessageBox.Show(ex.Message, SalonDB.MyMessageBox.STR_ERROR,
                     MessageBoxButton.OK, MessageBoxImage.Error);
                 return false;
