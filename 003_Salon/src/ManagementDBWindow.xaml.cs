@@ -245,6 +245,14 @@ namespace Salon
             }
             catch (Exception ex)
             {
+                try
+                {
+                    // Let other sessions connect again after a failed restore.
+                    new SqlCommand("ALTER DATABASE [SALON] SET MULTI_USER", myConn).ExecuteNonQuery();
+                }
+                catch (Exception)
+                {
+                }
                 MyMessageBox.Show(ex.Message, MyMessageBox.STR_ERROR, MessageBoxButton.OK, MessageBoxImage.Error);
                 return false;
             }
