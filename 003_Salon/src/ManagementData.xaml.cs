@@ -199,16 +199,18 @@ namespace Salon
             {
                 // <= includes rows stamped exactly at the cutoff.
                 string selectQuery = "delete from appointments where appointment_make_time <= @dateFrom";
-                SqlConnection sqlCon = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO);
-                sqlCon.Open();
-                SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon);
-                // The cutoff is sent as the text box string and converted to a date by SQL Server.
-                sqlCmd.Parameters.AddWithValue("@dateFrom", datePickerFrom.Text);
-                // 0 removes the command timeout, so a large delete waits until the server finishes
-                // instead of failing after the default 30 seconds.
-                sqlCmd.CommandTimeout = 0;
-                sqlCmd.ExecuteNonQuery();
-                sqlCon.Close();
+                using (SqlConnection sqlCon = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO))
+                using (SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon))
+                {
+                    sqlCon.Open();
+                    // The cutoff is parsed from the text box on the client and sent as a date.
+                    sqlCmd.Parameters.AddWithValue("@dateFrom", Convert.ToDateTime(datePickerFrom.Text));
+                    // 0 removes the command timeout, so a large delete waits until the server finishes
+                    // instead of failing after the default 30 seconds.
+                    sqlCmd.CommandTimeout = 0;
+                    sqlCmd.ExecuteNonQuery();
+                    sqlCon.Close();
+                }
             }
             catch (Exception ee)
             {
@@ -225,13 +227,15 @@ namespace Salon
                 // Each table is cut by its own date column, not by links to the appointments
                 // deleted above.
                 string selectQuery = "delete from appointment_details where appointment_reg_date <= @dateFrom";
-                SqlConnection sqlCon = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO);
-                sqlCon.Open();
-                SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon);
-                sqlCmd.Parameters.AddWithValue("@dateFrom", datePickerFrom.Text);
-                sqlCmd.CommandTimeout = 0;
-                sqlCmd.ExecuteNonQuery();
-                sqlCon.Close();
+                using (SqlConnection sqlCon = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO))
+                using (SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon))
+                {
+                    sqlCon.Open();
+                    sqlCmd.Parameters.AddWithValue("@dateFrom", Convert.ToDateTime(datePickerFrom.Text));
+                    sqlCmd.CommandTimeout = 0;
+                    sqlCmd.ExecuteNonQuery();
+                    sqlCon.Close();
+                }
             }
             catch (Exception ee)
             {
@@ -248,13 +252,15 @@ namespace Salon
                 // Orders and order_details are both cut on datetime_payment, each in its own
                 // statement with no shared transaction.
                 string selectQuery = "delete from orders where datetime_payment <= @dateFrom";
-                SqlConnection sqlCon = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO);
-                sqlCon.Open();
-                SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon);
-                sqlCmd.Parameters.AddWithValue("@dateFrom", datePickerFrom.Text);
-                sqlCmd.CommandTimeout = 0;
-                sqlCmd.ExecuteNonQuery();
-                sqlCon.Close();
+                using (SqlConnection sqlCon = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO))
+                using (SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon))
+                {
+                    sqlCon.Open();
+                    sqlCmd.Parameters.AddWithValue("@dateFrom", Convert.ToDateTime(datePickerFrom.Text));
+                    sqlCmd.CommandTimeout = 0;
+                    sqlCmd.ExecuteNonQuery();
+                    sqlCon.Close();
+                }
             }
             catch (Exception ee)
             {
@@ -269,13 +275,15 @@ namespace Salon
             try
             {
                 string selectQuery = "delete from order_details where datetime_payment <= @dateFrom";
-                SqlConnection sqlCon = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO);
-                sqlCon.Open();
-                SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon);
-                sqlCmd.Parameters.AddWithValue("@dateFrom", datePickerFrom.Text);
-                sqlCmd.CommandTimeout = 0;
-                sqlCmd.ExecuteNonQuery();
-                sqlCon.Close();
+                using (SqlConnection sqlCon = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO))
+                using (SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon))
+                {
+                    sqlCon.Open();
+                    sqlCmd.Parameters.AddWithValue("@dateFrom", Convert.ToDateTime(datePickerFrom.Text));
+                    sqlCmd.CommandTimeout = 0;
+                    sqlCmd.ExecuteNonQuery();
+                    sqlCon.Close();
+                }
             }
             catch (Exception ee)
             {
@@ -291,13 +299,15 @@ namespace Salon
             {
                 // Payments use payment_added_datetime as their cutoff column.
                 string selectQuery = "delete from payments where payment_added_datetime <= @dateFrom";
-                SqlConnection sqlCon = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO);
-                sqlCon.Open();
-                SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon);
-                sqlCmd.Parameters.AddWithValue("@dateFrom", datePickerFrom.Text);
-                sqlCmd.CommandTimeout = 0;
-                sqlCmd.ExecuteNonQuery();
-                sqlCon.Close();
+                using (SqlConnection sqlCon = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO))
+                using (SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon))
+                {
+                    sqlCon.Open();
+                    sqlCmd.Parameters.AddWithValue("@dateFrom", Convert.ToDateTime(datePickerFrom.Text));
+                    sqlCmd.CommandTimeout = 0;
+                    sqlCmd.ExecuteNonQuery();
+                    sqlCon.Close();
+                }
             }
             catch (Exception ee)
             {
@@ -314,13 +324,15 @@ namespace Salon
                 // Card transactions use TrDate as their cutoff column. This is the last step and
                 // reports progress 6.
                 string selectQuery = "delete from ccTransactions where TrDate <= @dateFrom";
-                SqlConnection sqlCon = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO);
-                sqlCon.Open();
-                SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon);
-                sqlCmd.Parameters.AddWithValue("@dateFrom", datePickerFrom.Text);
-                sqlCmd.CommandTimeout = 0;
-                sqlCmd.ExecuteNonQuery();
-                sqlCon.Close();
+                using (SqlConnection sqlCon = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO))
+                using (SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon))
+                {
+                    sqlCon.Open();
+                    sqlCmd.Parameters.AddWithValue("@dateFrom", Convert.ToDateTime(datePickerFrom.Text));
+                    sqlCmd.CommandTimeout = 0;
+                    sqlCmd.ExecuteNonQuery();
+                    sqlCon.Close();
+                }
             }
             catch (Exception ee)
             {
