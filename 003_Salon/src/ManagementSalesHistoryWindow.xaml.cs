@@ -269,10 +269,9 @@ namespace Salon
                 {
                     if (dgBox.SelectedIndex <= dgBox.Items.Count - 1)
                     {
-                        // Find returns the first entry with this ID. After the Ref_id substitution
-                        // two rows can share an ID, and the first one in the list is the one
-                        // opened.
-                        tmpOrder = this.orderList.Find(x => x.Order_id == (dgBox.SelectedItem as Order).Order_id);
+                        // The selected row itself is used, because after the Ref_id substitution
+                        // two rows can share an ID.
+                        tmpOrder = dgBox.SelectedItem as Order;
                     }
                     else
                     {
@@ -342,11 +341,11 @@ namespace Salon
                 query += "SELECT * ";
                 query += "FROM orders ";
                 query += "WHERE ";
-                // Strict comparisons leave out orders stamped exactly at either picked bound.
+                // Inclusive comparisons keep orders stamped exactly at either picked bound.
                 // Unlike the today and period views, Price and IDs are not adjusted here.
-                query += "orders.datetime_payment > '" + w.dateFrom + "' ";
+                query += "orders.datetime_payment >= '" + w.dateFrom + "' ";
                 query += "AND ";
-                query += "orders.datetime_payment < '" + w.dateTo + "' ";
+                query += "orders.datetime_payment <= '" + w.dateTo + "' ";
 
                 s.QueryGetOrderInfo(this.orderList, query);
                 this.orderList = this.orderList.OrderByDescending(x => x.Order_id).ToList();
@@ -369,10 +368,10 @@ namespace Salon
                 query += "FROM orders ";
                 query += "WHERE ";
                 // This builds the day's bounds from the short date plus fixed 12-hour clock times.
-                // The strict > and < drop orders stamped exactly at 00:00:00 or 23:59:59.
-                query += "orders.datetime_payment > '" + DateTime.Today.ToShortDateString() + " 12:00:00 AM' ";
+                // The inclusive >= and <= keep orders stamped exactly at 00:00:00 or 23:59:59.
+                query += "orders.datetime_payment >= '" + DateTime.Today.ToShortDateString() + " 12:00:00 AM' ";
                 query += "AND ";
-                query += "orders.datetime_payment < '" + DateTime.Today.ToShortDateString() + " 11:59:59 PM' ";
+                query += "orders.datetime_payment <= '" + DateTime.Today.ToShortDateString() + " 11:59:59 PM' ";
 
                 s.QueryGetOrderInfo(this.orderList, query);
                 this.orderList = this.orderList.OrderByDescending(x => x.Order_id).ToList();
@@ -560,9 +559,9 @@ namespace Salon
         private void BtnDateTo_Click(object sender, RoutedEventArgs e)
         {
             this.PopCalendar(this.datePickerTo, e);
-            // One day is added so the whole picked day falls inside the range. Picking day 10
-            // gives 00:00 on day 11, and the <= test also takes orders stamped at that instant.
-            this.dtTo = Convert.ToDateTime(this.datePickerTo.Text).AddDays(1);
+            // One day less one second is added so the whole picked day falls inside the range.
+            // Picking day 10 gives 23:59:59 on day 10, which the <= test includes.
+            this.dtTo = Convert.ToDateTime(this.datePickerTo.Text).AddDays(1).AddSeconds(-1);
             switch (Kinds)
             {
                 case (0):
@@ -617,9 +616,8 @@ namespace Salon
         private void btnDuration_Click(object sender, RoutedEventArgs e)
         {
 
-            // `today` was captured when the window was built, so Week is anchored to that day.
-            // Month and Year read the clock again when clicked.
-            today = new DateTime(today.Year, today.Month, today.Day, 0, 0, 0);
+            // `today` is refreshed from the clock on each click, as Month and Year are.
+            today = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 0, 0, 0);
             switch (((Button)sender).Name)
             {
                 case "btnToday":

@@ -183,12 +183,12 @@ namespace Salon
                 tSQL += "SELECT * ";
                 tSQL += "FROM orders ";
                 tSQL += "WHERE ";
-                // Both bounds are strict, so a payment stamped exactly at dateFrom or at dateTo is
-                // left out. The dates go into the SQL text in the current culture's DateTime
+                // Both bounds are inclusive, so a payment stamped exactly at dateFrom or at dateTo is
+                // counted. The dates go into the SQL text in the current culture's DateTime
                 // format.
-                tSQL += "orders.datetime_payment > '" + dateFrom + "' ";
+                tSQL += "orders.datetime_payment >= '" + dateFrom + "' ";
                 tSQL += "AND ";
-                tSQL += "orders.datetime_payment < '" + dateTo + "' ";
+                tSQL += "orders.datetime_payment <= '" + dateTo + "' ";
                    
                 // QueryGetOrderInfo fills orderList in place. If no order falls in the range the
                 // list stays empty and the report prints with zero totals.

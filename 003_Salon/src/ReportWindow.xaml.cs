@@ -276,13 +276,13 @@ namespace Salon
                     stringQuery += "SELECT * ";
                     stringQuery += "FROM orders ";
                     stringQuery += "WHERE ";
-                    // Both bounds are strict, so an order paid exactly at dateFrom or dateTo is
-                    // left out. The dates are put into the SQL text through DateTime.ToString
+                    // Both bounds are inclusive, so an order paid exactly at dateFrom or dateTo is
+                    // counted. The dates are put into the SQL text through DateTime.ToString
                     // under the current culture, so the database has to accept that culture's date
                     // form.
-                    stringQuery += "orders.datetime_payment > '" + dateFrom + "' ";
+                    stringQuery += "orders.datetime_payment >= '" + dateFrom + "' ";
                     stringQuery += "AND ";
-                    stringQuery += "orders.datetime_payment < '" + dateTo + "' ";
+                    stringQuery += "orders.datetime_payment <= '" + dateTo + "' ";
 
                     // orderInfo is the list handed to the printer below, so it has to be filled
                     // before the printer switch.
