@@ -120,6 +120,8 @@ namespace Salon
 
             // Employee fields are overwritten only when something marked the content changed and
             // an employee was chosen; otherwise the order is saved with its existing employee.
+            var oldEmployeeId = selectedOrder.Employee_id;
+            var oldEmployeeName = selectedOrder.Employee_name;
             if (changedContent && selectedEmployee != null)
             {
                 selectedOrder.Employee_id = selectedEmployee.Employee_id;
@@ -148,7 +150,8 @@ namespace Salon
             }
             else
             {
-
+                selectedOrder.Employee_id = oldEmployeeId;
+                selectedOrder.Employee_name = oldEmployeeName;
                 MyMessageBox.Show("Failure!");
             }
 

@@ -139,6 +139,8 @@ namespace Salon
 
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
+            var oldEmployeeId = selectedOrder.Employee_id;
+            var oldEmployeeName = selectedOrder.Employee_name;
             if (changedContent == true && selectedEmployee != null)
             {
                 selectedOrder.Employee_id = selectedEmployee.Employee_id;
@@ -163,6 +165,8 @@ namespace Salon
             }
             else
             {
+                selectedOrder.Employee_id = oldEmployeeId;
+                selectedOrder.Employee_name = oldEmployeeName;
                 MyMessageBox.Show("Failure!");
             }
 

@@ -127,12 +127,11 @@ namespace Salon
 
                     List<string> empList = new List<string>();
 
-                    // Collects distinct staff names. A name counts as already present when any
-                    // listed name contains it, so a later name that is a substring of an earlier
-                    // one is not added.
+                    // Collects distinct staff names. A name counts as already present only when
+                    // the list holds exactly that name.
                     foreach (OrderDetail detail in selectedOrder.OrderDetail)
                     {
-                        if (string.IsNullOrEmpty(empList.FirstOrDefault(s => s.Contains(detail.Employee_name))))
+                        if (!empList.Contains(detail.Employee_name))
                         {
                             empList.Add(detail.Employee_name);
                         }
@@ -225,6 +224,8 @@ namespace Salon
             {
                 // Without a completed employee pick the order keeps its employee, but it is still
                 // written back, because updateOrderToDB is called either way.
+                var oldEmployeeId = this.selectedOrder.Employee_id;
+                var oldEmployeeName = this.selectedOrder.Employee_name;
                 if (changedContent == true && this.selectedEmployee != null)
                 {
                     this.selectedOrder.Employee_id = this.selectedEmployee.Employee_id;
@@ -232,7 +233,7 @@ namespace Salon
                 }
 
                 // The employee fields are set on the in-memory order before the write. If the
-                // write fails they stay changed on the shared list entry, and the window stays
+                // write fails they are put back on the shared list entry, and the window stays
                 // open.
                 if (this.selectedOrder.updateOrderToDB())
                 {
@@ -256,6 +257,8 @@ namespace Salon
                 }
                 else
                 {
+                    this.selectedOrder.Employee_id = oldEmployeeId;
+                    this.selectedOrder.Employee_name = oldEmployeeName;
                     MyMessageBox.Show("Failure!");
                 }
             }

@@ -111,7 +111,7 @@ namespace Salon
                     // second pass knows whether to tag each item.
                     foreach (var orderDetail in selectedOrder.OrderDetail)
                     {
-                        if (string.IsNullOrEmpty(employeeList.FirstOrDefault(s => s.Contains(orderDetail.Employee_name))))
+                        if (!employeeList.Contains(orderDetail.Employee_name))
                         {
                             employeeList.Add(orderDetail.Employee_name);
                         }
@@ -204,6 +204,8 @@ namespace Salon
             try
             {
                 // 1. set variable
+                var oldEmployeeId = selectedOrder.Employee_id;
+                var oldEmployeeName = selectedOrder.Employee_name;
                 if (changedContent)
                 {
                     if (selectedEmployee != null)
@@ -233,6 +235,8 @@ namespace Salon
                 }
                 else
                 {
+                    selectedOrder.Employee_id = oldEmployeeId;
+                    selectedOrder.Employee_name = oldEmployeeName;
                     MyMessageBox.Show("Failure!");
                 }
             }
