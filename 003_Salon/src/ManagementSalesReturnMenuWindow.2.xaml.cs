@@ -53,11 +53,13 @@ namespace Salon
             {
                 _bgWorkerReceiptPrinter = new System.ComponentModel.BackgroundWorker();
                 _bgWorkerReceiptPrinter.DoWork += ExcuteBgWorkReceiptPrint;
+                _bgWorkerReceiptPrinter.RunWorkerCompleted += BgWorkReceiptPrintCompleted;
             }
             else if (Global.AvailOposReceiptPrinter)
             {
                 _bgWorkerReceiptPrinter = new System.ComponentModel.BackgroundWorker();
                 _bgWorkerReceiptPrinter.DoWork += ExcuteBgWorkReceiptPrint;
+                _bgWorkerReceiptPrinter.RunWorkerCompleted += BgWorkReceiptPrintCompleted;
             }
         }
         
@@ -108,12 +110,15 @@ namespace Salon
                 pgrw.ShowDialog();
 
                 double cardRefundAmount = pgrw.cardRefundAmount;
+                if (cardRefundAmount <= 0)
+                    return;
 
                 Thread t = new Thread(treadProcessing);
                 t.Name = "Popup Card Processing Window";
                 t.Priority = ThreadPriority.Highest;
                 t.IsBackground = true;
                 t.SetApartmentState(ApartmentState.STA);
+                t.Start();
 
                 PCCharge pcCharge = new PCCharge();
                 pcCharge.cardNumber = userCard.CardAccountNumber;
@@ -122,7 +127,7 @@ namespace Salon
                 pcCharge.member = userCard.CardHolderName;
                 // The amount is sent to the gateway as text with exactly two decimals and no
                 // grouping. For example, 5 becomes "5.00" and 1234.5 becomes "1234.50".
-                pcCharge.cardAmount = String.Format("{0:##0.00}", cardRefundAmount);
+                pcCharge.cardAmount = String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:##0.00}", cardRefundAmount);
 
                 PCCharge.PCResult result = pcCharge.StartPCCharge(PCCharge.TRANSACTION.PC_REFUND);
 
@@ -319,7 +324,7 @@ namespace Salon
 
                 if (pgdw.dateFrom != new DateTime())
                 {
-                    sqlCmd += "orders.datetime_payment > '" + pgdw.dateFrom + "' ";
+                    sqlCmd += "orders.datetime_payment >= '" + pgdw.dateFrom + "' ";
                 }
                 if (pgdw.dateFrom != new DateTime() && pgdw.dateTo != new DateTime())
                 {
@@ -327,7 +332,7 @@ namespace Salon
                 }
                 if (pgdw.dateFrom != new DateTime())
                 {
-                    sqlCmd += "orders.datetime_payment < '" + pgdw.dateTo + "' ";
+                    sqlCmd += "orders.datetime_payment <= '" + pgdw.dateTo + "' ";
                 }
                 if (pgdw.dateFrom != new DateTime() || pgdw.dateTo != new DateTime())
                 {
@@ -354,6 +359,7 @@ namespace Salon
                 t.Priority = ThreadPriority.Highest;
                 t.IsBackground = true;
                 t.SetApartmentState(ApartmentState.STA);
+                t.Start();
 
                 PCCharge pcCharge = new PCCharge();
                 // The void is identified only by the troutd of the original refund order. No card
@@ -487,7 +493,8 @@ namespace Salon
 
                 newOrder.Customer_name = "(REFUND)";
 
-                newOrder.addOrderToDB();
+                if (newOrder.addOrderToDB() == false)
+                    return;
 
                 // The original refund is relabelled so that the card_status = 'REFUND' query no
                 // longer returns it. The new order is saved first, so a failure here leaves both
@@ -629,6 +636,12 @@ namespace Salon
             }
         }
 
+        private void BgWorkReceiptPrintCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error != null)
+                MyMessageBox.Show(e.Error.Message, "Error : ExcuteBgWorkReceiptPrint", MessageBoxButton.OK, MessageBoxImage.Error);
+        }
+
         /// <summary>
         /// A Windows drawer is opened through the receipt printer's queue name. An OPOS drawer is
         /// opened through the Pos devices.
@@ -652,8 +665,14 @@ namespace Salon
                     // The device is opened, triggered and closed each time, so it is never held
                     // between receipts.
                     usbCashDrawer.OpenDevice();
-                    usbCashDrawer.OpenCashDrawer();
-                    usbCashDrawer.CloseDevice();
+                    try
+                    {
+                        usbCashDrawer.OpenCashDrawer();
+                    }
+                    finally
+                    {
+                        usbCashDrawer.CloseDevice();
+                    }
                 }
                 else if (Global.AvailOposCashDrawer)
                 {
