@@ -76,11 +76,13 @@ namespace Salon
             {
                 _bgWorkerReceiptPrinter = new BackgroundWorker();
                 _bgWorkerReceiptPrinter.DoWork += new DoWorkEventHandler(ExcuteBgWorkReceiptPrint);
+                _bgWorkerReceiptPrinter.RunWorkerCompleted += new RunWorkerCompletedEventHandler(BgWorkReceiptPrintCompleted);
             }
             else if (Global.AvailOposReceiptPrinter)
             {
                 _bgWorkerReceiptPrinter = new BackgroundWorker();
                 _bgWorkerReceiptPrinter.DoWork += new DoWorkEventHandler(ExcuteBgWorkReceiptPrint);
+                _bgWorkerReceiptPrinter.RunWorkerCompleted += new RunWorkerCompletedEventHandler(BgWorkReceiptPrintCompleted);
             }
         }
 
@@ -151,8 +153,10 @@ namespace Salon
                 // Read after the amount dialog closes; this value is used as is for both the
                 // charge request and the stored order.
                 double refundAmt = window.cardRefundAmount;
+                if (refundAmt <= 0)
+                    return;
 
-                // Prepared as a background STA thread running treadProcessing; STA is the
+                // Started as a background STA thread running treadProcessing; STA is the
                 // apartment a WPF window needs, and IsBackground keeps the thread from holding the
                 // process open at exit.
                 Thread threadProcessing = new Thread(new ThreadStart(treadProcessing));
@@ -160,6 +164,7 @@ namespace Salon
                 threadProcessing.Priority = ThreadPriority.Highest;
                 threadProcessing.IsBackground = true;
                 threadProcessing.SetApartmentState(ApartmentState.STA);
+                threadProcessing.Start();
 
                 PCCharge pccs = new PCCharge();
                 pccs.cardNumber = card.CardAccountNumber;
@@ -168,7 +173,7 @@ namespace Salon
                 pccs.member = card.CardHolderName;
                 // The format gives two decimals and at least one integer digit, e.g. 12.5 becomes
                 // "12.50" and 0.4 becomes "0.40".
-                pccs.cardAmount = String.Format("{0:##0.00}", refundAmt);
+                pccs.cardAmount = String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:##0.00}", refundAmt);
 
                 // Every branch aborts the thread and reactivates this window. SUCCESS_OK,
                 // SUCCESS_WAITING, SUCCESS_VOID (after its message) and FAILURE_REQUIRING_DEVICE
@@ -309,20 +314,20 @@ namespace Salon
                 Order orderTemp = new Order();
                 List<Order> orderList = new List<Order>();
                 // Both dates passed the check above, so every guard below is true and the text
-                // always becomes SELECT * FROM orders WHERE datetime_payment > from AND
-                // datetime_payment < to AND card_status = 'REFUND'. Both bounds are exclusive, and
+                // always becomes SELECT * FROM orders WHERE datetime_payment >= from AND
+                // datetime_payment <= to AND card_status = 'REFUND'. Both bounds are inclusive, and
                 // the dates are embedded using DateTime.ToString in the current culture.
                 string conditionNQuery = string.Empty;
                 conditionNQuery += "SELECT * ";
                 conditionNQuery += "FROM orders ";
                 conditionNQuery += "WHERE ";
                 if (dateWindow.dateFrom != Convert.ToDateTime(null))
-                    conditionNQuery += "orders.datetime_payment > '" + dateWindow.dateFrom + "' ";
+                    conditionNQuery += "orders.datetime_payment >= '" + dateWindow.dateFrom + "' ";
                 if (dateWindow.dateFrom != Convert.ToDateTime(null) &&
                     dateWindow.dateTo != Convert.ToDateTime(null))
                     conditionNQuery += "AND ";
                 if (dateWindow.dateFrom != Convert.ToDateTime(null))
-                    conditionNQuery += "orders.datetime_payment < '" + dateWindow.dateTo + "' ";
+                    conditionNQuery += "orders.datetime_payment <= '" + dateWindow.dateTo + "' ";
                 if (dateWindow.dateFrom != Convert.ToDateTime(null) ||
                     dateWindow.dateTo != Convert.ToDateTime(null))
                     conditionNQuery += "AND ";
@@ -348,6 +353,7 @@ namespace Salon
                 threadProcessing.Priority = ThreadPriority.Highest;
                 threadProcessing.IsBackground = true;
                 threadProcessing.SetApartmentState(ApartmentState.STA);
+                threadProcessing.Start();
 
                 PCCharge pccs = new PCCharge();
                 // Only the troutd code stored with the refund is sent; no card data is needed for
@@ -435,7 +441,8 @@ namespace Salon
                 newOrder.Ref_id = order.Order_id;
                 newOrder.Employee_name = "(REFUND)";
                 newOrder.Customer_name = "(REFUND)";
-                newOrder.addOrderToDB();
+                if (newOrder.addOrderToDB() is false)
+                    return;
 
                 // Marking the original VOID REFUND takes it out of the card_status = 'REFUND'
                 // query, so it cannot be listed and voided again; if this update fails the method
@@ -573,6 +580,12 @@ namespace Salon
             }
         }
 
+        private void BgWorkReceiptPrintCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error != null)
+                MyMessageBox.Show(e.Error.Message, "Error : ExcuteBgWorkReceiptPrint", MessageBoxButton.OK, MessageBoxImage.Error);
+        }
+
         /// <summary>
         /// The Windows drawer takes precedence and is driven through the receipt printer's name;
         /// when none is set, the print dialog queue's full name is stored in
@@ -592,8 +605,14 @@ namespace Salon
                     // The device is opened before the drawer is kicked and closed right after, so
                     // nothing stays open between calls.
                     cashDrawer.OpenDevice();
-                    cashDrawer.OpenCashDrawer();
-                    cashDrawer.CloseDevice();
+                    try
+                    {
+                        cashDrawer.OpenCashDrawer();
+                    }
+                    finally
+                    {
+                        cashDrawer.CloseDevice();
+                    }
                 }
                 else if (Global.AvailOposCashDrawer)
                 {
