@@ -41,8 +41,8 @@ namespace Salon
         public ObservableCollection<ReportTemplate> Reports { get { return reports; } set { reports = value; } }
 
         /// <summary>
-        /// Captured once when the window is created. The day-based ranges use this date even if the
-        /// window stays open past midnight.
+        /// Captured when the window is created. The duration buttons read the clock again, so the
+        /// day-based ranges follow the current date.
         /// </summary>
         DateTime today = DateTime.Now;
 
@@ -177,20 +177,24 @@ namespace Salon
             // culture that ToShortDateString used to write it.
             dtFrom = Convert.ToDateTime(datePickerFrom.Text);
 
-            // Both date buttons reload the order listing whatever chkByEmployee shows.
+            // Both date buttons reload the order listing, then the by-employee rows when
+            // chkByEmployee is ticked.
             getSalesSummaryDetailsFromDB();
+            if (chkByEmployee.IsChecked == true)
+                getSalesSummaryDetailsByEmployeeFromDB();
         }
 
         private void BtnDateTo_Click(object sender, RoutedEventArgs e)
         {
             PopCalendar(datePickerTo, e);
-            // The To bound becomes midnight at the start of the next day. The queries use <=, so a
-            // sale at exactly that midnight is included. Each click recomputes from the date-only
-            // text, so days do not pile up. A cancelled calendar still moves a 23:59:59 bound to
-            // the next midnight.
-            dtTo = Convert.ToDateTime(datePickerTo.Text).AddDays(1);
+            // The To bound becomes 23:59:59 of the picked day. The queries use <=, so the next
+            // day's midnight is excluded. Each click recomputes from the date-only text, so days do
+            // not pile up.
+            dtTo = Convert.ToDateTime(datePickerTo.Text).AddDays(1).AddSeconds(-1);
 
             getSalesSummaryDetailsFromDB();
+            if (chkByEmployee.IsChecked == true)
+                getSalesSummaryDetailsByEmployeeFromDB();
         }
 
         /// <summary>
@@ -198,7 +202,7 @@ namespace Salon
         /// </summary>
         private void btnDuration_Click(object sender, RoutedEventArgs e)
         {
-            today = new DateTime(today.Year, today.Month, today.Day, 0, 0, 0);
+            today = DateTime.Today;
             switch (((Button)sender).Name)
             {
                 case "btnToday":
@@ -245,6 +249,8 @@ namespace Salon
                     break;
 
             }
+            if (chkByEmployee.IsChecked == true)
+                getSalesSummaryDetailsByEmployeeFromDB();
         }
 
         /// <summary>
@@ -314,8 +320,8 @@ namespace Salon
                 string strZeroPay = SalonDB.PosSystemConfig.ZeropayDescription;
 
                 // Keeps the zero-pay label at the 14-character width of " Sales Total  ", a
-                // leading space plus 13 characters. Descriptions over 14 characters are cut to 13.
-                if (strZeroPay.Length > 14)
+                // leading space plus 13 characters. Descriptions over 13 characters are cut to 13.
+                if (strZeroPay.Length > 13)
                 {
                     strZeroPay = " " + strZeroPay.Substring(0, 13);
                 }
@@ -902,11 +908,10 @@ namespace Salon
                             if (i > 0)
                             {
                                 // Pads the cash text to 7 characters so "CD:" starts at the same
-                                // place: cash 12.50 gives "CA:12.50  CD:". Cash of 10000.00 or
-                                // more makes the count negative, new string throws, and the load
-                                // ends in the catch. The last subtotal, built after the loop, uses
-                                // three fixed spaces instead.
-                                string strSpaces = new string(' ', 7 - decCashAmt.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).Length);
+                                // place: cash 12.50 gives "CA:12.50  CD:". Cash text of 7 or more
+                                // characters gets no padding. The last subtotal, built after the
+                                // loop, uses the same padding.
+                                string strSpaces = new string(' ', Math.Max(0, 7 - decCashAmt.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).Length));
                                 strSubTotCashAmt = "CA:" + decCashAmt.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + strSpaces + "CD:" + decCardAmt.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                                 strSubTotCheckAmt = "CHK:" + decCheckAmt.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                                 strSubTotGiftAmt = "GC:(" + decGiftAmt.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + ")";
@@ -1060,7 +1065,8 @@ namespace Salon
                     // back, so the last group gets its closing subtotal here.
                     if (i > 1)
                     {
-                        strSubTotCashAmt = "CA:" + decCashAmt.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + "   CD:" + decCardAmt.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+                        string strSpaces = new string(' ', Math.Max(0, 7 - decCashAmt.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).Length));
+                        strSubTotCashAmt = "CA:" + decCashAmt.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + strSpaces + "CD:" + decCardAmt.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                         strSubTotCheckAmt = "CHK:" + decCheckAmt.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                         strSubTotGiftAmt = "GC:(" + decGiftAmt.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + ")";
                         strSubTotAmt = "TO:" + (decCashAmt + decCardAmt + decCheckAmt).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
