@@ -370,6 +370,7 @@ namespace Salon
 					pccvt.Priority = ThreadPriority.Highest;
 					pccvt.IsBackground = true;
 					pccvt.SetApartmentState(ApartmentState.STA);
+					pccvt.Start();
 
 					String AuthStr = String.Empty;
 
@@ -510,6 +511,17 @@ namespace Salon
 				// The copy is taken before Card_status changes below, so it starts from the order
 				// as it was sold.
 				newOrder = (SalonDB.Order)selectedOrder.CloneAndCancel();
+
+				foreach (SalonDB.OrderDetail ordDetail in newOrder.OrderDetail)
+				{
+					SalonDB.GiftCard soldGiftCard = pos.giftcardList.Find(x => x.GiftCard_id == ordDetail.GiftCard_id);
+					if (soldGiftCard != null && soldGiftCard.GiftCard_used == SalonDB.Global.GIFTCARD_USED_USED)
+					{
+						SalonDB.MyMessageBox.Show("This card was used. You cannot return this card.",
+							SalonDB.MyMessageBox.STR_WARNING, MessageBoxButton.OK, MessageBoxImage.Warning);
+						return false;
+					}
+				}
 
 
 				// The payment amounts are captured up front because the later steps change related
@@ -996,7 +1008,7 @@ namespace Salon
 
                 if (popupGetDateWindow.dateFrom != System.Convert.ToDateTime(null))
 				{
-                    query += "orders.datetime_payment > '" + popupGetDateWindow.dateFrom + "' ";
+                    query += "orders.datetime_payment >= '" + popupGetDateWindow.dateFrom + "' ";
 				}
 
                 if (popupGetDateWindow.dateFrom != System.Convert.ToDateTime(null)
@@ -1007,7 +1019,7 @@ namespace Salon
 
                 if (popupGetDateWindow.dateFrom != System.Convert.ToDateTime(null))
 				{
-                    query += "orders.datetime_payment < '" + popupGetDateWindow.dateTo + "' ";
+                    query += "orders.datetime_payment <= '" + popupGetDateWindow.dateTo + "' ";
 				}
 
                 if (popupGetDateWindow.dateFrom != System.Convert.ToDateTime(null)
