@@ -240,6 +240,7 @@ namespace Salon {
                 thrA.Priority = System.Threading.ThreadPriority.Highest;
                 thrA.IsBackground = true;
                 thrA.SetApartmentState(System.Threading.ApartmentState.STA);
+                thrA.Start();
 
                 pccharge = new S.PCCharge();
                 pccharge.troutDCode = selectedOrder.Card_troutd;
@@ -331,6 +332,15 @@ namespace Salon {
 
             S.Order voidOrder = new S.Order();
             voidOrder = selectedOrder.CloneAndCancel() as S.Order;
+
+            foreach (S.OrderDetail ordDetail in voidOrder.OrderDetail) {
+                S.GiftCard soldGiftCard = pos.giftcardList.Find(x => x.GiftCard_id == ordDetail.GiftCard_id);
+                if (soldGiftCard != null && soldGiftCard.GiftCard_used == Global.GIFTCARD_USED_USED) {
+                    MyMessageBox.Show("This card was used. You cannot return this card.",
+                        MyMessageBox.STR_WARNING, MessageBoxButton.OK, MessageBoxImage.Warning);
+                    return false;
+                }
+            }
 
             double tmpCashPayment = selectedOrder.Payment_method_cash;
             double tmpSavedPointPayment = selectedOrder.Payment_method_savedpoint;
@@ -642,7 +652,7 @@ namespace Salon {
             strQuery2 += "WHERE ";
 
             if (popupGetDateWindow.dateFrom != Convert.ToDateTime(null)) {
-                strQuery2 += "orders.datetime_payment > '" + popupGetDateWindow.dateFrom + "' ";
+                strQuery2 += "orders.datetime_payment >= '" + popupGetDateWindow.dateFrom + "' ";
             }
 
             if (popupGetDateWindow.dateFrom != Convert.ToDateTime(null) && popupGetDateWindow.dateTo != Convert.ToDateTime(null)) {
@@ -650,7 +660,7 @@ namespace Salon {
             }
 
             if (popupGetDateWindow.dateFrom != Convert.ToDateTime(null)) {
-                strQuery2 += "orders.datetime_payment < '" + popupGetDateWindow.dateTo + "' ";
+                strQuery2 += "orders.datetime_payment <= '" + popupGetDateWindow.dateTo + "' ";
             }
 
             searchedOrder.QueryGetOrderInfo(searchedOrderList, strQuery2);
