@@ -236,7 +236,7 @@ namespace Salon
             try
             {
                 // With no orders, nothing is selected and focus does not move.
-                if (orderList.Count > 0)
+                if (dgBox.Items.Count > 0)
                 {
                     dgBox.SelectedIndex = 0;
                     dgBox.Focusable = true;
@@ -263,6 +263,10 @@ namespace Salon
                     {
                         selectedOrder = orderList.Find(x => x.Order_id == (dgBox.SelectedItem as Order).Order_id);
                     }
+                }
+                if (selectedOrder == null)
+                {
+                    return;
                 }
                 // The user is asked to confirm, and the order number is shown so they can check it
                 // is the sale they meant.
