@@ -257,7 +257,7 @@ namespace Salon
 
                 // Only an order whose Card_status is exactly SALE can be voided; VOIDED SALE,
                 // REFUNDED SALE and any other status stop here.
-                if (selectedOrder.Card_status != "SALE") {
+                if (selectedOrder == null || selectedOrder.Card_status != "SALE") {
                     MyMessageBox.Show("This order cannot be voided.", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Information);
                     return;
                 }
@@ -423,18 +423,18 @@ namespace Salon
                     QUERY_SELECT_SALE += "FROM orders ";
                     QUERY_SELECT_SALE += "WHERE ";
                     if (newWindow.dateFrom != null) {
-                        // The bound is strict, so a payment stamped exactly at dateFrom is
-                        // excluded.
-                        QUERY_SELECT_SALE += "orders.datetime_payment > '" + newWindow.dateFrom + "' ";
+                        // The bound is inclusive, so a payment stamped exactly at dateFrom is
+                        // included.
+                        QUERY_SELECT_SALE += "orders.datetime_payment >= '" + newWindow.dateFrom + "' ";
                     }
 
-                    if (newWindow.dateFrom != null && newWindow.dateFrom != null) {
+                    if (newWindow.dateFrom != null && newWindow.dateTo != null) {
                         QUERY_SELECT_SALE += "AND ";
                     }
 
-                    if (newWindow.dateFrom != null) {
-                        // Also strict, so a payment stamped exactly at dateTo is excluded.
-                        QUERY_SELECT_SALE += "orders.datetime_payment < '" + newWindow.dateTo + "' ";
+                    if (newWindow.dateTo != null) {
+                        // Also inclusive, so a payment stamped exactly at dateTo is included.
+                        QUERY_SELECT_SALE += "orders.datetime_payment <= '" + newWindow.dateTo + "' ";
                     }
 
                     // Order's QueryGetOrderInfo is given orderList and the query text, and the
