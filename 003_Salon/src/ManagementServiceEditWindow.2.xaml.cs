@@ -305,6 +305,7 @@ namespace Salon
             catch (Exception exp)
             {
                 MyMessageBox.Show(exp.Message, "getCurrentInventoryCount", MessageBoxButton.OK, MessageBoxImage.Error);
+                result = Convert.ToInt64(selectedService.Current_Inventory);
             }
 
             return result;
@@ -553,7 +554,7 @@ namespace Salon
         /// <summary>
         /// Writes the form back onto the selectedService object held in serviceList, then saves it.
         /// If the save fails, the edited object is swapped in the list for a clone taken before
-        /// editing. selectedService itself keeps the edited values.
+        /// editing, and selectedService then refers to that clone.
         /// </summary>
         private bool UpdateService()
         {
@@ -570,9 +571,10 @@ namespace Salon
             if (!ValidServiceTextBox())
                 return result;
 
+            SalonDB.Service backupSelectedService = null;
             try
             {
-                SalonDB.Service backupSelectedService = new SalonDB.Service();
+                backupSelectedService = new SalonDB.Service();
                 // Clone is taken before any field changes. It is what goes back into serviceList
                 // when the database update fails.
                 backupSelectedService = (SalonDB.Service)selectedService.Clone();
@@ -703,8 +705,10 @@ namespace Salon
                 {
                     pos.serviceList.Remove(selectedService);
                     pos.serviceList.Add(backupSelectedService);
+                    selectedService = backupSelectedService;
                     return false;
                 }
+                backupSelectedService = null;
 
                 //재고 종류가 물품이면,
                 if (SalonDB.Global.UseCloudingReport == "1")
@@ -721,6 +725,12 @@ namespace Salon
             catch (Exception exp)
             {
                 MyMessageBox.Show(exp.Message, "Update a Service", MessageBoxButton.OK, MessageBoxImage.Error);
+                if (backupSelectedService != null)
+                {
+                    pos.serviceList.Remove(selectedService);
+                    pos.serviceList.Add(backupSelectedService);
+                    selectedService = backupSelectedService;
+                }
             }
 
             return result;
@@ -1143,14 +1153,15 @@ namespace Salon
                     pi.Qty_before = Convert.ToInt32(txtinventory.Text);
                     pi.Qty_transaction = ia.Quantity;
                     // For example, a count of 12 with 5 added gives 17. The screen is updated
-                    // before the database write, so a failed write still shows 17.
+                    // after the database write, so a failed write still shows 12.
                     pi.Qty_after = pi.Qty_before + pi.Qty_transaction;
                     pi.Active = true;
 
+                    if (!pi.addProductInventoryToDB())
+                        return;
+
                     selectedService.Current_Inventory = pi.Qty_after;
                     txtinventory.Text = pi.Qty_after.ToString();
-
-                    pi.addProductInventoryToDB();
                 }
             }
         }
@@ -1184,10 +1195,11 @@ namespace Salon
                     pi.Qty_after = pi.Qty_before - pi.Qty_transaction;
                     pi.Active = true;
 
+                    if (!pi.addProductInventoryToDB())
+                        return;
+
                     selectedService.Current_Inventory = pi.Qty_after;
                     txtinventory.Text = pi.Qty_after.ToString();
-
-                    pi.addProductInventoryToDB();
                 }
             }
         }

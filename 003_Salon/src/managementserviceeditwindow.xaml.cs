@@ -322,8 +322,8 @@ namespace Salon
         /// <returns></returns>
         private long getCurrentInventoryCount()
         {
-            // This returns 0 for a new item and also when the lookup throws, after the error is
-            // shown.
+            // This returns 0 for a new item, and the cached count when the lookup throws, after
+            // the error is shown.
             long xInventory = 0;
 
             try
@@ -341,6 +341,7 @@ namespace Salon
             catch (Exception ex)
             {
                 MyMessageBox.Show(ex.Message, "getCurrentInventoryCount", MessageBoxButton.OK, MessageBoxImage.Error);
+                xInventory = selectedService.Current_Inventory;
             }
 
             return xInventory;
@@ -652,10 +653,11 @@ namespace Salon
                 return bResult;
             }
 
+            Service keepModify = null;
             try
             {
                 // keeping the existing modify
-                Service keepModify = new Service();
+                keepModify = new Service();
                 // This snapshot is taken before any field is overwritten. If the DB write fails,
                 // it replaces the edited object in pos.serviceList.
                 keepModify = (Service)selectedService.Clone();
@@ -831,10 +833,12 @@ namespace Salon
                 {
                     pos.serviceList.Remove(selectedService);
                     pos.serviceList.Add(keepModify);
+                    selectedService = keepModify;
                     return false;
                 }
                 else
                 {
+                    keepModify = null;
                     //Product Reorder Level
                     if(SalonDB.Global.UseCloudingReport == "1")
                     {
@@ -851,6 +855,12 @@ namespace Salon
             catch (Exception ex)
             {
                 MyMessageBox.Show(ex.Message, "Update a Service", MessageBoxButton.OK, MessageBoxImage.Error);
+                if (keepModify != null)
+                {
+                    pos.serviceList.Remove(selectedService);
+                    pos.serviceList.Add(keepModify);
+                    selectedService = keepModify;
+                }
             }
 
             return bResult;
@@ -1305,12 +1315,13 @@ namespace Salon
                     iInventory.Qty_after        = iInventory.Qty_before + iInventory.Qty_transaction; 
                     iInventory.Active           = true;
 
-                    // The object and the display are updated before the movement record is
+                    // The object and the display are updated only after the movement record is
                     // written.
+                    if (!iInventory.addProductInventoryToDB())
+                        return;
+
                     selectedService.Current_Inventory = iInventory.Qty_after;
                     this.txtinventory.Text = iInventory.Qty_after.ToString();
-
-                    iInventory.addProductInventoryToDB();
                 }
              }
         }
@@ -1344,10 +1355,11 @@ namespace Salon
                     iInventory.Qty_after        = iInventory.Qty_before - iInventory.Qty_transaction;
                     iInventory.Active           = true;
 
+                    if (!iInventory.addProductInventoryToDB())
+                        return;
+
                     selectedService.Current_Inventory = iInventory.Qty_after;
                     this.txtinventory.Text = iInventory.Qty_after.ToString();
-
-                    iInventory.addProductInventoryToDB();
                 }
             }
         }
