@@ -922,6 +922,7 @@ namespace Salon
             // Move and copy are mutually exclusive. Pressing one always unchecks the other.
             BtnCopyItem.IsChecked = false;
             pushedCopyButton = false;
+            sourceService = null;
         }
 
         private void BtnCopyItem_Click(object sender, RoutedEventArgs e)
@@ -936,6 +937,7 @@ namespace Salon
             }
             BtnMoveItem.IsChecked = false;
             pushedMoveButton = false;
+            sourceService = null;
         }
         #endregion
     }
