@@ -1044,6 +1044,7 @@ namespace Salon
 
             BtnCopyItem.IsChecked = false;
             pushedCopyButton = false;
+            sourceService = null;
         }
 
         /// <summary>
@@ -1060,6 +1061,7 @@ namespace Salon
             // Set MoveItem false value
             BtnMoveItem.IsChecked = false;
             pushedMoveButton = false;
+            sourceService = null;
         }
 
         #endregion
