@@ -772,6 +772,7 @@ namespace Salon
             
             BtnCopyItem.IsChecked = false;
             pushedCopyButton = false;
+            sourceService = null;
         }
 
         private void BtnCopyItem_Click(object sender, RoutedEventArgs e)
@@ -781,6 +782,7 @@ namespace Salon
 
             BtnMoveItem.IsChecked = false;
             pushedMoveButton = false;
+            sourceService = null;
         }
         #endregion
     }
