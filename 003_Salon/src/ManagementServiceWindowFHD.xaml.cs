@@ -896,6 +896,7 @@ namespace Salon
             }
             BtnCopyItem.IsChecked = false;
             pushedCopyButton = false;
+            sourceService = null;
         }
 
         /// <summary>
@@ -913,6 +914,7 @@ namespace Salon
             }
             BtnMoveItem.IsChecked = false;
             pushedMoveButton = false;
+            sourceService = null;
         }
     }
 }
