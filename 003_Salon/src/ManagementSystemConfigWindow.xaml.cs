@@ -540,9 +540,9 @@ namespace Salon
         /// </summary>
         private void DisplaySummaryReport()
         {
+            SalonDB.DB cn = new SalonDB.DB();
             try
             {
-                SalonDB.DB cn = new SalonDB.DB();
                 cn.DbConnect();
                 cn.DbOpen();
                 string reportName = string.Empty;
@@ -832,7 +832,7 @@ namespace Salon
                             }
                         case "Employee":
                             {
-                                myParameterField.ParameterValueType = ParameterValueKind.DateParameter;
+                                myParameterField.ParameterValueType = ParameterValueKind.StringParameter;
                                 myParameterDiscreteValue.Value = "All Employees";
                                 break;
                             }
@@ -986,12 +986,15 @@ namespace Salon
                 // handed to the viewer, not set on reportSummary.
                 crystalReportsViewer.ViewerCore.ReportSource = reportSummary;
                 crystalReportsViewer.ViewerCore.ParameterFieldInfo = myParameterFields;
-                cn.DbClose();
             }
 
             catch (Exception ex)
             {
                 MessageBox.Show("Error" + ex.Message);
+            }
+            finally
+            {
+                cn.DbClose();
             }
 
         }
@@ -2163,7 +2166,6 @@ namespace Salon
             // and sendEmail2 uses the saved SMTP settings. Text typed since the last save is not
             // used.
             this.sendEmail2(customerStr, SalonDB.Global.AutoSalesEmailAddress);
-            SalonDB.MyMessageBox.Show("Sent");
         }
         /// <summary>
         /// Sends the last exported summary PDF from SmtpSender to parEmail through the first SMTP
@@ -2191,17 +2193,20 @@ namespace Salon
                 bodyBuilder.Attachments.Add(emailSummaryName);
                 message.Body = bodyBuilder.ToMessageBody();//for email content
 
-                var emailClient = new MailKit.Net.Smtp.SmtpClient();
-                // An empty or non-numeric SmtpPort throws here, and the catch below shows the
-                // message.
-                int port = System.Convert.ToInt32(SalonDB.PosSystemConfig.SmtpPort);
+                using (var emailClient = new MailKit.Net.Smtp.SmtpClient())
+                {
+                    // An empty or non-numeric SmtpPort throws here, and the catch below shows the
+                    // message.
+                    int port = System.Convert.ToInt32(SalonDB.PosSystemConfig.SmtpPort);
 
-                // SslOnConnect starts TLS as soon as the connection opens. The saved SmtpPort must
-                // be one that expects TLS from the first byte.
-                emailClient.Connect(SalonDB.PosSystemConfig.Smtp, port, SecureSocketOptions.SslOnConnect);
-                emailClient.Authenticate(SalonDB.PosSystemConfig.SmtpId, SalonDB.PosSystemConfig.SmtpPwd);
-                emailClient.Send(message);
-                emailClient.Disconnect(true);
+                    // SslOnConnect starts TLS as soon as the connection opens. The saved SmtpPort must
+                    // be one that expects TLS from the first byte.
+                    emailClient.Connect(SalonDB.PosSystemConfig.Smtp, port, SecureSocketOptions.SslOnConnect);
+                    emailClient.Authenticate(SalonDB.PosSystemConfig.SmtpId, SalonDB.PosSystemConfig.SmtpPwd);
+                    emailClient.Send(message);
+                    emailClient.Disconnect(true);
+                }
+                SalonDB.MyMessageBox.Show("Sent");
             }
             catch (Exception ee)
             {

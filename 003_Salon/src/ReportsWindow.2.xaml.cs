@@ -233,8 +233,8 @@ namespace Salon
 
                             // Both bounds are strict. A clock-in exactly at dateFrom or dateTo is
                             // left out; the reward report below uses inclusive bounds instead.
-                            SqlDataAdapter da = new SqlDataAdapter("SELECT * FROM employee_clockinout WHERE employee_clockin_time > @fromDate"
-                                + " AND employee_clockin_time < @toDate ", appDB.conn);
+                            SqlDataAdapter da = new SqlDataAdapter("SELECT * FROM employee_clockinout WHERE employee_clockin_time >= @fromDate"
+                                + " AND employee_clockin_time <= @toDate ", appDB.conn);
                             da.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate);
                             da.SelectCommand.Parameters.AddWithValue("@toDate", toDate);
                             da.Fill(ds.employee_clockinout);
@@ -269,7 +269,7 @@ namespace Salon
                             // Get all employees
                             paramField = new CrystalDecisions.Shared.ParameterField();
                             discreteValue = new CrystalDecisions.Shared.ParameterDiscreteValue();
-                            paramField.ParameterValueType = CrystalDecisions.Shared.ParameterValueKind.DateParameter;
+                            paramField.ParameterValueType = CrystalDecisions.Shared.ParameterValueKind.StringParameter;
                             paramField.Name = "Employee";
                             discreteValue.Value = "All Employees";
                             paramField.CurrentValues.Add(discreteValue);
@@ -338,13 +338,13 @@ namespace Salon
                                                         
 
                             // load dataset
-                            SqlDataAdapter da = new SqlDataAdapter("SELECT * FROM orders WHERE datetime_payment > @fromDate"
-                                + " AND datetime_payment < @toDate ", appDB.conn);
+                            SqlDataAdapter da = new SqlDataAdapter("SELECT * FROM orders WHERE datetime_payment >= @fromDate"
+                                + " AND datetime_payment <= @toDate ", appDB.conn);
                             da.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate);
                             da.SelectCommand.Parameters.AddWithValue("@toDate", toDate);
 
-                            SqlDataAdapter da2 = new SqlDataAdapter("SELECT * FROM order_details WHERE datetime_payment > @fromDate"
-                                + " AND datetime_payment < @toDate ", appDB.conn);
+                            SqlDataAdapter da2 = new SqlDataAdapter("SELECT * FROM order_details WHERE datetime_payment >= @fromDate"
+                                + " AND datetime_payment <= @toDate ", appDB.conn);
                             da2.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate);
                             da2.SelectCommand.Parameters.AddWithValue("@toDate", toDate);
 
@@ -456,11 +456,11 @@ namespace Salon
                                         discreteValue.Value = toDate;
                                         break;
                                     case "Employee":
-                                        paramField.ParameterValueType = ParameterValueKind.DateParameter;
+                                        paramField.ParameterValueType = ParameterValueKind.StringParameter;
                                         discreteValue.Value = "All Employees";
                                         break;
                                     case "Customer":
-                                        paramField.ParameterValueType = ParameterValueKind.DateParameter;
+                                        paramField.ParameterValueType = ParameterValueKind.StringParameter;
                                         discreteValue.Value = "All Customers";
                                         break;
                                     case "pQty":
@@ -569,8 +569,8 @@ namespace Salon
                             reportFilePath = appPath + @"Reports/" + reportFileName;
                             cryRpt.Load(reportFilePath);
 
-                            SqlDataAdapter da = new SqlDataAdapter("SELECT * FROM viewAppointment WHERE appointment_start_time > @fromDate"
-                                + " AND appointment_start_time < @toDate ", appDB.conn);
+                            SqlDataAdapter da = new SqlDataAdapter("SELECT * FROM viewAppointment WHERE appointment_start_time >= @fromDate"
+                                + " AND appointment_start_time <= @toDate ", appDB.conn);
                             da.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate);
                             da.SelectCommand.Parameters.AddWithValue("@toDate", toDate);
                             da.Fill(ds.viewAppointment);
@@ -602,7 +602,7 @@ namespace Salon
                             // Get all employees
                             paramField = new CrystalDecisions.Shared.ParameterField();
                             discreteValue = new CrystalDecisions.Shared.ParameterDiscreteValue();
-                            paramField.ParameterValueType = CrystalDecisions.Shared.ParameterValueKind.DateParameter;
+                            paramField.ParameterValueType = CrystalDecisions.Shared.ParameterValueKind.StringParameter;
                             paramField.Name = "Employee";
                             discreteValue.Value = "All Employees";
                             paramField.CurrentValues.Add(discreteValue);
@@ -611,7 +611,7 @@ namespace Salon
                             // Get all customers
                             paramField = new CrystalDecisions.Shared.ParameterField();
                             discreteValue = new CrystalDecisions.Shared.ParameterDiscreteValue();
-                            paramField.ParameterValueType = CrystalDecisions.Shared.ParameterValueKind.DateParameter;
+                            paramField.ParameterValueType = CrystalDecisions.Shared.ParameterValueKind.StringParameter;
                             paramField.Name = "Customer";
                             discreteValue.Value = "All Customers";
                             paramField.CurrentValues.Add(discreteValue);
@@ -627,8 +627,8 @@ namespace Salon
                             reportFilePath = appPath + @"Reports/" + reportFileName;
                             cryRpt.Load(reportFilePath);
 
-                            SqlDataAdapter da = new SqlDataAdapter("SELECT * FROM viewSaleDetail WHERE datetime_payment > @fromDate"
-                                + " AND datetime_payment < @toDate ", appDB.conn);
+                            SqlDataAdapter da = new SqlDataAdapter("SELECT * FROM viewSaleDetail WHERE datetime_payment >= @fromDate"
+                                + " AND datetime_payment <= @toDate ", appDB.conn);
                             da.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate);
                             da.SelectCommand.Parameters.AddWithValue("@toDate", toDate);
                             da.Fill(ds.viewSaleDetail);
@@ -660,7 +660,7 @@ namespace Salon
                             // Get all employees
                             paramField = new CrystalDecisions.Shared.ParameterField();
                             discreteValue = new CrystalDecisions.Shared.ParameterDiscreteValue();
-                            paramField.ParameterValueType = CrystalDecisions.Shared.ParameterValueKind.DateParameter;
+                            paramField.ParameterValueType = CrystalDecisions.Shared.ParameterValueKind.StringParameter;
                             paramField.Name = "Employee";
                             discreteValue.Value = "All Employees";
                             paramField.CurrentValues.Add(discreteValue);

@@ -233,7 +233,7 @@ namespace Salon
 
                         // Both bounds are strict, so a clock-in exactly at FromDate or ToDate is
                         // excluded.
-                        SqlDataAdapter sqlDA3 = new SqlDataAdapter("SELECT * FROM employee_clockinout WHERE employee_clockin_time > @FromDate AND employee_clockin_time < @ToDate ", db.conn);
+                        SqlDataAdapter sqlDA3 = new SqlDataAdapter("SELECT * FROM employee_clockinout WHERE employee_clockin_time >= @FromDate AND employee_clockin_time <= @ToDate ", db.conn);
                         sqlDA3.SelectCommand.Parameters.AddWithValue("@FromDate", FromDate);
                         sqlDA3.SelectCommand.Parameters.AddWithValue("@ToDate", ToDate);
                         sqlDA3.Fill(sds.employee_clockinout);
@@ -266,7 +266,7 @@ namespace Salon
                         fromDateParam = new ParameterField();
                         fromDateValue = new ParameterDiscreteValue();
 
-                        fromDateParam.ParameterValueType = ParameterValueKind.DateParameter;
+                        fromDateParam.ParameterValueType = ParameterValueKind.StringParameter;
                         fromDateParam.Name = "Employee";
                         // This is a fixed label; the query above does not filter by employee.
                         fromDateValue.Value = "All Employees";
@@ -362,14 +362,14 @@ namespace Salon
                             return;
                         }
 
-                        // Orders and order details use the same exclusive bounds on
+                        // Orders and order details use the same inclusive bounds on
                         // datetime_payment, so their rows cover the same period. A payment stamped
-                        // exactly at FromDate or ToDate is left out.
-                        SqlDataAdapter sqlDA2 = new SqlDataAdapter("SELECT * FROM orders WHERE datetime_payment > @FromDate AND datetime_payment < @ToDate ", db.conn);
+                        // exactly at FromDate or ToDate is counted.
+                        SqlDataAdapter sqlDA2 = new SqlDataAdapter("SELECT * FROM orders WHERE datetime_payment >= @FromDate AND datetime_payment <= @ToDate ", db.conn);
                         sqlDA2.SelectCommand.Parameters.AddWithValue("@FromDate", FromDate);
                         sqlDA2.SelectCommand.Parameters.AddWithValue("@ToDate", ToDate);
                         sqlDA2.Fill(sds.orders);
-                        SqlDataAdapter sqlDA2a = new SqlDataAdapter("SELECT * FROM order_details WHERE datetime_payment > @FromDate AND datetime_payment < @ToDate ", db.conn);
+                        SqlDataAdapter sqlDA2a = new SqlDataAdapter("SELECT * FROM order_details WHERE datetime_payment >= @FromDate AND datetime_payment <= @ToDate ", db.conn);
                         sqlDA2a.SelectCommand.Parameters.AddWithValue("@FromDate", FromDate);
                         sqlDA2a.SelectCommand.Parameters.AddWithValue("@ToDate", ToDate);
                         sqlDA2a.Fill(sds.order_details);
@@ -504,12 +504,12 @@ namespace Salon
                                     break;
 
                                 case "Employee":
-                                    param.ParameterValueType = ParameterValueKind.DateParameter;
+                                    param.ParameterValueType = ParameterValueKind.StringParameter;
                                     value.Value = "All Employees";
                                     break;
 
                                 case "Customer":
-                                    param.ParameterValueType = ParameterValueKind.DateParameter;
+                                    param.ParameterValueType = ParameterValueKind.StringParameter;
                                     value.Value = "All Customers";
                                     break;
 
@@ -648,7 +648,7 @@ namespace Salon
 
                         // Rows come from viewAppointment in start-time order, with exclusive
                         // bounds on both ends.
-                        SqlDataAdapter sqlDAa = new SqlDataAdapter("SELECT * FROM viewAppointment WHERE appointment_start_time > @FromDate AND appointment_start_time < @ToDate order by appointment_start_time ", db.conn);
+                        SqlDataAdapter sqlDAa = new SqlDataAdapter("SELECT * FROM viewAppointment WHERE appointment_start_time >= @FromDate AND appointment_start_time <= @ToDate order by appointment_start_time ", db.conn);
                         sqlDAa.SelectCommand.Parameters.AddWithValue("@FromDate", FromDate);
                         sqlDAa.SelectCommand.Parameters.AddWithValue("@ToDate", ToDate);
                         sqlDAa.Fill(sds.viewAppointment);
@@ -679,7 +679,7 @@ namespace Salon
                         fromDateFParam = new ParameterField();
                         fromDateFValue = new ParameterDiscreteValue();
 
-                        fromDateFParam.ParameterValueType = ParameterValueKind.DateParameter;
+                        fromDateFParam.ParameterValueType = ParameterValueKind.StringParameter;
                         fromDateFParam.Name = "Employee";
                         fromDateFValue.Value = "All Employees";
                         fromDateFParam.CurrentValues.Add(fromDateFValue);
@@ -688,7 +688,7 @@ namespace Salon
                         fromDateFParam = new ParameterField();
                         fromDateFValue = new ParameterDiscreteValue();
 
-                        fromDateFParam.ParameterValueType = ParameterValueKind.DateParameter;
+                        fromDateFParam.ParameterValueType = ParameterValueKind.StringParameter;
                         fromDateFParam.Name = "Customer";
                         fromDateFValue.Value = "All Customers";
                         fromDateFParam.CurrentValues.Add(fromDateFValue);
@@ -707,7 +707,7 @@ namespace Salon
 
                         // The category summary reads viewSaleDetail, not the orders tables used by
                         // the other sales reports.
-                        SqlDataAdapter sqlDA4 = new SqlDataAdapter("SELECT * FROM viewSaleDetail WHERE datetime_payment > @FromDate AND datetime_payment < @ToDate ", db.conn);
+                        SqlDataAdapter sqlDA4 = new SqlDataAdapter("SELECT * FROM viewSaleDetail WHERE datetime_payment >= @FromDate AND datetime_payment <= @ToDate ", db.conn);
                         sqlDA4.SelectCommand.Parameters.AddWithValue("@FromDate", FromDate);
                         sqlDA4.SelectCommand.Parameters.AddWithValue("@ToDate", ToDate);
                         sqlDA4.Fill(sds.viewSaleDetail);
@@ -738,7 +738,7 @@ namespace Salon
                         fromDateParam2 = new ParameterField();
                         fromDateValue2 = new ParameterDiscreteValue();
 
-                        fromDateParam2.ParameterValueType = ParameterValueKind.DateParameter;
+                        fromDateParam2.ParameterValueType = ParameterValueKind.StringParameter;
                         fromDateParam2.Name = "Employee";
                         fromDateValue2.Value = "All Employees";
                         fromDateParam2.CurrentValues.Add(fromDateValue2);
@@ -816,15 +816,14 @@ namespace Salon
 
         /// <summary>
         /// The summary goes to the configured auto-sales address, with the company name as the
-        /// recipient display name. sendEmail2 shows its own errors and does not throw, so the
-        /// "Sent" box follows either way.
+        /// recipient display name. sendEmail2 shows its own errors and does not throw; it shows
+        /// "Sent" only after a successful send.
         /// </summary>
         private void btnSendEmail_Click(object sender, RoutedEventArgs e)
         {
             // pos must be assigned before the window is shown, or this line throws.
             Company c = pos.company;
             sendEmail2(c.Company_name, Global.AutoSalesEmailAddress);
-            MyMessageBox.Show("Sent");
         }
 
         private void sendEmail(string parCustomerName, string parEmail)
@@ -895,15 +894,17 @@ namespace Salon
                     email.Body = bodyBuilder.ToMessageBody();
 
 
-                    var client = new MailKit.Net.Smtp.SmtpClient();
+                    using (var client = new MailKit.Net.Smtp.SmtpClient())
+                    {
+                        // A non-numeric port setting throws here, and the catch below reports it.
+                        int port = Convert.ToInt32(PosSystemConfig.SmtpPort);
 
-                    // A non-numeric port setting throws here, and the catch below reports it.
-                    int port = Convert.ToInt32(PosSystemConfig.SmtpPort);
-
-                    client.Connect(PosSystemConfig.Smtp, port, MailKit.Security.SecureSocketOptions.SslOnConnect);
-                    client.Authenticate(PosSystemConfig.SmtpId, PosSystemConfig.SmtpPwd);
-                    client.Send(email);
-                    client.Disconnect(true);
+                        client.Connect(PosSystemConfig.Smtp, port, MailKit.Security.SecureSocketOptions.SslOnConnect);
+                        client.Authenticate(PosSystemConfig.SmtpId, PosSystemConfig.SmtpPwd);
+                        client.Send(email);
+                        client.Disconnect(true);
+                    }
+                    MyMessageBox.Show("Sent");
 
 
             }

@@ -37,7 +37,8 @@ namespace CrystalDecisions.Shared
     {
         NumberParameter,
         CurrencyParameter,
-        DateParameter
+        DateParameter,
+        StringParameter
     }
 
     public class ParameterValue
