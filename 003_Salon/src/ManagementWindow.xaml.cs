@@ -490,11 +490,13 @@ namespace Salon
                 // the parent's Category_id before the IDs are written back. Example: a parent with
                 // CategoryTemp_id 5 and Category_id 12 turns a child's Parent_id from 5 into 12.
                 // Only top-level parents (Parent_id 0) are scanned.
+                HashSet<Category> rewired = new HashSet<Category>();
                 foreach (Category aCategory in category_list.Where(aCategory => aCategory.Parent_id == 0))
                 {
-                    foreach (Category bCategory in category_list.Where(child => child.Parent_id == aCategory.CategoryTemp_id))
+                    foreach (Category bCategory in category_list.Where(child => child.Parent_id == aCategory.CategoryTemp_id && !rewired.Contains(child)))
                     {
                         bCategory.Parent_id = aCategory.Category_id;
+                        rewired.Add(bCategory);
                     }
                 }
 
