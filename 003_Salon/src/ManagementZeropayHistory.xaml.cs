@@ -13,8 +13,8 @@ namespace Salon
     {
 
         /// <summary>
-        /// This is captured once when the window is created, so Today keeps that date. Month and
-        /// Year read DateTime.Now instead.
+        /// This is captured when the window is created and refreshed to the current date whenever
+        /// a duration button is pressed. Month and Year read DateTime.Now.
         /// </summary>
         private DateTime today = System.DateTime.Now;
         private DateTime dtFrom;
@@ -207,15 +207,15 @@ namespace Salon
             // ShowDialog blocks, so the text box already holds the new date here, or the old one
             // if the dialog was cancelled.
             PopCalendar(datePickerTo, e);
-            // One day is added so the whole picked day is covered. The bound is midnight of the
-            // next day, and the query's <= includes that instant.
-            dtTo = Convert.ToDateTime(datePickerTo.Text).AddDays(1);
+            // One day is added and one second taken off so the whole picked day is covered. The
+            // bound is 23:59:59 of the picked day, so the next day's midnight is excluded.
+            dtTo = Convert.ToDateTime(datePickerTo.Text).AddDays(1).AddSeconds(-1);
             getSalesSummaryFromDB();
         }
 
         private void btnDuration_Click(object sender, RoutedEventArgs e)
         {
-            today = new DateTime(today.Year, today.Month, today.Day, 0, 0, 0);
+            today = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 0, 0, 0);
             // The case labels must match the buttons' x:Name values in the XAML.
             switch (((Button)sender).Name)
             {

@@ -74,8 +74,8 @@ namespace Salon
 
         private void btnDuration_Click(object sender, RoutedEventArgs e)
         {
-            // Set today to midnight again before each range is built from it.
-            today = new DateTime(today.Year, today.Month, today.Day, 0, 0, 0);
+            // Set today to the current day at midnight before each range is built from it.
+            today = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 0, 0, 0);
 
             String strSender = ((Button)sender).Name;
 

@@ -55,8 +55,8 @@ namespace Salon
         /// </summary>
         private ObservableCollection<ReportTemplate> reports = new ObservableCollection<ReportTemplate>();
         /// <summary>
-        /// Captured once when the window is constructed. Window load and the Today button truncate
-        /// it to midnight, so Today always refers to the day the window was opened.
+        /// Captured when the window is constructed and truncated to midnight at window load. Each
+        /// duration button resets it to the current day at midnight.
         /// </summary>
         DateTime today = DateTime.Now;
         /// <summary>
@@ -107,7 +107,7 @@ namespace Salon
         private void btnDuration_Click(object sender, RoutedEventArgs e)
         {  
            
-            today = new DateTime(today.Year, today.Month, today.Day, 0, 0, 0);
+            today = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 0, 0, 0);
 
             // The case labels match the buttons' x:Name values, so renaming a button in the XAML
             // makes its click do nothing.

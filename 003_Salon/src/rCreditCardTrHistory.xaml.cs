@@ -53,8 +53,8 @@ namespace Salon
         }
         private void setCalendarAsToday()
         {
-            // Strips the time so the ranges below start at midnight. The today field is set once
-            // when the window is created, so a window left open past midnight keeps the old date.
+            // Strips the time so the ranges below start at midnight. The today field is set when
+            // the window is created; the duration buttons reset it to the current day.
             today = new DateTime(today.Year, today.Month, today.Day, 0, 0, 0);
 
             dtFrom = today;
@@ -66,7 +66,7 @@ namespace Salon
 
         private void btnDuration_Click(object sender, RoutedEventArgs e)
         {
-            today = new DateTime(today.Year, today.Month, today.Day, 0, 0, 0);
+            today = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 0, 0, 0);
 
             string name = ((Button)sender).Name;
             switch (name)
