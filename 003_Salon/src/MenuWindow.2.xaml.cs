@@ -119,9 +119,9 @@ namespace Salon
                 dt1Min.Tick += dt1Min_Tick;
                 dt1Min.Interval = TimeSpan.FromSeconds(5);
 
-                // The timer is started only when AutoSalesEmailTime equals "1". The Tick handler,
-                // though, converts that same setting to a time of day.
-                if(SalonDB.Global.AutoSalesEmailTime == "1")
+                // The timer is started only when emailing the sales report is turned on. The Tick
+                // handler converts AutoSalesEmailTime to a time of day.
+                if(SalonDB.Global.AutoSalesEmailReport == "1")
                 {
                     dt1Min.Start();
                 }
@@ -193,8 +193,8 @@ namespace Salon
             // The PDF cannot be exported until the viewer has produced pages. Watching
             // TotalPageNumber lets the export wait for that.
             DependencyPropertyDescriptor dpd = DependencyPropertyDescriptor.FromProperty(ViewerCore.TotalPageNumberProperty, typeof(ViewerCore));
-            // A new handler is added on every prepare, and nothing shown removes it. One handler
-            // is added per day the report runs.
+            // The handler from an earlier prepare is removed first, so only one stays registered.
+            dpd.RemoveValueChanged(this.crystalReportsViewer.ViewerCore, OnPageCountChanged);
             dpd.AddValueChanged(this.crystalReportsViewer.ViewerCore, OnPageCountChanged);
         }
 
@@ -208,9 +208,9 @@ namespace Salon
         /// </summary>
         private void DisplayReport()
         {
+            SalonDB.DB db = new SalonDB.DB();
             try
             {
-                SalonDB.DB db = new SalonDB.DB();
                 db.DbConnect();
                 db.DbOpen();
 
@@ -219,7 +219,7 @@ namespace Salon
 
                 DateTime dtNow = DateTime.Now;
                 // The date range covers today from 00:00:00 to 23:59:59. The queries compare with
-                // strict > and <, so rows stamped exactly at either bound are left out.
+                // >= and <=, so rows stamped exactly at either bound are counted.
                 DateTime startDate = new DateTime(dtNow.Year, dtNow.Month, dtNow.Day, 0, 0, 0, 0);
                 DateTime endDate = new DateTime(dtNow.Year, dtNow.Month, dtNow.Day, 23, 59, 59, 0);
 
@@ -285,12 +285,12 @@ namespace Salon
 
                     // Every value is read from the orders rows. The order_details rows are loaded
                     // only to feed the report's own data source.
-                    SqlDataAdapter adapterOrders = new SqlDataAdapter("SELECT * FROM orders WHERE datetime_payment > @startDate AND datetime_payment < @endDate ", db.conn);
+                    SqlDataAdapter adapterOrders = new SqlDataAdapter("SELECT * FROM orders WHERE datetime_payment >= @startDate AND datetime_payment <= @endDate ", db.conn);
                     adapterOrders.SelectCommand.Parameters.AddWithValue("@startDate", startDate);
                     adapterOrders.SelectCommand.Parameters.AddWithValue("@endDate", endDate);
                     adapterOrders.Fill(ds.orders);
 
-                    SqlDataAdapter adapterOrderDetails = new SqlDataAdapter("SELECT * FROM order_details WHERE datetime_payment > @startDate AND datetime_payment < @endDate ", db.conn);
+                    SqlDataAdapter adapterOrderDetails = new SqlDataAdapter("SELECT * FROM order_details WHERE datetime_payment >= @startDate AND datetime_payment <= @endDate ", db.conn);
                     adapterOrderDetails.SelectCommand.Parameters.AddWithValue("@startDate", startDate);
                     adapterOrderDetails.SelectCommand.Parameters.AddWithValue("@endDate", endDate);
                     adapterOrderDetails.Fill(ds.order_details);
@@ -418,7 +418,7 @@ namespace Salon
                                 paramDValue.Value = endDate;
                                 break;
                             case "Employee":
-                                paramField.ParameterValueType = ParameterValueKind.DateParameter;
+                                paramField.ParameterValueType = ParameterValueKind.StringParameter;
                                 paramDValue.Value = "All Employees";
                                 break;
                             case "Customer":
@@ -541,15 +541,15 @@ namespace Salon
                     crystalReportsViewer.ViewerCore.ReportSource = report;
                     crystalReportsViewer.ViewerCore.ParameterFieldInfo = paramFields;
                 }
-
-                // This close is skipped when an exception is thrown after the connection opened.
-                db.DbClose();
             }
             catch (Exception ex)
             {
                 SalonDB.MyMessageBox.Show(ex.Message, "Error : DisplayReport", MessageBoxButton.OK, MessageBoxImage.Error);
-                // Any failure while building the report closes this menu window.
-                this.Close();
+                // The menu window stays open after a report error.
+            }
+            finally
+            {
+                db.DbClose();
             }
         }
         #endregion
@@ -666,19 +666,24 @@ namespace Salon
                 Msg.IsBodyHtml = true;
                 // Reads the file at pdfFileName when the message is built, so the export has to
                 // have finished before this runs.
-                AlternateView avHTML = new AlternateView(pdfFileName, "application/pdf");
+                Attachment avHTML = new Attachment(pdfFileName, "application/pdf");
 
-                Msg.AlternateViews.Add(avHTML);
+                Msg.Attachments.Add(avHTML);
 
                 NetworkCredential nc = new NetworkCredential();
                 nc.UserName = SalonDB.PosSystemConfig.SmtpId;
                 nc.Password = SalonDB.PosSystemConfig.SmtpPwd;
 
                 mailSender.Credentials = nc;
-                mailSender.Send(Msg);
-
-                // Skipped when Send throws, because the catch comes first.
-                Msg.AlternateViews.Dispose();
+                try
+                {
+                    mailSender.Send(Msg);
+                }
+                finally
+                {
+                    // Runs whether or not Send throws, so the PDF file is released.
+                    Msg.Dispose();
+                }
             }
             catch (Exception E)
             {
@@ -1129,11 +1134,11 @@ namespace Salon
             }
             catch (System.Net.Mail.SmtpException ex)
             {
-                Console.Write(ex.Message, "Email Sent - Error.");
+                SalonDB.MyMessageBox.Show(ex.Message, "Email Sent - Error.", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             catch (Exception ex)
             {
-                Console.Write(ex.Message);
+                SalonDB.MyMessageBox.Show(ex.Message, SalonDB.MyMessageBox.STR_ERROR + " : btnSendEmail_Click", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -1320,6 +1325,11 @@ namespace Salon
                 DataSet ds = new DataSet();
                 da.Fill(ds);
 
+                // The send date is recorded before any reminder goes out, so a failure partway
+                // through does not send the earlier reminders again on the next run.
+                pos.posSystemConfig.UpdatePosOneValueSystemConfigToDB("Appointment Email Sent Date", DateTime.Now.ToString());
+                SalonDB.PosSystemConfig.AppointmentEmailSendDate = DateTime.Now;
+
                 String CustomerName = "";
          
                 if (ds.Tables[0].Rows.Count > 0)
@@ -1370,11 +1380,6 @@ namespace Salon
                    
 
                 }
-                // The send date is recorded only after every reminder has gone out. A failure
-                // partway through leaves it unchanged, so the next run sends the earlier reminders
-                // again.
-                pos.posSystemConfig.UpdatePosOneValueSystemConfigToDB("Appointment Email Sent Date", DateTime.Now.ToString());
-                SalonDB.PosSystemConfig.AppointmentEmailSendDate = DateTime.Now;
 
             }
 
@@ -1384,6 +1389,8 @@ namespace Salon
             }
         }
 
+        private readonly object appointmentEmailLock = new object();
+
         /// <summary>
         /// Runs every time the window is activated, on a new thread each time, so the UI does not
         /// wait on SQL or SMTP. The once-a-day check in sendAppointmentEmailAuto limits how often
@@ -1391,9 +1398,14 @@ namespace Salon
         /// </summary>
         private void Window_Activated(object sender, EventArgs e)
         {
-            // More than one thread can pass the date check before any of them records the send
-            // date.
-            Thread getList = new Thread(sendAppointmentEmailAuto);
+            // The runs take turns, so each one sees the send date recorded by the one before.
+            Thread getList = new Thread(() =>
+            {
+                lock (appointmentEmailLock)
+                {
+                    sendAppointmentEmailAuto();
+                }
+            });
             getList.Start();
         }
 
@@ -1406,14 +1418,22 @@ namespace Salon
             {
                 string query = "SELECT Order_ID,Total FROM Orders";
                 var cmd = new MySql.Data.MySqlClient.MySqlCommand(query, mysqlCon.Connection);
-                var reader = cmd.ExecuteReader();
-                while (reader.Read())
+                try
                 {
-                    string someStringFromColumnZero = reader.GetString(0);
-                    string someStringFromColumnOne = reader.GetString(1);
-                    Console.WriteLine(someStringFromColumnZero + "," + someStringFromColumnOne);
+                    using (var reader = cmd.ExecuteReader())
+                    {
+                        while (reader.Read())
+                        {
+                            string someStringFromColumnZero = reader.GetString(0);
+                            string someStringFromColumnOne = reader.GetString(1);
+                            Console.WriteLine(someStringFromColumnZero + "," + someStringFromColumnOne);
+                        }
+                    }
                 }
-                mysqlCon.Close();
+                finally
+                {
+                    mysqlCon.Close();
+                }
             }
         }
 
