@@ -142,7 +142,7 @@ namespace Salon
                 // The interval must stay below 60 s, or a tick could jump over the 120 s email
                 // window and the 60 s batch window.
                 dt1Min.Interval = System.TimeSpan.FromSeconds(50);
-                if (Global.AutoSalesEmailReport == "1")    // if checked Daily sales report by email. 
+                if (Global.AutoSalesEmailReport == "1" || (Global.CreditCardIntegration && Global.AutomaticBatch))    // if checked Daily sales report by email. 
                 {
                     dt1Min.Start();
                 }
@@ -167,7 +167,7 @@ namespace Salon
             // Tick every 50 s with |secs| < 60 gives a 120 s window around the configured time,
             // wide enough that at least one tick lands in it. readyReport keeps preparation to
             // once per window.
-            if (((dbSentDateTime.ToShortDateString() != DateTime.Now.ToShortDateString()) && (secs < 60)))
+            if (Global.AutoSalesEmailReport == "1" && ((dbSentDateTime.ToShortDateString() != DateTime.Now.ToShortDateString()) && (secs < 60)))
             {
                 if (!readyReport)
                 {
@@ -191,9 +191,8 @@ namespace Salon
             // auto batch
             if (Global.CreditCardIntegration && Global.AutomaticBatch)
             {
-                // The auto batch is checked inside dt1Min_Tick, and dt1Min is started only when
-                // AutoSalesEmailReport is "1". Without that setting the batch never closes
-                // automatically, even when AutomaticBatch is on.
+                // The auto batch is checked inside dt1Min_Tick, so dt1Min is also started when
+                // AutomaticBatch is on, even without AutoSalesEmailReport.
                 DateTime dbLastBatchDateTime = Convert.ToDateTime(Global.LastBatchDateTime);
                 DateTime todayAutoBatchDateTime = Convert.ToDateTime(DateTime.Parse(DateTime.Now.ToShortDateString() + " " + Convert.ToDateTime(Global.BatchTime).ToShortTimeString()));
                 // No Math.Abs here, unlike the email check above. A tick before BatchTime gives a
@@ -226,15 +225,18 @@ namespace Salon
             // Setup event on the main Document
             DependencyPropertyDescriptor.FromProperty(
               ViewerCore.TotalPageNumberProperty,
+              typeof(ViewerCore)).RemoveValueChanged(this.crystalReportsViewer.ViewerCore, this.OnPageCountChanged);
+            DependencyPropertyDescriptor.FromProperty(
+              ViewerCore.TotalPageNumberProperty,
               typeof(ViewerCore)).AddValueChanged(this.crystalReportsViewer.ViewerCore, this.OnPageCountChanged);
         }
 
         #region Creating a report programatically (+ Parameters)
         private void DisplayReport()
         {
+            DB db = new DB();
             try
             {
-                DB db = new DB();
 
                 db.DbConnect();
                 db.DbOpen();
@@ -242,8 +244,8 @@ namespace Salon
                 string rptPath = string.Empty;
 
                 DateTime now = DateTime.Now;
-                // The query uses strict > and < against these bounds. A payment stamped at exactly
-                // 00:00:00, or after 23:59:59, falls outside the day.
+                // The queries use >= and <= against these bounds, so a payment stamped at exactly
+                // 00:00:00 or 23:59:59 is counted.
                 DateTime fromDate = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0, 0);
                 DateTime toDate = new DateTime(now.Year, now.Month, now.Day, 23, 59, 59, 0);
 
@@ -312,11 +314,11 @@ namespace Salon
                             MyMessageBox.Show(ex.Message, MyMessageBox.STR_ERROR, MessageBoxButton.OK, MessageBoxImage.Error);
                             return;
                         }
-                        SqlDataAdapter da = new SqlDataAdapter("SELECT * FROM orders WHERE datetime_payment > @fromDate AND datetime_payment < @toDate ", db.conn);
+                        SqlDataAdapter da = new SqlDataAdapter("SELECT * FROM orders WHERE datetime_payment >= @fromDate AND datetime_payment <= @toDate ", db.conn);
                         da.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate.ToString());
                         da.SelectCommand.Parameters.AddWithValue("@toDate", toDate.ToString());
                         da.Fill(ds.orders);
-                        SqlDataAdapter da2 = new SqlDataAdapter("SELECT * FROM order_details WHERE datetime_payment > @fromDate AND datetime_payment < @toDate ", db.conn);
+                        SqlDataAdapter da2 = new SqlDataAdapter("SELECT * FROM order_details WHERE datetime_payment >= @fromDate AND datetime_payment <= @toDate ", db.conn);
                         da2.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate.ToString());
                         da2.SelectCommand.Parameters.AddWithValue("@toDate", toDate.ToString());
                         da2.Fill(ds.order_details);
@@ -417,7 +419,7 @@ namespace Salon
                                     paramDiscreteValue.Value = toDate;
                                     break;
                                 case "Employee":
-                                    paramField.ParameterValueType = ParameterValueKind.DateParameter;
+                                    paramField.ParameterValueType = ParameterValueKind.StringParameter;
                                     paramDiscreteValue.Value = "All Employees";
                                     break;
                                 case "Customer":
@@ -531,13 +533,15 @@ namespace Salon
                         crystalReportsViewer.ViewerCore.ParameterFieldInfo = paramFields;
                         break;
                 }
-                db.DbClose();
             }
             catch (Exception ex)
             {
                 MyMessageBox.Show(ex.Message, "Error : DisplayReport", MessageBoxButton.OK, MessageBoxImage.Error);
-                // This closes the main menu itself, not a report window.
-                Close();
+                // The main menu stays open after a report error.
+            }
+            finally
+            {
+                db.DbClose();
             }
         }
         #endregion
@@ -598,10 +602,10 @@ namespace Salon
 
         void sendEmail2(string parCustomerName, string parEmail)
         {
+            MailMessage mailMessage = new MailMessage();
             try
             {
                 SmtpClient mailClient = new SmtpClient();
-                MailMessage mailMessage = new MailMessage();
 
                 mailClient.Host = PosSystemConfig.Smtp;
                 mailClient.EnableSsl = true;
@@ -614,10 +618,9 @@ namespace Salon
 
                 mailMessage.IsBodyHtml = true;
 
-                // The PDF goes as an alternate body view with content type application/pdf, not as
-                // an Attachment.
-                AlternateView htmlView = new AlternateView(pdfFileName, "application/pdf");
-                mailMessage.AlternateViews.Add(htmlView);
+                // The PDF goes as an attachment with content type application/pdf.
+                Attachment htmlView = new Attachment(pdfFileName, "application/pdf");
+                mailMessage.Attachments.Add(htmlView);
 
                 NetworkCredential networkCredential = new NetworkCredential();
                 networkCredential.UserName = PosSystemConfig.SmtpId;
@@ -625,12 +628,15 @@ namespace Salon
                 mailClient.DeliveryMethod = SmtpDeliveryMethod.Network;
                 mailClient.Credentials = networkCredential;
                 mailClient.Send(mailMessage);
-                // Releases the stream on the PDF file so a later export can overwrite it.
-                mailMessage.AlternateViews.Dispose();
             }
             catch (Exception ex)
             {
                 MessageBox.Show("sendEmail() : " + ex.Message);
+            }
+            finally
+            {
+                // Releases the stream on the PDF file so a later export can overwrite it.
+                mailMessage.Dispose();
             }
         }
 
@@ -1031,11 +1037,11 @@ namespace Salon
             }
             catch (System.Net.Mail.SmtpException ex)
             {
-                Console.Write(ex.Message, "Email Sent - Error." );
+                MyMessageBox.Show(ex.Message, "Email Sent - Error.", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             catch (Exception ex)
             {
-                Console.Write(ex.Message);
+                MyMessageBox.Show(ex.Message, MyMessageBox.STR_ERROR + " : btnSendEmail_Click", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -1166,8 +1172,8 @@ namespace Salon
 
                 TimeSpan ts = DateTime.Now - PosSystemConfig.AppointmentEmailSendDate;
 
-                // Skips if the last run was under 24 hours ago. The date is only updated after all
-                // rows are handled, so an exception ends the run without updating it.
+                // Skips if the last run was under 24 hours ago. The date is updated once the rows
+                // are fetched, before any email is sent, so a failed send is not repeated.
                 if (ts.TotalDays < 1)
                 {
                     return;
@@ -1197,6 +1203,11 @@ namespace Salon
                 SqlDataAdapter dataAdapter = new SqlDataAdapter(sqlCommand);
                 DataSet dataSet = new DataSet();
                 dataAdapter.Fill(dataSet);
+
+                // Written to the database and to memory so both the next activation and the next
+                // start see it.
+                pos.posSystemConfig.UpdatePosOneValueSystemConfigToDB("Appointment Email Sent Date", DateTime.Now.ToString());
+                PosSystemConfig.AppointmentEmailSendDate = DateTime.Now;
 
                 string Name = "";
                 if (dataSet.Tables[0].Rows.Count > 0)
@@ -1246,21 +1257,33 @@ namespace Salon
 
 
 
-                // Written to the database and to memory so both the next activation and the next
-                // start see it.
-                pos.posSystemConfig.UpdatePosOneValueSystemConfigToDB("Appointment Email Sent Date", DateTime.Now.ToString());
-                PosSystemConfig.AppointmentEmailSendDate = DateTime.Now;
             }
             catch (Exception ex) { MessageBox.Show("Sending Email Error : " + ex.ToString()); }
 
         }
 
+        private int reminderThreadRunning;
+
         private void Window_Activated(object sender, EventArgs e)
         {
             // Activated fires every time the window regains focus, for example after each child
-            // dialog closes. Each time starts a new thread. It is a foreground thread, so it keeps
-            // the process alive until it finishes, even after Shutdown.
-            Thread thr = new Thread(sendAppointmentEmailAuto);
+            // dialog closes. Each time starts a new thread unless one is still running. It is a
+            // foreground thread, so it keeps the process alive until it finishes, even after Shutdown.
+            if (Interlocked.CompareExchange(ref reminderThreadRunning, 1, 0) != 0)
+            {
+                return;
+            }
+            Thread thr = new Thread(() =>
+            {
+                try
+                {
+                    sendAppointmentEmailAuto();
+                }
+                finally
+                {
+                    Interlocked.Exchange(ref reminderThreadRunning, 0);
+                }
+            });
             thr.Start();
         }
 
@@ -1275,22 +1298,28 @@ namespace Salon
             {
                 string query = "SELECT Order_ID,Total FROM Orders";
 
-                //Create Command
-                MySqlCommand cmd = new MySqlCommand(query, conn.Connection);
-
-                //Create a data reader and Execute the command
-                MySql.Data.MySqlClient.MySqlDataReader dataReader = cmd.ExecuteReader();
-
-                //Read data
-                while (dataReader.Read())
+                try
                 {
-                    string sStudentID = dataReader.GetString(0);
-                    string sStudentName = dataReader.GetString(1);
-                    Console.WriteLine(sStudentID + "," + sStudentName);
-                }
+                    //Create Command
+                    MySqlCommand cmd = new MySqlCommand(query, conn.Connection);
 
-                //close Connection
-                conn.Close();
+                    //Create a data reader and Execute the command
+                    using (MySql.Data.MySqlClient.MySqlDataReader dataReader = cmd.ExecuteReader())
+                    {
+                        //Read data
+                        while (dataReader.Read())
+                        {
+                            string sStudentID = dataReader.GetString(0);
+                            string sStudentName = dataReader.GetString(1);
+                            Console.WriteLine(sStudentID + "," + sStudentName);
+                        }
+                    }
+                }
+                finally
+                {
+                    //close Connection
+                    conn.Close();
+                }
             }
 
         }
@@ -1370,6 +1399,10 @@ namespace Salon
             // Gives ShowDialog time to make the form visible, so the Hide below has something to
             // hide.
             Thread.Sleep(100);
+            while (!waitform_sample1.Visible && !waitform_sample1.IsDisposed)
+            {
+                Thread.Sleep(1);
+            }
 
             // Dispatcher.Invoke from the UI thread runs the lambda at once. The form itself runs
             // its dialog loop on the thread started above.
@@ -1412,7 +1445,7 @@ namespace Salon
                 }
                 else
                 {
-                    if (br2.CreditCount == "")
+                    if (br2 != null && br2.CreditCount == "")
                     {
                         MyMessageBox.Show("No Batch Data.", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     }
@@ -1435,9 +1468,10 @@ namespace Salon
         }
         private void updateBatchNum(string parBatchNum, string parMIDNumber)
         {
+            SqlConnection conn = null;
             try
             {
-                SqlConnection conn = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO);
+                conn = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO);
                 conn.Open();
                 SqlCommand sqlCommand = conn.CreateCommand();
                 // '-1' marks successful transactions not yet in a batch. Only rows from the last
@@ -1466,6 +1500,13 @@ namespace Salon
             catch (Exception ex)
             {
                 MessageBox.Show("updateBatchNum() : " + ex.Message.ToString());
+            }
+            finally
+            {
+                if (conn != null)
+                {
+                    conn.Dispose();
+                }
             }
             
         }

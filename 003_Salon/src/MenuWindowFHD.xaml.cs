@@ -191,9 +191,9 @@ namespace Salon
                 dt1Min.Tick += dt1Min_Tick;
                 dt1Min.Interval = TimeSpan.FromSeconds(50);
 
-                // Only the exact text "1" starts the timer. Any other value turns off both the
-                // emailed report and the automatic batch close.
-                if (Global.AutoSalesEmailReport == "1")
+                // The exact text "1" for the emailed report, or the automatic batch close with card
+                // integration, starts the timer.
+                if (Global.AutoSalesEmailReport == "1" || (Global.CreditCardIntegration && Global.AutomaticBatch))
                     dt1Min.Start();
 
 
@@ -330,12 +330,12 @@ namespace Salon
                         }
 
 
-                        SqlDataAdapter sqlDAOrders = new SqlDataAdapter("SELECT * FROM orders WHERE datetime_payment > @fromDate AND datetime_payment < @toDate ", db.conn);
+                        SqlDataAdapter sqlDAOrders = new SqlDataAdapter("SELECT * FROM orders WHERE datetime_payment >= @fromDate AND datetime_payment <= @toDate ", db.conn);
                         sqlDAOrders.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate);
                         sqlDAOrders.SelectCommand.Parameters.AddWithValue("@toDate", toDate);
                         sqlDAOrders.Fill(ds.orders);
 
-                        SqlDataAdapter sqlDADetail = new SqlDataAdapter("SELECT * FROM order_details WHERE datetime_payment > @fromDate AND datetime_payment < @toDate ", db.conn);
+                        SqlDataAdapter sqlDADetail = new SqlDataAdapter("SELECT * FROM order_details WHERE datetime_payment >= @fromDate AND datetime_payment <= @toDate ", db.conn);
                         sqlDADetail.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate);
                         sqlDADetail.SelectCommand.Parameters.AddWithValue("@toDate", toDate);
                         sqlDADetail.Fill(ds.order_details);
@@ -564,14 +564,14 @@ namespace Salon
         /// <summary>
         /// Same load-and-total steps as DisplaySummaryReport, for the detail .rpt. The results go
         /// to reportDetails and crystalReportsViewer2, and are the ones dt1Min_Tick exports. The
-        /// same rules apply: exclusive time bounds, rows counted whatever their status, NULL ending
+        /// same rules apply: inclusive time bounds, rows counted whatever their status, NULL ending
         /// the report.
         /// </summary>
         private void DisplayDetailReport()
         {
+            DB db = new DB();
             try
             {
-                DB db = new DB();
                 db.DbConnect();
                 db.DbOpen();
 
@@ -579,7 +579,7 @@ namespace Salon
                 String reportPath = String.Empty;
 
                 DateTime dateNow = DateTime.Now;
-                // Exclusive bounds, as in DisplaySummaryReport.
+                // Inclusive bounds, as in DisplaySummaryReport.
                 DateTime fromDate = new DateTime(dateNow.Year, dateNow.Month, dateNow.Day, 0, 0, 0, 0);
                 DateTime toDate = new DateTime(dateNow.Year, dateNow.Month, dateNow.Day, 23, 59, 59, 0);
 
@@ -627,12 +627,12 @@ namespace Salon
 
 
                         // Same query window as the summary, so both PDFs cover the same orders.
-                        SqlDataAdapter sqlDAOrders = new SqlDataAdapter("SELECT * FROM orders WHERE datetime_payment > @fromDate AND datetime_payment < @toDate ", db.conn);
+                        SqlDataAdapter sqlDAOrders = new SqlDataAdapter("SELECT * FROM orders WHERE datetime_payment >= @fromDate AND datetime_payment <= @toDate ", db.conn);
                         sqlDAOrders.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate);
                         sqlDAOrders.SelectCommand.Parameters.AddWithValue("@toDate", toDate);
                         sqlDAOrders.Fill(ds.orders);
 
-                        SqlDataAdapter sqlDADetail = new SqlDataAdapter("SELECT * FROM order_details WHERE datetime_payment > @fromDate AND datetime_payment < @toDate ", db.conn);
+                        SqlDataAdapter sqlDADetail = new SqlDataAdapter("SELECT * FROM order_details WHERE datetime_payment >= @fromDate AND datetime_payment <= @toDate ", db.conn);
                         sqlDADetail.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate);
                         sqlDADetail.SelectCommand.Parameters.AddWithValue("@toDate", toDate);
                         sqlDADetail.Fill(ds.order_details);
@@ -733,7 +733,7 @@ namespace Salon
                                     parameterDiscreteValue.Value = toDate;
                                     break;
                                 case "Employee":
-                                    parameterField.ParameterValueType = CrystalDecisions.Shared.ParameterValueKind.DateParameter;
+                                    parameterField.ParameterValueType = CrystalDecisions.Shared.ParameterValueKind.StringParameter;
                                     parameterDiscreteValue.Value = "All Employees";
                                     break;
                                 case "Customer":
@@ -841,13 +841,14 @@ namespace Salon
 
                         break;
                 }
-
-                db.DbClose();
             }
             catch (Exception e2)
             {
                 MyMessageBox.Show(e2.Message, "Error : DisplayReport", MessageBoxButton.OK, MessageBoxImage.Error);
-                Close();
+            }
+            finally
+            {
+                db.DbClose();
             }
         }
 
@@ -1001,18 +1002,19 @@ namespace Salon
                 bodyBuilder.Attachments.Add(emailDetailName);
                 msg.Body = bodyBuilder.ToMessageBody();
 
-                MailKit.Net.Smtp.SmtpClient mailClient = new MailKit.Net.Smtp.SmtpClient();
-
-                // A port setting that is empty or not a number throws FormatException here, which
-                // ends in the catch.
-                int port = Convert.ToInt32(PosSystemConfig.SmtpPort);
-                // SslOnConnect starts TLS as soon as the socket opens. The port must accept
-                // implicit TLS; a plain or STARTTLS-only port fails here.
-                mailClient.Connect(PosSystemConfig.Smtp, port, MailKit.Security.SecureSocketOptions.SslOnConnect);
-                mailClient.Authenticate(PosSystemConfig.SmtpId, PosSystemConfig.SmtpPwd);
-                mailClient.Send(msg);
-                // Disconnect(true) ends the session cleanly with QUIT before the socket is closed.
-                mailClient.Disconnect(true);
+                using (MailKit.Net.Smtp.SmtpClient mailClient = new MailKit.Net.Smtp.SmtpClient())
+                {
+                    // A port setting that is empty or not a number throws FormatException here, which
+                    // ends in the catch.
+                    int port = Convert.ToInt32(PosSystemConfig.SmtpPort);
+                    // SslOnConnect starts TLS as soon as the socket opens. The port must accept
+                    // implicit TLS; a plain or STARTTLS-only port fails here.
+                    mailClient.Connect(PosSystemConfig.Smtp, port, MailKit.Security.SecureSocketOptions.SslOnConnect);
+                    mailClient.Authenticate(PosSystemConfig.SmtpId, PosSystemConfig.SmtpPwd);
+                    mailClient.Send(msg);
+                    // Disconnect(true) ends the session cleanly with QUIT before the socket is closed.
+                    mailClient.Disconnect(true);
+                }
 
 
             }
@@ -1657,6 +1659,11 @@ namespace Salon
 
                 da.Fill(ds);
 
+                // Recorded before any reminder goes out, so a failure partway through does not
+                // send the earlier reminders again on the next run.
+                pos.posSystemConfig.UpdatePosOneValueSystemConfigToDB("Appointment Email Sent Date", System.DateTime.Now.ToString());
+                PosSystemConfig.AppointmentEmailSendDate = System.DateTime.Now;
+
                 string customername = "";
                 if (ds.Tables[0].Rows.Count > 0)
                 {
@@ -1700,9 +1707,6 @@ namespace Salon
                         }
                     }
                 }
-
-                pos.posSystemConfig.UpdatePosOneValueSystemConfigToDB("Appointment Email Sent Date", System.DateTime.Now.ToString());
-                PosSystemConfig.AppointmentEmailSendDate = System.DateTime.Now;
             }
             catch (Exception Ex)
             {
@@ -1710,9 +1714,26 @@ namespace Salon
             }
         }
 
+        private int reminderThreadRunning;
+
         private void Window_Activated(object sender, EventArgs e)
         {
-            new Thread(sendAppointmentEmailAuto).Start();
+            // A new thread starts only when none is still running.
+            if (Interlocked.CompareExchange(ref reminderThreadRunning, 1, 0) != 0)
+            {
+                return;
+            }
+            new Thread(() =>
+            {
+                try
+                {
+                    sendAppointmentEmailAuto();
+                }
+                finally
+                {
+                    Interlocked.Exchange(ref reminderThreadRunning, 0);
+                }
+            }).Start();
         }
 
         private void button_Click(object sender, RoutedEventArgs e)
@@ -1722,16 +1743,24 @@ namespace Salon
 
             if (conn.IsConnect())
             {
-                var cmd = new MySqlCommand("SELECT Order_ID,Total FROM Orders", conn.Connection);
-                var reader = cmd.ExecuteReader();
-                while (true == reader.Read())
+                try
                 {
-                    string Investigation_ChildGuid = reader.GetString(0);
-                    string Investigation_PatientID = reader.GetString(1);
+                    var cmd = new MySqlCommand("SELECT Order_ID,Total FROM Orders", conn.Connection);
+                    using (var reader = cmd.ExecuteReader())
+                    {
+                        while (true == reader.Read())
+                        {
+                            string Investigation_ChildGuid = reader.GetString(0);
+                            string Investigation_PatientID = reader.GetString(1);
 
-                    Console.WriteLine(Investigation_ChildGuid + "," + Investigation_PatientID);
+                            Console.WriteLine(Investigation_ChildGuid + "," + Investigation_PatientID);
+                        }
+                    }
                 }
-                conn.Close();
+                finally
+                {
+                    conn.Close();
+                }
             }
         }
 
@@ -1815,12 +1844,12 @@ namespace Salon
                 }
 
 
-                SqlDataAdapter sqlDAOrders = new SqlDataAdapter("SELECT * FROM orders WHERE datetime_payment > @fromDate AND datetime_payment < @toDate ", db.conn);
+                SqlDataAdapter sqlDAOrders = new SqlDataAdapter("SELECT * FROM orders WHERE datetime_payment >= @fromDate AND datetime_payment <= @toDate ", db.conn);
                 sqlDAOrders.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate);
                 sqlDAOrders.SelectCommand.Parameters.AddWithValue("@toDate", toDate);
                 sqlDAOrders.Fill(ds.orders);
 
-                SqlDataAdapter sqlDADetail = new SqlDataAdapter("SELECT * FROM order_details WHERE datetime_payment > @fromDate AND datetime_payment < @toDate ", db.conn);
+                SqlDataAdapter sqlDADetail = new SqlDataAdapter("SELECT * FROM order_details WHERE datetime_payment >= @fromDate AND datetime_payment <= @toDate ", db.conn);
                 sqlDADetail.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate);
                 sqlDADetail.SelectCommand.Parameters.AddWithValue("@toDate", toDate);
                 sqlDADetail.Fill(ds.order_details);
@@ -2088,7 +2117,7 @@ namespace Salon
             // example at +5 s and +55 s; readyReport keeps the second tick from loading again. The
             // date check blocks a repeat only once the sent date has been recorded. If the program
             // is not running during that minute, the day is skipped, with no catch-up later.
-            if (LastSentDate.ToShortDateString() != System.DateTime.Now.ToShortDateString() && diff < 60 && diff >= 0)
+            if (Global.AutoSalesEmailReport == "1" && LastSentDate.ToShortDateString() != System.DateTime.Now.ToShortDateString() && diff < 60 && diff >= 0)
             {
                 // readyReport is true from this load until the export step, so the reports are
                 // loaded at most once per window.
@@ -2096,7 +2125,7 @@ namespace Salon
                 {
                     SalonDB.Util.writeLogToFile("prepareSalesReport");
                     // Fills reportSummary and crystalReportsViewer. Both loaders show a message
-                    // and close this window on any error.
+                    // on any error.
                     DisplaySummaryReport();
                     // Fills reportDetails and crystalReportsViewer2. createDetailsPDF exports
                     // reportDetails on the next step.
@@ -2149,7 +2178,7 @@ namespace Salon
             SalonDB.Util.writeLogToFile(emailSummaryName + "," + emailDetailName);
 
             // The batch check lives in this tick. It only runs while the timer is on, and
-            // Window_Loaded starts the timer only when AutoSalesEmailReport is "1".
+            // Window_Loaded starts the timer when the automatic batch close is on.
             if (SalonDB.Global.AutomaticBatch == true && SalonDB.Global.CreditCardIntegration == true)
             {
                 // Same culture rule as the sent date: performAutoBatchClose writes this text with
@@ -2239,9 +2268,9 @@ namespace Salon
         /// </summary>
         private void DisplaySummaryReport()
         {
+            DB db = new DB();
             try
             {
-                DB db = new DB();
                 db.DbConnect();
                 db.DbOpen();
 
@@ -2249,8 +2278,8 @@ namespace Salon
                 String reportPath = String.Empty;
 
                 DateTime dateNow = DateTime.Now;
-                // Both bounds are exclusive in the queries below. A payment stamped exactly at
-                // 00:00:00, or at 23:59:59 or later, is not counted.
+                // Both bounds are inclusive in the queries below, so a payment stamped exactly at
+                // 00:00:00 or at 23:59:59 is counted.
                 DateTime fromDate = new DateTime(dateNow.Year, dateNow.Month, dateNow.Day, 0, 0, 0, 0);
                 DateTime toDate = new DateTime(dateNow.Year, dateNow.Month, dateNow.Day, 23, 59, 59, 0);
 
@@ -2301,12 +2330,12 @@ namespace Salon
 
                         // Both tables are filled with the same window, so order_details rows must
                         // carry their own datetime_payment to be included.
-                        SqlDataAdapter sqlDAOrders = new SqlDataAdapter("SELECT * FROM orders WHERE datetime_payment > @fromDate AND datetime_payment < @toDate ", db.conn);
+                        SqlDataAdapter sqlDAOrders = new SqlDataAdapter("SELECT * FROM orders WHERE datetime_payment >= @fromDate AND datetime_payment <= @toDate ", db.conn);
                         sqlDAOrders.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate);
                         sqlDAOrders.SelectCommand.Parameters.AddWithValue("@toDate", toDate);
                         sqlDAOrders.Fill(ds.orders);
 
-                        SqlDataAdapter sqlDADetail = new SqlDataAdapter("SELECT * FROM order_details WHERE datetime_payment > @fromDate AND datetime_payment < @toDate ", db.conn);
+                        SqlDataAdapter sqlDADetail = new SqlDataAdapter("SELECT * FROM order_details WHERE datetime_payment >= @fromDate AND datetime_payment <= @toDate ", db.conn);
                         sqlDADetail.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate);
                         sqlDADetail.SelectCommand.Parameters.AddWithValue("@toDate", toDate);
                         sqlDADetail.Fill(ds.order_details);
@@ -2414,7 +2443,7 @@ namespace Salon
                                     parameterDiscreteValue.Value = toDate;
                                     break;
                                 case "Employee":
-                                    parameterField.ParameterValueType = CrystalDecisions.Shared.ParameterValueKind.DateParameter;
+                                    parameterField.ParameterValueType = CrystalDecisions.Shared.ParameterValueKind.StringParameter;
                                     parameterDiscreteValue.Value = "All Employees";
                                     break;
                                 case "Customer":
@@ -2524,14 +2553,15 @@ namespace Salon
 
                         break;
                 }
-
-                db.DbClose();
             }
             catch (Exception e2)
             {
                 MyMessageBox.Show(e2.Message, "Error : DisplayReport", MessageBoxButton.OK, MessageBoxImage.Error);
-                // On any failure this menu window itself is closed, not only the report.
-                Close();
+                // The menu window stays open after a report error.
+            }
+            finally
+            {
+                db.DbClose();
             }
         }
         /// <summary>
@@ -2658,12 +2688,12 @@ namespace Salon
                 }
 
 
-                SqlDataAdapter sqlDAOrders = new SqlDataAdapter("SELECT * FROM orders WHERE datetime_payment > @fromDate AND datetime_payment < @toDate ", db.conn);
+                SqlDataAdapter sqlDAOrders = new SqlDataAdapter("SELECT * FROM orders WHERE datetime_payment >= @fromDate AND datetime_payment <= @toDate ", db.conn);
                 sqlDAOrders.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate);
                 sqlDAOrders.SelectCommand.Parameters.AddWithValue("@toDate", toDate);
                 sqlDAOrders.Fill(ds.orders);
 
-                SqlDataAdapter sqlDADetail = new SqlDataAdapter("SELECT * FROM order_details WHERE datetime_payment > @fromDate AND datetime_payment < @toDate ", db.conn);
+                SqlDataAdapter sqlDADetail = new SqlDataAdapter("SELECT * FROM order_details WHERE datetime_payment >= @fromDate AND datetime_payment <= @toDate ", db.conn);
                 sqlDADetail.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate);
                 sqlDADetail.SelectCommand.Parameters.AddWithValue("@toDate", toDate);
                 sqlDADetail.Fill(ds.order_details);
@@ -3007,10 +3037,13 @@ namespace Salon
             do
             {
             } while (iThreadRunFlag != 1);
-            // The pause gives the other thread time to enter ShowDialog before the form is hidden.
-            // If Hide ran first it would do nothing, ShowDialog would then show the form, and
-            // nothing would hide it again.
+            // Waits until ShowDialog has shown the form before it is hidden. If Hide ran first it
+            // would do nothing, ShowDialog would then show the form, and nothing would hide it again.
             Thread.Sleep(100);
+            while (!waitform_sample1.Visible && !waitform_sample1.IsDisposed)
+            {
+                Thread.Sleep(1);
+            }
 
             // This method already runs on the UI thread, so Dispatcher.Invoke runs the delegate
             // inline. The form is run by the other thread. run() switched WinForms cross-thread
@@ -3165,9 +3198,10 @@ namespace Salon
         /// </summary>
         private void updateBatchNum(string parBatchNum, string parMIDNumber)
         {
+            SqlConnection conn = null;
             try
             {
-                SqlConnection conn = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO);
+                conn = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO);
                 conn.Open();
 
                 SqlCommand command = conn.CreateCommand();
@@ -3201,6 +3235,13 @@ namespace Salon
             catch (Exception ex)
             {
                 System.Windows.MessageBox.Show("updateBatchNum() : " + ex.Message.ToString());
+            }
+            finally
+            {
+                if (conn != null)
+                {
+                    conn.Dispose();
+                }
             }
         }
 
