@@ -45,9 +45,8 @@ namespace Salon
 
             // Window icon
             System.Windows.Media.Imaging.BitmapImage logo = new System.Windows.Media.Imaging.BitmapImage();
-            // UriSource must be assigned between BeginInit and EndInit; if no case sets it,
-            // EndInit on a BitmapImage with no source throws, which happens for None with any
-            // button set other than OK.
+            // UriSource must be assigned between BeginInit and EndInit; if no case sets it
+            // (None with any button set other than OK), the icon is left empty.
             logo.BeginInit();
             switch (msgImage)
             {
@@ -71,8 +70,11 @@ namespace Salon
                     logo.UriSource = new Uri("/Salon;component/Images/iWarning.png", UriKind.Relative);
                     break;
             }
-            logo.EndInit();
-            msgIcon.Source = logo;
+            if (logo.UriSource != null)
+            {
+                logo.EndInit();
+                msgIcon.Source = logo;
+            }
 
             // Msg button
             switch (msgButton)

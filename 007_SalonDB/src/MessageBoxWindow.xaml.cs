@@ -63,8 +63,11 @@ namespace SalonDB
                     break;
             }
             // The source has to be assigned between BeginInit and EndInit.
-            image.EndInit();
-            msgIcon.Source = image;
+            if (image.UriSource != null)
+            {
+                image.EndInit();
+                msgIcon.Source = image;
+            }
 
             // Only the buttons of the chosen set stay visible, which limits ReturnValue to the
             // matching strings.
