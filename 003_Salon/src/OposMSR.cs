@@ -150,6 +150,16 @@ namespace Salon
                 }
                 catch (PosException)
                 {
+                    if (activeMsr != null)
+                    {
+                        try
+                        {
+                            activeMsr.Close();
+                        }
+                        catch (PosException)
+                        {
+                        }
+                    }
                     activeMsr = null;
                     bRet = false;
                 }
@@ -168,8 +178,15 @@ namespace Salon
                 {
                     // The reader is released before it is closed, and the finally block clears the
                     // field whether or not either call throws.
-                    activeMsr.Release();
-                    activeMsr.Close();
+                    activeMsr.DataEvent -= new DataEventHandler(activeMsr_DataEvent);
+                    try
+                    {
+                        activeMsr.Release();
+                    }
+                    finally
+                    {
+                        activeMsr.Close();
+                    }
                 }
                 catch (PosException ex)
                 {
