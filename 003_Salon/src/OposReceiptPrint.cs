@@ -124,6 +124,16 @@ namespace Salon
             {
                 ret = false;
                 MessageBox.Show("Failed to open receipt print driver\r\n\r\n" + ex.Message, "Error : Receipt Printer2", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                if (receiptPrinter != null && receiptPrinter.State != ControlState.Closed)
+                {
+                    try
+                    {
+                        receiptPrinter.Close();
+                    }
+                    catch (PosControlException)
+                    {
+                    }
+                }
             }
 
             return (ret);
@@ -388,9 +398,9 @@ namespace Salon
                                 catch (PosControlException)
                                 {
                                 }
-                                // Choosing Yes clears buffered output and leaves the method
-                                // without reaching the idle wait or the end of the transaction.
-                                return;
+                                // Choosing Yes clears buffered output and goes round the loop to
+                                // print the message again.
+                                continue;
                             }
                             if (ans == MessageBoxResult.No)
                             {
@@ -405,6 +415,7 @@ namespace Salon
                                 catch (PosControlException)
                                 {
                                 }
+                                break;
                             }
                         }
                     }
@@ -513,6 +524,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
+                if (ex is PosControlException) throw;
                 MessageBox.Show(ex.Message, "Error : printHeader", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
@@ -536,6 +548,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
+                if (ex is PosControlException) throw;
                 MessageBox.Show(ex.Message, "Error : printFoot", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
@@ -576,6 +589,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
+                if (ex is PosControlException) throw;
                 MessageBox.Show(ex.Message, "Error : paperCut", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
@@ -596,6 +610,7 @@ namespace Salon
             catch (Exception ex)
             {
 
+                if (ex is PosControlException) throw;
                 MessageBox.Show(ex.Message, "Error : printSignature", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
@@ -654,6 +669,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
+                if (ex is PosControlException) throw;
                 MessageBox.Show(ex.Message, "Error : printCreditCardInfo", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
@@ -669,9 +685,8 @@ namespace Salon
                 // Without a receipt station, no printing is attempted.
                 if (receiptPrinter.CapRecPresent == true)
                 {
-                    // Each layout method catches its own exceptions and reports them in a message
-                    // box. A failing part therefore does not reach the catch below; printing
-                    // continues with the next part.
+                    // Each layout method reports other exceptions in a message box and passes a
+                    // PosControlException on, so a printer failure reaches the catch below.
                     for (; ; )
                     {
                         // Begin a transaction  
@@ -683,7 +698,8 @@ namespace Salon
                         }
                         catch (PosControlException)
                         {
-                            MyMessageBox.Show("Cannot use a POS Printer.", "Printer_SampleStep16", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                            // The payment window prints from a worker thread, so the box is shown on the UI thread.
+                            Application.Current.Dispatcher.Invoke(() => MyMessageBox.Show("Cannot use a POS Printer.", "Printer_SampleStep16", MessageBoxButton.OK, MessageBoxImage.Exclamation));
                             return Global.Rtn_Receipt.FAIL_ETC;
                         }
 
@@ -735,7 +751,7 @@ namespace Salon
                             // A PosControlException reaching this point, for example from paper
                             // out, offers one reprint. The reprint runs outside this try block, so
                             // a second failure goes to the outer catch and returns FAIL_ORDERING.
-                            MessageBoxResult ans = MyMessageBox.Show("Failed to output to printer. Please, check receipt print's paper roll.\nThen do you want to re-print receipt?", MyMessageBox.STR_ERROR, MessageBoxButton.YesNo, MessageBoxImage.Hand);
+                            MessageBoxResult ans = Application.Current.Dispatcher.Invoke(() => MyMessageBox.Show("Failed to output to printer. Please, check receipt print's paper roll.\nThen do you want to re-print receipt?", MyMessageBox.STR_ERROR, MessageBoxButton.YesNo, MessageBoxImage.Hand));
                             if (ans == MessageBoxResult.Yes)
                             {
                                 // Discards the partial output before printing the same layout
@@ -795,7 +811,7 @@ namespace Salon
                 }
                 else
                 {
-                    MyMessageBox.Show("Cannot use a Receipt Stateion.", "Printer_SampleStep16", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                    Application.Current.Dispatcher.Invoke(() => MyMessageBox.Show("Cannot use a Receipt Stateion.", "Printer_SampleStep16", MessageBoxButton.OK, MessageBoxImage.Exclamation));
                     return Global.Rtn_Receipt.FAIL_ETC;
                 }
 
@@ -841,9 +857,8 @@ namespace Salon
                         string tempOutString = string.Empty;
                         List<string> ls = new List<string>();
                         foreach (OrderDetail orderDetail in Orders) {
-                            // Skips a name when an earlier name in the list contains it as a
-                            // substring. For example, "Ann" is not added after "Anna".
-                            if (string.IsNullOrEmpty(ls.FirstOrDefault(s => s.Contains(orderDetail.Employee_name)))) { ls.Add(orderDetail.Employee_name); }
+                            // Adds each distinct, non-empty name once.
+                            if (!string.IsNullOrEmpty(orderDetail.Employee_name) && !ls.Contains(orderDetail.Employee_name)) { ls.Add(orderDetail.Employee_name); }
                         }
                         string empOutString = string.Empty;
                         for (int i = 0; i < ls.Count; ++i) {
@@ -908,6 +923,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
+                if (ex is PosControlException) throw;
                 MessageBox.Show(ex.Message, "Error : printSalesBody", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
@@ -937,16 +953,16 @@ namespace Salon
                     receiptPrinter.PrintNormal(PrinterStation.Receipt, line + "\n");
                 }
 
-                // Card and check amounts include the order tip, so this line can be higher than
+                // Card amounts include the order tip, so this line can be higher than
                 // the sale total. For example, $40 on the card plus a $5 tip prints $45.00.
                 if (paidCC != 0 || tipCC != 0)
                 {
                     line = MakePrintStringPaidMethod(receiptPrinter.RecLineChars, "* Credit Card", string.Format("{0:$#,##0.00}", (paidCC + tipCC)));
                     receiptPrinter.PrintNormal(PrinterStation.Receipt, line + "\n");
                 }
-                if (paidCheck != 0 || chkTip != 0)
+                if (paidCheck != 0)
                 {
-                    line = MakePrintStringPaidMethod(receiptPrinter.RecLineChars, "* Check", string.Format("{0:$#,##0.00}", (paidCheck + chkTip)));
+                    line = MakePrintStringPaidMethod(receiptPrinter.RecLineChars, "* Check", string.Format("{0:$#,##0.00}", paidCheck));
                     receiptPrinter.PrintNormal(PrinterStation.Receipt, line + "\n");
                 }
                 if (paidGC != 0)
@@ -1009,6 +1025,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
+                if (ex is PosControlException) throw;
                 MessageBox.Show(ex.Message, "Error : printDetailByPayMethod", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
@@ -1039,6 +1056,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
+                if (ex is PosControlException) throw;
                 MessageBox.Show(ex.Message, "Error : printReceiptSaleCustomer", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
@@ -1072,6 +1090,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
+                if (ex is PosControlException) throw;
                 MessageBox.Show(ex.Message, "Error : printReceiptSaleStore", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
@@ -1109,6 +1128,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
+                if (ex is PosControlException) throw;
                 MessageBox.Show(ex.Message, "Error : printVoidSaleStore", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
@@ -1135,6 +1155,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
+                if (ex is PosControlException) throw;
                 MessageBox.Show(ex.Message, "Error : printVoidSaleCustomer", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
@@ -1168,11 +1189,12 @@ namespace Salon
                 receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|cA" + printTime + "\n");
                 receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|20uF");
                 // Int32.ToString is never empty, so the designer is always looked up. An id with
-                // no matching employee makes emp null, and the catch skips the rest of the body.
+                // no matching employee prints no designer line.
                 if (!String.IsNullOrEmpty(orderInfo.Employee_id.ToString()))
                 {
                     Employee emp = pos.employeeList.Find(y => y.Employee_id == orderInfo.Employee_id);
-                    receiptPrinter.PrintNormal(PrinterStation.Receipt, "Designer : " + emp.Employee_name + "\n");
+                    if (emp != null)
+                        receiptPrinter.PrintNormal(PrinterStation.Receipt, "Designer : " + emp.Employee_name + "\n");
                 }
                 if (!String.IsNullOrEmpty(orderInfo.Control_employee_name))
                 {
@@ -1237,6 +1259,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
+                if (ex is PosControlException) throw;
                 MessageBox.Show(ex.Message, "Error : printVoidBody", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
@@ -1256,6 +1279,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
+                if (ex is PosControlException) throw;
                 MessageBox.Show(ex.Message, "Error : printVoidGiftCardReceiptAllParts", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
@@ -1307,6 +1331,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
+                if (ex is PosControlException) throw;
                 MessageBox.Show(ex.Message, "Error : printVoidGiftCardBody", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
@@ -1329,6 +1354,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
+                if (ex is PosControlException) throw;
                 MessageBox.Show(ex.Message, "Error : printRefundCustomer", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
@@ -1362,6 +1388,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
+                if (ex is PosControlException) throw;
                 MessageBox.Show(ex.Message, "Error : printRefundStore", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
@@ -1405,6 +1432,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
+                if (ex is PosControlException) throw;
                 MessageBox.Show(ex.Message, "Error : printRefundBody", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
@@ -1423,6 +1451,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
+                if (ex is PosControlException) throw;
                 MessageBox.Show(ex.Message, "Error : printVoidRefundCustomer", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
@@ -1454,6 +1483,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
+                if (ex is PosControlException) throw;
                 MessageBox.Show(ex.Message, "Error : printVoidRefundStore", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
@@ -1596,10 +1626,18 @@ namespace Salon
                                 addr1 = String.Format("{0}\n", c.Company_address1);
                                 addr2 = String.Format("{0}, {1} {2}\n", c.Company_city, c.Company_state, c.Company_zip);
                             }
-                            // Unlike the receipt header, the phone is converted even when empty.
-                            // An empty or non-numeric value throws, is not a PosControlException,
-                            // and leaves the method without ending the transaction.
-                            string phone = String.Format("TEL: {0:###-###-####}\n", Convert.ToUInt64(c.Company_phone));
+                            // A digits-only phone is formatted, any other non-empty phone is
+                            // printed as stored, and an empty one is left out.
+                            string phone = String.Empty;
+                            ulong phoneDigits;
+                            if (UInt64.TryParse(c.Company_phone, out phoneDigits))
+                            {
+                                phone = String.Format("TEL: {0:###-###-####}\n", phoneDigits);
+                            }
+                            else if (!String.IsNullOrEmpty(c.Company_phone))
+                            {
+                                phone = String.Format("TEL: {0}\n", c.Company_phone);
+                            }
                             
                             line = MakePrintLine(receiptPrinter.RecLineChars, "-");
 
@@ -1832,16 +1870,16 @@ namespace Salon
                                 catch (PosControlException)
                                 {
                                 }
-                                // Choosing Yes clears the output and returns, skipping the idle
-                                // wait and the end of the transaction below.
-                                return;
+                                // Choosing Yes clears the output and goes round the loop again,
+                                // which starts a new transaction and prints the whole report again.
+                                continue;
                             }
                             if (ans == MessageBoxResult.No)
                             {
                                 break;
                             }
-                            // Choosing Cancel clears the output and goes round the loop again,
-                            // which starts a new transaction and prints the whole report again.
+                            // Choosing Cancel clears the output and leaves the loop, so the
+                            // transaction is ended below without a reprint.
                             if (ans == MessageBoxResult.Cancel)
                             {
                                 try
@@ -1851,6 +1889,7 @@ namespace Salon
                                 catch (PosControlException)
                                 {
                                 }
+                                break;
                             }
                         }
                     }

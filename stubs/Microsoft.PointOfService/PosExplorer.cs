@@ -78,6 +78,7 @@ namespace Microsoft.PointOfService
 
     public enum ControlState
     {
+        Closed,
         Idle
     }
 
