@@ -62,5 +62,11 @@ namespace Salon
             this.DialogResult = true;
             this.Close();
         }
+
+        protected override void OnClosed(EventArgs e)
+        {
+            vanishTimer.Stop();
+            base.OnClosed(e);
+        }
     }
 }
