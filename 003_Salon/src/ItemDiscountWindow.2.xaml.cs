@@ -42,6 +42,7 @@ namespace Salon
         {
             // Dollar mode is the default, matching the dollar button panel being visible at start.
             btnAmount.IsChecked = true;
+            outBalance = inBalance;
             txtBoxBalace.Text = String.Format("{0:$#,##0.00}", inBalance);
             txtItemName.Text = ItemDescription;
             txtOldPrice.Text = String.Format("{0:$#,##0.00}", OriginalPrice);
@@ -156,11 +157,19 @@ namespace Salon
                     this.dcAmount += 20; 
                     break;
             }
-            // A discount that would bring the balance to zero or below leaves the display and
-            // outBalance unchanged, though dcAmount keeps the new value.
-            if (this.inBalance - this.dcAmount > 0)
+            // A discount equal to the balance leaves a balance of 0; one above the balance
+            // resets the discount to zero.
+            if (this.inBalance - this.dcAmount >= 0)
             {
                 this.outBalance = this.inBalance - this.dcAmount;
+                putDC(dcAmount);
+                putBalance(this.outBalance);
+            }
+            else
+            {
+                this.dcAmount = 0;
+                dcPercent = 0;
+                this.outBalance = this.inBalance;
                 putDC(dcAmount);
                 putBalance(this.outBalance);
             }
@@ -213,9 +222,15 @@ namespace Salon
                 double tmpBalance = this.inBalance - this.dcAmount;
 
                 if (tmpBalance < 0)
-                   return;
+                {
+                    this.dcAmount = 0;
+                    this.outBalance = this.inBalance;
+                    putDC(this.dcAmount);
+                    putBalance(this.outBalance);
+                    return;
+                }
         
-                if (this.inBalance - this.dcAmount > 0)
+                if (this.inBalance - this.dcAmount >= 0)
                 {
                     this.outBalance = this.inBalance - this.dcAmount;
                     putDC(dcAmount);

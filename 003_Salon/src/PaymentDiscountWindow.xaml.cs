@@ -36,6 +36,7 @@ namespace Salon
         {
             // If 'discount' is applied, don't show discount amount but balance to make easy count.
             btnAmount.IsChecked = true;
+            this.outBalance = inBalance;
             putBalance(inBalance);
             // btnDC_Click parses these label texts back, so the "N%" and "$N" formats must match
             // its Replace calls. Percent presets go through Convert.ToInt16, so they must be whole
@@ -220,10 +221,14 @@ namespace Salon
                     // "-1", null or "" counts as no entry, and the previous discount stays.
                     if (dcValueString != "-1" && dcValueString != null && dcValueString != "" && dcValueString != "-1")
                     {
-                        // The entry must be a whole number within Int16 range after "$" is
-                        // removed.
-                        this.dcPercent = Convert.ToInt16(dcValueString.Replace("$", ""));
-                        this.dcAmount = this.inBalance * this.dcPercent / 100;
+                        // An entry that is not a number after "$" is removed leaves the
+                        // previous discount.
+                        double dPct;
+                        if (double.TryParse(dcValueString.Replace("$", ""), out dPct))
+                        {
+                            this.dcPercent = (int)dPct;
+                            this.dcAmount = this.inBalance * dPct / 100;
+                        }
                     }
                     break;
                 case "btnDC1Dollar":
@@ -244,9 +249,10 @@ namespace Salon
                 case "btnDCFullDollar":
                     // Only option 89 also passes inBalance to the keypad.
                     dcValueString = this.openKeyboard(89);
-                    if (dcValueString != null && dcValueString != "" && dcValueString != "-1")
+                    double dAmount;
+                    if (dcValueString != null && dcValueString != "" && dcValueString != "-1" && double.TryParse(dcValueString.Replace("$", ""), out dAmount))
                     {
-                        this.dcAmount = Convert.ToDouble(dcValueString.Replace("$", ""));
+                        this.dcAmount = dAmount;
                     }
                     break;
             }
@@ -360,11 +366,15 @@ namespace Salon
                 }
                 if (this.inBalance - this.dcAmount < 0)
                 {
+                    this.dcAmount = 0;
+                    this.outBalance = this.inBalance;
+                    putDC(this.dcAmount);
+                    putBalance(this.outBalance);
                     return;
                 }
-                // The test is strictly greater, so a typed discount equal to the whole balance
-                // leaves outBalance unchanged.
-                if (this.inBalance - this.dcAmount > 0)
+                // The test includes zero, so a typed discount equal to the whole balance
+                // leaves a balance of 0.
+                if (this.inBalance - this.dcAmount >= 0)
                 {
                     this.outBalance = this.inBalance - this.dcAmount;
                     putDC(this.dcAmount);

@@ -19,6 +19,7 @@ namespace Salon {
 
         private void Window_Loaded(object sender, RoutedEventArgs e) {
             btnAmount.IsChecked = true;
+            outBalance = inBalance;
             putBalance(inBalance);
         }
 
@@ -89,8 +90,14 @@ namespace Salon {
                 case "btnDC20Dollar":  dcAmount += 20; break;
             }
 
-            if ((inBalance - dcAmount) > 0) {
+            if ((inBalance - dcAmount) >= 0) {
                 outBalance = inBalance - dcAmount;
+                putDC(dcAmount);
+                putBalance(outBalance);
+            } else {
+                dcAmount = 0;
+                dcPercent = 0;
+                outBalance = inBalance;
                 putDC(dcAmount);
                 putBalance(outBalance);
             }
@@ -129,10 +136,14 @@ namespace Salon {
                 }
 
                 if ((inBalance - dcAmount) < 0) {
+                    dcAmount = 0;
+                    outBalance = inBalance;
+                    putDC(dcAmount);
+                    putBalance(outBalance);
                     return;
                 }
 
-                if ((inBalance - dcAmount) > 0) {
+                if ((inBalance - dcAmount) >= 0) {
                     outBalance = inBalance - dcAmount;
                     putDC(dcAmount);
                     putBalance(outBalance);
