@@ -302,13 +302,13 @@ namespace Salon {
                         pos.receiptPrint.printReceipt(order.OrderDetail, order, OposReceiptPrint.ACTION.SALE_STORE);
                     }
 
-                    if (chkBox2Copies.IsChecked == true) {
+                    if ((bool?)chkBox2Copies.Dispatcher.Invoke(new Func<bool?>(() => chkBox2Copies.IsChecked)) == true) {
                         pos.receiptPrint.printReceipt(order.OrderDetail, order, OposReceiptPrint.ACTION.SALE_STORE);
                     }
                 }
             }
             catch (Exception ex) {
-                MyMessageBox.Show(ex.Message, MyMessageBox.STR_ERROR + " : ExcuteBgWorkReceiptPrint", MessageBoxButton.OK, MessageBoxImage.Information);
+                Dispatcher.Invoke(new Action(() => MyMessageBox.Show(ex.Message, MyMessageBox.STR_ERROR + " : ExcuteBgWorkReceiptPrint", MessageBoxButton.OK, MessageBoxImage.Information)));
             }
         }
 
@@ -443,7 +443,7 @@ namespace Salon {
                                     tempGiftCardHistory.GiftCard_use_date = order.DateTime_payment;
                                     if (tempGiftCardHistory.addGiftCardHistoryToDB() == false) {
                                         MyMessageBox.Show("Can not add Gift Card History Information", "", MessageBoxButton.OK, MessageBoxImage.Error);
-                                        return result;
+                                        return false;
                                     }
                                     pos.giftcardhistoryList.Add(tempGiftCardHistory);
                                 }
@@ -619,7 +619,7 @@ namespace Salon {
 
                         double tempTtlRwdPoint = 0;
                         double tempCsReward = 0;
-                        DateTime dtmDummy = new DateTime();
+                        DateTime dtmDummy = selectedCustomer.Customer_lastVisitDate;
                         // The status decides whose balance is debited. A card that belongs to a
                         // different customer debits the card holder. A card that matches the
                         // customer, an unavailable card, or no card at all debits
@@ -713,7 +713,7 @@ namespace Salon {
                                 break;
                         }
                         // When the history insert fails, the balance is put back to the value read
-                        // before the debit, and the last visit date is set to default(DateTime).
+                        // before the debit, and the last visit date to the one read before it.
                         // Any other field written above is not restored.
                         if ((Global.AvailOposSwipeCard || pos.posSystemConfig.check_reward_card == Global.ENABLE) && selectedRewardCard != null) {
                             if (rewardCardHistory.addRewardCardHistoryToDB() == false) {
@@ -1272,7 +1272,7 @@ namespace Salon {
             putPaidChange(getPaidChange());
 
             if (Global.UseLineDisplay == "On" && pos.lineDisplay != null) {
-                string paidTotal = string.Format("Total : ${0:,##0.00}", getPaidBalance());
+                string paidTotal = string.Format("Total : ${0:#,##0.00}", getPaidBalance());
                 pos.lineDisplay.WriteOnLineDisplay(OposLineDisplay.eDisplayMode.Normal, HorizontalAlignment.Center, paidTotal, HorizontalAlignment.Center, string.Empty, 0);
             }
         }
@@ -1375,7 +1375,7 @@ namespace Salon {
                     }
                     else
                     {
-                        txtBoxGiftCard.Text = string.Format("{0:$#,##0.00}", tmpCheckedGCAmountTotal.ToString());     //체크된 기프트카드 총합 표시    
+                        txtBoxGiftCard.Text = string.Format("{0:$#,##0.00}", tmpCheckedGCAmountTotal);     //체크된 기프트카드 총합 표시    
                     }
 
                     putSumPaidTendered(getSumPaidTendered());
@@ -1712,6 +1712,7 @@ namespace Salon {
 
             paidCash = 0;
             paidCreditCard = 0;
+            paidCreditCardTip = 0;
             paidCheck = 0;
             paidPoint = 0;
             paidGiftCard = 0;
@@ -1724,8 +1725,8 @@ namespace Salon {
             if (txtBoxCard.Text != string.Empty && Util.isAllowedChar(txtBoxCard.Text)) {
                 paidCreditCard = double.Parse(Util.getNumeric(txtBoxCard.Text));
             }
-            // The card tip and check tip are re-parsed only when their boxes hold text. They are
-            // never reset to 0 here, so an emptied box keeps the last parsed tip.
+            // The card tip and check tip are re-parsed only when their boxes hold text. The check
+            // tip is never reset to 0 here, so an emptied check tip box keeps the last parsed tip.
             if (txtBoxCardTip.Text != string.Empty && Util.isAllowedChar(txtBoxCardTip.Text)) {
                 paidCreditCardTip = double.Parse(Util.getNumeric(txtBoxCardTip.Text));
             }
@@ -1817,11 +1818,11 @@ namespace Salon {
             } 
              switch (statusRewardCard) {
                 case "StatusRewardCard_Different_Customer": {
-                        // The Different_Customer limit is the card holder's balance, while the
-                        // message and the reset value use selectedCustomer's balance.
+                        // The Different_Customer limit and reset value are the card holder's
+                        // balance, while the message uses selectedCustomer's balance.
                         if (!string.IsNullOrEmpty(txtBoxPoint.Text) && Convert.ToDouble(Util.getNumeric(txtBoxPoint.Text)) > rewardCardHolder.Customer_saved_point) {
                             MyMessageBox.Show("Point balance is not enough.\r\n\r\n" + "You have " + selectedCustomer.Customer_saved_point + " point(s).", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Information);
-                            txtBoxPoint.Text = string.Format("{0:$#,##0.00}", selectedCustomer.Customer_saved_point);
+                            txtBoxPoint.Text = string.Format("{0:$#,##0.00}", rewardCardHolder.Customer_saved_point);
                             txtBoxPoint.Focus();
                             txtBoxPoint.SelectAll();
                             return;
@@ -2068,6 +2069,7 @@ namespace Salon {
                         //set the thread as background thread
                         pcProgressThread.IsBackground = true;
                         pcProgressThread.SetApartmentState(ApartmentState.STA);
+                        pcProgressThread.Start();
                         pccharge = new PCCharge();
                         pccharge.cardNumber = creditCard.CardAccountNumber;
                         pccharge.cardExpDate = creditCard.CardExpDate;
@@ -2075,7 +2077,7 @@ namespace Salon {
                         pccharge.member = creditCard.CardHolderName;
                         // The gateway amount has no thousands separator. Example: 1234.5 is sent
                         // as "1234.50".
-                        pccharge.cardAmount = string.Format("{0:##0.00}", paidCreditCardTotalWithTip);
+                        pccharge.cardAmount = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:##0.00}", paidCreditCardTotalWithTip);
                         // Only the approved, approved-void, void and processed results go on to
                         // record the sale. Every other result returns before any database write.
                         switch (pccharge.StartPCCharge(PCCharge.TRANSACTION.SALE)) {
@@ -2191,7 +2193,7 @@ namespace Salon {
                                 default: result = MessageBoxResult.OK; break;
                             };
                         } else {
-                            result = MyMessageBox.Show("Do you want to Print Receipt?", MyMessageBox.STR_QUESTION, MessageBoxButton.YesNo, MessageBoxImage.Question);
+                            result = MyMessageBox.Show("Do you want to Print Receipt?", MyMessageBox.STR_QUESTION, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes ? MessageBoxResult.OK : MessageBoxResult.No;
                         }
 
 
