@@ -300,7 +300,7 @@ namespace Salon
                             // of only gift cards skips the prompt.
                             if (detail.Item_type == null)
                             {
-                                Service service = pos.serviceList.Single(x => x.Service_Id == detail.Item_id);
+                                Service service = pos.serviceList.Find(x => x.Service_Id == detail.Item_id);
                                 if (service != null)
                                 {
                                     detail.Item_type = service.Service_Type;
@@ -465,7 +465,7 @@ namespace Salon
                             pos.receiptPrint.printReceipt(order.OrderDetail, order, OposReceiptPrint.ACTION.SALE_STORE);
                         }
 
-                        if (chkBox2Copies.IsChecked == true)
+                        if ((bool)Dispatcher.Invoke(DispatcherPriority.Normal, new Func<bool>(() => chkBox2Copies.IsChecked == true)))
                         {
                             pos.receiptPrint.printReceipt(order.OrderDetail, order, OposReceiptPrint.ACTION.SALE_STORE);
                         }
@@ -475,8 +475,8 @@ namespace Salon
             }
             catch (Exception exc)
             {
-                MyMessageBox.Show(exc.Message,
-                      MyMessageBox.STR_ERROR + " : ExcuteBgWorkReceiptPrint", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => MyMessageBox.Show(exc.Message,
+                      MyMessageBox.STR_ERROR + " : ExcuteBgWorkReceiptPrint", MessageBoxButton.OK, MessageBoxImage.Asterisk)));
             }
         }
 
@@ -661,7 +661,7 @@ namespace Salon
                                 {
                                     MyMessageBox.Show("Can not add Gift Card History Information", "", MessageBoxButton.OK,
                                      MessageBoxImage.Hand);
-                                    return bAddComplete;
+                                    return false;
                                 }
                                 pos.giftcardhistoryList.Add(giftCardHistoryTemp);
                                 break;
@@ -877,7 +877,7 @@ namespace Salon
 
                         // If select reward card to pay
                         // If use reward card
-                        DateTime currentRewardCardUseDate=default(DateTime);
+                        DateTime currentRewardCardUseDate = selectedCustomer.Customer_lastVisitDate;
                         // The card status is decided again here because the card may have changed
                         // since btnPoint_Click. With no card, or with swiping and the reward
                         // setting both off, points come from the selected customer.
@@ -1684,7 +1684,7 @@ namespace Salon
             putPaidChange(getPaidChange());
             if (Global.UseLineDisplay == "On" && pos.lineDisplay != null)
             {
-                string strText = string.Format("Total : ${0:,##0.00}", getPaidBalance());
+                string strText = string.Format("Total : ${0:#,##0.00}", getPaidBalance());
                 pos.lineDisplay.WriteOnLineDisplay(OposLineDisplay.eDisplayMode.Normal, System.Windows.HorizontalAlignment.Center, strText, HorizontalAlignment.Center, string.Empty, 0);
             }
         }
@@ -2905,13 +2905,14 @@ namespace Salon
                         t.Priority = ThreadPriority.Highest;
                         t.IsBackground = true;
                         t.SetApartmentState(ApartmentState.STA);
+                        t.Start();
 
                         pccharge = new PCCharge();
                         pccharge.cardNumber = creditCard.CardAccountNumber;
                         pccharge.cardExpDate = creditCard.CardExpDate;
                         pccharge.TrackData = creditCard.Track2Data;
                         pccharge.member = creditCard.CardHolderName;
-                        pccharge.cardAmount = String.Format("{0:##0.00}", paidCreditCardTotalWithTip);
+                        pccharge.cardAmount = String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:##0.00}", paidCreditCardTotalWithTip);
 
                         // CAPTURED, APPROVED, VOIDED and PROCESSED go on to save the sale. Every
                         // other result returns before anything is written.
@@ -3043,7 +3044,8 @@ namespace Salon
                             switch (messageBoxOK.ReturnValue)
                             {
                                 case "OK":
-                                    result = MessageBoxResult.OK;
+                                    // "OK" is the Print button, so it maps to Yes, which prints.
+                                    result = MessageBoxResult.Yes;
                                     break;
                                 case "Yes":
                                     result = MessageBoxResult.Yes;
@@ -3056,8 +3058,8 @@ namespace Salon
                                     break;
                                 case "Text":
                                     // "Text" maps to None, which runs the text receipt worker.
-                                    // Only Yes prints; OK, No, Cancel or anything else print
-                                    // nothing.
+                                    // Only Yes (Print or Yes) prints; No, Cancel or anything
+                                    // else print nothing.
                                     result = MessageBoxResult.None;
                                     TextMobilePhoneNo = messageBoxOK.TextMobilePhoneNo;
                                     break;
