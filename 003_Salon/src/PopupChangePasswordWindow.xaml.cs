@@ -56,14 +56,14 @@ namespace Salon
                     return;
                 }
 
-                Global.AdminPwd = PwdNewConfirm.Password;
-
                 //Update to admin password.
-                if(pos.posSystemConfig.UpdatePosSystemConfigToDB("AdminPwd", Global.AdminPwd) == false)
+                if(pos.posSystemConfig.UpdatePosSystemConfigToDB("AdminPwd", PwdNewConfirm.Password) == false)
                 {
                     MyMessageBox.Show("Failed!", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Stop);
                     return;
                 }
+
+                Global.AdminPwd = PwdNewConfirm.Password;
 
                 this.DialogResult = true;
             }

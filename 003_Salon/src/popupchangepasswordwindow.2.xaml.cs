@@ -53,14 +53,13 @@ namespace Salon
                     return;
                 }
 
-                SalonDB.Global.AdminPwd = PwdNewConfirm.Password;
-                if (!pos.posSystemConfig.UpdatePosSystemConfigToDB("AdminPwd", SalonDB.Global.AdminPwd))
+                if (!pos.posSystemConfig.UpdatePosSystemConfigToDB("AdminPwd", PwdNewConfirm.Password))
                 {
                     SalonDB.MyMessageBox.Show("Failed!", SalonDB.MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Error);
                     return;
                 }
-                else
-                    DialogResult = true;
+                SalonDB.Global.AdminPwd = PwdNewConfirm.Password;
+                DialogResult = true;
 
             }
             catch (Exception ex)
