@@ -86,7 +86,7 @@ namespace Salon
         {
             try
             {
-                DialogResult = true;
+                DialogResult = false;
             }
             catch (Exception err)
             {

@@ -95,7 +95,7 @@ namespace Salon
         {
             try
             {
-                DialogResult = true;
+                DialogResult = false;
             }
             catch (Exception ex)
             {
