@@ -81,8 +81,8 @@ namespace Salon
                 // content matches exactly, e.g. "05".
                 this.comBoxStartMinute.Text = string.Format("{0:mm}", this.startTime);
 
-                // These controls are hidden, but calculateServiceTime still reads their selections
-                // and does nothing until every one of them has an item selected.
+                // These controls are hidden, but calculateServiceTime still reads the duration
+                // selection and sets the end selections.
                 comBoxDuration.Visibility = Visibility.Hidden;
                 comBoxEndHour.Visibility = Visibility.Hidden;
                 comBoxEndMinute.Visibility = Visibility.Hidden;
@@ -118,6 +118,7 @@ namespace Salon
         private void btnOK_Click(object sender, RoutedEventArgs e)
         {
             calculateServiceTime();
+            if (calculationFailed) return;
             this.DialogResult = true;
 
         }
@@ -138,6 +139,7 @@ namespace Salon
         public DateTime endTime { get; set; }
         public DateTime Appointment_startTime { get; set; }
         public double duration { get; set; }
+        private bool calculationFailed;
 
 
 
@@ -181,13 +183,11 @@ namespace Salon
         {
             try
             {
-                // Nothing is calculated while any of the five lists has no selection, which is
-                // common while the lists are being filled.
+                calculationFailed = false;
+                // Nothing is calculated while the start hour or minute list has no selection, which
+                // is common while the lists are being filled; without a duration only the start is set.
                 if (comBoxStartHour.SelectedItem == null) return;
                 if (comBoxStartMinute.SelectedItem == null) return;
-                if (comBoxEndHour.SelectedItem == null) return;
-                if (comBoxEndMinute.SelectedItem == null) return;
-                if (comBoxDuration.SelectedItem == null) return;
 
              
                 //  ------------------------------------- calculate Start time -----------------------------
@@ -214,16 +214,21 @@ namespace Salon
                 {
                     sTime = sTime.Replace("AM ", "");
                     int nHour = Convert.ToInt16(sTime);
+                    if (nHour == 12)
+                    {
+                        nHour = 0;
+                    }
                     startTime = new DateTime(this.startTime.Year, this.startTime.Month, this.startTime.Day, nHour, this.startTime.Minute, 0);
                 }
 
                 // The minute content must parse as a whole number, e.g. "05" gives 5.
                 nMin = Convert.ToInt32(((ComboBoxItem)comBoxStartMinute.SelectedItem).Content);
+                startTime = new DateTime(this.startTime.Year, this.startTime.Month, this.startTime.Day, this.startTime.Hour, nMin, 0);
+                if (comBoxDuration.SelectedItem == null) return;
 
                 // The duration item's Tag holds hours as a number, e.g. "1.5". Starting at 14:30,
                 // 1.5 hours gives an end of 16:00.
                 duration = Convert.ToDouble(((ComboBoxItem)comBoxDuration.SelectedItem).Tag);
-                startTime = new DateTime(this.startTime.Year, this.startTime.Month, this.startTime.Day, this.startTime.Hour, nMin, 0);
                 endTime = startTime + TimeSpan.FromHours(this.duration);
 
                 // When time_per_hour is 12, the end moves one minute later, e.g. 16:00 becomes
@@ -295,11 +300,11 @@ namespace Salon
                     t1 = default(TimeSpan);
                     t1 = new TimeSpan(endTime.Hour, endTime.Minute, 0);
                     TimeSpan t2 = t1;
-                    // An end of exactly 00:00 has run past midnight, so it is treated as the
-                    // latest possible time and always counts as past closing.
-                    if(t1.TotalDays==0)
+                    // An end on a later day than the start, or of exactly 00:00, has run past
+                    // midnight, so it is treated as the latest possible time and always counts as past closing.
+                    if(t1.TotalDays==0 || endTime.Date > startTime.Date)
                     {
-                        t2 = t1.Add(TimeSpan.MaxValue);
+                        t2 = TimeSpan.MaxValue;
                     }
                     // A negative gap means the service would end after closing, e.g. close 19:00
                     // and end 19:30 gives minus 30 minutes.
@@ -325,6 +330,7 @@ namespace Salon
             {
                 // Errors are shown and swallowed, so startTime, duration or endTime may already
                 // hold partly updated values.
+                calculationFailed = true;
                 MessageBox.Show(ex.Message, "Error : calculateServiceTime", MessageBoxButton.OK, MessageBoxImage.Error);
             }
 
