@@ -600,10 +600,16 @@ namespace Salon
         /// <summary>
         /// Runs on the UI thread because the worker is always started from UI code. The swiped
         /// account number goes into the box and passes through the TextChanged rules of the current
-        /// mode, then a new worker starts to wait for the next swipe.
+        /// mode, then a new worker starts to wait for the next swipe. A worker that ended with an
+        /// error shows it and starts no new one.
         /// </summary>
         void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MyMessageBox.Show(e.Error.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             Card card = new Card();
             Util.getCardInfoFromMSR(card, pos);
 
@@ -643,7 +649,7 @@ namespace Salon
             }
             catch (Exception err)
             {
-                MyMessageBox.Show("" + err.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                Dispatcher.Invoke(new Action(() => MyMessageBox.Show("" + err.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error)));
             }//end catch
 
 

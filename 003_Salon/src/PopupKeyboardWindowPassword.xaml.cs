@@ -4,7 +4,7 @@
  * focused PasswordBox, while Caps and the layout switch rewrite the letter buttons' captions in
  * place. The caller sets Options, inputText, threadMSR and pos before showing the window.
  * Window_Loaded preloads the box and starts a BackgroundWorker that polls the stripe reader, and
- * each finished poll copies the account number into the box and starts a new worker. Enter or
+ * each poll that finishes without error copies the account number into the box and starts a new worker. Enter or
  * Close disables the reader and detaches the worker, and only Enter writes the box back to
  * inputText.
  */
@@ -106,7 +106,7 @@ namespace Salon
                 {
                     return;
                 }
-                lblFormat.Content = "********" + inputText.Substring(inputText.Length - 6,6);
+                lblFormat.Content = "********" + inputText.Substring(Math.Max(0, inputText.Length - 6));
             }
         }
         private void btnKey_Click(object sender, RoutedEventArgs e)
@@ -405,6 +405,11 @@ namespace Salon
         /// </summary>
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MyMessageBox.Show(e.Error.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             Card card = new Card();
             Util.getCardInfoFromMSR(card, pos);
             txtBoxInputText.Password = card.CardAccountNumber;
@@ -452,9 +457,9 @@ namespace Salon
             }
             catch (Exception er)
             {
-                // An error is shown in a message box, and the method still falls through to
-                // disable the reader, so the completed handler and re-arming still follow.
-                MyMessageBox.Show(er.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                // An error is shown in a message box on the UI thread, and the method still falls
+                // through to disable the reader, so the completed handler and re-arming still follow.
+                Dispatcher.Invoke(new Action(() => MyMessageBox.Show(er.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error)));
             }
 
             if (Global.AvailOposSwipeCard && pos.MSR != null)
@@ -471,7 +476,11 @@ namespace Salon
         private void txtBoxInputText_TextChanged(object sender, RoutedEventArgs e)
         {
             if(Options == (int)EnumInput.Type.Number){
-                txtBoxInputText.Password = System.Text.RegularExpressions.Regex.Replace(txtBoxInputText.Password, @"\t|\n|\r", "");
+                string cleaned = System.Text.RegularExpressions.Regex.Replace(txtBoxInputText.Password, @"\t|\n|\r", "");
+                if (cleaned != txtBoxInputText.Password)
+                {
+                    txtBoxInputText.Password = cleaned;
+                }
             }
         }
 

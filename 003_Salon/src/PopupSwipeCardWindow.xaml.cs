@@ -126,10 +126,15 @@ namespace Salon {
 
         }
         /// <summary>
-        /// Runs on the UI thread after the polling loop ends. If no account number was read, a
-        /// fresh worker starts, so polling repeats until a swipe arrives or the worker is stopped.
+        /// Runs on the UI thread after the polling loop ends. A worker that ended with an error shows
+        /// it and starts no new one. If no account number was read, a fresh worker starts, so
+        /// polling repeats until a swipe arrives or the worker is stopped.
         /// </summary>
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
+            if (e.Error != null) {
+                MyMessageBox.Show(e.Error.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
 
             newCard = new Card();
 
@@ -172,7 +177,7 @@ namespace Salon {
                 }
             }
             catch (Exception err) {
-                MyMessageBox.Show(err.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                Dispatcher.Invoke(new Action(() => MyMessageBox.Show(err.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error)));
             }
 
             if (Global.AvailOposSwipeCard && pos.MSR != null) {

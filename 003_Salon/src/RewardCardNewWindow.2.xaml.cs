@@ -465,10 +465,15 @@ namespace Salon
 
         /// <summary>
         /// Runs on the UI thread after the polling loop ends, which is why it can write to the text
-        /// box directly.
+        /// box directly. A worker that ended with an error shows it and starts no new one.
         /// </summary>
         void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MyMessageBox.Show(e.Error.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             Card aCard = new Card();
             Util.getCardInfoFromMSR(aCard, pos);
 
@@ -521,7 +526,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
-                MyMessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                Dispatcher.Invoke(new Action(() => MyMessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error)));
             }
 
             if (Global.AvailOposSwipeCard && pos.MSR != null)

@@ -457,10 +457,15 @@ namespace Salon
         /// <summary>
         /// BackgroundWorker raises this on the thread that started it, here the UI thread, so the
         /// text box can be set directly; setting Text passes the number through the TextChanged
-        /// cleanup and duplicate check.
+        /// cleanup and duplicate check. A worker that ended with an error shows it and starts no new one.
         /// </summary>
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MyMessageBox.Show(e.Error.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             Card card = new Card();
             Util.getCardInfoFromMSR(card, pos);
             txtBoxRewardCardID.Text = card.CardAccountNumber;
@@ -506,7 +511,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
-                MyMessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                Dispatcher.Invoke(new Action(() => MyMessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error)));
             }
 
             // The reader is switched off before the worker finishes, so a second swipe is not

@@ -304,11 +304,16 @@ namespace Salon
 
         /// <summary>
         /// Runs on the UI thread. It copies the swiped account number into the box, which triggers
-        /// the TextChanged cleanup, and then starts the next poll.
+        /// the TextChanged cleanup, and then starts the next poll. A worker that ended with an error
+        /// shows it and starts no new one.
         /// </summary>
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-
+            if (e.Error != null)
+            {
+                MyMessageBox.Show(e.Error.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             newCard = new Card();
             Util.getCardInfoFromMSR(newCard, pos);
 
@@ -353,7 +358,7 @@ namespace Salon
             }
             catch (Exception exEx)
             {
-                MyMessageBox.Show(exEx.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                Dispatcher.Invoke(new Action(() => MyMessageBox.Show(exEx.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error)));
             }
 
             // The reader is left disabled when polling ends.

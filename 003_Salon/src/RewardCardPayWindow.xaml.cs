@@ -271,6 +271,11 @@ namespace Salon
 
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MyMessageBox.Show(e.Error.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             newCard = new Card();
             Util.getCardInfoFromMSR(newCard, pos);
             txtBoxRewardCardID.Text = newCard.CardAccountNumber;
@@ -314,7 +319,7 @@ namespace Salon
             }
             catch (Exception ex)
             {
-                MyMessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                Dispatcher.Invoke(new Action(() => MyMessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error)));
             }
 
             // Leaves the reader disabled between swipes. The completion handler reads the stored

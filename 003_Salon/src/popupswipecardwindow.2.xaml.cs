@@ -149,10 +149,16 @@ namespace Salon
 
         /// <summary>
         /// Runs on the UI thread. When no account number was captured, polling restarts, so the
-        /// window keeps listening until a card is read or it is closed.
+        /// window keeps listening until a card is read or it is closed. A worker that ended with an
+        /// error shows it and starts no new one.
         /// </summary>
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MyMessageBox.Show(e.Error.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             newCard = new Card();
             Util.getCardInfoFromMSR(newCard, pos);
             
@@ -204,7 +210,7 @@ namespace Salon
             }
             catch(Exception ex)
             {
-                MyMessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                Dispatcher.Invoke(new Action(() => MyMessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error)));
             }
 
             // The reader is always disabled on the way out, whether polling ended normally or with
