@@ -253,6 +253,10 @@ namespace Salon {
                     }
                 }
 
+                if (Global.AvailOposSwipeCard && pos.MSR != null) {
+                    disableMSR();
+                    stopBackGroundThread();
+                }
                 DialogResult = true;
             }
             catch (Exception err) {
@@ -300,12 +304,14 @@ namespace Salon {
 
             try {
                 string inData = TxtBox.Text;
-                // Input that begins with CR LF is ignored until more text arrives. This covers
+                // Input that begins with CR LF is cleared. This covers
                 // what remains when only the terminator of a stripped gift prefix is left, and a
                 // stray Enter.
                 if (inData.Length >= 2)
-                    if (inData.Substring(0, 1) == "\r" && inData.Substring(1, 1) == "\n")
+                    if (inData.Substring(0, 1) == "\r" && inData.Substring(1, 1) == "\n") {
+                        TxtBox.Clear();
                         return;
+                    }
                 // A keyboard-style reader types the track and then Enter. AcceptsReturn turns that
                 // Enter into CR LF, so text ending in CR LF marks a complete swipe. Length above 2
                 // requires at least one character before the terminator.
@@ -331,21 +337,28 @@ namespace Salon {
                             GrdSwipedCard.Visibility = Visibility.Collapsed;
                             // Every completed keyboard swipe must match the reward card list and
                             // must not be "Not Available". Otherwise the popup stays open,
-                            // ReturnValue is unchanged and no DialogResult is set.
+                            // ReturnValue is unchanged, no DialogResult is set and the box is
+                            // cleared for the next swipe.
                             RewardCard giftCard = pos.rewardcardList.Find(x => x.RewardCard_id == inData);
                             if (giftCard == null) {
                                 MyMessageBox.Show("The reward card does not exist.", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                                TxtBox.Clear();
                                 return;
                             }
                             else {
                                 if(giftCard.RewardCard_status == "Not Available") {
                                     MyMessageBox.Show("This card is not available.\n", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                                     giftCard = null;
+                                    TxtBox.Clear();
                                     return;
                                 }
                             }
 
                             ReturnValue = inData;
+                            if (Global.AvailOposSwipeCard && pos.MSR != null) {
+                                disableMSR();
+                                stopBackGroundThread();
+                            }
                             DialogResult = true;
                         }
                     }
