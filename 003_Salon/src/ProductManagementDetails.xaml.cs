@@ -190,8 +190,8 @@ namespace Salon
             {
                 String strReceiptPrinter = Global.ReceiptPrinterName;
                 String strToPrint = "";
-                strToPrint = EscPrinterHelper.escCenter + EscPrinterHelper.escBigCharOn + "Creditcard Summary \n";
-                strToPrint += EscPrinterHelper.escClear + "  Name  Inv.  Last4#  Type    Auth    Amt" + "\n";
+                strToPrint = EscPrinterHelper.escCenter + EscPrinterHelper.escBigCharOn + "Inventory History \n";
+                strToPrint += EscPrinterHelper.escClear + " Date       Type        Before   Qty After" + "\n";
                 strToPrint += "==========================================" + "\n";
 
                 string temp = "";
@@ -199,19 +199,18 @@ namespace Salon
                 for (int i = 0; i < reports.Count; i++)
                 {
                     temp = " ";
-                    if (reports[i].Column01.Length > 6)
-                        temp += reports[i].Column01.Substring(0, 6) + " ";
+                    if (reports[i].Column01.Length > 10)
+                        temp += reports[i].Column01.Substring(0, 10) + " ";
                     else
-                        temp += reports[i].Column01.PadRight(6) + " ";
+                        temp += reports[i].Column01.PadRight(10) + " ";
 
-                    temp += reports[i].Column09.PadLeft(6); // invoice
-                    temp += reports[i].Column03.PadLeft(6); // last 4 card number
-                    if (reports[i].Column05.Length > 3)
-                        temp += "  " + reports[i].Column05.Substring(0, 3); // card type
+                    if (reports[i].Column02.Length > 12)
+                        temp += reports[i].Column02.Substring(0, 12); // transaction type
                     else
-                        temp += reports[i].Column05.PadLeft(5); // card type
-                    temp += reports[i].Column07.PadLeft(8); // authcode
-                    temp += reports[i].Column13.PadLeft(8); // amount
+                        temp += reports[i].Column02.PadRight(12); // transaction type
+                    temp += reports[i].Column03.PadLeft(6); // quantity before
+                    temp += reports[i].Column04.PadLeft(6); // quantity moved
+                    temp += reports[i].Column05.PadLeft(6); // quantity after
 
 
                     strToPrint += temp + "\n";

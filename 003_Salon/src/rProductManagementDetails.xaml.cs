@@ -138,8 +138,8 @@ namespace Salon
         string printString = "";
         // Receipt layout for a fixed-width thermal printer; each row is assembled from fixed-width
         // pieces so the columns line up under the header.
-        printString = EscPrinterHelper.escCenter + EscPrinterHelper.escBigCharOn + "Creditcard Summary \n";
-        printString += EscPrinterHelper.escClear + "  Name  Inv.  Last4#  Type    Auth    Amt\n";
+        printString = EscPrinterHelper.escCenter + EscPrinterHelper.escBigCharOn + "Inventory History \n";
+        printString += EscPrinterHelper.escClear + " Date       Type        Before   Qty After\n";
         printString += "==========================================\n";
         string tmpPrint = "";
 
@@ -147,35 +147,28 @@ namespace Salon
         {
           tmpPrint = " ";
 
-          // The first column is always exactly 6 characters plus a space. Longer dates are cut and
-          // shorter ones are right-padded, e.g. "5/1" becomes "5/1   ".
-          if (reports[i].Column01.Length > 6)
+          // The date is cut or padded to 10 characters and the type to 12; the three quantities
+          // are right-aligned in 6, so a row is 42 characters wide.
+          if (reports[i].Column01.Length > 10)
           {
-            tmpPrint += reports[i].Column01.Substring(0, 6) + " ";
+            tmpPrint += reports[i].Column01.Substring(0, 10) + " ";
           }
           else
           {
-            tmpPrint += reports[i].Column01.PadRight(6) + " ";
+            tmpPrint += reports[i].Column01.PadRight(10) + " ";
           }
 
-          tmpPrint += reports[i].Column09.PadLeft(6);
-
-
-
+          if (reports[i].Column02.Length > 12)
+          {
+            tmpPrint += reports[i].Column02.Substring(0, 12);
+          }
+          else
+          {
+            tmpPrint += reports[i].Column02.PadRight(12);
+          }
           tmpPrint += reports[i].Column03.PadLeft(6);
-
-          // A value longer than 3 characters is cut to 3 and indented by two spaces, so this
-          // column is always 5 wide.
-          if (reports[i].Column05.Length > 3)
-          {
-            tmpPrint += "  " + reports[i].Column05.Substring(0, 3);
-          }
-          else
-          {
-            tmpPrint += reports[i].Column05.PadLeft(5);
-          }
-          tmpPrint += reports[i].Column07.PadLeft(8);
-          tmpPrint += reports[i].Column13.PadLeft(8);
+          tmpPrint += reports[i].Column04.PadLeft(6);
+          tmpPrint += reports[i].Column05.PadLeft(6);
 
           printString += tmpPrint + "\n";
         }// for
