@@ -143,6 +143,7 @@ namespace Salon
             catch (Exception ex)
             {
                 Util.TraceErrMsg(ex);
+                MyMessageBox.Show(ex.Message, MyMessageBox.STR_ERROR + " : Printing");
                 return false;
             }
             return true;
@@ -1016,7 +1017,7 @@ namespace Salon
                         {
 
                             //if employee is not yet in the empList
-                            if (String.IsNullOrEmpty(empList.FirstOrDefault(s => s.Contains(orderDetail.Employee_name))))
+                            if (!String.IsNullOrEmpty(orderDetail.Employee_name) && !empList.Contains(orderDetail.Employee_name))
                             {
                                 empList.Add(orderDetail.Employee_name);
                             }
@@ -1238,7 +1239,7 @@ namespace Salon
                         {
 
                             //if employee is not yet in the empList
-                            if (String.IsNullOrEmpty(empList.FirstOrDefault(s => s.Contains(orderDetail.Employee_name))))
+                            if (!String.IsNullOrEmpty(orderDetail.Employee_name) && !empList.Contains(orderDetail.Employee_name))
                             {
                                 empList.Add(orderDetail.Employee_name);
                             }
@@ -1400,7 +1401,7 @@ namespace Salon
                         {
 
                             //if employee is not yet in the empList
-                            if (String.IsNullOrEmpty(empList.FirstOrDefault(s => s.Contains(orderDetail.Employee_name))))
+                            if (!String.IsNullOrEmpty(orderDetail.Employee_name) && !empList.Contains(orderDetail.Employee_name))
                             {
                                 empList.Add(orderDetail.Employee_name);
                             }
