@@ -204,6 +204,7 @@ namespace Salon
 
       } catch (Exception ex) {
         Util.TraceErrMsg(ex, "Error");
+        MyMessageBox.Show(ex.Message, MyMessageBox.STR_ERROR + " : Printing", MessageBoxButton.OK, MessageBoxImage.Hand);
         return false;
       }
 
@@ -1087,10 +1088,9 @@ namespace Salon
               string empNameList = string.Empty;
               var list = new List<string>();
               foreach (OrderDetail orderDetail in orders) {
-                // A name is skipped when any name already listed contains it as a substring. For
-                // example, "Ann" is not added after "Anna".
-                string result = list.FirstOrDefault(s => s.Contains(orderDetail.Employee_name));
-                if (string.IsNullOrEmpty(result)) {
+                // A name is skipped when it is empty or exactly matches a name already listed.
+                string result = list.FirstOrDefault(s => s == orderDetail.Employee_name);
+                if (string.IsNullOrEmpty(result) && !string.IsNullOrEmpty(orderDetail.Employee_name)) {
                   list.Add(orderDetail.Employee_name);
                 }
               }
@@ -1246,7 +1246,7 @@ namespace Salon
             PrintDetailByPayMethod(orders, orderInfo);
 
             if (PosSystemConfig.CombineCCReceipt == "True" && cCTransaction != null) {
-              PrintCreditCardInfoNew(orders, orderInfo, cCTransaction, copyInfo);
+              PrintCreditCardInfoVoidNew(orders, orderInfo, cCTransaction, copyInfo);
             }
           }
         }
@@ -1285,8 +1285,8 @@ namespace Salon
               string empNameList = string.Empty;
               var list = new List<string>();
               foreach (OrderDetail orderDetail in orders) {
-                string result = list.FirstOrDefault(s => s.Contains(orderDetail.Employee_name));
-                if (string.IsNullOrEmpty(result)) {
+                string result = list.FirstOrDefault(s => s == orderDetail.Employee_name);
+                if (string.IsNullOrEmpty(result) && !string.IsNullOrEmpty(orderDetail.Employee_name)) {
                   list.Add(orderDetail.Employee_name);
                 }
               }
@@ -1406,8 +1406,8 @@ namespace Salon
               string empNameList = string.Empty;
               var list = new List<string>();
               foreach (OrderDetail orderDetail in orders) {
-                string result = list.FirstOrDefault(s => s.Contains(orderDetail.Employee_name));
-                if (string.IsNullOrEmpty(result)) {
+                string result = list.FirstOrDefault(s => s == orderDetail.Employee_name);
+                if (string.IsNullOrEmpty(result) && !string.IsNullOrEmpty(orderDetail.Employee_name)) {
                   list.Add(orderDetail.Employee_name);
                 }
               }
