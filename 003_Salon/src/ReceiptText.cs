@@ -58,7 +58,7 @@ namespace Salon
         /// <summary>
         /// The receipt text is built from three strings, header, body and footer, which are joined
         /// once at the end and sent as a single SMS body. Any exception, including a failed send,
-        /// is shown in a message box. The method returns true in every case.
+        /// is shown in a message box. The method returns false when no message is sent.
         /// </summary>
         public bool PrintReceipt(ObservableCollection<OrderDetail> orders, Order orderInfo, Action action, string parMobilePhoneNo)
         {
@@ -81,8 +81,8 @@ namespace Salon
                 if (!String.IsNullOrEmpty(parMobilePhoneNo))
                 {
                     // Only dashes and parentheses are removed, so "(555) 123-4567" becomes "555
-                    // 1234567". For a null or empty number this step is skipped, and the recipient
-                    // later ends up as just "+1".
+                    // 1234567". For a null or empty number this step is skipped, and no message
+                    // is sent later.
                     parMobilePhoneNo = parMobilePhoneNo.Replace("-", "");
                     parMobilePhoneNo = parMobilePhoneNo.Replace("(", "");
                     parMobilePhoneNo = parMobilePhoneNo.Replace(")", "");
@@ -102,7 +102,7 @@ namespace Salon
                 headerMsg = company.Company_name + "\n" +
                              company.Company_address1 + "\n" +
                              company.Company_city + ", " + company.Company_state + " " + company.Company_zip + "\n" +
-                             string.Format("{0:###-###-####}", Convert.ToUInt64(company.Company_phone)) + "\n\n";
+                             (String.IsNullOrEmpty(company.Company_phone) ? "" : string.Format("{0:###-###-####}", Convert.ToUInt64(company.Company_phone))) + "\n\n";
 
                 // hh and tt give a 12-hour time, so 14:05 prints as "02:05 PM".
                 headerMsg += "          " + string.Format("{0:MM/dd/yyyy hh:mm tt}", orderInfo.DateTime_payment) + "\n\n";
@@ -123,10 +123,8 @@ namespace Salon
                         List<string> techName = new List<string>();
                         foreach (OrderDetail orderDetail in orders)
                         {
-                            // A name is added only when no collected entry contains it as a
-                            // substring. With "Anna Lee" already present, "Ann" is skipped. A null
-                            // Employee_name makes Contains throw.
-                            if (string.IsNullOrEmpty(techName.FirstOrDefault(x => x.Contains(orderDetail.Employee_name))))
+                            // A name is added only when no collected entry is equal to it.
+                            if (!techName.Contains(orderDetail.Employee_name))
                             {
                                 techName.Add(orderDetail.Employee_name);
                             }
@@ -153,14 +151,13 @@ namespace Salon
                     // description throws and ends the receipt.
                     if (orderDetail.Item_description.Length > 30)
                     {
-                        // PadLeft takes a total width of 32 minus the price length. "$12.50" (6
-                        // characters) is padded to 26 characters, so it ends at column 26. Prices
-                        // of 16 characters or more get no padding.
-                        bodyMsg += orderDetail.Item_description.Substring(0, 30) + "\n" + String.Format("{0:$#,##0.00}", orderDetail.Item_price).PadLeft(32 - (String.Format("{0:$#,##0.00}", orderDetail.Item_price).Length)) + "\n";
+                        // PadLeft takes a total width of 32, so every price ends at column 32.
+                        // Prices of 32 characters or more get no padding.
+                        bodyMsg += orderDetail.Item_description.Substring(0, 30) + "\n" + String.Format("{0:$#,##0.00}", orderDetail.Item_price).PadLeft(32) + "\n";
                     }
                     else
                     {
-                        bodyMsg += orderDetail.Item_description + "\n" + String.Format("{0:$#,##0.00}", orderDetail.Item_price).PadLeft(32 - (String.Format("{0:$#,##0.00}", orderDetail.Item_price).Length)) + "\n";
+                        bodyMsg += orderDetail.Item_description + "\n" + String.Format("{0:$#,##0.00}", orderDetail.Item_price).PadLeft(32) + "\n";
                     }
                     if (orderDetail.Item_type == "Giftcard")
                     {
@@ -195,6 +192,10 @@ namespace Salon
                 #region Twilio SMS alert
                 // Every number gets the "+1" prefix, and the sender number from Global is treated
                 // the same way. Create sends the message synchronously, inside the try block.
+                if (String.IsNullOrEmpty(parMobilePhoneNo))
+                {
+                    return false;
+                }
                 PhoneNumber sendTo = new PhoneNumber("+1" + parMobilePhoneNo);
                 PhoneNumber from = new PhoneNumber("+1" + Global.SMS_SenderPhoneNo);
                 MessageResource message = MessageResource.Create(
@@ -207,6 +208,7 @@ namespace Salon
             catch (Exception ex)
             {
                 System.Windows.MessageBox.Show(ex.ToString());
+                return false;
             }
 
             return true;
@@ -293,7 +295,7 @@ namespace Salon
                 double dbltipPaidCreditCard = orderInfo.Payment_method_creditcard;
                 double dbltipPaidCheck = orderInfo.Payment_method_check;
 
-                // The distinct employee names are gathered here with the same substring test as in
+                // The distinct employee names are gathered here with the same equality test as in
                 // PrintReceipt. A Hair business skips this step.
                 if (!string.IsNullOrEmpty(orderInfo.Employee_name) && orderInfo.Employee_id != 0)
                 {
@@ -303,7 +305,7 @@ namespace Salon
                         List<string> techName = new List<string>();
                         foreach (OrderDetail orderDetail in orders)
                         {
-                            if (string.IsNullOrEmpty(techName.FirstOrDefault(x => x.Contains(orderDetail.Employee_name))))
+                            if (!techName.Contains(orderDetail.Employee_name))
                             {
                                 techName.Add(orderDetail.Employee_name);
                             }
