@@ -158,12 +158,17 @@ namespace Salon
                             // Step 3 : Customer // update CustomerRewardCardNumber
                             selectedCustomer.Customer_reward_card_id = newRewardCard.RewardCard_id;
 
-                            // If the client update fails, the dialog stays open with no message
-                            // shown.
+                            // If the client update fails, a message is shown and the dialog stays
+                            // open.
                             if (selectedCustomer.updateCustomerToDB())
                             {
                                 DialogResult = true;
                                 this.Close();
+                            }
+                            else
+                            {
+                                MyMessageBox.Show("The customer's reward card could not be updated.", MyMessageBox.STR_WARNING, MessageBoxButton.OK, MessageBoxImage.Warning);
+                                return;
                             }
                         }
                         else
@@ -184,8 +189,8 @@ namespace Salon
                 }
             }
 
-            // swipe card
-            if (Global.AvailOposSwipeCard && pos.MSR != null)
+            // swipe card: the reader is stopped only once the dialog has closed.
+            if (DialogResult == true && Global.AvailOposSwipeCard && pos.MSR != null)
             {
                 disableMSR();
                 stopBackGroundThread();
@@ -231,10 +236,10 @@ namespace Salon
                 // left to strip, so it does not loop.
                 txtBoxRewardCardID.Text = txtBoxRewardCardID.Text.Replace("?", "").Replace(";", "").Replace(" ", "");
 
-                // Keeps the ID at 10 characters or fewer by dropping the last character typed, so
-                // an eleventh key press has no effect; the caret is moved to the end because
-                // replacing Text resets it.
-                if (txtBoxRewardCardID.Text.Length > 10)
+                // Keeps the ID at 10 characters or fewer, dashes not counted, by dropping the last
+                // character typed, so an eleventh key press has no effect; the caret is moved to
+                // the end because replacing Text resets it.
+                if (txtBoxRewardCardID.Text.Replace("-", "").Length > 10)
                 {
                     txtBoxRewardCardID.Text = txtBoxRewardCardID.Text.Substring(0, txtBoxRewardCardID.Text.Length - 1);
                     txtBoxRewardCardID.Select(txtBoxRewardCardID.Text.Length, 0);
