@@ -166,12 +166,17 @@ namespace Salon
                         if (rewardCardHistory.addRewardCardHistoryToDB())
                         {
                             selectedCustomer.Customer_reward_card_id = newRewardCard.RewardCard_id;
-                            // The customer is linked last. If this update returns false, no
+                            // The customer is linked last. If this update returns false, a
                             // message is shown and the window stays open.
                             if (selectedCustomer.updateCustomerToDB())
                             {
                                 DialogResult = true;
                                 Close();
+                            }
+                            else
+                            {
+                                MyMessageBox.Show("The reward card was saved, but the customer could not be updated.", MyMessageBox.STR_WARNING, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                                return;
                             }
                         }
                         else
@@ -191,9 +196,9 @@ namespace Salon
                     MyMessageBox.Show(ex.Message, "Error : Add new Reward Card", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
-            // Reader teardown also runs after a successful Close, so the polling worker and the
-            // device are stopped on every path through the handler.
-            if (Global.AvailOposSwipeCard && pos.MSR != null)
+            // Reader teardown runs only after a successful Close, so the polling worker and the
+            // device keep running while the window stays open.
+            if (DialogResult == true && Global.AvailOposSwipeCard && pos.MSR != null)
             {
                 disableMSR();
                 this.stopBackGroundThread();
@@ -230,10 +235,11 @@ namespace Salon
                 // such as ";1234?" becomes "1234".
                 txtBoxRewardCardID.Text = txtBoxRewardCardID.Text.Replace("?", "").Replace(";", "").Replace(" ", "");
 
-                if (txtBoxRewardCardID.Text.Length > 10)
+                if (txtBoxRewardCardID.Text.Replace("-", "").Length > 10)
                 {
-                    // Drops only the last character, but the assignment re-enters the handler, so
-                    // 12 pasted characters shrink to 11 and then to 10.
+                    // Dashes are not counted, as btnAdd_Click drops them. Drops only the last
+                    // character, but the assignment re-enters the handler, so 12 pasted digits
+                    // shrink to 11 and then to 10.
                     txtBoxRewardCardID.Text = txtBoxRewardCardID.Text.Substring(0, txtBoxRewardCardID.Text.Length - 1);
                     txtBoxRewardCardID.Select(txtBoxRewardCardID.Text.Length, 0);
                     return;
