@@ -38,6 +38,12 @@ namespace Salon
 
         private void btnClose_Click(object sender, RoutedEventArgs e)
         {
+            if (Global.AvailOposSwipeCard && pos.MSR != null)
+            {
+                disableMSR();
+                stopBackGroundThread();
+            }
+
             this.DialogResult = false;
             this.Close();
         }
