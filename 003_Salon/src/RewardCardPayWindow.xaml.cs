@@ -42,6 +42,11 @@ namespace Salon
 
         private void btnClose_Click(object sender, RoutedEventArgs e)
         {
+            if (Global.AvailOposSwipeCard && pos.MSR != null)
+            {
+                disableMSR();
+                stopBackGroundThread();
+            }
             DialogResult = false;
             Close();
         }
