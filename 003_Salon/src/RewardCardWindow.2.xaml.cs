@@ -27,8 +27,7 @@ namespace Salon
         RewardCard selectedRewardCard;
         /// <summary>
         /// Customer's point balance as it was when the card was last shown. Update logs the change
-        /// against this value. It is only set when a linked customer is found, so otherwise it
-        /// keeps the previous card's balance.
+        /// against this value. When no linked customer is found, the card's own amount is used.
         /// </summary>
         double originalRewardCardAmount;
         public RewardCardWindow()
@@ -90,6 +89,7 @@ namespace Salon
             {
                 txtBoxCustomerName.Text = string.Empty;
                 txtBoxRewardCardAmount.Text = string.Empty;
+                originalRewardCardAmount = rewardcard.RewardCard_amount;
             }
 
             txtBoxRewardCardStatus.Text = rewardcard.RewardCard_status;
@@ -120,6 +120,8 @@ namespace Salon
         private void btnUpdate_Click(object sender, RoutedEventArgs e)
         {
             bool bValid = true;
+            string newRewardCardID = null;
+            double newRewardCardAmount = 0;
 
             if (selectedRewardCard == null)
             {
@@ -131,7 +133,7 @@ namespace Salon
             // 10 characters and is accepted.
             if (txtBoxRewardCardID.Text.Replace("-", "").Replace(" ", "").Length <= 10)
             {
-                selectedRewardCard.RewardCard_id = txtBoxRewardCardID.Text.Replace("-", "").Replace(" ", "");
+                newRewardCardID = txtBoxRewardCardID.Text.Replace("-", "").Replace(" ", "");
             }
             else
             {
@@ -144,7 +146,7 @@ namespace Salon
             {
                 try
                 {
-                    selectedRewardCard.RewardCard_amount = Convert.ToDouble(txtBoxRewardCardAmount.Text);
+                    newRewardCardAmount = Convert.ToDouble(txtBoxRewardCardAmount.Text);
                 }
                 catch
                 {
@@ -161,11 +163,12 @@ namespace Salon
                 return;
             }
 
-            selectedRewardCard.RewardCard_status = txtBoxRewardCardStatus.Text;
-
             MessageBoxResult response = MyMessageBox.Show("Do you want to save the information on this reward card?", MyMessageBox.STR_CONFIRM, MessageBoxButton.YesNo, MessageBoxImage.Question);
             if (bValid == true && response == MessageBoxResult.Yes)
             {
+                selectedRewardCard.RewardCard_id = newRewardCardID;
+                selectedRewardCard.RewardCard_amount = newRewardCardAmount;
+                selectedRewardCard.RewardCard_status = txtBoxRewardCardStatus.Text;
                 try
                 {
                     if (selectedRewardCard.updateRewardCardToDB())
@@ -331,10 +334,9 @@ namespace Salon
             {
                 foreach (RewardCard rewardCard in pos.rewardcardList)
                 {
-                    // The keyword is used as a regular expression, so it matches anywhere inside
-                    // the card ID.
+                    // The keyword is matched as literal text anywhere inside the card ID.
                     if (Regex.IsMatch(rewardCard.RewardCard_id.ToString(),
-                        keyworkd , RegexOptions.IgnoreCase))
+                        Regex.Escape(keyworkd) , RegexOptions.IgnoreCase))
                     {
                         filteredRewardCardList.Add(rewardCard);
                     }
