@@ -63,6 +63,8 @@ namespace Salon
             txtBoxRewardCardStatus.SelectedIndex = 0;
             txtBoxRewardCardRegDate.Content = "";
             txtBoxRewardCardLastUseDate.Content = "";
+            txtBoxRewardCardRenewedDate.Content = "";
+            txtBoxRewardCardExpireDate.Content = "";
         }
 
         private void fillRewardCardInfo(RewardCard rewardcard)
@@ -84,14 +86,15 @@ namespace Salon
             {
                 txtBoxCustomerName.Text = string.Format("{0}", c.Customer_name);
                 txtBoxRewardCardAmount.Text = string.Format("{0:#,###,##0.00}", c.Customer_saved_point);
-                // This is the baseline for the Edit history amount in btnUpdate_Click. It is only
-                // set when a customer is found for the card.
+                // This is the baseline for the Edit history amount in btnUpdate_Click. It is 0
+                // when no customer is found for the card.
                 originalRewardCardAmount = c.Customer_saved_point;
             }
             else
             {
                 txtBoxCustomerName.Text = string.Empty;
                 txtBoxRewardCardAmount.Text = string.Empty;
+                originalRewardCardAmount = 0;
             }
             txtBoxRewardCardStatus.Text = rewardcard.RewardCard_status;
 
@@ -140,10 +143,12 @@ namespace Salon
             }
 
             flag = true;
+            string newRewardCardID = string.Empty;
+            double newRewardCardAmount = 0;
             // The ID is only accepted with at most 10 characters once dashes and spaces are
             // removed. It is stored without them, which the keyword search also relies on.
             if ((txtBoxRewardCardID.Text.Replace("-", "").Replace(" ", "").Length <= 10))
-                selectedRewardCard.RewardCard_id = txtBoxRewardCardID.Text.Replace("-", "").Replace(" ", "");
+                newRewardCardID = txtBoxRewardCardID.Text.Replace("-", "").Replace(" ", "");
             else
             {
                 MyMessageBox.Show("Check the Reward Card ID.", "Information", MessageBoxButton.OK, MessageBoxImage.Exclamation);
@@ -155,7 +160,7 @@ namespace Salon
             {
                 try
                 {
-                    selectedRewardCard.RewardCard_amount = Convert.ToDouble(txtBoxRewardCardAmount.Text);
+                    newRewardCardAmount = Convert.ToDouble(txtBoxRewardCardAmount.Text);
                 }
                 catch
                 {
@@ -172,13 +177,15 @@ namespace Salon
                 return;
             }
 
-            selectedRewardCard.RewardCard_status = txtBoxRewardCardStatus.Text;
-            selectedRewardCard.RewardCard_renew_date = DateTime.Now;
-            selectedRewardCard.RewardCard_amount = 0;
-
             MessageBoxResult result = MyMessageBox.Show("Do you want to save the information on this reward card?", MyMessageBox.STR_CONFIRM, MessageBoxButton.YesNo, MessageBoxImage.Question);
             if (flag && result == MessageBoxResult.Yes)
             {
+                selectedRewardCard.RewardCard_id = newRewardCardID;
+                selectedRewardCard.RewardCard_amount = newRewardCardAmount;
+                selectedRewardCard.RewardCard_status = txtBoxRewardCardStatus.Text;
+                selectedRewardCard.RewardCard_renew_date = DateTime.Now;
+                selectedRewardCard.RewardCard_amount = 0;
+
                 try
                 {
                     if (selectedRewardCard.updateRewardCardToDB())
@@ -330,7 +337,7 @@ namespace Salon
         {
             string strFind = txtBoxKeyword.Text.ToLower();
             // Punctuation is stripped so a keyword typed as "123-456" matches a stored "123456".
-            // The rest is used as a case-insensitive regex, so it matches anywhere in the ID.
+            // The rest is matched as literal text, case-insensitively, anywhere in the ID.
             strFind = strFind.Replace("-", "").Replace("(", "").Replace(")", "").Replace(" ", "").Replace(".", "");
 
             // The filtered list is reused between searches and is cleared before each one.
@@ -339,7 +346,7 @@ namespace Salon
             {
                 foreach (RewardCard r in pos.rewardcardList)
                 {
-                    if (Regex.IsMatch(r.RewardCard_id.ToString(), strFind, RegexOptions.IgnoreCase))
+                    if (Regex.IsMatch(r.RewardCard_id.ToString(), Regex.Escape(strFind), RegexOptions.IgnoreCase))
                     {
                         filteredRewardCardList.Add(r);
                     }
@@ -510,7 +517,7 @@ namespace Salon
                     dgCards.ItemsSource = pos.rewardcardList.FindAll(x => x.RewardCard_status == "Expired");
                 }
                 else
-                    dgCards.ItemsSource = pos.rewardcardList.FindAll(x => x.RewardCard_renew_date.AddYears((int)pos.posSystemConfig.reward_expire_years).Year == intFilterYear && x.RewardCard_renew_date.AddYears((int)pos.posSystemConfig.reward_expire_years).Month == intFilterMonth);
+                    dgCards.ItemsSource = pos.rewardcardList.FindAll(x => (x.RewardCard_reg_date >= x.RewardCard_renew_date ? x.RewardCard_reg_date : x.RewardCard_renew_date).AddYears((int)pos.posSystemConfig.reward_expire_years).Year == intFilterYear && (x.RewardCard_reg_date >= x.RewardCard_renew_date ? x.RewardCard_reg_date : x.RewardCard_renew_date).AddYears((int)pos.posSystemConfig.reward_expire_years).Month == intFilterMonth);
             }
             catch (Exception ex)
             {
