@@ -270,14 +270,14 @@ namespace Salon
                             filteredInvoiceHoldList.Add(iih);
                             continue;
                         }
-                        // Regex.IsMatch throws on a null input. A hold with no customer name or
-                        // subject would end the loop in the catch block.
-                        if (Regex.IsMatch(iih.CustomerName, keyword, RegexOptions.IgnoreCase))
+                        // Regex.IsMatch throws on a null input, so a hold with no customer name or
+                        // subject is tested against an empty string instead.
+                        if (Regex.IsMatch(iih.CustomerName ?? string.Empty, keyword, RegexOptions.IgnoreCase))
                         {
                             filteredInvoiceHoldList.Add(iih);
                             continue;
                         }
-                        if (Regex.IsMatch(iih.Subject, keyword, RegexOptions.IgnoreCase))
+                        if (Regex.IsMatch(iih.Subject ?? string.Empty, keyword, RegexOptions.IgnoreCase))
                         {
                             filteredInvoiceHoldList.Add(iih);
                             continue;
