@@ -146,6 +146,7 @@ namespace Salon
         {
             try
             {
+                if (selectedInvoiceHold == null) return;
                 if (MyMessageBox.Show("Do you want to remove this invoice on Hold?", MyMessageBox.STR_QUESTION,
                     MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
                 {
@@ -178,6 +179,7 @@ namespace Salon
                     }
                     // The panel is cleared because the deleted hold was the one shown.
                     ClearAllFiled();
+                    FilterMembers();
                 }
             }
             catch (Exception Ex)
@@ -191,8 +193,8 @@ namespace Salon
             {
                 DataGrid dg = (DataGrid)sender;
                 // An index of -1 (no selection) is below the count, so selectedInvoiceHold becomes
-                // null while the panel keeps its last values. Only an index at or past the full
-                // list's count clears the panel.
+                // null and the panel is cleared. An index at or past the full
+                // list's count also clears the panel.
                 if (dg.SelectedIndex < invoiceHoldList.Count)
                 {
                     selectedInvoiceHold = (InvoiceHold)dg.SelectedItem;
@@ -201,6 +203,10 @@ namespace Salon
                         putFiledInfo(selectedInvoiceHold);
                         // Item lines come from the hold's own detail list.
                         DataGrdItems.ItemsSource = selectedInvoiceHold.InvoiceHoldDetailList;
+                    }
+                    else
+                    {
+                        ClearAllFiled();
                     }
                     e.Handled = true;
                 }
@@ -282,11 +288,11 @@ namespace Salon
                         {
                             filteredInvoiceHoldList.Add(invoiceHold);
                         }
-                        else if (Regex.IsMatch(invoiceHold.CustomerName, filter, RegexOptions.IgnoreCase))
+                        else if (Regex.IsMatch(invoiceHold.CustomerName ?? string.Empty, filter, RegexOptions.IgnoreCase))
                         {
                             filteredInvoiceHoldList.Add(invoiceHold);
                         }
-                        else if (Regex.IsMatch(invoiceHold.Subject, filter, RegexOptions.IgnoreCase))
+                        else if (Regex.IsMatch(invoiceHold.Subject ?? string.Empty, filter, RegexOptions.IgnoreCase))
                         {
                             filteredInvoiceHoldList.Add(invoiceHold);
                         }
