@@ -342,6 +342,7 @@ namespace Salon
                 _netTimer.Tick += new EventHandler(DispatcherTimer_Tick);
                 _netTimer.Interval = new TimeSpan(0, 0, 1);
                 _netTimer.Start();
+                Closed += (s, args) => _netTimer.Stop();
                 lbl_Current_Time.Content = DateTime.Now.ToString();
                 #endregion
 
@@ -869,6 +870,7 @@ namespace Salon
             {
                 if (EmployeeNo.DialogResult.Value == true)
                 {
+                    Employee previousEmployee = this.selectedEmployee;
                     this.selectedEmployee = EmployeeNo.selectedEmployee;
 
                     if (Global.SalesForCheckInEmployeeOnly == "True")
@@ -881,6 +883,7 @@ namespace Salon
                         else
                         {
                             MyMessageBox.Show("You have to clock in before using this employee.", "Invalid Employee", MessageBoxButton.OK, MessageBoxImage.Error);
+                            this.selectedEmployee = previousEmployee;
                         }
                     }
                     else
@@ -1989,7 +1992,7 @@ namespace Salon
                 {
                     // With no selection (-1), Down selects the first line.
                     int currentIndex = previousIndex + 1;
-                    if (currentIndex <= this.ServiceListView.Items.Count)
+                    if (currentIndex < this.ServiceListView.Items.Count)
                     {
                         this.ServiceListView.SelectedIndex = currentIndex;
                         previousIndex = currentIndex;
@@ -2687,6 +2690,7 @@ namespace Salon
             {
                 if (selectedProductUsingCode.Service_manual_price == "Yes")
                 {
+                    selectedProductUsingCode = (Service)selectedProductUsingCode.Clone();
                     SalesPriceWindow salesPriceWin = new SalesPriceWindow();
                     salesPriceWin.pos = this.pos;
                     salesPriceWin.selectedService = selectedProductUsingCode;
