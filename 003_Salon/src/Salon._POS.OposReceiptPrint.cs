@@ -165,6 +165,13 @@ namespace Salon
 			catch (PosControlException exp)
 			{
 				bRtn = false;
+				try
+				{
+					receiptPrinter.Close();
+				}
+				catch (PosControlException)
+				{
+				}
 				MessageBox.Show("Failed to open receipt print driver\r\n\r\n" + exp.Message, "Error : Receipt Printer2", MessageBoxButton.OK, MessageBoxImage.Warning);
 			}
 
@@ -405,9 +412,9 @@ namespace Salon
 						}
 						catch (PosControlException)
 						{
-							// The loop repeats only when the dialog ends with Cancel, after the
-							// buffered output is cleared. Yes clears the output and leaves the
-							// method. No goes on to wait for idle and end the transaction.
+							// The loop repeats when the dialog ends with Yes or Cancel, after the
+							// buffered output is cleared. No goes on to wait for idle and end the
+							// transaction.
 							MessageBoxResult result = MessageBox.Show("Failed to output to printer.\n\nRetry?",
 								"Error : Receipt Printer",
 								MessageBoxButton.YesNoCancel, MessageBoxImage.Hand);
@@ -420,7 +427,7 @@ namespace Salon
 								catch (PosControlException)
 								{
 								}
-								return;
+								continue;
 							}
 							else if (result == MessageBoxResult.No)
 							{
@@ -500,10 +507,10 @@ namespace Salon
 				String strCompTel = string.Empty;
 				if (!string.IsNullOrEmpty(comp.Company_phone))
 				{
-					// The phone string is parsed as a number so the custom format can insert
-					// dashes: "1234567890" becomes "123-456-7890". Any non-digit character throws
-					// here, and the catch skips the rest of the header.
-					strCompTel = string.Format("TEL: {0:###-###-####}\n", System.Convert.ToUInt64(comp.Company_phone));
+					// The phone digits are parsed as a number so the custom format can insert
+					// dashes: "1234567890" becomes "123-456-7890". Other characters are ignored,
+					// and a phone that cannot be parsed is printed as stored.
+					strCompTel = FormatCompanyTel(comp.Company_phone);
 				}
 
 				String strCompEmail = string.Empty;
@@ -543,10 +550,24 @@ namespace Salon
 					receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B" + "|N" + strCompEmail);
 				}
 			}
+			catch (PosControlException)
+			{
+				throw;
+			}
 			catch (System.Exception ex)
 			{
 				MessageBox.Show(ex.Message, "Error : printHeader", MessageBoxButton.OK, MessageBoxImage.Hand);
 			}
+		}
+
+		private static string FormatCompanyTel(string phone)
+		{
+			if (string.IsNullOrEmpty(phone))
+				return string.Empty;
+			ulong uPhone;
+			if (UInt64.TryParse(new string(phone.Where(char.IsDigit).ToArray()), out uPhone))
+				return string.Format("TEL: {0:###-###-####}\n", uPhone);
+			return string.Format("TEL: {0}\n", phone);
 		}
 
 		/// <summary>
@@ -573,6 +594,10 @@ namespace Salon
 				receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B" + "|cA" + "Printed Date : " + strToday + "\n");
 
 				receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B" + "|20uF");
+			}
+			catch (PosControlException)
+			{
+				throw;
 			}
 			catch (System.Exception ex)
 			{
@@ -616,6 +641,10 @@ namespace Salon
 				// printReceipt this is what actually prints the receipt.
 				receiptPrinter.TransactionPrint(PrinterStation.Receipt, PrinterTransactionControl.Normal);
 			}
+			catch (PosControlException)
+			{
+				throw;
+			}
 			catch (System.Exception ex)
 			{
 				MessageBox.Show(ex.Message, "Error : paperCut", MessageBoxButton.OK, MessageBoxImage.Hand);
@@ -639,6 +668,10 @@ namespace Salon
 				string buf = MakePrintString(receiptPrinter.RecLineChars, "Signature : ", " ");
 				receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B" + "|uC" + buf + "\n");
 
+			}
+			catch (PosControlException)
+			{
+				throw;
 			}
 			catch (System.Exception ex)
 			{
@@ -680,6 +713,10 @@ namespace Salon
 					if (!string.IsNullOrEmpty(orderInfo.Card_sequence))
 						receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B" + "|N" + "Seq. Code : " + orderInfo.Card_sequence + "\n");
 				}
+			}
+			catch (PosControlException)
+			{
+				throw;
 			}
 			catch (System.Exception ex)
 			{
@@ -883,14 +920,13 @@ namespace Salon
 						receiptPrinter.PrintNormal(PrinterStation.Receipt, "Employee : ");
 						string sEmpName = string.Empty;
 
-						// Collects employee names from the item lines, skipping any name already
-						// contained in a listed name. For example, after "Anna Lee", both "Anna
-						// Lee" and "Anna" are skipped.
+						// Collects the distinct, non-empty employee names from the item lines in
+						// order of first appearance.
 						List<string> listTmpEmp = new List<string>() { };
 
 						foreach (OrderDetail ordDetail in Orders)
 						{
-							if (string.IsNullOrEmpty(listTmpEmp.FirstOrDefault(s => s.Contains(ordDetail.Employee_name))))
+							if (!string.IsNullOrEmpty(ordDetail.Employee_name) && !listTmpEmp.Contains(ordDetail.Employee_name))
 							{
 								listTmpEmp.Add(ordDetail.Employee_name);
 							}
@@ -965,6 +1001,10 @@ namespace Salon
 
 				receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B" + "|20uF");
 			}
+			catch (PosControlException)
+			{
+				throw;
+			}
 			catch (System.Exception ex)
 			{
 				MessageBox.Show(ex.Message, "Error : printSalesBody", MessageBoxButton.OK, MessageBoxImage.Hand);
@@ -1008,10 +1048,10 @@ namespace Salon
 					receiptPrinter.PrintNormal(PrinterStation.Receipt, buf + "\n");
 				}
 
-				if (pay_amount_check != 0 || pay_amount_credit_include_tip != 0)
+				if (pay_amount_check != 0)
 				{
 					buf = MakePrintStringPaidMethod(receiptPrinter.RecLineChars,
-						"* Check", string.Format("{0:$#,##0.00}", pay_amount_check + pay_amount_credit_include_tip));
+						"* Check", string.Format("{0:$#,##0.00}", pay_amount_check));
 					receiptPrinter.PrintNormal(PrinterStation.Receipt, buf + "\n");
 				}
 
@@ -1087,6 +1127,10 @@ namespace Salon
 				receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B" + "|20uF");
 				receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B" + "|20uF");
 			}
+			catch (PosControlException)
+			{
+				throw;
+			}
 			catch (System.Exception ex)
 			{
 				MessageBox.Show(ex.Message, "Error : printDetailByPayMethod", MessageBoxButton.OK, MessageBoxImage.Hand);
@@ -1106,6 +1150,10 @@ namespace Salon
 				printCreditCardInfo(Orders, orderInfo);
 				printFoot();
 				paperCut();
+			}
+			catch (PosControlException)
+			{
+				throw;
 			}
 			catch (System.Exception ex)
 			{
@@ -1133,6 +1181,10 @@ namespace Salon
 				}
 
 				paperCut();
+			}
+			catch (PosControlException)
+			{
+				throw;
 			}
 			catch (System.Exception ex)
 			{
@@ -1165,6 +1217,10 @@ namespace Salon
 				printFoot();
 				paperCut();
 			}
+			catch (PosControlException)
+			{
+				throw;
+			}
 			catch (System.Exception ex)
 			{
 				MessageBox.Show(ex.Message, "Error : printVoidSaleStore", MessageBoxButton.OK, MessageBoxImage.Hand);
@@ -1187,6 +1243,10 @@ namespace Salon
 				printCreditCardInfo(Orders, orderInfo);
 				printFoot();
 				paperCut();
+			}
+			catch (PosControlException)
+			{
+				throw;
 			}
 			catch (System.Exception ex)
 			{
@@ -1236,9 +1296,10 @@ namespace Salon
 				if (!string.IsNullOrEmpty(orderInfo.Employee_id.ToString()))
 				{
 					// The designer name is looked up in pos.employeeList by id. If no employee
-					// matches, emp is null, and the catch skips the rest of the body.
+					// matches, the designer line is left out.
 					Employee emp = pos.employeeList.Find(x => x.Employee_id == orderInfo.Employee_id);
-					receiptPrinter.PrintNormal(PrinterStation.Receipt, "Designer : " + emp.Employee_name + "\n");
+					if (emp != null)
+						receiptPrinter.PrintNormal(PrinterStation.Receipt, "Designer : " + emp.Employee_name + "\n");
 				}
 				if (!string.IsNullOrEmpty(orderInfo.Control_employee_name))
 				{
@@ -1296,6 +1357,10 @@ namespace Salon
 				receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B" + "|20uF");
 				receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B" + "|20uF");
 			}
+			catch (PosControlException)
+			{
+				throw;
+			}
 			catch (System.Exception ex)
 			{
 				MessageBox.Show(ex.Message, "Error : printVoidBody", MessageBoxButton.OK, MessageBoxImage.Hand);
@@ -1315,6 +1380,10 @@ namespace Salon
 				printCreditCardInfo(Orders, orderInfo);
 				printFoot();
 				paperCut();
+			}
+			catch (PosControlException)
+			{
+				throw;
 			}
 			catch (System.Exception ex)
 			{
@@ -1376,6 +1445,10 @@ namespace Salon
 				receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B" + "|20uF");
 				receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B" + "|20uF");
 			}
+			catch (PosControlException)
+			{
+				throw;
+			}
 			catch (System.Exception ex)
 			{
 				MessageBox.Show(ex.Message, "Error : printVoidGiftCardBody", MessageBoxButton.OK, MessageBoxImage.Hand);
@@ -1398,6 +1471,10 @@ namespace Salon
 				printCreditCardInfo(Orders, orderInfo);
 				printFoot();
 				paperCut();
+			}
+			catch (PosControlException)
+			{
+				throw;
 			}
 			catch (System.Exception ex)
 			{
@@ -1427,6 +1504,10 @@ namespace Salon
 				receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B" + "|10uF");
 				receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B" + "|10uF");
 				paperCut();
+			}
+			catch (PosControlException)
+			{
+				throw;
 			}
 			catch (System.Exception ex)
 			{
@@ -1475,6 +1556,10 @@ namespace Salon
 				receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B" + "|20uF");
 				receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B" + "|20uF");
 			}
+			catch (PosControlException)
+			{
+				throw;
+			}
 			catch (System.Exception ex)
 			{
 				MessageBox.Show(ex.Message, "Error : printRefundBody", MessageBoxButton.OK, MessageBoxImage.Hand);
@@ -1497,6 +1582,10 @@ namespace Salon
 				printCreditCardInfo(Orders, orderInfo);
 				printFoot();
 				paperCut();
+			}
+			catch (PosControlException)
+			{
+				throw;
 			}
 			catch (System.Exception ex)
 			{
@@ -1525,6 +1614,10 @@ namespace Salon
 				receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B" + "|10uF");
 				receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B" + "|10uF");
 				paperCut();
+			}
+			catch (PosControlException)
+			{
+				throw;
 			}
 			catch (System.Exception ex)
 			{
@@ -1663,9 +1756,8 @@ namespace Salon
 								strCompCSZ = string.Format("{0}, {1} {2}\n", comp.Company_city, comp.Company_state, comp.Company_zip);
 							}
 
-							// The phone number is converted without the empty check used in
-							// printHeader.
-							String strCompTel = string.Format("TEL: {0:###-###-####}\n", System.Convert.ToUInt64(comp.Company_phone));
+							// The phone number is formatted the same way as in printHeader.
+							String strCompTel = FormatCompanyTel(comp.Company_phone);
 
 							// Dashed rules the width of the line frame the double-wide "Daily
 							// Report" title.
@@ -1915,9 +2007,8 @@ namespace Salon
 						}
 						catch (PosControlException)
 						{
-							// Cancel clears the output and retries the whole report. Yes clears
-							// the output and returns without ending the transaction. No goes on to
-							// end it.
+							// Yes or Cancel clears the output and retries the whole report. No
+							// goes on to end the transaction.
 							MessageBoxResult result = MessageBox.Show("Failed to output to printer.\n\nRetry?",
 								"Error : Receipt Printer",
 								MessageBoxButton.YesNoCancel, MessageBoxImage.Hand);
@@ -1930,7 +2021,7 @@ namespace Salon
 								catch (PosControlException)
 								{
 								}
-								return;
+								continue;
 							}
 							else if (result == MessageBoxResult.No)
 							{
