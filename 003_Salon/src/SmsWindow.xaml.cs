@@ -57,8 +57,8 @@ namespace Salon {
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
                 TwilioClient.Init(SalonDB.Global.SMS_SID, SalonDB.Global.SMS_AuthToken);
 
-                // Entries are used as typed between commas and get "+1" prepended, so each must be
-                // bare national digits, e.g. "5551234567,5559876543" sends two messages, to
+                // Entries are split on commas, trimmed and get "+1" prepended, so each must be
+                // bare national digits, e.g. "5551234567, 5559876543" sends two messages, to
                 // +15551234567 and +15559876543.
                 string[] tolist = TxtBoxTo.Text.ToString().Split(new char[] { ',' });
 
@@ -69,7 +69,7 @@ namespace Salon {
                     var twilioNumber = new Twilio.Types.PhoneNumber("+1" + SalonDB.Global.SMS_SenderPhoneNo);
 
                     var msg = MessageResource.Create(
-                        to: new Twilio.Types.PhoneNumber("+1" + tolist[i]),
+                        to: new Twilio.Types.PhoneNumber("+1" + tolist[i].Trim()),
                         from: twilioNumber,
                         body: message);
                 }
@@ -77,6 +77,7 @@ namespace Salon {
                 // The first failure ends the loop, and recipients before it have already been sent
                 // their messages.
                 MessageBox.Show(ex.ToString());
+                throw;
             }
         }
 
