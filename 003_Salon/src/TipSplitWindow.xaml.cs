@@ -75,7 +75,10 @@ namespace Salon
                 this.BoOK = true;
 
                 updateTipAmount();
-                this.Close();
+                if (this.BoOK)
+                {
+                    this.Close();
+                }
             }
             catch (Exception ex)
             {
@@ -98,11 +101,12 @@ namespace Salon
                 if (tipUpdateOrderDetail.GetOneOrderDetailFromOrderDetailID(Convert.ToUInt64(this.OrderDetailsID)))
                 {
                     tipUpdateOrderDetail.Card_tip = Convert.ToDouble(this.txtTipAmount.Text);
-                    tipUpdateOrderDetail.updateOrderDetailToDB();
+                    this.BoOK = tipUpdateOrderDetail.updateOrderDetailToDB();
                 }
             }
             catch (Exception ex)
             {
+                this.BoOK = false;
                 MyMessageBox.Show(ex.Message, MyMessageBox.STR_ERROR + " : updateTipAmount",
                                     MessageBoxButton.OK, MessageBoxImage.Error);
             }
