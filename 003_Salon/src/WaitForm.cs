@@ -70,6 +70,7 @@ namespace Salon
             timer.Interval = 1000;
             timer.Tick += new EventHandler(timer_Tick);
             timer.Enabled = true;
+            this.FormClosed += (s, args) => { timer.Stop(); timer.Dispose(); };
         }
     }
 }
