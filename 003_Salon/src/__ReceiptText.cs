@@ -88,7 +88,7 @@ namespace Salon
                 receipthead = compInfo.Company_name + "\n" +
                               compInfo.Company_address1 + "\n" +
                               compInfo.Company_city + ", " + compInfo.Company_state + " " + compInfo.Company_zip + "\n" +
-                              String.Format("{0:###-###-####}", Convert.ToUInt64(compInfo.Company_phone)) + "\n" + "\n";
+                              (String.IsNullOrEmpty(compInfo.Company_phone) ? "" : String.Format("{0:###-###-####}", Convert.ToUInt64(compInfo.Company_phone))) + "\n" + "\n";
 
                 receipthead = receipthead + "          " + String.Format("{0:MM/dd/yyyy hh:mm tt}", orderInfo.DateTime_payment) + "\n\n";
 
@@ -116,11 +116,9 @@ namespace Salon
 
                         foreach (OrderDetail orderDetail in orders)
                         {
-                            // A name is skipped when any stored name contains it as a substring,
-                            // not only when it matches exactly. So "Ann" after "Anna" is dropped.
-                            // An empty Employee_name is contained in every string, so it is added
-                            // only while the list is empty.
-                            if (String.IsNullOrEmpty(employeeNames.FirstOrDefault(s => s.Contains(orderDetail.Employee_name))))
+                            // A name is skipped only when it exactly matches a stored name.
+                            // An empty or null Employee_name is added once.
+                            if (!employeeNames.Contains(orderDetail.Employee_name))
                             {
                                 employeeNames.Add(orderDetail.Employee_name);
                             }
@@ -155,14 +153,13 @@ namespace Salon
                     if (o.Item_description.Length > 30)
                     {
                         // Each price line puts the description on its own line, then the price
-                        // right-aligned. The width handed to PadLeft is 32 minus the text length.
-                        // So "$12.50" (6 chars) gets width 26 and 20 leading spaces. Longer
-                        // amounts get less padding, not a fixed column.
-                        receiptbody = receiptbody + o.Item_description.Substring(0, 30) + "\n" + String.Format("{0:$#,##0.00}", o.Item_price).PadLeft(32 - String.Format("{0:$#,##0.00}", o.Item_price).Length) + "\n";    
+                        // right-aligned. The width handed to PadLeft is 32, so every price ends
+                        // at the same column.
+                        receiptbody = receiptbody + o.Item_description.Substring(0, 30) + "\n" + String.Format("{0:$#,##0.00}", o.Item_price).PadLeft(32) + "\n";    
                     }
                     else
                     {
-                        receiptbody = receiptbody + o.Item_description + "\n" + String.Format("{0:$#,##0.00}", o.Item_price).PadLeft(32 - String.Format("{0:$#,##0.00}", o.Item_price).Length) + "\n";    
+                        receiptbody = receiptbody + o.Item_description + "\n" + String.Format("{0:$#,##0.00}", o.Item_price).PadLeft(32) + "\n";    
                     }
                     if (o.Item_type == "Giftcard")
                     {
@@ -205,8 +202,11 @@ namespace Salon
                 String messageBody = receipthead + receiptbody + receiptfoot;
 
                 // Always prefixes +1, so the stripped mobile number is expected to be a ten-digit
-                // North American number. An empty or null number still reaches this line, and only
-                // the Twilio call decides whether it fails.
+                // North American number. An empty or null number sends nothing.
+                if (String.IsNullOrEmpty(parMobilePhoneNo))
+                {
+                    return false;
+                }
                 Twilio.Types.PhoneNumber phoneNumberTo = new Twilio.Types.PhoneNumber("+1" + parMobilePhoneNo);
 
                 Twilio.Types.PhoneNumber phoneNumberFrom = new Twilio.Types.PhoneNumber("+1" + Global.SMS_SenderPhoneNo);
@@ -223,10 +223,10 @@ namespace Salon
             catch (Exception ex)
             {
                 MessageBox.Show(ex.ToString());
+                return false;
             }
 
-            // Returns true even when the send failed, so callers cannot tell success from failure
-            // by this value.
+            // Returns true only when the message was built and sent; failures return false above.
             return true;
         }
 
@@ -311,7 +311,7 @@ namespace Salon
 
                         foreach (OrderDetail orderDetail in orders)
                         {
-                            if (String.IsNullOrEmpty(employeeNames.FirstOrDefault(s => s.Contains(orderDetail.Employee_name))))
+                            if (!employeeNames.Contains(orderDetail.Employee_name))
                             {
                                 employeeNames.Add(orderDetail.Employee_name);
                             }
