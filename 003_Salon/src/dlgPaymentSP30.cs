@@ -252,7 +252,7 @@ namespace Salon
 
       decimal minimumAmount = (decimal).03;
 
-      if (0.03m > minimumAmount)
+      if (Convert.ToDecimal(txtPay.Text) < minimumAmount)
       {
         new dlgOK()
         {
@@ -267,8 +267,8 @@ namespace Salon
       btnTerminal.Visible = false;
       btnReturn.Enabled = false;
 
-      // Run1 and Run2 touch controls from worker threads. This turns off the WinForms check that
-      // would otherwise throw on those calls.
+      // Run1 hands its control updates to the UI thread through Invoke. This still turns off the
+      // WinForms cross-thread check.
       CheckForIllegalCrossThreadCalls = false;
       waitform_sample1.Info0.Text = "Creditcard Is Processing, Please Insert it.";
 
@@ -350,6 +350,8 @@ namespace Salon
 
       this.Invoke(ThreadWork);
 
+      this.Invoke((MethodInvoker)delegate
+      {
       waitform_sample1.Hide();
 
       if (result.Code == ProcessTransResultCode.OK)
@@ -519,10 +521,9 @@ namespace Salon
 
               ProcessedTotal = Convert.ToDecimal(paymentReport.RequestedAmount) * 0.01m;
 
-              // Keeps the text from index 18 on. A 25-character list keeps its last 7 characters,
-              // which fits the 20-character InvoiceNos column.
+              // Keeps the first 20 characters, which fits the 20-character InvoiceNos column.
               if (InvoiceNos.Length > 20)
-                InvoiceNos = InvoiceNos.Substring(18);
+                InvoiceNos = InvoiceNos.Substring(0, 20);
 
 
               // ADJUST changes the tip on an existing row instead of inserting a new one, so
@@ -628,11 +629,15 @@ namespace Salon
       // Every outcome except an exception ends here, so Charge and Return are usable again.
       Focus();
       btnCharge.Enabled = true;
+      btnCharge.Visible = true;
       btnReturn.Enabled = true;
       process2.Abort();
+      });
     }
     catch (Exception ex)
     {
+      this.Invoke((MethodInvoker)delegate
+      {
       TopMost = false;
 
       new dlgOK()
@@ -647,6 +652,7 @@ namespace Salon
             waitform_sample1.Close();
             btnReturn.Enabled = true;
             btnReturn.PerformClick();
+      });
       }
     }
 
@@ -770,7 +776,8 @@ namespace Salon
         // scope_identity().
         CCTransactionsID = -1;
 
-        SqlConnection con = new SqlConnection(SalonDB.Global.DB_REMOTE_CONNECT_INFO);
+        using (SqlConnection con = new SqlConnection(SalonDB.Global.DB_REMOTE_CONNECT_INFO))
+        {
 
         con.Open();
         
@@ -867,6 +874,7 @@ namespace Salon
         CCTransactionsID = (int)cmd.ExecuteScalar();
 
         con.Close();
+        }
 
       }
       catch (Exception ex)
@@ -884,8 +892,8 @@ namespace Salon
     {
       try
       {
-        SqlConnection con = new SqlConnection(SalonDB.Global.DB_REMOTE_CONNECT_INFO);
-
+        using (SqlConnection con = new SqlConnection(SalonDB.Global.DB_REMOTE_CONNECT_INFO))
+        {
         con.Open();
         SqlCommand cmd = con.CreateCommand();
 
@@ -941,6 +949,7 @@ namespace Salon
         cmd3.ExecuteNonQuery();
 
         con.Close();
+        }
       }
       catch (Exception ex)
       {
