@@ -40,15 +40,20 @@ namespace Salon
 
 
         /// <summary>
-        /// Runs on a worker thread started by btnCharge_Click. ProcessTrans returns only when the
+        /// Starts on a worker thread from btnCharge_Click; after ProcessTrans the rest runs on the
+        /// UI thread. ProcessTrans returns only when the
         /// terminal answers, times out or is cancelled. On approval it prints, records and closes
         /// the dialog with OK. On decline it records the attempt and restores the buttons.
         /// </summary>
         private void Run1()
         {
-            myDelegate1 main = new myDelegate1(threadTrans);
-            this.result = this.pg.ProcessTrans();
-            this.Invoke(main);
+            myDelegate1 main = new myDelegate1(Run1);
+            if (this.InvokeRequired)
+            {
+                this.result = this.pg.ProcessTrans();
+                this.Invoke(main);
+                return;
+            }
             waitform_sample1.Hide();
 
             if (result.Code == ProcessTransResultCode.OK)
@@ -123,7 +128,7 @@ namespace Salon
                             // ApprovedAmount comes back in cents, so "1234" becomes -12.34. The
                             // sign is negative because the money goes back to the card. A null
                             // string converts to 0. Text that is not a number throws
-                            // FormatException on this worker thread.
+                            // FormatException here.
                             this.ProcessedTotal = Convert.ToDecimal(rsp_ApprovedAmount) * -0.01M;
 
                             saveDepositToIncomTB(ProcessedTotal, this.InvoiceNos, 2, 0, ProcessedTotal, 0 , rsp_AuthCode);
@@ -153,8 +158,8 @@ namespace Salon
 
                             dlg.ShowDialog();
 
-                            // Charge and Return come back only when the notice is closed with OK.
-                            // Otherwise Cancel stays the only visible action button.
+                            // Charge and Return come back when the notice is closed with OK, and
+                            // again after every outcome below.
                             if (dlg.DialogResult == DialogResult.OK)
                             {
                                 btnCharge.Visible = true;
@@ -194,6 +199,9 @@ namespace Salon
 
             btnCharge.Enabled = true;
             btnReturn.Enabled = true;
+            btnCharge.Visible = true;
+            btnCancel.Visible = false;
+            btnReturn.Visible = true;
 
             process2.Abort();
         }
@@ -259,9 +267,10 @@ namespace Salon
         /// </summary>
         private void saveTrToDB(string parBogus , string parExpDate , string parAuthCode , string parRefNum , string parResultText , string parMessage , string parKinds , string parInvoiceNos )
         {
+            SqlConnection conn = null;
             try
             {
-                SqlConnection conn = new SqlConnection(SalonDB.Global.DB_REMOTE_CONNECT_INFO);
+                conn = new SqlConnection(SalonDB.Global.DB_REMOTE_CONNECT_INFO);
                 conn.Open();
                 SqlCommand cmd = conn.CreateCommand();
 
@@ -324,6 +333,10 @@ namespace Salon
             catch (Exception ex)
             {
                 MessageBox.Show("dlgPickupPayment-saveTrToDB() : " + ex.Message.ToString());
+            }
+            finally
+            {
+                if (conn != null) conn.Dispose();
             }
 
  
