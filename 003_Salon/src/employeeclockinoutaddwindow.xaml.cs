@@ -34,6 +34,7 @@ namespace Salon {
             dispatcherTimer.Tick += new EventHandler(dispatcherTimer_Tick);
             dispatcherTimer.Interval = new TimeSpan(0, 1, 0);    // Ticks every minute
             dispatcherTimer.Start();
+            Closed += (s, args) => dispatcherTimer.Stop();
 
             putTime();
         }
