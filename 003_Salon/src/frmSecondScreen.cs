@@ -58,8 +58,13 @@ namespace Salon
             // Image.FromFile keeps the file open for as long as the returned Image lives.
             Image img = Image.FromFile(path); // Display the image
 
+            Image old = pic.Image;
             pic.SizeMode = PictureBoxSizeMode.StretchImage;
             pic.Image = img;
+            if (old != null)
+            {
+                old.Dispose();
+            }
         }
 
         /// <summary>
