@@ -139,7 +139,7 @@ namespace Salon
                         case "Giftcard":
                             radBtnGiftCard.IsChecked = true;
                             grdCommPoint.Visibility = Visibility.Collapsed;
-                            inventoryButtonFamily(0);
+                            inventoryButtonFamily(2);
                             break;
                     }
 

@@ -154,7 +154,7 @@ namespace Salon
                         case "Giftcard":
                             radBtnGiftCard.IsChecked = true;
                             grdCommPoint.Visibility = Visibility.Collapsed;
-                            inventoryButtonFamily(0);
+                            inventoryButtonFamily(2);
                             break;
                     }
 
