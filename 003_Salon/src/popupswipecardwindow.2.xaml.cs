@@ -287,6 +287,14 @@ namespace Salon
 
                 // Setting DialogResult closes this window even when no card was entered, so
                 // callers must check newCard.
+                if (Global.AvailOposSwipeCard)
+                {
+                    if (pos.MSR != null)
+                    {
+                        disableMSR();
+                        stopBackGroundThread();
+                    }
+                }
                 this.DialogResult = true;
 
             }
@@ -353,6 +361,14 @@ namespace Salon
                         newCard.CardHolderName = "";
 
                         GrdSwipedCard.Visibility = System.Windows.Visibility.Collapsed;
+                        if (Global.AvailOposSwipeCard)
+                        {
+                            if (pos.MSR != null)
+                            {
+                                disableMSR();
+                                stopBackGroundThread();
+                            }
+                        }
                         this.DialogResult = true;
                     }
                 }
