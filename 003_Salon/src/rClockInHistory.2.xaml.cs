@@ -176,8 +176,8 @@ namespace Salon
         private void BtnDateTo_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             PopCalendar(datePickerTo, e);
-            // The text box holds only a short date, so dtTo becomes midnight of the chosen day.
-            dtTo = Convert.ToDateTime(datePickerTo.Text);
+            // The text box holds only a short date, so dtTo becomes the last second of the chosen day.
+            dtTo = Convert.ToDateTime(datePickerTo.Text).AddHours(23).AddMinutes(59).AddSeconds(59);
             getClockHistoryFromDB();
         }
 
@@ -356,7 +356,8 @@ namespace Salon
                 if (dgBox.SelectedIndex < 0) return;
                 if (txtIn.Text == "" && txtOut.Text == "") return;
 
-                SqlConnection DB = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO);
+                using (SqlConnection DB = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO))
+                {
                 DB.Open();
                 SqlCommand DB_Command = DB.CreateCommand();
                 String strQuery = "";
@@ -396,6 +397,7 @@ namespace Salon
                     DB_Command.ExecuteNonQuery();
                 }
                 DB.Close();
+                }
                 // Reload from the database so that the grid shows the stored values and the
                 // recalculated duration.
                 getClockHistoryFromDB();
