@@ -212,7 +212,7 @@ namespace Salon
             PopCalendar(this.datePickerTo, e);
             // The box text is read again and the query runs again even when the calendar was
             // cancelled.
-            dtTo = Convert.ToDateTime(datePickerTo.Text);
+            dtTo = Convert.ToDateTime(datePickerTo.Text).AddHours(23).AddMinutes(59).AddSeconds(59);
             getClockHistoryFromDB();
         }
 
@@ -399,7 +399,8 @@ namespace Salon
                 if (txtIn.Text == "" && txtOut.Text == "") return;
 
 
-                SqlConnection conn = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO);
+                using (SqlConnection conn = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO))
+                {
                 conn.Open();
                 SqlCommand command = conn.CreateCommand();
 
@@ -452,6 +453,7 @@ namespace Salon
 
 
                 conn.Close();
+                }
 
                 // Reloading shows the changed values. Because the collection is rebuilt, the grid
                 // selection is lost.
