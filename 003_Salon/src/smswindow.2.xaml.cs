@@ -40,23 +40,35 @@ namespace Salon
             {
                 TwilioClient.Init(Global.SMS_SID, Global.SMS_AuthToken);
 
-                // Entries are split on commas with no trimming, so "5551234567, 5559876543" yields
-                // " 5559876543" for the second send. An empty box gives one empty entry.
+                // Entries are split on commas and trimmed before sending. An empty box gives one
+                // empty entry.
                 string[] arrTo = TxtBoxTo.Text.ToString().Split(',');
+                string failed = string.Empty;
 
                 for (int i = 0; i < arrTo.Length; i++)
                 {
                     string body = TxtBoxSubject.Text + "\n" + TextMsg.Text + "\n" + Global.BusinessName;
                     var from = new PhoneNumber("+1" + Global.SMS_SenderPhoneNo);
 
-                    // An exception from any send jumps to the catch below and skips the remaining
-                    // numbers, and the caller still reports success afterwards.
-                    var message = MessageResource.Create(new PhoneNumber("+1" + arrTo[i]), null, from, null, body);
+                    // A failed send is recorded and the remaining numbers are still tried; the
+                    // failures are reported to the caller after the loop.
+                    try
+                    {
+                        var message = MessageResource.Create(new PhoneNumber("+1" + arrTo[i].Trim()), null, from, null, body);
+                    }
+                    catch (Exception sendEx)
+                    {
+                        failed += (failed.Length > 0 ? ", " : "") + arrTo[i].Trim() + " (" + sendEx.Message + ")";
+                    }
                 }
 
+                if (failed.Length > 0)
+                {
+                    throw new Exception("Failed to send to: " + failed);
+                }
 
-            } catch (Exception ex)
-            { MessageBox.Show(ex.ToString()); }
+            } catch (Exception)
+            { throw; }
         }
 
         private void BtnSend_Click(object sender, RoutedEventArgs e)
