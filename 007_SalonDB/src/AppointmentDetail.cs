@@ -441,12 +441,13 @@ namespace SalonDB
                     {
                         // The new row is found again by appointment_id, service_id and
                         // appointment_reg_date. When several rows match, the loop keeps the id of
-                        // the last row read.
+                        // the last row read, which the ordering makes the newest row.
                         queryStr = "SELECT * FROM appointment_details ";
                         queryStr += "WHERE ";
                         queryStr += "appointment_id = @appointment_id";
                         queryStr += " AND service_id = @service_id";
                         queryStr += " AND appointment_reg_date = @appointment_reg_date";
+                        queryStr += " ORDER BY appointmentdetail_id";
                         Console.WriteLine("getEmployeeIDDB: {0}", queryStr);
                         SqlCommand selectCommand = new SqlCommand(queryStr, db.conn);
                         selectCommand.Parameters.AddWithValue("@appointment_id", appointment_id);
@@ -476,8 +477,8 @@ namespace SalonDB
             return isSuccess;
         }
         /// <summary>
-        /// Deletes every service row of the appointment held in this.appointment_id, not of the
-        /// appointmentID argument. The method returns true once the command has run, whether or not
+        /// Deletes every service row of the appointment given by the appointmentID argument.
+        /// The method returns true once the command has run, whether or not
         /// any row matched.
         /// </summary>
         public bool deleteAppointmentDetailToDB(Int64 appointmentID)
@@ -492,7 +493,7 @@ namespace SalonDB
                 {
                     db.DbOpen();
                     queryStr = "DELETE FROM appointment_details ";
-                    queryStr += "WHERE appointment_id = " + this.appointment_id + " ";
+                    queryStr += "WHERE appointment_id = " + appointmentID + " ";
                     db.DbCommand(queryStr);
 
                     isSuccess = true;
