@@ -257,6 +257,7 @@ namespace SalonDB
                         queryStr += ", @AddedDate";
                     }
                     queryStr += ")";
+                    queryStr = queryStr.Replace("(, ", "(").Replace("( , ", "( ");
 
                     SqlCommand insertCommand = new SqlCommand(queryStr, db.conn);
                     // Parameters are added under the same conditions as their placeholders, so
@@ -291,26 +292,29 @@ namespace SalonDB
                         return false;
                     }
                     
-                    // The new row is found again by phone number and added date. When several rows
-                    // match, the last one read supplies the ID.
+                    // The new row is found again by phone number and added date. Rows are read in ID
+                    // order, so when several match, the newest one supplies the ID.
                     queryStr = "SELECT * FROM CallerID ";
-                    queryStr += "WHERE ";
+                    queryStr += "WHERE 1 = 1 ";
                     if (this.PhoneNum != null)
                     {
-                        queryStr += "PhoneNum = @PhoneNum ";
+                        queryStr += "AND PhoneNum = @PhoneNum ";
                     }
-                    queryStr += "AND ";
                     if (this.AddedDate != Convert.ToDateTime(null))
                     {
-                        queryStr += "AddedDate = @AddedDate ";
+                        queryStr += "AND AddedDate = @AddedDate ";
                     }
+                    queryStr += "ORDER BY ID";
                     
                     SqlCommand selectCommand = new SqlCommand(queryStr, db.conn);
                     if (this.PhoneNum != null)
                     {
                         selectCommand.Parameters.AddWithValue("@PhoneNum", this.PhoneNum);
                     }
-                    selectCommand.Parameters.AddWithValue("@AddedDate", this.AddedDate);
+                    if (this.AddedDate != Convert.ToDateTime(null))
+                    {
+                        selectCommand.Parameters.AddWithValue("@AddedDate", this.AddedDate);
+                    }
 
                     // The SELECT runs once here without using its result, then again as the reader
                     // below.
@@ -386,6 +390,7 @@ namespace SalonDB
                     }
                     // Only ID selects the row, so ID must be set, for example by GetCallerIDInfo
                     // or AddCallerIDToDB, before calling this.
+                    queryStr = queryStr.Replace("SET , ", "SET ");
                     queryStr += "WHERE ID = @ID";
 
                     SqlCommand updateCommand = new SqlCommand(queryStr, db.conn);
