@@ -22,5 +22,12 @@ namespace Salon.Tests
             Assert.Equal("Y", copy.Service_cloud);
             Assert.Equal("45", copy.Service_Duration);
         }
+
+        [Fact]
+        public void CardNumberTruncation_IsEmptyWithoutANumberAndKeepsAShortNumberWhole()
+        {
+            Assert.Equal("", new Card().CardAccountNumberTruncation);
+            Assert.Equal("12", new Card { CardAccountNumber = "12" }.CardAccountNumberTruncation);
+        }
     }
 }

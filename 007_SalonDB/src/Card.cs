@@ -86,17 +86,16 @@ namespace SalonDB
         {
             string returnValue = string.Empty;
 
-            // A null CardAccountNumber throws here. An empty one returns an empty string.
-            if (this.CardAccountNumber.Length > 0)
+            // A null or empty CardAccountNumber returns an empty string.
+            if (!string.IsNullOrEmpty(this.CardAccountNumber))
             {
                 //
                 // 카드번호를 한자리씩 
                 // char에 입려개준
                 //
                 char[] cardNumChar   = this.CardAccountNumber.ToCharArray();
-                // The array always holds lastDigit characters. For a 2-digit number, only the
-                // first 2 are filled and the rest stay '\0'.
-                char[] cardNumTrucChar = new char[lastDigit];
+                // The array holds at most lastDigit characters. A shorter number is kept whole.
+                char[] cardNumTrucChar = new char[Math.Min(lastDigit, this.CardAccountNumber.Length)];
 
                 //
                 // for 카드번호 4자
