@@ -102,16 +102,19 @@ namespace SalonDB {
             cmd += "Name";
           }
           if (Url != null) {
-            cmd += ", Url";
+            cmd += Name != null ? ", Url" : "Url";
           }
           cmd += " ) VALUES ( ";
           if (Name != null) {
             cmd += "@Name";
           }
           if (Url != null) {
-            cmd += ", @Url";
+            cmd += Name != null ? ", @Url" : "@Url";
           }
           cmd += ")";
+          if (Name == null && Url == null) {
+            cmd = "INSERT INTO carriers DEFAULT VALUES";
+          }
 
           SqlCommand sCmd = new SqlCommand(cmd, db.conn);
           if (Name != null) {
@@ -127,15 +130,17 @@ namespace SalonDB {
           }
 
 
-          // Matching is by Name and Url, so with duplicate rows the Id of the last one read wins.
+          // Matching is by Name and Url; rows are read in Id order, so with duplicate rows the
+          // newest one's Id wins.
           string sSelect = "SELECT * FROM carriers ";
-          sSelect += "WHERE ";
+          sSelect += "WHERE 1 = 1 ";
           if (Name != null) {
-            sSelect += "Name = @Name ";
+            sSelect += "AND Name = @Name ";
           }
           if (Url != null) {
             sSelect += "AND Url = @Url ";
           }
+          sSelect += "ORDER BY Id";
 
           SqlCommand scmd = new SqlCommand(sSelect, db.conn);
           if (Name != null) {
@@ -182,7 +187,10 @@ namespace SalonDB {
             cmd += "Name = @Name ";
           }
           if (Url != null) {
-            cmd += ", Url = @Url ";
+            cmd += Name != null ? ", Url = @Url " : "Url = @Url ";
+          }
+          if (Name == null && Url == null) {
+            cmd += "Name = Name ";
           }
           cmd += "WHERE Id = @Id";
           SqlCommand sCmd = new SqlCommand(cmd, db.conn);
