@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Data.SqlClient;
 using System.Collections;
+using System.Globalization;
 
 using SalonDB.Model;
 using MySql.Data.MySqlClient;
@@ -334,6 +335,10 @@ namespace SalonDB
                 System.Windows.MessageBox.Show(ex.Message, "Error : SyncCloudDB", MessageBoxButton.OK, MessageBoxImage.Error);
                 blnResult = false;
             }
+            finally
+            {
+                dbCon.Close();
+            }
 
             return blnResult;
         }
@@ -356,17 +361,17 @@ namespace SalonDB
                     db.DbOpen();
 
                     string query = "SELECT * FROM categories WHERE ";
-                    query += "category_name = '" + EscapeSql(selectedCategory.category_name) + "', ";
-                    query += "parent_id = " + selectedCategory.parent_id + ", ";
-                    query += "sort_order = " + selectedCategory.sort_order + ", ";
-                    query += "category_status = '" + EscapeSql(selectedCategory.category_status) + "', ";
-                    query += "category_description = '" + EscapeSql(selectedCategory.category_description) + "', ";
+                    query += "category_name = '" + EscapeSql(selectedCategory.category_name) + "' AND ";
+                    query += "parent_id = " + selectedCategory.parent_id + " AND ";
+                    query += "sort_order = " + selectedCategory.sort_order + " AND ";
+                    query += "category_status = '" + EscapeSql(selectedCategory.category_status) + "' AND ";
+                    query += "category_description LIKE '" + EscapeSql(selectedCategory.category_description) + "' AND ";
 
-                    query += "category_backgroundcolor = '" + EscapeSql(selectedCategory.category_backgroundcolor) + "', ";
-                    query += "category_fontcolor = '" + EscapeSql(selectedCategory.category_fontcolor) + "', ";
+                    query += "category_backgroundcolor = '" + EscapeSql(selectedCategory.category_backgroundcolor) + "' AND ";
+                    query += "category_fontcolor = '" + EscapeSql(selectedCategory.category_fontcolor) + "' AND ";
 
-                    query += "date_added = " + selectedCategory.date_added + ", ";
-                    query += "last_modified = " + selectedCategory.last_modified;
+                    query += "date_added = '" + selectedCategory.date_added.ToString("s", CultureInfo.InvariantCulture) + "' AND ";
+                    query += "last_modified = '" + selectedCategory.last_modified.ToString("s", CultureInfo.InvariantCulture) + "'";
 
                     db.DbCommand(query);
                     dataReader = db.DbExecuteReader();
@@ -430,9 +435,9 @@ namespace SalonDB
                     query += "date_added, last_modified) ";
                     query += "VALUES ('" + EscapeSql(category_name) + "', " + parent_id + ", '" + EscapeSql(parent_category_name) + "', "+ sort_order +"," + " " +
                         "'" + EscapeSql(category_status) + "', '" + EscapeSql(category_description) + "', '" + EscapeSql(category_backgroundcolor) + "', '" + EscapeSql(category_fontcolor) + "', ";
-                    // Dates are written as quoted DateTime.ToString text in the current culture,
-                    // so the database must parse that format.
-                    query += "'" + date_added + "', '" + last_modified + "')";
+                    // Dates are written as quoted text in the invariant sortable ("s") format,
+                    // which the database reads the same under any language setting.
+                    query += "'" + date_added.ToString("s", CultureInfo.InvariantCulture) + "', '" + last_modified.ToString("s", CultureInfo.InvariantCulture) + "')";
 
                     if (db.DbCommand(query))
                     {
@@ -443,7 +448,7 @@ namespace SalonDB
                         // The lookup matches only when date_added round-trips through the same
                         // text form. If two categories share the name, parent and timestamp, the
                         // last row read supplies category_id.
-                        query += "AND date_added = '" + date_added + "'";
+                        query += "AND date_added = '" + date_added.ToString("s", CultureInfo.InvariantCulture) + "'";
 
                         db.DbCommand(query);
                         SqlDataReader dataReader = db.DbExecuteReader();
@@ -502,7 +507,7 @@ namespace SalonDB
                     query += "category_backgroundcolor = '" + EscapeSql(category_backgroundcolor) + "', ";
                     query += "category_fontcolor = '" + EscapeSql(category_fontcolor) + "', ";
 
-                    query += "last_modified = '" + last_modified + "' ";
+                    query += "last_modified = '" + last_modified.ToString("s", CultureInfo.InvariantCulture) + "' ";
                     query += "WHERE category_id = " + category_id;
 
                     db.DbCommand(query);
@@ -551,7 +556,7 @@ namespace SalonDB
                     query += "sort_order = " + sort_order + ", ";
                     query += "category_status = '" + EscapeSql(category_status) + "', ";
                     query += "category_description = '" + EscapeSql(category_description) + "', ";
-                    query += "last_modified = '" + last_modified + "' ";
+                    query += "last_modified = '" + last_modified.ToString("s", CultureInfo.InvariantCulture) + "' ";
                     query += "WHERE category_id = " + category_id;
 
                     db.DbCommand(query);
@@ -658,8 +663,8 @@ namespace SalonDB
 
         /// <summary>
         /// Text values go in as parameters, with null sent as an empty string. Ids, sort order,
-        /// sync status and dates are concatenated. Dates use DateTime.ToString in the current
-        /// culture. DateAdded is rewritten as well as LastModified.
+        /// sync status and dates are concatenated. Dates use the invariant sortable ("s")
+        /// format. DateAdded is rewritten as well as LastModified.
         /// </summary>
         public void updateCloudCategoryInfo(Category parCategory, int parSyncStatus)
         {
@@ -676,8 +681,8 @@ namespace SalonDB
                 query += "Description = @Description, ";
                 query += "BackColor = @BackColor, ";
                 query += "FontColor = @FontColor, ";
-                query += "LastModified = '" + parCategory.last_modified + "', ";
-                query += "DateAdded = '" + parCategory.date_added + "', ";
+                query += "LastModified = '" + parCategory.last_modified.ToString("s", CultureInfo.InvariantCulture) + "', ";
+                query += "DateAdded = '" + parCategory.date_added.ToString("s", CultureInfo.InvariantCulture) + "', ";
                 query += "SyncStatus = " + parSyncStatus + " ";
                 // Only the row for this category and the host store is touched. Other stores
                 // sharing the table keep their rows.
@@ -802,10 +807,10 @@ namespace SalonDB
                 string query = "INSERT INTO Categories ";
                 query += "(StoreCode,  Category_ID, CategoryName, ParentId, ParentCategoryName, SortOrder, Status, Description, BackColor, FontColor, DateAdded, LastModified, SyncStatus) ";
                 // StoreCode and the numeric fields are concatenated, and the dates are quoted
-                // culture-formatted strings. Only the text fields are parameters.
+                // invariant-formatted strings. Only the text fields are parameters.
                 query += "VALUES ( " + SalonDB.Global.HostStoreCode + ", " + parCartegory.category_id + ", " + "@CategoryName, " + parCartegory.parent_id + ", " +
                     "@ParentCategoryName, " + parCartegory.sort_order + ", @Status, @Description, @BackColor, @FontColor, " +
-                    "'" + parCartegory.date_added + "', '" + parCartegory.last_modified + "', 9)";
+                    "'" + parCartegory.date_added.ToString("s", CultureInfo.InvariantCulture) + "', '" + parCartegory.last_modified.ToString("s", CultureInfo.InvariantCulture) + "', 9)";
 
                 //Create Command
                 MySqlCommand cmd = new MySqlCommand(query, dbCon.Connection);
@@ -909,6 +914,10 @@ namespace SalonDB
                 System.Windows.MessageBox.Show(ex.Message, "Error : SyncCloudDB", MessageBoxButton.OK, MessageBoxImage.Error);
                 blnResult = false;
             }
+            finally
+            {
+                dbCon.Close();
+            }
 
             return blnResult;
         }
@@ -946,7 +955,7 @@ namespace SalonDB
                         // stores them as empty strings.
                         query += "VALUES ('" + EscapeSql(item.category_name) + "', " + item.parent_id + ", '" + EscapeSql(item.parent_category_name) + "', " + item.sort_order + "," + " " +
                             "'" + EscapeSql(item.category_status) + "', '" + EscapeSql(item.category_description) + "', '" + EscapeSql(item.category_backgroundcolor) + "', '" + EscapeSql(item.category_fontcolor) + "', ";
-                        query += "'" + item.date_added + "', '" + item.last_modified + "')";
+                        query += "'" + item.date_added.ToString("s", CultureInfo.InvariantCulture) + "', '" + item.last_modified.ToString("s", CultureInfo.InvariantCulture) + "')";
 
                         if (db.DbCommand(query))
                         {
@@ -954,7 +963,7 @@ namespace SalonDB
                             query += "WHERE ";
                             query += "category_name = '" + EscapeSql(item.category_name) + "' ";
                             query += "AND parent_id = " + item.parent_id + " ";
-                            query += "AND date_added = '" + item.date_added + "'";
+                            query += "AND date_added = '" + item.date_added.ToString("s", CultureInfo.InvariantCulture) + "'";
 
                             db.DbCommand(query);
                             SqlDataReader dataReader = db.DbExecuteReader();
