@@ -339,7 +339,7 @@ namespace SalonDB
                                 break;
                             case "company_address1":
                                 company_address1 = reader["company_info_value"].ToString();
-                                Global.Address = company_address1;
+                                Global.BusinessAddress = company_address1;
                                 break;
                             case "company_address2":
                                 company_address2 = reader["company_info_value"].ToString();
