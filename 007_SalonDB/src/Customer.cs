@@ -626,7 +626,7 @@ namespace SalonDB
                     if (customer_check_reward_card_pin != null)
                         strSql += ", @customer_check_reward_card_pin";
                     
-                    strSql += ")";
+                    strSql += ") SELECT SCOPE_IDENTITY()";
 
                     System.Data.SqlClient.SqlCommand sqlCmd = new System.Data.SqlClient.SqlCommand(strSql, db.conn);
 
@@ -663,8 +663,6 @@ namespace SalonDB
 
                     if (customer_email != null)
                         sqlCmd.Parameters.AddWithValue("@customer_email", customer_email);
-                    if (customer_name != null)
-                        sqlCmd.Parameters.AddWithValue("@customer_name", customer_name);
                     if (customer_reg_date != Convert.ToDateTime(null))
                         sqlCmd.Parameters.AddWithValue("@customer_reg_date", customer_reg_date);
                     if (customer_lastvisit_date != Convert.ToDateTime(null))
@@ -677,14 +675,15 @@ namespace SalonDB
                     if (customer_check_reward_card_pin != null)
                         sqlCmd.Parameters.AddWithValue("@customer_check_reward_card_pin", customer_check_reward_card_pin);
 
-                    // If the insert reports zero rows, the method returns false before the lookup
+                    // If the insert returns no new id, the method returns false before the lookup
                     // runs. The finally block still closes the connection.
-                    if (sqlCmd.ExecuteNonQuery() == 0)
+                    object newId = sqlCmd.ExecuteScalar();
+                    if (newId == null || newId == DBNull.Value)
                         return false;
+                    customer_id = Convert.ToInt32(newId);
 
-                    // The new row's id is recovered by searching on first name and registration
-                    // date. If several rows match, each one overwrites customer_id, so the last
-                    // row read wins. bRet becomes true only if at least one row matches.
+                    // The new row is looked up again by first name and registration date.
+                    // bRet becomes true only if the row with the new id is among the matches.
                     string strSqlc = "SELECT * FROM customers ";
                     strSqlc += "WHERE ";
 
@@ -710,8 +709,8 @@ namespace SalonDB
 
                     while (drTable.Read())
                     {
-                        customer_id = Convert.ToInt32(drTable["customer_id"]);
-                        bRet = true;
+                        if (Convert.ToInt32(drTable["customer_id"]) == customer_id)
+                            bRet = true;
                     }
                 }
             }
@@ -873,8 +872,6 @@ namespace SalonDB
 
                     if (customer_email != null)
                         sqlCmd.Parameters.AddWithValue("@customer_email", customer_email);
-                    if (customer_name != null)
-                        sqlCmd.Parameters.AddWithValue("@customer_name", customer_name);
                     if (customer_reg_date != Convert.ToDateTime(null))   
                         sqlCmd.Parameters.AddWithValue("@customer_reg_date", customer_reg_date);
                     if (customer_lastvisit_date != Convert.ToDateTime(null)) 
@@ -1135,7 +1132,7 @@ namespace SalonDB
 
         /// <summary>
         /// Writes only the saved points for this customer_id. The double is concatenated using the
-        /// current culture's ToString(), so the resulting SQL text depends on the culture's decimal
+        /// invariant culture, so the resulting SQL text always uses a period as the decimal
         /// separator.
         /// </summary>
         public bool updateRewardCardToDB()
@@ -1154,7 +1151,7 @@ namespace SalonDB
 
                     strSql = "UPDATE Customers ";
                     strSql += "SET ";
-                    strSql += "customer_saved_point = " + customer_saved_point;
+                    strSql += "customer_saved_point = " + customer_saved_point.ToString(System.Globalization.CultureInfo.InvariantCulture);
                     strSql += "where customer_id = " + customer_id;
 
                     db.DbCommand(strSql);
