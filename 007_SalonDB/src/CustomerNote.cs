@@ -139,11 +139,11 @@ namespace SalonDB
                         {
                             // A null date column leaves the field at DateTime.MinValue, which is
                             // what Convert.ToDateTime(null) gives.
-                            created_date = Convert.ToDateTime(DbReader["created_date"].ToString());
+                            created_date = Convert.ToDateTime(DbReader["created_date"]);
                         }
                         if (DbReader["last_edited_date"] != DBNull.Value)
                         {
-                            last_edited_date = Convert.ToDateTime(DbReader["last_edited_date"].ToString());
+                            last_edited_date = Convert.ToDateTime(DbReader["last_edited_date"]);
                         }
 
                         description = DbReader["description"].ToString();
@@ -211,12 +211,13 @@ namespace SalonDB
                         //삽입한 기본키를 받아오기위하여 기본키를 SELECT
 
                         sQuery = "SELECT * FROM customer_note ";
-                        // The new key is found by matching customer, employee and created_date; if
-                        // several rows match, the last one read wins.
+                        // The new key is found by matching customer, employee and created_date; rows
+                        // are read in key order, so the newest matching row wins.
                         sQuery += "WHERE ";
                         sQuery += "customer_id = " + customer_id;
                         sQuery += " AND employee_id = " + employee_id;
                         sQuery += " AND created_date = @created_date";
+                        sQuery += " ORDER BY customer_note_id";
 
                         // The parameter is created anew because a SqlParameter already attached to
                         // the insert command cannot be added to another command.
@@ -275,14 +276,13 @@ namespace SalonDB
                     sQuery += "WHERE customer_note_id = " + customer_note_id;
 
 
-                    db.DbCommand(sQuery,
-                        new SqlParameter("@created_date", created_date),
-                        new SqlParameter("@last_edited_date", last_edited_date),
+                    result = db.DbCommand(sQuery,
+                        new SqlParameter("@created_date", created_date == DateTime.MinValue ? (object)DBNull.Value : created_date),
+                        new SqlParameter("@last_edited_date", last_edited_date == DateTime.MinValue ? (object)DBNull.Value : last_edited_date),
                         new SqlParameter("@description", description ?? string.Empty));
 
-                    // The result of DbCommand is ignored, so true is returned even when the update
-                    // failed and DbCommand showed its own error.
-                    result = true;
+                    // The result of DbCommand is returned, so false means the update failed and
+                    // DbCommand showed its own error.
 
                 }
             }
@@ -314,11 +314,10 @@ namespace SalonDB
                     sQuery += "DELETE FROM customer_note ";
                     sQuery += "WHERE customer_note_id = " + customer_note_id;
 
-                    db.DbCommand(sQuery);
+                    result = db.DbCommand(sQuery);
 
-                    // True is returned whether or not a row with this id existed, and even if
+                    // True is returned whether or not a row with this id existed, but not if
                     // DbCommand reported a failure.
-                    result = true;
 
                 }
             }
