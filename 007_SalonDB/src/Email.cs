@@ -137,7 +137,12 @@ namespace SalonDB {
           string userState = to;
           // A failure on any batch abandons the remaining ones while batches already sent stay
           // sent; true is returned only when every batch went out.
-          smtpclient.Send(mailMessage);
+          try {
+            smtpclient.Send(mailMessage);
+          }
+          finally {
+            smtpclient.Dispose();
+          }
         }
         bRet = true;
       }
@@ -218,13 +223,14 @@ namespace SalonDB {
           int picNo = 0;
           List<PicPath> picPath = new List<PicPath>();
           HtmlTag tag;
-          HtmlParser parser = new HtmlParser(body);
+          string htmlBody = body;
+          HtmlParser parser = new HtmlParser(htmlBody);
           while (parser.ParseNext("img", out tag)) {
             string src;
             if (tag.Attributes.TryGetValue("src", out src)) {
               string origPath = src;
               string path = origPath.Replace("file:///", string.Empty);
-              body = body.Replace(origPath, "cid:Pic" + picNo);
+              htmlBody = htmlBody.Replace(origPath, "cid:Pic" + picNo);
               PicPath pPath = new PicPath();
               pPath.index = picNo;
               pPath.picPathName = path;
@@ -235,7 +241,7 @@ namespace SalonDB {
           }
           // The alternate view carries the rewritten body, while Body keeps the text assigned
           // before the rewrite.
-          AlternateView htmlMail = AlternateView.CreateAlternateViewFromString(body, null, @"text/html");
+          AlternateView htmlMail = AlternateView.CreateAlternateViewFromString(htmlBody, null, @"text/html");
           foreach (PicPath pPath in picPath) {
             // Every image is labelled image/jpeg whatever its format; a missing file throws here
             // and ends the send.
@@ -250,7 +256,14 @@ namespace SalonDB {
 
           string userState = to;
 
-          smtpclient.Send(mailMessage);
+          try {
+            smtpclient.Send(mailMessage);
+          }
+          finally {
+            mailMessage.AlternateViews.Remove(htmlMail);
+            htmlMail.Dispose();
+            smtpclient.Dispose();
+          }
         }
 
         bRet = true;
