@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Data.SqlClient;
+using System.Globalization;
 
 using SalonDB.Model;
 
@@ -263,9 +264,9 @@ namespace SalonDB
 
         public bool addEmployeeClockInOutToDB()
         {
-            // This starts as true, so a failed DbConnect still returns true. Only an exception
-            // returns false.
-            bool functionReturnValue = true;
+            // This starts as false and is set to true only once the insert has run, so a failed
+            // DbConnect, a failed insert or an exception returns false.
+            bool functionReturnValue = false;
 
             string sqlQuery = string.Empty;
 
@@ -280,10 +281,10 @@ namespace SalonDB
                     sqlQuery = "INSERT INTO employee_clockinout ";
                     sqlQuery += "(employee_id, employee_first_name, employee_last_name, employee_clockinout_status, employee_clockin_time ";                    
                     sqlQuery += ") ";
-                    // The clock-in time goes in as text in the current culture's default DateTime
+                    // The clock-in time goes in as text in the invariant sortable ("s") DateTime
                     // format. The lookup at 264 and the update at 306 build it the same way, so
                     // all three strings match only while that format stays unchanged.
-                    sqlQuery += "VALUES (" + employee_id +", '" + SqlText(employee_first_name) + "', '" + SqlText(employee_last_name) + "', '" + SqlText(employee_clockinout_status) + "', '" + employee_clockin_time + "' ";
+                    sqlQuery += "VALUES (" + employee_id +", '" + SqlText(employee_first_name) + "', '" + SqlText(employee_last_name) + "', '" + SqlText(employee_clockinout_status) + "', '" + employee_clockin_time.ToString("s", CultureInfo.InvariantCulture) + "' ";
                     sqlQuery += ")";
 
                     // The table generates the id itself (IDENTITY), so the new row is read back by
@@ -295,13 +296,16 @@ namespace SalonDB
                         sqlQuery = "SELECT * FROM employee_clockinout ";
                         sqlQuery += "WHERE ";
                         sqlQuery += "employee_id = '" + employee_id;
-                        sqlQuery += "' AND employee_clockin_time = '" + employee_clockin_time + "'";
+                        sqlQuery += "' AND employee_clockin_time = '" + employee_clockin_time.ToString("s", CultureInfo.InvariantCulture) + "'";
                         db.DbCommand(sqlQuery);
-                        SqlDataReader objectReader = db.DbExecuteReader();
-                        while (objectReader.Read())
+                        using (SqlDataReader objectReader = db.DbExecuteReader())
                         {
-                            employee_clockinout_id = Convert.ToDouble(objectReader["employee_clockinout_id"]);
+                            while (objectReader.Read())
+                            {
+                                employee_clockinout_id = Convert.ToDouble(objectReader["employee_clockinout_id"]);
+                            }
                         }
+                        functionReturnValue = true;
                     }
                 }
             }
@@ -338,13 +342,13 @@ namespace SalonDB
                     sqlQuery = "UPDATE employee_clockinout ";
                     sqlQuery += "SET ";
                     sqlQuery += "employee_clockinout_status = '" + SqlText(employee_clockinout_status) + "', ";
-                    sqlQuery += "employee_clockout_time = '" + employee_clockout_time + "', ";
+                    sqlQuery += "employee_clockout_time = '" + employee_clockout_time.ToString("s", CultureInfo.InvariantCulture) + "', ";
                     sqlQuery += "employee_duration_time = '" + SqlText(employee_duration_time) + "' ";
                     // The row must match both the id and the clock-in time. If the in-memory
                     // clock-in time differs from the stored one, no row changes, yet the method
                     // still returns true.
                     sqlQuery += "WHERE employee_clockinout_id = " + employee_clockinout_id + " ";
-                    sqlQuery += "AND employee_clockin_time = '" + employee_clockin_time + "' ";
+                    sqlQuery += "AND employee_clockin_time = '" + employee_clockin_time.ToString("s", CultureInfo.InvariantCulture) + "' ";
                     
                     db.DbCommand(sqlQuery);
                     functionReturnValue = true;
@@ -432,9 +436,14 @@ namespace SalonDB
                     cloudCmd.Parameters.AddWithValue("@clockInOutId", employee_clockinout_id);
                     cloudCmd.Parameters.AddWithValue("@clockInTime", employee_clockin_time.ToString("yyyy-MM-dd HH:mm:ss"));
                     cloudCmd.Parameters.AddWithValue("@storeCode", Global.HostStoreCode);
-                    cloudCmd.ExecuteNonQuery();
-
-                    objMysqlConn.Close();
+                    try
+                    {
+                        cloudCmd.ExecuteNonQuery();
+                    }
+                    finally
+                    {
+                        objMysqlConn.Close();
+                    }
 
                 }
                 
@@ -476,9 +485,14 @@ namespace SalonDB
                     cloudCmd.Parameters.AddWithValue("@status", employee_clockinout_status ?? string.Empty);
                     cloudCmd.Parameters.AddWithValue("@clockInTime", employee_clockin_time.ToString("yyyy-MM-dd HH:mm:ss"));
                     cloudCmd.Parameters.AddWithValue("@storeCode", Global.HostStoreCode);
-                    cloudCmd.ExecuteNonQuery(); 
-
-                    objMysqlConn.Close();
+                    try
+                    {
+                        cloudCmd.ExecuteNonQuery();
+                    }
+                    finally
+                    {
+                        objMysqlConn.Close();
+                    }
                 }
             }
             catch (Exception)
