@@ -3,6 +3,7 @@ namespace SalonDB
     using System;
     using System.Collections.Generic;
     using System.Data.SqlClient;
+    using System.Globalization;
     using System.Windows;
 
     public class GiftCardHistory
@@ -190,11 +191,11 @@ namespace SalonDB
                     strQuery += "VALUES (";
                     strQuery += "" + "'" + EscapeSql(giftcard_id) + "' ";
                     strQuery += "" + ", '" + EscapeSql(giftcard_action) + "' ";
-                    strQuery += "" + ", " + giftcard_use_amount + " ";
-                    strQuery += "" + ", " + giftcard_remained_amount + " ";
+                    strQuery += "" + ", " + giftcard_use_amount.ToString(CultureInfo.InvariantCulture) + " ";
+                    strQuery += "" + ", " + giftcard_remained_amount.ToString(CultureInfo.InvariantCulture) + " ";
                     strQuery += "" + ", " + giftcard_use_customer_id + " ";
                     strQuery += "" + ", " + giftcard_use_employee_id + " ";
-                    strQuery += "" + ", '" + giftcard_use_date + "' ";
+                    strQuery += "" + ", '" + giftcard_use_date.ToString("s", CultureInfo.InvariantCulture) + "' ";
                     strQuery += ")";
                     if (dB.DbCommand(strQuery))
                     {
@@ -203,14 +204,16 @@ namespace SalonDB
                         strQuery += "giftcard_id = '" + EscapeSql(giftcard_id) + "' ";
                         strQuery += "" + " AND giftcard_use_customer_id = " + giftcard_use_customer_id;
                         strQuery += "" + " AND giftcard_use_employee_id = " + giftcard_use_employee_id;
-                        strQuery += "" + " AND giftcard_use_date = '" + giftcard_use_date + "' ";
+                        strQuery += "" + " AND giftcard_use_date = '" + giftcard_use_date.ToString("s", CultureInfo.InvariantCulture) + "' ";
                         dB.DbCommand(strQuery);
-                        SqlDataReader Reader = dB.DbExecuteReader();
-                        while (Reader.Read())
+                        using (SqlDataReader Reader = dB.DbExecuteReader())
                         {
-                            giftcard_history_id = Convert.ToUInt64(Reader["giftcard_history_id"]);
+                            while (Reader.Read())
+                            {
+                                giftcard_history_id = Convert.ToUInt64(Reader["giftcard_history_id"]);
 
-                            blnRetFlag = true;
+                                blnRetFlag = true;
+                            }
                         }
                     }
                 }
@@ -249,13 +252,13 @@ namespace SalonDB
                     strQuery += "SET ";
                     strQuery += "" + " giftcard_id = '" + EscapeSql(giftcard_id) + "' ";
                     strQuery += "" + ", giftcard_action = '" + EscapeSql(giftcard_action) + "' ";
-                    strQuery += "" + ", giftcard_use_amount = " + giftcard_use_amount + " ";
-                    strQuery += "" + ", giftcard_remained_amount = " + giftcard_remained_amount + " ";
+                    strQuery += "" + ", giftcard_use_amount = " + giftcard_use_amount.ToString(CultureInfo.InvariantCulture) + " ";
+                    strQuery += "" + ", giftcard_remained_amount = " + giftcard_remained_amount.ToString(CultureInfo.InvariantCulture) + " ";
                     strQuery += "" + ", giftcard_use_customer_id = " + giftcard_use_customer_id + " ";
                     strQuery += "" + ", giftcard_use_employee_id = " + giftcard_use_employee_id + " ";
                     if (giftcard_use_date != Convert.ToDateTime(null))
                     {
-                        strQuery += "" + ", giftcard_use_date = '" + giftcard_use_date + "'";
+                        strQuery += "" + ", giftcard_use_date = '" + giftcard_use_date.ToString("s", CultureInfo.InvariantCulture) + "'";
                     }
                     strQuery += "" + " WHERE giftcard_history_id = '" + giftcard_history_id + "'";
                     dB.DbCommand(strQuery);
