@@ -191,6 +191,7 @@ namespace SalonDB
             OnPropertyChanged("CategoryName");
             OnPropertyChanged("ItemId");
             OnPropertyChanged("ItemPrice");
+            OnPropertyChanged("ItemDiscount");
             OnPropertyChanged("ItemName");
             OnPropertyChanged("ItemDesc");
             OnPropertyChanged("ItemType");
@@ -787,6 +788,8 @@ namespace SalonDB
                         query += "AND HoldTime = @HoldTime ";
                     }
 
+                    query += "ORDER BY Id ";
+
                     SqlCommand cmd1 = new SqlCommand(query, conn.conn);
                     cmd1.Parameters.AddWithValue("@ItemId", ItemId);
                     if (HoldTime != Convert.ToDateTime(null))
@@ -858,6 +861,8 @@ namespace SalonDB
 
                     query += ", ItemPrice = @ItemPrice";
 
+                    query += ", ItemDiscount = @ItemDiscount";
+
                     if (ItemName != null)
                     {
                         query += ", ItemName = @ItemName";
@@ -921,6 +926,7 @@ namespace SalonDB
                     }
                     cmd.Parameters.AddWithValue("@ItemId", ItemId);
                     cmd.Parameters.AddWithValue("@ItemPrice", ItemPrice);
+                    cmd.Parameters.AddWithValue("@ItemDiscount", ItemDiscount);
                     if (ItemName != null)
                     {
                         cmd.Parameters.AddWithValue("@ItemName", ItemName);
