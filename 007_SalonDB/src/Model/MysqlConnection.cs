@@ -1,5 +1,6 @@
 using MySql.Data.MySqlClient;
 using System;
+using System.Data;
 
 namespace SalonDB.Model
 {
@@ -66,9 +67,9 @@ namespace SalonDB.Model
         /// <returns></returns>
         public bool IsConnect()
         {
-            // The connection is built and opened only once per instance; later calls return true
-            // without opening it again.
-            if (Connection == null)
+            // The connection is built and opened again whenever it is missing, not open or no longer
+            // answers; otherwise the call returns true without opening it again.
+            if (Connection == null || Connection.State != ConnectionState.Open || !Connection.Ping())
             {
                 // An empty name returns false without building a connection, so DatabaseName must
                 // be set first.
@@ -77,7 +78,7 @@ namespace SalonDB.Model
                 string host = Global.HostAddress;
                 string user = Global.HostUsername;
                 string password = Global.HostPasscode;
-                string connstring = string.Format("Server=" + host + "; database={0}; UID=" + user + "; password =" + password, databaseName);
+                string connstring = "Server=" + host + "; database=" + databaseName + "; UID=" + user + "; password =" + password;
                 connection = new MySqlConnection(connstring);
                 connection.Open();
             }
@@ -98,7 +99,7 @@ namespace SalonDB.Model
         {
             try
             {
-                string connstring = string.Format("Server=" + host + "; database={0}; UID=" + user + "; password =" + Global.HostPasscode, databaseName);
+                string connstring = "Server=" + host + "; database=" + databaseName + "; UID=" + user + "; password =" + Global.HostPasscode;
                 using (MySqlConnection test = new MySqlConnection(connstring))
                 {
                     test.Open();
