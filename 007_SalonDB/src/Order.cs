@@ -421,6 +421,7 @@ namespace SalonDB
             cloneOrder.payment_method_id = this.payment_method_id;
             cloneOrder.payment_total_amount = this.payment_total_amount;
             cloneOrder.change = this.change;
+            cloneOrder.tendered = this.tendered;
             cloneOrder.order_tip = this.order_tip;
 
             cloneOrder.payment_method_cash = this.payment_method_cash;
@@ -1632,7 +1633,7 @@ namespace SalonDB
             // or the column is NULL.
             String queryString = " Select Top(10) Customer_ID, Sum(Order_Total) as SalesOrder From Orders " +
                                  "Where  datetime_payment > DATEADD(year,-1,GETDATE()) and Customer_ID <> 0 " +
-                                 " Group By Customer_ID";
+                                 " Group By Customer_ID Order By SalesOrder DESC";
 
             DB myDB = new DB();
             try
@@ -3310,12 +3311,18 @@ namespace SalonDB
                 // one.
                 sqlCommand.Parameters.AddWithValue("@void",parVoid);
 
-                // There is no try or catch in this method. A MySQL error is thrown to the caller
-                // rather than turned into false, and the connection is then left open.
-                sqlCommand.ExecuteNonQuery();
-                // The order row's connection is closed before any detail line is sent. Detail
-                // lines go out only after the order row has been inserted.
-                cMySql.Close();
+                // There is no catch in this method. A MySQL error is thrown to the caller
+                // rather than turned into false, and the connection is closed in finally.
+                try
+                {
+                    sqlCommand.ExecuteNonQuery();
+                }
+                finally
+                {
+                    // The order row's connection is closed before any detail line is sent. Detail
+                    // lines go out only after the order row has been inserted.
+                    cMySql.Close();
+                }
 
                 // Each line is given the order's id before it is sent. If a line fails, the method
                 // returns false, and the order row and any earlier lines stay in the cloud
