@@ -240,6 +240,7 @@ namespace SalonDB
             this.control_employee_id = 0;
             this.control_employee_name = string.Empty;
             this.giftcard_id = string.Empty;
+            this.giftcard = new GiftCard();
             this.card_tip = 0;
             this.discount = 0;
             // Convert.ToDateTime(null) gives DateTime.MinValue. The insert methods compare against
@@ -1294,9 +1295,12 @@ namespace SalonDB
                     cmd.Parameters.AddWithValue("@payment_date", datetime_payment);
                 }
 
-                // Returns without closing the connection when no row was inserted. A MySQL
-                // exception is not caught here and reaches the caller.
-                if (cmd.ExecuteNonQuery() == 0) return false;
+                // Closes the connection and returns false when no row was inserted. A MySQL
+                // exception closes the connection and reaches the caller.
+                int affected;
+                try { affected = cmd.ExecuteNonQuery(); }
+                catch { dbCon.Close(); throw; }
+                if (affected == 0) { dbCon.Close(); return false; }
 
                 result = true;
 
@@ -1534,7 +1538,7 @@ namespace SalonDB
                     {
                         sql += ", discount = @discount";
                     }
-                    if (datetime_payment != null)
+                    if (datetime_payment != Convert.ToDateTime(null))
                     {
                         sql += ", datetime_payment = @datetime_payment";
                     }
@@ -1643,7 +1647,7 @@ namespace SalonDB
                     {
                         cmd.Parameters.AddWithValue("@discount", discount);
                     }
-                    if (datetime_payment != null)
+                    if (datetime_payment != Convert.ToDateTime(null))
                     {
                         cmd.Parameters.AddWithValue("@datetime_payment", datetime_payment);
                     }
