@@ -317,6 +317,7 @@ namespace SalonDB
 			}
 			catch (Exception)
 			{
+				UPED.ClearProps();
 				
 			}
 
