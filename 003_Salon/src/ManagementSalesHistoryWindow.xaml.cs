@@ -1,6 +1,7 @@
 using SalonDB;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -172,9 +173,9 @@ namespace Salon
                     query += "SELECT * ";
                     query += "FROM orders ";
                     query += "WHERE" + " orders.customer_id" + " = " + this.selectedCustomer.Customer_id;
-                    // Both bounds are written with the current culture's default DateTime text, so
-                    // the database must parse that format.
-                    query += "" + " AND " + "" + "" + " orders.datetime_payment" + " >= " + "'" + this.dtFrom + "' and " + "" + "" + " orders.datetime_payment" + " " + " <= " + " '" + this.dtTo + "' ";
+                    // Both bounds are written in the invariant sortable ("s") format, which the
+                    // database reads the same under any language setting.
+                    query += "" + " AND " + "" + "" + " orders.datetime_payment" + " >= " + "'" + this.dtFrom.ToString("s", CultureInfo.InvariantCulture) + "' and " + "" + "" + " orders.datetime_payment" + " " + " <= " + " '" + this.dtTo.ToString("s", CultureInfo.InvariantCulture) + "' ";
 
                     query += " order by " + "orders.datetime_payment" + " ASC ";
 
@@ -233,7 +234,7 @@ namespace Salon
                        " WHERE o2.Employee_id = " + this.selectedEmployee.Employee_id+") AS j3 ON j3.ID = o1.order_id ";
                     // There is no WHERE clause here. The date test is appended to the ON clause,
                     // and for this inner join that keeps the same rows a WHERE would.
-                    query += "" + " AND " + "" + "" + " o1.datetime_payment" + " >= " + "'" + this.dtFrom + "' and " + "" + "" + " o1.datetime_payment" + " " + " <= " + " '" + this.dtTo + "' ";
+                    query += "" + " AND " + "" + "" + " o1.datetime_payment" + " >= " + "'" + this.dtFrom.ToString("s", CultureInfo.InvariantCulture) + "' and " + "" + "" + " o1.datetime_payment" + " " + " <= " + " '" + this.dtTo.ToString("s", CultureInfo.InvariantCulture) + "' ";
 
                     query += " order by " + "o1.datetime_payment" + " ASC ";
 
@@ -343,9 +344,9 @@ namespace Salon
                 query += "WHERE ";
                 // Inclusive comparisons keep orders stamped exactly at either picked bound.
                 // Unlike the today and period views, Price and IDs are not adjusted here.
-                query += "orders.datetime_payment >= '" + w.dateFrom + "' ";
+                query += "orders.datetime_payment >= '" + w.dateFrom.ToString("s", CultureInfo.InvariantCulture) + "' ";
                 query += "AND ";
-                query += "orders.datetime_payment <= '" + w.dateTo + "' ";
+                query += "orders.datetime_payment <= '" + w.dateTo.ToString("s", CultureInfo.InvariantCulture) + "' ";
 
                 s.QueryGetOrderInfo(this.orderList, query);
                 this.orderList = this.orderList.OrderByDescending(x => x.Order_id).ToList();
@@ -367,11 +368,11 @@ namespace Salon
                 query += "SELECT * ";
                 query += "FROM orders ";
                 query += "WHERE ";
-                // This builds the day's bounds from the short date plus fixed 12-hour clock times.
+                // This builds the day's bounds, 00:00:00 to 23:59:59, in the invariant "s" format.
                 // The inclusive >= and <= keep orders stamped exactly at 00:00:00 or 23:59:59.
-                query += "orders.datetime_payment >= '" + DateTime.Today.ToShortDateString() + " 12:00:00 AM' ";
+                query += "orders.datetime_payment >= '" + DateTime.Today.ToString("s", CultureInfo.InvariantCulture) + "' ";
                 query += "AND ";
-                query += "orders.datetime_payment <= '" + DateTime.Today.ToShortDateString() + " 11:59:59 PM' ";
+                query += "orders.datetime_payment <= '" + DateTime.Today.AddDays(1).AddSeconds(-1).ToString("s", CultureInfo.InvariantCulture) + "' ";
 
                 s.QueryGetOrderInfo(this.orderList, query);
                 this.orderList = this.orderList.OrderByDescending(x => x.Order_id).ToList();
@@ -417,7 +418,7 @@ namespace Salon
                 query += "SELECT * ";
                 query += "FROM orders ";
                 query += "WHERE ";
-                query += "orders.datetime_payment" + " >= " + "'" + this.dtFrom + "' and " + "" + "" + " orders.datetime_payment" + " " + " <= " + " '" + this.dtTo + "' ";
+                query += "orders.datetime_payment" + " >= " + "'" + this.dtFrom.ToString("s", CultureInfo.InvariantCulture) + "' and " + "" + "" + " orders.datetime_payment" + " " + " <= " + " '" + this.dtTo.ToString("s", CultureInfo.InvariantCulture) + "' ";
 
                 query += " order by datetime_payment ASC ";
 

@@ -324,7 +324,7 @@ namespace Salon
 
                 if (pgdw.dateFrom != new DateTime())
                 {
-                    sqlCmd += "orders.datetime_payment >= '" + pgdw.dateFrom + "' ";
+                    sqlCmd += "orders.datetime_payment >= '" + pgdw.dateFrom.ToString("s", System.Globalization.CultureInfo.InvariantCulture) + "' ";
                 }
                 if (pgdw.dateFrom != new DateTime() && pgdw.dateTo != new DateTime())
                 {
@@ -332,7 +332,7 @@ namespace Salon
                 }
                 if (pgdw.dateFrom != new DateTime())
                 {
-                    sqlCmd += "orders.datetime_payment <= '" + pgdw.dateTo + "' ";
+                    sqlCmd += "orders.datetime_payment <= '" + pgdw.dateTo.ToString("s", System.Globalization.CultureInfo.InvariantCulture) + "' ";
                 }
                 if (pgdw.dateFrom != new DateTime() || pgdw.dateTo != new DateTime())
                 {

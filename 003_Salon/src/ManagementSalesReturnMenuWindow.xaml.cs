@@ -316,18 +316,18 @@ namespace Salon
                 // Both dates passed the check above, so every guard below is true and the text
                 // always becomes SELECT * FROM orders WHERE datetime_payment >= from AND
                 // datetime_payment <= to AND card_status = 'REFUND'. Both bounds are inclusive, and
-                // the dates are embedded using DateTime.ToString in the current culture.
+                // the dates are embedded in the invariant sortable ("s") format.
                 string conditionNQuery = string.Empty;
                 conditionNQuery += "SELECT * ";
                 conditionNQuery += "FROM orders ";
                 conditionNQuery += "WHERE ";
                 if (dateWindow.dateFrom != Convert.ToDateTime(null))
-                    conditionNQuery += "orders.datetime_payment >= '" + dateWindow.dateFrom + "' ";
+                    conditionNQuery += "orders.datetime_payment >= '" + dateWindow.dateFrom.ToString("s", System.Globalization.CultureInfo.InvariantCulture) + "' ";
                 if (dateWindow.dateFrom != Convert.ToDateTime(null) &&
                     dateWindow.dateTo != Convert.ToDateTime(null))
                     conditionNQuery += "AND ";
                 if (dateWindow.dateFrom != Convert.ToDateTime(null))
-                    conditionNQuery += "orders.datetime_payment <= '" + dateWindow.dateTo + "' ";
+                    conditionNQuery += "orders.datetime_payment <= '" + dateWindow.dateTo.ToString("s", System.Globalization.CultureInfo.InvariantCulture) + "' ";
                 if (dateWindow.dateFrom != Convert.ToDateTime(null) ||
                     dateWindow.dateTo != Convert.ToDateTime(null))
                     conditionNQuery += "AND ";

@@ -1008,7 +1008,7 @@ namespace Salon
 
                 if (popupGetDateWindow.dateFrom != System.Convert.ToDateTime(null))
 				{
-                    query += "orders.datetime_payment >= '" + popupGetDateWindow.dateFrom + "' ";
+                    query += "orders.datetime_payment >= '" + popupGetDateWindow.dateFrom.ToString("s", System.Globalization.CultureInfo.InvariantCulture) + "' ";
 				}
 
                 if (popupGetDateWindow.dateFrom != System.Convert.ToDateTime(null)
@@ -1019,7 +1019,7 @@ namespace Salon
 
                 if (popupGetDateWindow.dateFrom != System.Convert.ToDateTime(null))
 				{
-                    query += "orders.datetime_payment <= '" + popupGetDateWindow.dateTo + "' ";
+                    query += "orders.datetime_payment <= '" + popupGetDateWindow.dateTo.ToString("s", System.Globalization.CultureInfo.InvariantCulture) + "' ";
 				}
 
                 if (popupGetDateWindow.dateFrom != System.Convert.ToDateTime(null)

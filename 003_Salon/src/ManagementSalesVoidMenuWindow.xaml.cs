@@ -652,7 +652,7 @@ namespace Salon {
             strQuery2 += "WHERE ";
 
             if (popupGetDateWindow.dateFrom != Convert.ToDateTime(null)) {
-                strQuery2 += "orders.datetime_payment >= '" + popupGetDateWindow.dateFrom + "' ";
+                strQuery2 += "orders.datetime_payment >= '" + popupGetDateWindow.dateFrom.ToString("s", System.Globalization.CultureInfo.InvariantCulture) + "' ";
             }
 
             if (popupGetDateWindow.dateFrom != Convert.ToDateTime(null) && popupGetDateWindow.dateTo != Convert.ToDateTime(null)) {
@@ -660,7 +660,7 @@ namespace Salon {
             }
 
             if (popupGetDateWindow.dateFrom != Convert.ToDateTime(null)) {
-                strQuery2 += "orders.datetime_payment <= '" + popupGetDateWindow.dateTo + "' ";
+                strQuery2 += "orders.datetime_payment <= '" + popupGetDateWindow.dateTo.ToString("s", System.Globalization.CultureInfo.InvariantCulture) + "' ";
             }
 
             searchedOrder.QueryGetOrderInfo(searchedOrderList, strQuery2);

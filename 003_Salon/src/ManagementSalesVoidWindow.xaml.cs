@@ -425,7 +425,7 @@ namespace Salon
                     if (newWindow.dateFrom != null) {
                         // The bound is inclusive, so a payment stamped exactly at dateFrom is
                         // included.
-                        QUERY_SELECT_SALE += "orders.datetime_payment >= '" + newWindow.dateFrom + "' ";
+                        QUERY_SELECT_SALE += "orders.datetime_payment >= '" + newWindow.dateFrom.ToString("s", System.Globalization.CultureInfo.InvariantCulture) + "' ";
                     }
 
                     if (newWindow.dateFrom != null && newWindow.dateTo != null) {
@@ -434,7 +434,7 @@ namespace Salon
 
                     if (newWindow.dateTo != null) {
                         // Also inclusive, so a payment stamped exactly at dateTo is included.
-                        QUERY_SELECT_SALE += "orders.datetime_payment <= '" + newWindow.dateTo + "' ";
+                        QUERY_SELECT_SALE += "orders.datetime_payment <= '" + newWindow.dateTo.ToString("s", System.Globalization.CultureInfo.InvariantCulture) + "' ";
                     }
 
                     // Order's QueryGetOrderInfo is given orderList and the query text, and the

@@ -3,6 +3,7 @@ namespace SalonDB
     using System;
     using System.Collections.Generic;
     using System.Data.SqlClient;
+    using System.Globalization;
     using System.Windows;
 
     public class GiftCard
@@ -160,8 +161,8 @@ namespace SalonDB
 
                     strQuery += "INSERT INTO giftcards ";
                     strQuery += "(giftcard_id, giftcard_amount, giftcard_reg_date, giftcard_status, giftcard_used, egiftcard_id) ";
-                    strQuery += "VALUES ('" + EscapeSql(giftcard_id) + "', " + giftcard_amount +
-                                ", '" + giftcard_reg_date + "', '" + EscapeSql(giftcard_status) + "'" + ", '" + EscapeSql(giftcard_used) + "', @egiftcard_id)";
+                    strQuery += "VALUES ('" + EscapeSql(giftcard_id) + "', " + giftcard_amount.ToString(CultureInfo.InvariantCulture) +
+                                ", '" + giftcard_reg_date.ToString("s", CultureInfo.InvariantCulture) + "', '" + EscapeSql(giftcard_status) + "'" + ", '" + EscapeSql(giftcard_used) + "', @egiftcard_id)";
                     if (dB.DbCommand(strQuery, new SqlParameter("@egiftcard_id", Egiftcard_id ?? string.Empty)))
                     {
                         blnRetFlag = true;
@@ -200,11 +201,11 @@ namespace SalonDB
 
                     strQuery += "UPDATE giftcards ";
                     strQuery += "SET ";
-                    strQuery += "giftcard_amount = " + giftcard_amount;
+                    strQuery += "giftcard_amount = " + giftcard_amount.ToString(CultureInfo.InvariantCulture);
                     strQuery += "" + ", giftcard_status = '" + EscapeSql(giftcard_status) + "'";
                     if (giftcard_last_use_date != Convert.ToDateTime(null))
                     {
-                        strQuery += "" + ", giftcard_last_use_date = '" + giftcard_last_use_date + "'";
+                        strQuery += "" + ", giftcard_last_use_date = '" + giftcard_last_use_date.ToString("s", CultureInfo.InvariantCulture) + "'";
                     }
                     strQuery += "" + ", giftcard_used = '" + EscapeSql(giftcard_used) + "'";
                     strQuery += "" + " WHERE giftcard_id = '" + EscapeSql(giftcard_id) + "'";

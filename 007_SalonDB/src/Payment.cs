@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -89,12 +90,11 @@ namespace SalonDB
                     // The value order must match the column list above, and the date is quoted as
                     // text.
                     SQL += "VALUES (" + order_id + ", " + payment_method + ", " + 
-                        payment_amount + ", " + payment_tip + ", '" + payment_added_datetime + "' )";
+                        payment_amount.ToString(CultureInfo.InvariantCulture) + ", " + payment_tip.ToString(CultureInfo.InvariantCulture) + ", '" +
+                        payment_added_datetime.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture) + "' )";
 
-                    DB1.DbCommand(SQL);
-                    // Reached only when DbCommand returns without throwing. A failed DbConnect
-                    // leaves the result false.
-                    volume = true;
+                    // A failed command or a failed DbConnect leaves the result false.
+                    volume = DB1.DbCommand(SQL);
                 }
                 
 

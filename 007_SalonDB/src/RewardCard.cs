@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Data.SqlClient;
+using System.Globalization;
 using ActivationDB;
 
 namespace SalonDB
@@ -185,12 +186,12 @@ namespace SalonDB
 
                     strCommand = "INSERT INTO rewardcards ";
                     strCommand = strCommand + "(rewardcard_id, rewardcard_amount, rewardcard_reg_date, rewardcard_status, rewardcard_customer_id) ";
-                    // The amount and date are formatted with the current culture. A registration
+                    // The amount and date are formatted in the invariant culture. A registration
                     // date left at DateTime.MinValue is below the earliest value SQL datetime
                     // accepts.
                     strCommand = strCommand + "VALUES ('" + SqlText(rewardcard_id) + "', "
-                        + rewardcard_amount + ", '"
-                        + rewardcard_reg_date + "', '"
+                        + rewardcard_amount.ToString(CultureInfo.InvariantCulture) + ", '"
+                        + rewardcard_reg_date.ToString("s", CultureInfo.InvariantCulture) + "', '"
                         + SqlText(rewardcard_status) + "', "
                         + rewardcard_customer_id + ")";
                     
@@ -228,13 +229,13 @@ namespace SalonDB
                     strCommand = "UPDATE rewardcards ";
                     strCommand = strCommand + "SET ";
                     strCommand = strCommand + "rewardcard_amount = "
-                        + rewardcard_amount + "";
+                        + rewardcard_amount.ToString(CultureInfo.InvariantCulture) + "";
                     strCommand = strCommand + ", rewardcard_status = '"
                         + SqlText(rewardcard_status) + "'";
                     // A date still at DateTime.MinValue leaves the stored last-use date unchanged.
                     if (rewardcard_last_use_date != Convert.ToDateTime(null))
                         strCommand = strCommand + ", rewardcard_last_use_date = '"
-                            + rewardcard_last_use_date + "'";
+                            + rewardcard_last_use_date.ToString("s", CultureInfo.InvariantCulture) + "'";
                     // Convert.ToInt32(null) is 0, so a customer id of 0 leaves the stored customer
                     // unchanged.
                     if (rewardcard_customer_id != Convert.ToInt32(null))

@@ -4,6 +4,7 @@ namespace SalonDB
     using System.Collections.Generic;
     using System.Data;
     using System.Data.SqlClient;
+    using System.Globalization;
     using System.Windows;
 
     // SalonDB
@@ -1507,7 +1508,7 @@ namespace SalonDB
                             Query = "UPDATE Services ";
                             Query += "SET ";
                             Query += "SalesTotal = " + intTotalCount + ", ";
-                            Query += "SalesCount = " + decSalesTotal + " ";
+                            Query += "SalesCount = " + decSalesTotal.ToString(CultureInfo.InvariantCulture) + " ";
                             Query += "WHERE Service_ID = " + s.service_id + " And ";
                             Query += "StoreCode = " + Global.HostStoreCode;
 
@@ -1572,7 +1573,7 @@ namespace SalonDB
             string query = "";
 
             query = "SELECT SUM(item_qty) as TotalQty, SUM(item_price*item_qty) as TotalAmount FROM order_details WHERE item_id = " + parServiceID +
-                " AND datetime_payment >='" + new DateTime(DateTime.Now.Year, 1, 1) + "'";
+                " AND datetime_payment >='" + new DateTime(DateTime.Now.Year, 1, 1).ToString("s", CultureInfo.InvariantCulture) + "'";
 
             try
             {
