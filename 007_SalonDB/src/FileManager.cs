@@ -479,7 +479,7 @@ namespace SalonDB
                             doc.SelectSingleNode("ROOT/PosSystem").AppendChild(elem);
                             // The document is saved after each default is added, so every earlier
                             // addition is already on disk if a later step throws.
-                            doc.Save("config.xml");
+                            doc.Save(xmlFileName);
                         }
 
                         if (childNode[emCreditCardIntegrationOption] != null)
@@ -492,7 +492,7 @@ namespace SalonDB
                             XmlElement elem = doc.CreateElement(emCreditCardIntegrationOption);
                             elem.InnerText = "0";
                             doc.SelectSingleNode("ROOT/PosSystem").AppendChild(elem);
-                            doc.Save("config.xml");
+                            doc.Save(xmlFileName);
                         }
 
                         if (childNode[emCreditCardIP] != null)
@@ -503,7 +503,7 @@ namespace SalonDB
                             XmlElement elem = doc.CreateElement("CreditCardIPAddress");
                             elem.InnerText = "192.168.1.100";
                             doc.SelectSingleNode("ROOT/PosSystem").AppendChild(elem);
-                            doc.Save("config.xml");
+                            doc.Save(xmlFileName);
                         }
 
                         if (childNode[emCreditCardPort] != null)
@@ -514,7 +514,7 @@ namespace SalonDB
                             XmlElement elem = doc.CreateElement("CreditCardPort");
                             elem.InnerText = "10009";
                             doc.SelectSingleNode("ROOT/PosSystem").AppendChild(elem);
-                            doc.Save("config.xml");
+                            doc.Save(xmlFileName);
                         }
 
                         if (childNode[emCreditCardTimeout] != null)
@@ -527,7 +527,7 @@ namespace SalonDB
                             XmlElement elem = doc.CreateElement("CreditCardTimeOut");
                             elem.InnerText = "-1";
                             doc.SelectSingleNode("ROOT/PosSystem").AppendChild(elem);
-                            doc.Save("config.xml");
+                            doc.Save(xmlFileName);
                         }
                     }
                 }

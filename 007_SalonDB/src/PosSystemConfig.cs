@@ -971,12 +971,13 @@ namespace SalonDB
         public static bool ReadXmlSystemFile()
         {
             FileManager fileMgr = new FileManager();
+            string exepath = null;
 
             try
             {
                 // Paths are built from the program's folder, so they do not depend on the working
                 // directory.
-                string exepath = Util.GetCurrentProgramDirectoryPath()+"\\";
+                exepath = Util.GetCurrentProgramDirectoryPath()+"\\";
 
                 // A failure in any step returns false at once, and the steps after it do not run.
                 if (!fileMgr.DecryptXmlFile(exepath + "config.xml",
@@ -1006,6 +1007,11 @@ namespace SalonDB
                 MessageBox.Show(e.Message, "Error : ReadSystemFile", MessageBoxButton.OK, MessageBoxImage.Error);
                 return false;
             }
+            finally
+            {
+                if (exepath != null && System.IO.File.Exists(exepath + "config.dat"))
+                    System.IO.File.Delete(exepath + "config.xml");
+            }
             return true;
         }
 
@@ -1016,17 +1022,19 @@ namespace SalonDB
             {
                 FileManager fileMgr = new FileManager();
 
-                if (!fileMgr.CreateXmlFile("config.xml"))
+                string exepath = Util.GetCurrentProgramDirectoryPath()+"\\";
+
+                if (!fileMgr.CreateXmlFile(exepath + "config.xml"))
                     return false;
 
-                if (!fileMgr.WriteXmlFile("config.xml"))
+                if (!fileMgr.WriteXmlFile(exepath + "config.xml"))
                     return false;
 
-                if (!fileMgr.EncryptXmlFile("config.xml", "config.dat"))
+                if (!fileMgr.EncryptXmlFile(exepath + "config.xml", exepath + "config.dat"))
                     return false;
                 // Reached only after encryption succeeds, so config.xml is not deleted when an
                 // earlier step fails.
-                System.IO.File.Delete("config.xml");
+                System.IO.File.Delete(exepath + "config.xml");
              }
             catch (Exception e)
             {
