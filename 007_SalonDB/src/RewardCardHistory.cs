@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Data.SqlClient;
 using System.Data.Odbc;
+using System.Globalization;
 
 namespace SalonDB
 {
@@ -250,11 +251,11 @@ namespace SalonDB
                     strBuf += ") VALUES (";
                     strBuf += customer_id + " ";
                     strBuf += ", '" + SqlEscape(rewardcard_id) + "' ";
-                    // The doubles and the date are written with the current culture's ToString, so
-                    // the text the server receives depends on the machine's regional settings.
-                    strBuf += ", " + rewardcard_used_point + " ";
-                    strBuf += ", " + rewardcard_remained_point + " ";
-                    strBuf += ", '" + rewardcard_use_date + "' ";
+                    // The doubles and the date are written in the invariant culture, so
+                    // the text the server receives does not depend on the machine's regional settings.
+                    strBuf += ", " + rewardcard_used_point.ToString(CultureInfo.InvariantCulture) + " ";
+                    strBuf += ", " + rewardcard_remained_point.ToString(CultureInfo.InvariantCulture) + " ";
+                    strBuf += ", '" + rewardcard_use_date.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "' ";
                     strBuf += ", " + order_id + " ";
                     strBuf += ", '" + SqlEscape(process_type) + "' ";
                     strBuf += ", '" + SqlEscape(customer_name) + "' ";
@@ -268,7 +269,7 @@ namespace SalonDB
                         strBuf = "SELECT * FROM rewardcard_history ";
                         strBuf += "WHERE ";
                         strBuf += "customer_id = " + customer_id;
-                        strBuf += " AND rewardcard_use_date = " + "'" + rewardcard_use_date + "' ";
+                        strBuf += " AND rewardcard_use_date = " + "'" + rewardcard_use_date.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "' ";
 
                         // 쿼리 전송
                         db.DbCommand(strBuf);
@@ -319,8 +320,8 @@ namespace SalonDB
                     strBuf += "SET ";
                     strBuf += " customer_id = " + customer_id + " ";
                     strBuf += ", rewardcard_id = '" + SqlEscape(rewardcard_id) + "' ";
-                    strBuf += ", rewardcard_used_point = " + rewardcard_used_point + " ";
-                    strBuf += ", rewardcard_remained_point = " + rewardcard_remained_point + " ";
+                    strBuf += ", rewardcard_used_point = " + rewardcard_used_point.ToString(CultureInfo.InvariantCulture) + " ";
+                    strBuf += ", rewardcard_remained_point = " + rewardcard_remained_point.ToString(CultureInfo.InvariantCulture) + " ";
                     strBuf += ", order_id = " + order_id + " ";
                     strBuf += ", process_type = '" + SqlEscape(process_type) + "' ";
                     strBuf += ", customer_name = '" + SqlEscape(customer_name) + "' ";
@@ -328,16 +329,15 @@ namespace SalonDB
                     // Convert.ToDateTime(null) is DateTime.MinValue, the same value the reset
                     // method sets, so an unset date leaves the stored date unchanged instead of
                     // writing year 1.
-                    if (rewardcard_use_date != Convert.ToDateTime(null)) strBuf += ", rewardcard_use_date = '" + rewardcard_use_date + "'";
+                    if (rewardcard_use_date != Convert.ToDateTime(null)) strBuf += ", rewardcard_use_date = '" + rewardcard_use_date.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "'";
                     // The WHERE clause uses rewardcard_history_id, so this instance must hold the
                     // id of an existing row; with id 0 no row matches.
                     strBuf += " WHERE rewardcard_history_id = " + rewardcard_history_id;
 
 
 
-                    db.DbCommand(strBuf);
-
-                    ret = true;
+                    if (db.DbCommand(strBuf) == true)
+                        ret = true;
                 }
             }
             catch (Exception ex)
@@ -374,9 +374,8 @@ namespace SalonDB
                     // the bigint column.
                     strBuf += "WHERE rewardcard_history_id = '" + rewardcard_history_id + "'";
 
-                    db.DbCommand(strBuf);
-
-                    ret = true;
+                    if (db.DbCommand(strBuf) == true)
+                        ret = true;
                 }
             }
             catch (Exception ex)
