@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.Windows;
 
 namespace SalonDB
@@ -194,12 +195,12 @@ namespace SalonDB
                     commandString += "'" + EscapeSql(RewardCardID) + "' ";
                     commandString += ", " + CustomerID + " ";
                     commandString += ", '" + EscapeSql(CustomerName) + "' ";
-                    commandString += ", " + BeforePoint + " ";
-                    commandString += ", " + AfterPoint + " ";
+                    commandString += ", " + BeforePoint.ToString(CultureInfo.InvariantCulture) + " ";
+                    commandString += ", " + AfterPoint.ToString(CultureInfo.InvariantCulture) + " ";
                     commandString += ", " + EmployeeID + " ";
                     commandString += ", '" + EscapeSql(EmployeeName) + "' ";
                     commandString += ", '" + EscapeSql(Reason) + "' ";
-                    commandString += ", '" + AddedDate + "' ";
+                    commandString += ", '" + AddedDate.ToString("s", CultureInfo.InvariantCulture) + "' ";
                     commandString += ")";
 
                     if (mydb.DbCommand(commandString))
@@ -207,10 +208,11 @@ namespace SalonDB
                         commandString = "SELECT * FROM RewardPointChangeHistory ";
                         commandString += "WHERE ";
                         commandString += "CustomerID = " + CustomerID;
-                        commandString += " AND AddedDate = '" + AddedDate + "' ";
+                        commandString += " AND AddedDate = '" + AddedDate.ToString("s", CultureInfo.InvariantCulture) + "' ";
+                        commandString += "ORDER BY ID DESC ";
                         mydb.DbCommand(commandString);
                         SqlDataReader dr = mydb.DbExecuteReader();
-                        while (dr.Read())
+                        if (dr.Read())
                         {
                             ID = Convert.ToUInt64(dr["ID"]);
                             Result = true;
@@ -250,20 +252,19 @@ namespace SalonDB
                     commandString += " CustomerID = " + CustomerID + " ";
                     commandString += ", CustomerName = '" + EscapeSql(CustomerName) + "' ";
                     commandString += ", RewardCardID = '" + EscapeSql(RewardCardID) + "' ";
-                    commandString += ", BeforePoint = " + BeforePoint + " ";
-                    commandString += ", AfterPoint = " + AfterPoint + " ";
+                    commandString += ", BeforePoint = " + BeforePoint.ToString(CultureInfo.InvariantCulture) + " ";
+                    commandString += ", AfterPoint = " + AfterPoint.ToString(CultureInfo.InvariantCulture) + " ";
                     commandString += ", EmployeeID = " + EmployeeID + " ";
                     commandString += ", EmployeeName = '" + EscapeSql(EmployeeName) + "' ";
                     commandString += ", Reason = '" + EscapeSql(Reason) + "' ";
 
                     if (AddedDate != Convert.ToDateTime(null))
                     {
-                        commandString += ", AddedDate = '" + AddedDate + "'";
+                        commandString += ", AddedDate = '" + AddedDate.ToString("s", CultureInfo.InvariantCulture) + "'";
                     }
 
                     commandString += " WHERE ID = " + ID;
-                    mydb.DbCommand(commandString);
-                    Result = true;
+                    Result = mydb.DbCommand(commandString);
                 }
             }
             catch (Exception ex)
@@ -295,8 +296,7 @@ namespace SalonDB
 
                     commandString += "DELETE FROM RewardPointChangeHistory ";
                     commandString += "WHERE ID = " + ID + " ";
-                    mydb.DbCommand(commandString);
-                    Result = true;
+                    Result = mydb.DbCommand(commandString);
                 }
             }
             catch (Exception ex)
