@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Globalization;
 
 namespace SalonDB {
 
@@ -230,7 +231,7 @@ namespace SalonDB {
                     sqlStr += "(vendor_name, vendor_address1, vendor_address2, vendor_city, vendor_state, vendor_zip, ";
                     sqlStr += "vendor_phone, vendor_email, vendor_fax, vendor_reg_date) ";
                     sqlStr += "VALUES ('" + SqlEscape(vendor_name) + "', '" + SqlEscape(vendor_address1) + "', '" + SqlEscape(vendor_address2) + "', '" + SqlEscape(vendor_city) + "', '" + SqlEscape(vendor_state) + "', '" + SqlEscape(vendor_zip) + "', '";
-                    sqlStr += SqlEscape(vendor_phone) + "', '" + SqlEscape(vendor_email) + "', '" + SqlEscape(vendor_fax) + "', '" + vendor_reg_date + "'";
+                    sqlStr += SqlEscape(vendor_phone) + "', '" + SqlEscape(vendor_email) + "', '" + SqlEscape(vendor_fax) + "', '" + vendor_reg_date.ToString("s", CultureInfo.InvariantCulture) + "'";
                     sqlStr += ")";
 
                     if (db.DbCommand(sqlStr))
@@ -239,7 +240,7 @@ namespace SalonDB {
                         sqlStr += "WHERE ";
                         sqlStr += "vendor_name = '" + SqlEscape(vendor_name);
                         sqlStr += "' AND vendor_zip = '" + SqlEscape(vendor_zip);
-                        sqlStr += "' AND vendor_reg_date = '" + vendor_reg_date + "'";
+                        sqlStr += "' AND vendor_reg_date = '" + vendor_reg_date.ToString("s", CultureInfo.InvariantCulture) + "'";
 
                         db.DbCommand(sqlStr);
                         SqlDataReader dataReader;
