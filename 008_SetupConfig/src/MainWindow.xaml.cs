@@ -157,9 +157,9 @@ namespace SetupConfig
                 if (Global.DB_TYPE==DbTypeIP)  RadBtnIP.IsChecked = true;
                 else  RadBtnNetwork.IsChecked = true; 
                
-                // Any type other than IP checks the Network button, but the server text goes to
-                // the instance box only when the type is exactly Network.
-                if (Global.DB_TYPE == DbTypeNetwork) ComBoxDBInstanceNetwork.Text = Global.DB_SERVER;
+                // Any type other than IP checks the Network button, and the server text goes to
+                // the instance box for every such type.
+                if (Global.DB_TYPE != DbTypeIP) ComBoxDBInstanceNetwork.Text = Global.DB_SERVER;
                 else txtBoxDBIPAddress.Text = Global.DB_SERVER;
                     
                 txtBoxDBPort.Text = Global.DB_PORT;
@@ -296,11 +296,13 @@ namespace SetupConfig
         {
             string strLine;
             string eStrLine;
-            StreamReader sr = new StreamReader(XMLFileName);
-            StreamWriter sw = new StreamWriter(dataFileName);
+            StreamReader sr = null;
+            StreamWriter sw = null;
 
             try
             {
+                sr = new StreamReader(XMLFileName);
+                sw = new StreamWriter(dataFileName);
                 // Each line is encrypted on its own, so decryption must also go line by line to
                 // rebuild the same lines.
                 while ((strLine = sr.ReadLine()) != null)
@@ -320,8 +322,8 @@ namespace SetupConfig
             {
                 // Closing in finally flushes the writer and releases both files, even when a line
                 // fails part way through.
-                sr.Close();
-                sw.Close();
+                if (sr != null) sr.Close();
+                if (sw != null) sw.Close();
             }
 
             return true;
@@ -334,11 +336,13 @@ namespace SetupConfig
         {
             string strLine;
             string eStrLine;
-            StreamReader sr = new StreamReader(dataFileName);
-            StreamWriter sw = new StreamWriter(XMLFileName);
+            StreamReader sr = null;
+            StreamWriter sw = null;
 
             try
             {
+                sr = new StreamReader(dataFileName);
+                sw = new StreamWriter(XMLFileName);
                 while ((strLine = sr.ReadLine()) != null)
                 {
                     eStrLine = Crypto.Decrypt(strLine, true);
@@ -352,8 +356,8 @@ namespace SetupConfig
             }
             finally
             {
-                sr.Close();
-                sw.Close();
+                if (sr != null) sr.Close();
+                if (sw != null) sw.Close();
             }
 
             return true;
@@ -439,8 +443,8 @@ namespace SetupConfig
         {
             try
             {
-                // The connection targets master, so the script runs on the server after the
-                // existence check and any creation step.
+                // The connection targets master for the existence check and any creation step.
+                // After a creation, the script runs in the new database.
                 string sqlFilePath = TxtBoxSqlFilePath.Text;
 
                 //SetDBConnInfo
@@ -458,7 +462,10 @@ namespace SetupConfig
                 }
                 else
                 {
-                    success = dbManager.CreateNewDatabase(dbname);
+                    success = dbManager.CreateNewDatabase(txtBoxDBName.Text);
+                    if (!success) return;
+
+                    success = SetDBUpdateConnInfo(db);
                     if (!success) return;
 
                     success = dbManager.ExecuteSqlScript(sqlFilePath);
@@ -596,7 +603,7 @@ namespace SetupConfig
                 string pwd = txtBoxDBPassword.Text;
                 
                 // The result goes into Global.DB_REMOTE_CONNECT_INFO instead of onto db.
-                Global.DB_REMOTE_CONNECT_INFO = "Data Source=" + network + ";Initial Catalog=" + "master" + ";User ID=" + id + ";Pwd=" + pwd; ;
+                Global.DB_REMOTE_CONNECT_INFO = "Data Source=" + network + (string.IsNullOrEmpty(port) ? "" : "," + port) + ";Initial Catalog=" + "master" + ";User ID=" + id + ";Pwd=" + pwd; ;
             }
             catch (Exception err)
             {
@@ -631,7 +638,7 @@ namespace SetupConfig
 
                 string dbName = txtBoxDBName.Text;
 
-                Global.DB_REMOTE_CONNECT_INFO = "Data Source=" + network + ";Initial Catalog=" + dbName + ";User ID=" + id + ";Pwd=" + pwd; ;
+                Global.DB_REMOTE_CONNECT_INFO = "Data Source=" + network + (string.IsNullOrEmpty(port) ? "" : "," + port) + ";Initial Catalog=" + dbName + ";User ID=" + id + ";Pwd=" + pwd; ;
 
             }
             catch (Exception err)
