@@ -594,7 +594,7 @@ namespace ActivationDB
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message + "\n\n" + Global.DbRmoteConnect, "Error ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(ex.Message, "Error ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             finally
             {

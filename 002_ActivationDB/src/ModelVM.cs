@@ -212,7 +212,7 @@ namespace ActivationDB
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message + "\n\n" + query + "\n\nConection Info : " + DB.REMOTE_CONNECT_INFO, 
+                MessageBox.Show(ex.Message + "\n\n" + query, 
                                 "Error : GetModelListDB", MessageBoxButton.OK, MessageBoxImage.Error);
                 // Rethrows so that LoadAllModelList and GetModelByID see the failure after the
                 // message.

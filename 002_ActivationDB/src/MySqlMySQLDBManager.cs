@@ -436,7 +436,7 @@ namespace ActivationDB
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message + "\n\n" + Global.DbRmoteConnect, "Error ", MessageBoxButton.OK, MessageBoxImage.Hand);
+                MessageBox.Show(ex.Message, "Error ", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
             finally
             {

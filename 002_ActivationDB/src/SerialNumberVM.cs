@@ -281,7 +281,7 @@ namespace ActivationDB
             {
                 // The message includes the query text and the connection info to help find the
                 // failing call.
-                System.Windows.MessageBox.Show(ex.Message + "\n\n" + query + "\n\nConection Info : " + DB.REMOTE_CONNECT_INFO, "Error : GetSerialNumberListDB", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                System.Windows.MessageBox.Show(ex.Message + "\n\n" + query, "Error : GetSerialNumberListDB", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
                 throw ex;
             }
             finally

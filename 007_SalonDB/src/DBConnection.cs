@@ -93,7 +93,7 @@ namespace SalonDB
             {
                 // SQL errors are shown here and reported as false instead of thrown, so callers
                 // must check the return value.
-                MessageBox.Show(Global.DB_REMOTE_CONNECT_INFO + "\n\nSQL Exception Error! : DB Command ...\r\n\r\n " + DBCommand.Message + "\r\n\r\n\r\n" + query, "Error : DbCommand ", MessageBoxButton.OK, MessageBoxImage.Hand);
+                MessageBox.Show("SQL Exception Error! : DB Command ...\r\n\r\n " + DBCommand.Message + "\r\n\r\n\r\n" + query, "Error : DbCommand ", MessageBoxButton.OK, MessageBoxImage.Hand);
                 result = false ;
             }
 
@@ -114,7 +114,7 @@ namespace SalonDB
             }
             catch (SqlException DBCommand)
             {
-                MessageBox.Show(Global.DB_REMOTE_CONNECT_INFO + "\n\nSQL Exception Error! : DB Command ...\r\n\r\n " + DBCommand.Message + "\r\n\r\n\r\n" + query, "Error : DbCommand ", MessageBoxButton.OK, MessageBoxImage.Hand);
+                MessageBox.Show("SQL Exception Error! : DB Command ...\r\n\r\n " + DBCommand.Message + "\r\n\r\n\r\n" + query, "Error : DbCommand ", MessageBoxButton.OK, MessageBoxImage.Hand);
                 result = false;
             }
 

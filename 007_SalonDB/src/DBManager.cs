@@ -599,7 +599,7 @@ namespace SalonDB
             {
                 // The message shows the configured remote connection string, not the one used for
                 // this attach.
-                MessageBox.Show(err.Message + "\n\n" + Global.DB_REMOTE_CONNECT_INFO, "Error ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(err.Message, "Error ", MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
             finally
