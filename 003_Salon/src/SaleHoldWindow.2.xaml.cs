@@ -157,6 +157,7 @@ namespace Salon
                 dispatcherTimer.Tick += new EventHandler(dispatcherTimer_Tick);
                 dispatcherTimer.Interval = new TimeSpan(0, 0, 1);
                 dispatcherTimer.Start();
+                this.Closed += (s, args) => dispatcherTimer.Stop();
                 // The label is filled right away so it is not blank for the first second.
                 lbl_Current_Time.Content = System.DateTime.Now.ToString();
             }
@@ -264,9 +265,21 @@ namespace Salon
                 return false;
             }
 
+            if (endTime > new DateTime(endTime.Year, endTime.Month, endTime.Day, closeTime.Hour, closeTime.Minute, 0))
+            {
+                MyMessageBox.Show("Select an End Time.", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
+                return false;
+            }
+
             if (selectedCustomer == null)
             {
                 MyMessageBox.Show("Select customer.", "", MessageBoxButton.OK, MessageBoxImage.Information);
+                return false;
+            }
+
+            if (selectedEmployee == null)
+            {
+                MyMessageBox.Show("Select employee.", "", MessageBoxButton.OK, MessageBoxImage.Information);
                 return false;
             }
 
@@ -752,9 +765,11 @@ namespace Salon
                     return;
                 }
 
+                double servicePrice = selectedService.Service_Price;
+
                 // Services marked for manual pricing ask for a price first. If the dialog is
-                // cancelled, the stored price is kept. The price is written onto the shared
-                // Service object, so it stays for later clicks on the same button.
+                // cancelled, the stored price is kept. The price goes only to this line, not onto
+                // the shared Service object.
                 if (selectedService.Service_manual_price == "Yes")
                 {
                     SalesPriceWindow salesPriceWindow = new SalesPriceWindow();
@@ -763,7 +778,7 @@ namespace Salon
                     salesPriceWindow.ShowDialog();
                     if (salesPriceWindow.DialogResult == true)
                     {
-                        selectedService.Service_Price = salesPriceWindow.outPrice;
+                        servicePrice = salesPriceWindow.outPrice;
                     }
                 }
 
@@ -777,7 +792,7 @@ namespace Salon
                     appointmentCollection.Add(new AppointmentDetail
                     {
                         Service_id = selectedService.Service_Id,
-                        Service_price = selectedService.Service_Price,
+                        Service_price = servicePrice,
                         Service_description = selectedService.Service_Description,
                         Service_name = selectedService.Service_Name,
                         Parent_category_id = selectedTopCategoryId,
