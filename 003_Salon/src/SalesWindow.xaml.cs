@@ -301,6 +301,7 @@ namespace Salon
                 dispatcherTimer.Tick += new EventHandler(DispatcherTimer_Tick);
                 dispatcherTimer.Interval = new TimeSpan(0, 0, 1);
                 dispatcherTimer.Start();
+                this.Closed += (s, args) => dispatcherTimer.Stop();
                 lbl_Current_Time.Content = DateTime.Now.ToString();
 
                 // This runs after the appointment and hold branches, so a configured default
@@ -1007,6 +1008,7 @@ namespace Salon
             employeeSelectWindow.ShowDialog();
             if (employeeSelectWindow.DialogResult == true)
             {
+                Employee previousEmployee = selectedEmployee;
                 selectedEmployee = employeeSelectWindow.selectedEmployee;
                 if (SalonDB.Global.SalesForCheckInEmployeeOnly == "True")
                 {
@@ -1018,6 +1020,7 @@ namespace Salon
                     else
                     {
                         SalonDB.MyMessageBox.Show("You have to clock in before using this employee.", "Invalid Employee", MessageBoxButton.OK, MessageBoxImage.Error);
+                        selectedEmployee = previousEmployee;
                     }
                 }
                 else
