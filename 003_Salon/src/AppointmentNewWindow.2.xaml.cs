@@ -487,6 +487,11 @@ namespace Salon
                 MyMessageBox.Show("Select a customer.", "", MessageBoxButton.OK, MessageBoxImage.Information);
                 return false;
             }
+            if (selectedEmployee == null)
+            {
+                MyMessageBox.Show("Select an employee.", "", MessageBoxButton.OK, MessageBoxImage.Information);
+                return false;
+            }
             // Equal and reversed times are rejected separately, so the message says which case
             // occurred.
             if (DateTime.Compare(this.startTime, this.endTime) == 0)

@@ -202,6 +202,7 @@ namespace Salon
 				dispatcherTimer.Tick += dispatcherTimer_Tick;
 				dispatcherTimer.Interval = new TimeSpan(0, 0, 1);
 				dispatcherTimer.Start();
+				Closed += (s, args) => dispatcherTimer.Stop();
 				/* End */
 				lbl_Current_Time.Content = System.DateTime.Now.ToString();
 			}
@@ -238,7 +239,7 @@ namespace Salon
 		/// <summary>
 		/// Both checks drop the seconds and compare the startTime and endTime fields as the last
 		/// calculateServiceTime left them; saveAppointmentInformation then rebuilds both from the
-		/// combos and checks their order again.
+		/// combos and checks their order and the closing time again.
 		/// </summary>
 		private void btnSave_Click(object sender, RoutedEventArgs e)
 		{
@@ -297,7 +298,14 @@ namespace Salon
 			}
 			catch { MyMessageBox.Show("Invalid End Time", "", MessageBoxButton.OK, MessageBoxImage.Information); return false; }
 
+			if (endTime > new DateTime(endTime.Year, endTime.Month, endTime.Day, closeTime.Hour, closeTime.Minute, 0))
+			{
+				MyMessageBox.Show("Select an End Time.", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
+				return false;
+			}
+
 			if (selectedCustomer == null) { MyMessageBox.Show("Select customer.", "", MessageBoxButton.OK, MessageBoxImage.Information); return false; }
+			if (selectedEmployee == null) { MyMessageBox.Show("Select employee.", "", MessageBoxButton.OK, MessageBoxImage.Information); return false; }
 
 			// Equal start and end is reported separately from a reversed range.
 			if (DateTime.Compare(startTime, endTime) == 0)
@@ -603,6 +611,8 @@ namespace Salon
 
 				if (selectedService == null) return;       // for exception handling
 
+				var servicePrice = selectedService.Service_Price;
+
 				// If the price dialog is cancelled the service keeps its listed price.
 				if (selectedService.Service_manual_price == "Yes")
 				{
@@ -612,7 +622,7 @@ namespace Salon
 					dialog.ShowDialog();
 					if (dialog.DialogResult == true)
 					{
-						selectedService.Service_Price = dialog.outPrice;
+						servicePrice = dialog.outPrice;
 					}
 				}
 
@@ -626,7 +636,7 @@ namespace Salon
 					appointmentCollection.Add(new AppointmentDetail
 					{
 						Service_id = selectedService.Service_Id,
-						Service_price = selectedService.Service_Price,
+						Service_price = servicePrice,
 						Service_description = selectedService.Service_Description,
 						Service_name = selectedService.Service_Name,
 						Parent_category_id = selectedTopCategoryId,
