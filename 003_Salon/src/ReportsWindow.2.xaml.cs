@@ -92,6 +92,9 @@ namespace Salon
             System.ComponentModel.DependencyPropertyDescriptor
               .FromProperty(SAPBusinessObjects.WPF.Viewer.ViewerCore.TotalPageNumberProperty, typeof(SAPBusinessObjects.WPF.Viewer.ViewerCore))
               .AddValueChanged(crystalReportsViewer.ViewerCore, OnPageCountChanged);
+            this.Closed += (s, args) => System.ComponentModel.DependencyPropertyDescriptor
+              .FromProperty(SAPBusinessObjects.WPF.Viewer.ViewerCore.TotalPageNumberProperty, typeof(SAPBusinessObjects.WPF.Viewer.ViewerCore))
+              .RemoveValueChanged(crystalReportsViewer.ViewerCore, OnPageCountChanged);
         }
 
         /// <summary>
@@ -143,10 +146,11 @@ namespace Salon
         #region Display Report
         private void DisplayReport()
         {
+            DB appDB = null;
             try
             {
                 // connect database
-                DB appDB = new DB();
+                appDB = new DB();
                 appDB.DbConnect();
                 appDB.DbOpen();                
 
@@ -710,8 +714,6 @@ namespace Salon
                         }
                         break;                    
                 }
-                
-                appDB.DbClose();
             }
             catch (Exception ex)
             {
@@ -719,6 +721,11 @@ namespace Salon
                 // Any failure while loading data or the report closes the window after the
                 // message.
                 this.Close();
+            }
+            finally
+            {
+                if (appDB != null)
+                    appDB.DbClose();
             }
         }        
         #endregion
@@ -734,11 +741,8 @@ namespace Salon
             // Sends the current PDF to Global.AutoSalesEmailAddress. The company name is passed
             // along, but sendEmail2 does not use it.
             SalonDB.Company c = pos.company ;
+            // sendEmail2 shows "Sent" only after a successful send, or else the error.
             this.sendEmail2(c.Company_name, Global.AutoSalesEmailAddress);
-
-            // This is shown even when sendEmail2 caught an error, since that method only displays
-            // the error and returns.
-            MyMessageBox.Show("Sent");            
         }
         #endregion
         
@@ -817,11 +821,16 @@ namespace Salon
                 smtpCredentials.UserName = PosSystemConfig.SmtpId;
                 smtpCredentials.Password = PosSystemConfig.SmtpPwd;
                 smtp.Credentials = smtpCredentials;
-                smtp.Send(mail);
-
-                // Releases the PDF file opened by the AlternateView.
-                mail.AlternateViews.Dispose();
-
+                try
+                {
+                    smtp.Send(mail);
+                }
+                finally
+                {
+                    // Releases the PDF file opened by the AlternateView.
+                    mail.AlternateViews.Dispose();
+                }
+                MyMessageBox.Show("Sent");
             }
             catch (Exception ex)
             {
