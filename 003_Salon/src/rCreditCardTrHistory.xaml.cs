@@ -458,9 +458,9 @@ namespace Salon
                     selectQry += "FROM orders ";
                     selectQry += "WHERE ";
                     selectQry += "order_id =  " + orderId.ToString(CultureInfo.InvariantCulture) + " ";
-                     // The query selects only orders still in SALE status, so orders marked ACTIVE
-                     // never reach VoidOrder from this screen, even though VoidOrder accepts them.
-                     selectQry += "And card_status = 'SALE' order by order_id desc";
+                     // The query selects only orders still in SALE or ACTIVE status, the ones
+                     // VoidOrder accepts.
+                     selectQry += "And card_status IN ('SALE', 'ACTIVE') order by order_id desc";
                     selOrder.QueryGetOrderInfo(orderCollection, selectQry);
                     selOrder = orderCollection.FirstOrDefault();
                     if (selOrder != null)
