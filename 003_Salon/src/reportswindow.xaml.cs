@@ -61,6 +61,7 @@ namespace Salon
             try 
 			{
                 InitializeComponent();
+                Closed += ReportsWindow_Closed;
                 // This window becomes the application's main window while it is open.
                 Application.Current.MainWindow = this;
 
@@ -111,6 +112,16 @@ namespace Salon
           
         }
 
+        private void ReportsWindow_Closed(object sender, EventArgs e)
+        {
+            DependencyPropertyDescriptor.FromProperty(SAPBusinessObjects.WPF.Viewer.ViewerCore.TotalPageNumberProperty, typeof(SAPBusinessObjects.WPF.Viewer.ViewerCore)).RemoveValueChanged(crystalReportsViewer.ViewerCore, OnPageCountChanged);
+            if (report != null)
+            {
+                report.Close();
+                report.Dispose();
+            }
+        }
+
         private void preparePDF()
         {
 
@@ -155,9 +166,10 @@ namespace Salon
         private void DisplayReport()
         {
 
+            DB db = null;
             try
             {
-                DB db = new DB();
+                db = new DB();
                 db.DbConnect();
                 db.DbOpen();
 
@@ -231,8 +243,8 @@ namespace Salon
                         strPath = currentDir + "Reports/" + strReport;
                         report.Load(strPath);
 
-                        // Both bounds are strict, so a clock-in exactly at FromDate or ToDate is
-                        // excluded.
+                        // Both bounds are inclusive, so a clock-in exactly at FromDate or ToDate is
+                        // counted.
                         SqlDataAdapter sqlDA3 = new SqlDataAdapter("SELECT * FROM employee_clockinout WHERE employee_clockin_time >= @FromDate AND employee_clockin_time <= @ToDate ", db.conn);
                         sqlDA3.SelectCommand.Parameters.AddWithValue("@FromDate", FromDate);
                         sqlDA3.SelectCommand.Parameters.AddWithValue("@ToDate", ToDate);
@@ -646,7 +658,7 @@ namespace Salon
                         strPath = currentDir + "Reports/" + strReport;
                         report.Load(strPath);
 
-                        // Rows come from viewAppointment in start-time order, with exclusive
+                        // Rows come from viewAppointment in start-time order, with inclusive
                         // bounds on both ends.
                         SqlDataAdapter sqlDAa = new SqlDataAdapter("SELECT * FROM viewAppointment WHERE appointment_start_time >= @FromDate AND appointment_start_time <= @ToDate order by appointment_start_time ", db.conn);
                         sqlDAa.SelectCommand.Parameters.AddWithValue("@FromDate", FromDate);
@@ -794,16 +806,17 @@ namespace Salon
 
                 }
 
-                // The connection is closed here only when the switch completes or a case breaks
-                // out of it.
-                db.DbClose();
-
 
             }
             catch (Exception ex) {
                 // Any failure while building a report shows the message and closes the window.
                 MyMessageBox.Show(ex.Message, "Error : DisplayReport", MessageBoxButton.OK, MessageBoxImage.Error);
                 Close();
+            }
+            finally
+            {
+                // The connection is closed here on every path out of the method.
+                if (db != null) db.DbClose();
             }
 
         }
@@ -1002,6 +1015,7 @@ namespace Salon
             catch (System.Exception ex)
             {
                 MessageBox.Show(ex.ToString());
+                btnSendEmail.Visibility = Visibility.Hidden;
             }
         }
 
