@@ -71,8 +71,6 @@ namespace Salon
                 egiftcard.GetGiftcardInfoFromCloud(eGiftcardList, 0);
                 egiftcard.updateLocalDeleteInfoFromCloud();
 
-                if (eGiftcardList.Count == 0)
-                    return;
                 foreach (GiftCardWeborder data in eGiftcardList)
                 {
                     GiftCardWeborder giftCardWeborder = pos.eGiftcardList.Find(x => x.TransactioniID == data.TransactioniID);
@@ -679,8 +677,8 @@ namespace Salon
             {
                 foreach (GiftCard giftcard in pos.giftcardList)
                 {
-                    // The keyword is used as a regular expression pattern, not as literal text.
-                    if (Regex.IsMatch(giftcard.GiftCard_id.ToString(), keyword, RegexOptions.IgnoreCase))
+                    // The keyword is matched as literal text, not as a regular expression pattern.
+                    if (Regex.IsMatch(giftcard.GiftCard_id.ToString(), Regex.Escape(keyword), RegexOptions.IgnoreCase))
                     {
                         filteredGiftCardList.Add(giftcard);
                     }
@@ -721,7 +719,7 @@ namespace Salon
             {
                  // All four E-Giftcard fields must be filled. The amount label is filled only by a
                  // successful lookup.
-                 if (txtEgiftAmount.Content == null || txtEgiftAmount.Content.ToString() == "" || txtETransactionID.Text == "" || txtGiftcardID.Text == "")
+                 if (selectedGiftCardWeborder == null || txtEgiftAmount.Content == null || txtEgiftAmount.Content.ToString() == "" || txtETransactionID.Text == "" || txtGiftcardID.Text == "")
                 {
                     MyMessageBox.Show("Please enter correct giftcard's information.",
                                     MyMessageBox.STR_INFORMATION,
@@ -743,8 +741,7 @@ namespace Salon
                 // Order: insert the physical card, mark the local web order as linked, tell the
                 // cloud, then reload the card list from the database. The grid then shows the
                 // stored record.
-                AddNewGiftCardInfoToDB();
-
+                if (AddNewGiftCardInfoToDB())
                 {
 
                     UpdateGiftCardWeborderToDB();
@@ -807,20 +804,19 @@ namespace Salon
 
         }
 
-        private void AddNewGiftCardInfoToDB()
+        private bool AddNewGiftCardInfoToDB()
         {
             GiftCard newGiftCard = new GiftCard();
 
             newGiftCard.Egiftcard_id = txtETransactionID.Text;
             newGiftCard.GiftCard_id = txtGiftcardID.Text.Replace("-", "").Replace(" ", "");
-            newGiftCard.GiftCard_amount = Convert.ToDouble(txtEgiftAmount.Content.ToString().Replace("$", "").Replace(" ", ""));
+            newGiftCard.GiftCard_amount = Convert.ToDouble(txtEgiftAmount.Content.ToString().Replace("$", "").Replace(" ", ""), System.Globalization.CultureInfo.InvariantCulture);
             newGiftCard.GiftCard_status = "Available";
             newGiftCard.GiftCard_reg_date = DateTime.Now;
             newGiftCard.Giftcard_action = "New";
             newGiftCard.GiftCard_used = Global.GIFTCARD_USED_NOTUSED;
 
-            newGiftCard.addGiftCardToDB();
-
+            return newGiftCard.addGiftCardToDB();
         }
 
         /// <summary>
@@ -832,14 +828,14 @@ namespace Salon
             bool valid = false;
             try
             {
-                var list = pos.giftcardList.FindAll(x => x.GiftCard_id == txtGiftcardID.Text);
+                var list = pos.giftcardList.FindAll(x => x.GiftCard_id == txtGiftcardID.Text.Replace("-", "").Replace(" ", ""));
                 if (list.Count == 0)
                 {
                     return true;
                 }
                 else
                 {
-                    GiftCard giftcard =  list.OrderByDescending(gc => gc.GiftCard_reg_date).Last();
+                    GiftCard giftcard =  list.OrderByDescending(gc => gc.GiftCard_reg_date).First();
                     if( giftcard.GiftCard_status == "Available")
                     {
                         return false;
