@@ -124,6 +124,9 @@ namespace Salon {
         private void txtBoxDC_TextChanged(object sender, TextChangedEventArgs e) {
             try {
                 String strwithoutDollar="";
+                if (txtBoxDC.Text == "") {
+                    txtBoxDC.Text = "0";
+                }
                 if (txtBoxDC.Text.Substring(0, 1) == "$") {
                     strwithoutDollar = txtBoxDC.Text.Substring(1);
                 } else {
