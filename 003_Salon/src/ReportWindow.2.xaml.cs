@@ -184,11 +184,11 @@ namespace Salon
                 tSQL += "FROM orders ";
                 tSQL += "WHERE ";
                 // Both bounds are inclusive, so a payment stamped exactly at dateFrom or at dateTo is
-                // counted. The dates go into the SQL text in the current culture's DateTime
+                // counted. The dates go into the SQL text in the invariant sortable ("s")
                 // format.
-                tSQL += "orders.datetime_payment >= '" + dateFrom + "' ";
+                tSQL += "orders.datetime_payment >= '" + dateFrom.ToString("s", System.Globalization.CultureInfo.InvariantCulture) + "' ";
                 tSQL += "AND ";
-                tSQL += "orders.datetime_payment <= '" + dateTo + "' ";
+                tSQL += "orders.datetime_payment <= '" + dateTo.ToString("s", System.Globalization.CultureInfo.InvariantCulture) + "' ";
                    
                 // QueryGetOrderInfo fills orderList in place. If no order falls in the range the
                 // list stays empty and the report prints with zero totals.
@@ -399,15 +399,15 @@ namespace Salon
 
                     Console.WriteLine("Total Summary\n");
                     Console.WriteLine("Qty : " + string.Format("{0}", iPQty));
-                    Console.WriteLine("Sales : " + string.Format("{0:C\0.00}", iTSales));
-                    Console.WriteLine("Tax : " + string.Format("{0:C\0.00}", iTTax));
-                    Console.WriteLine("Gross Sales : " + string.Format("{0:C\0.00}", iTGrosssales));
-                    Console.WriteLine("Tip : " + string.Format("{0:C\0.00}", iTTip));
-                    Console.WriteLine("Total : " + string.Format("{0:C\0.00}", iTTotal));
-                    Console.WriteLine("Commission : " + string.Format("{0:C\0.00}", iTComm));
-                    Console.WriteLine("Sales By GiftCard : " + string.Format("{0:C\0.00}", iTSalesByGift));
-                    Console.WriteLine("Discount : " + string.Format("{0:C\0.00}", iTDiscount));
-                    Console.WriteLine("Net Income : " + string.Format("{0:C\0.00}", iTNetINCOME));
+                    Console.WriteLine("Sales : " + string.Format("{0:$#,##0.00}", iTSales));
+                    Console.WriteLine("Tax : " + string.Format("{0:$#,##0.00}", iTTax));
+                    Console.WriteLine("Gross Sales : " + string.Format("{0:$#,##0.00}", iTGrosssales));
+                    Console.WriteLine("Tip : " + string.Format("{0:$#,##0.00}", iTTip));
+                    Console.WriteLine("Total : " + string.Format("{0:$#,##0.00}", iTTotal));
+                    Console.WriteLine("Commission : " + string.Format("{0:$#,##0.00}", iTComm));
+                    Console.WriteLine("Sales By GiftCard : " + string.Format("{0:$#,##0.00}", iTSalesByGift));
+                    Console.WriteLine("Discount : " + string.Format("{0:$#,##0.00}", iTDiscount));
+                    Console.WriteLine("Net Income : " + string.Format("{0:$#,##0.00}", iTNetINCOME));
 
                     Console.WriteLine("* Cash : " + String.Format("${0:#,##0.00}", iTPayCash));
                     Console.WriteLine("* Credit Card : " + String.Format("${0:#,##0.00}", iTPayCard));

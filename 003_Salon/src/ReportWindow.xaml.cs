@@ -277,12 +277,11 @@ namespace Salon
                     stringQuery += "FROM orders ";
                     stringQuery += "WHERE ";
                     // Both bounds are inclusive, so an order paid exactly at dateFrom or dateTo is
-                    // counted. The dates are put into the SQL text through DateTime.ToString
-                    // under the current culture, so the database has to accept that culture's date
-                    // form.
-                    stringQuery += "orders.datetime_payment >= '" + dateFrom + "' ";
+                    // counted. The dates are put into the SQL text in the invariant sortable ("s")
+                    // format, which the database reads the same under any language setting.
+                    stringQuery += "orders.datetime_payment >= '" + dateFrom.ToString("s", System.Globalization.CultureInfo.InvariantCulture) + "' ";
                     stringQuery += "AND ";
-                    stringQuery += "orders.datetime_payment <= '" + dateTo + "' ";
+                    stringQuery += "orders.datetime_payment <= '" + dateTo.ToString("s", System.Globalization.CultureInfo.InvariantCulture) + "' ";
 
                     // orderInfo is the list handed to the printer below, so it has to be filled
                     // before the printer switch.
@@ -518,15 +517,15 @@ namespace Salon
 
                     Console.WriteLine("Total Summary\n");
                     Console.WriteLine("Qty : " + string.Format("{0}", qtySum));
-                    Console.WriteLine("Sales : " + string.Format("{0:C\0.00}", amount));
-                    Console.WriteLine("Tax : " + string.Format("{0:C\0.00}", tax));
-                    Console.WriteLine("Gross Sales : " + string.Format("{0:C\0.00}", grossAmount));
-                    Console.WriteLine("Tip : " + string.Format("{0:C\0.00}", tip));
-                    Console.WriteLine("Total : " + string.Format("{0:C\0.00}", totalAmount));
-                    Console.WriteLine("Commission : " + string.Format("{0:C\0.00}", commission));
-                    Console.WriteLine("Sales By GiftCard : " + string.Format("{0:C\0.00}", giftCardAmount));
-                    Console.WriteLine("Discount : " + string.Format("{0:C\0.00}", discount));
-                    Console.WriteLine("Net Income : " + string.Format("{0:C\0.00}", netIncome));
+                    Console.WriteLine("Sales : " + string.Format("{0:$#,##0.00}", amount));
+                    Console.WriteLine("Tax : " + string.Format("{0:$#,##0.00}", tax));
+                    Console.WriteLine("Gross Sales : " + string.Format("{0:$#,##0.00}", grossAmount));
+                    Console.WriteLine("Tip : " + string.Format("{0:$#,##0.00}", tip));
+                    Console.WriteLine("Total : " + string.Format("{0:$#,##0.00}", totalAmount));
+                    Console.WriteLine("Commission : " + string.Format("{0:$#,##0.00}", commission));
+                    Console.WriteLine("Sales By GiftCard : " + string.Format("{0:$#,##0.00}", giftCardAmount));
+                    Console.WriteLine("Discount : " + string.Format("{0:$#,##0.00}", discount));
+                    Console.WriteLine("Net Income : " + string.Format("{0:$#,##0.00}", netIncome));
 
                     Console.WriteLine("* Cash : " + string.Format("${0:#,##0.00}", cashAmount));
                     Console.WriteLine("* Credit Card : " + string.Format("${0:#,##0.00}", cardAmount));
