@@ -104,7 +104,7 @@ namespace Belrolix.Keyboard
         {
             if (up)
             {
-                BtnBackCort.Content = "~";
+                BtnBackQuote.Content = "~";
                 Btn1.Content = "!";
                 Btn2.Content = "@";
                 Btn3.Content = "#";
@@ -129,7 +129,7 @@ namespace Belrolix.Keyboard
                 BtnP.Content = "P";
                 BtnLeftBox.Content = "{";
                 BtnRightBox.Content = "}";
-                BtnRightBackSlacy.Content = "|";
+                BtnRightBackSlash.Content = "|";
 
                 BtnA.Content = "A";
                 BtnS.Content = "S";
@@ -141,7 +141,7 @@ namespace Belrolix.Keyboard
                 BtnK.Content = "K";
                 BtnL.Content = "L";
                 BtnSemiColon.Content = ":";
-                BtnSingleCorte.Content = "\"";
+                BtnSingleQuote.Content = "\"";
 
                 BtnZ.Content = "Z";
                 BtnX.Content = "X";
@@ -152,11 +152,11 @@ namespace Belrolix.Keyboard
                 BtnM.Content = "M";
                 BtnComma.Content = "<";
                 BtnDot.Content = ">";
-                BtnSlacy.Content = "?";
+                BtnSlash.Content = "?";
             }
             else
             {
-                BtnBackCort.Content = "`";
+                BtnBackQuote.Content = "`";
                 Btn1.Content = "1";
                 Btn2.Content = "2";
                 Btn3.Content = "3";
@@ -181,7 +181,7 @@ namespace Belrolix.Keyboard
                 BtnP.Content = "p";
                 BtnLeftBox.Content = "[";
                 BtnRightBox.Content = "]";
-                BtnRightBackSlacy.Content = "\\";
+                BtnRightBackSlash.Content = "\\";
 
                 BtnA.Content = "a";
                 BtnS.Content = "s";
@@ -193,7 +193,7 @@ namespace Belrolix.Keyboard
                 BtnK.Content = "k";
                 BtnL.Content = "l";
                 BtnSemiColon.Content = ";";
-                BtnSingleCorte.Content = "'";
+                BtnSingleQuote.Content = "'";
 
                 BtnZ.Content = "z";
                 BtnX.Content = "x";
@@ -204,7 +204,7 @@ namespace Belrolix.Keyboard
                 BtnM.Content = "m";
                 BtnComma.Content = ",";
                 BtnDot.Content = ".";
-                BtnSlacy.Content = "/";
+                BtnSlash.Content = "/";
             }
         }
     }
