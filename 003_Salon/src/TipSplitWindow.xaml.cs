@@ -119,9 +119,8 @@ namespace Salon
             string controlName = ((Control)sender).Name;
             string inputString = ((Button)sender).Content.ToString();
 
-            IInputElement obj = System.Windows.Input.Keyboard.FocusedElement;
-            RoutedEvent ev = TextCompositionManager.TextInputEvent;
-            obj.RaiseEvent(new TextCompositionEventArgs(InputManager.Current.PrimaryKeyboardDevice, new TextComposition(InputManager.Current, obj, inputString)) { RoutedEvent = ev });
+            IInputElement focusedElement = System.Windows.Input.Keyboard.FocusedElement;
+            focusedElement.RaiseEvent(new TextCompositionEventArgs(InputManager.Current.PrimaryKeyboardDevice, new TextComposition(InputManager.Current, focusedElement, inputString)) { RoutedEvent = TextCompositionManager.TextInputEvent });
         }
         #endregion
 
@@ -129,23 +128,21 @@ namespace Salon
         #region Backspace
         private void btnBackSpace_Click(object sender, RoutedEventArgs e)
         {
-            Key key = Key.Back;
-
-            KeyEventArgs eBack = new KeyEventArgs(System.Windows.Input.Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, key) { RoutedEvent = UIElement.KeyDownEvent };
+            KeyEventArgs eBack = new KeyEventArgs(System.Windows.Input.Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, Key.Back) { RoutedEvent = UIElement.KeyDownEvent };
             InputManager.Current.ProcessInput(eBack);
         }
 
 
         private bool isInputTextBox(TextBox targetTxtBox)
         {
-            bool flag = false;
+            bool isInputBox = false;
 
             if (targetTxtBox.Name == "txtBoxGiftCardID")
             {
-                flag = true;
+                isInputBox = true;
             }
 
-            return flag;
+            return isInputBox;
         }
 
         private void processAddKey(string inputString)
@@ -197,7 +194,7 @@ namespace Salon
             return targetTxtBox;
         }
 
-        private void txtBoxGiftCardID_TextChanged(object sender, TextChangedEventArgs e)
+        private void txtName_TextChanged(object sender, TextChangedEventArgs e)
         {
         }
         #endregion
