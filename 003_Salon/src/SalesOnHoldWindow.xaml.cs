@@ -107,12 +107,12 @@ namespace Salon
 
         private void BtnKeySubject_Click(object sender, RoutedEventArgs e)
         {
-            ExcuteFocused(TxtBoxSubject, (RoutedEventArgs)e);
+            ExcuteFocused(TxtBoxSubject, e);
         }
 
         private void BtnKeyMemo_Click(object sender, RoutedEventArgs e)
         {
-            ExcuteFocused(TxtBoxMemo, (RoutedEventArgs)e);
+            ExcuteFocused(TxtBoxMemo, e);
         }
     }
 }
