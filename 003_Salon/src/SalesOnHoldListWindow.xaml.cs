@@ -100,7 +100,7 @@ namespace Salon
         /// Copies one hold's header into the detail panel. Amounts use "#,###,##0.00", so 1234.5
         /// shows as "1,234.50" and 0 as "0.00"; the time uses a 12-hour clock with an AM/PM mark.
         /// </summary>
-        private void putFiledInfo(InvoiceHold invoiceHold)
+        private void putFieldInfo(InvoiceHold invoiceHold)
         {
             try
             {
@@ -122,7 +122,7 @@ namespace Salon
         /// Blanks every detail field and unbinds the item grid; used after a delete and when the
         /// selection falls outside the list.
         /// </summary>
-        private void ClearAllFiled()
+        private void ClearAllFields()
         {
             try
             {
@@ -178,7 +178,7 @@ namespace Salon
                         ihd.DeleteInvoiceHoldDetailToDB();
                     }
                     // The panel is cleared because the deleted hold was the one shown.
-                    ClearAllFiled();
+                    ClearAllFields();
                     FilterMembers();
                 }
             }
@@ -200,20 +200,20 @@ namespace Salon
                     selectedInvoiceHold = (InvoiceHold)dg.SelectedItem;
                     if (selectedInvoiceHold != null)
                     {
-                        putFiledInfo(selectedInvoiceHold);
+                        putFieldInfo(selectedInvoiceHold);
                         // Item lines come from the hold's own detail list.
                         DataGrdItems.ItemsSource = selectedInvoiceHold.InvoiceHoldDetailList;
                     }
                     else
                     {
-                        ClearAllFiled();
+                        ClearAllFields();
                     }
                     e.Handled = true;
                 }
                 else
                 {
                     selectedInvoiceHold = null;
-                    ClearAllFiled();
+                    ClearAllFields();
                 }
             }
             catch (Exception Ex)
@@ -227,7 +227,7 @@ namespace Salon
         /// </summary>
         private void BtnKeyboard_Click(object sender, RoutedEventArgs e)
         {
-            ExcuteFocused(TxtBoxKeyword, (RoutedEventArgs)e);
+            ExcuteFocused(TxtBoxKeyword, e);
         }
 
         /// <summary>
