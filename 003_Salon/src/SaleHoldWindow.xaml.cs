@@ -841,13 +841,13 @@ namespace Salon
 		{
 			try
 			{
-				FrameworkElement theObject = e.Source as FrameworkElement;
+				FrameworkElement clickedElement = e.Source as FrameworkElement;
 
 				foreach (Category c in categoryList)
 				{
 					if ((c.Parent_id == 0) && (c.Category_status == "Y"))  /* Parent Category */
 					{
-						if (theObject.Name.ToString() == ("btnTopCategory" + c.Category_id))
+						if (clickedElement.Name.ToString() == ("btnTopCategory" + c.Category_id))
 						{
 							// The sub row is cleared here because createSubCategoryButtons only
 							// appends.
@@ -857,7 +857,7 @@ namespace Salon
 					}
 					else if (c.Parent_id != 0 && c.Category_status == "Y")
 					{
-						if (theObject.Name.ToString() == ("btnSubCategory" + c.Category_id))
+						if (clickedElement.Name.ToString() == ("btnSubCategory" + c.Category_id))
 						{
 							selectedTopCategoryId = c.Parent_id;
 							selectedSubCategoryId = c.Category_id;
