@@ -421,10 +421,10 @@ namespace Salon
         {
             TextBox focusedTextBox = new TextBox();
             focusedTextBox = GetFocusedTextbox();
-            string temp = focusedTextBox.Text;
-            if (temp.Length > 0)
+            string oldText = focusedTextBox.Text;
+            if (oldText.Length > 0)
             {
-                focusedTextBox.Text = temp.Substring(0, temp.Length - 1);
+                focusedTextBox.Text = oldText.Substring(0, oldText.Length - 1);
             }
             focusedTextBox.Select(focusedTextBox.Text.Length, 0);
         }
@@ -1306,9 +1306,9 @@ namespace Salon
         private bool ProcessPayment()
         {
             // Close the inserted memo.
-            if (popup1.IsOpen == true)
+            if (popupItemInfo.IsOpen == true)
             {
-                popup1.IsOpen = false;
+                popupItemInfo.IsOpen = false;
             }
 
             // Customer 0 is accepted for payment. Only an employee and valid items are required.
@@ -1506,13 +1506,13 @@ namespace Salon
 
                 if (Service.Service_manual_price == "Yes")
                 {
-                    SalesPriceWindow price = new SalesPriceWindow();
-                    price.pos = pos;
-                    price.selectedService = Service;
-                    price.ShowDialog();
-                    if (price.DialogResult == true)
+                    SalesPriceWindow salesPriceWindow = new SalesPriceWindow();
+                    salesPriceWindow.pos = pos;
+                    salesPriceWindow.selectedService = Service;
+                    salesPriceWindow.ShowDialog();
+                    if (salesPriceWindow.DialogResult == true)
                     {
-                        Service.Service_Price = price.outPrice;
+                        Service.Service_Price = salesPriceWindow.outPrice;
                     }
                 }
                 // Lines that are not gift cards still carry a new, empty GiftCard rather than
@@ -1605,7 +1605,7 @@ namespace Salon
                 double _total = 0.0;    // The final cost that will appear on the receipt
                 double _balance = 0.0;
                 double _tax = 0.0;
-                double temp = 0.0;
+                double taxRate = 0.0;
                 double discountTotal = 0.0;
 
                 // Every line counts once at its price, whatever Item_qty holds. Discount is an
@@ -1614,11 +1614,11 @@ namespace Salon
                 // discounted price with that line's rate.
                 foreach (OrderDetail orderDetailTemp in OrderDetailList)
                 {
-                    if (orderDetailTemp.Item_type == "Service") { temp = pos.posSystemConfig.ServiceTaxRate; }
-                    else if (orderDetailTemp.Item_type == "Product") { temp = pos.posSystemConfig.ProductTaxRate; }
-                    else if (orderDetailTemp.Item_type == "Giftcard") { temp = 0; }
+                    if (orderDetailTemp.Item_type == "Service") { taxRate = pos.posSystemConfig.ServiceTaxRate; }
+                    else if (orderDetailTemp.Item_type == "Product") { taxRate = pos.posSystemConfig.ProductTaxRate; }
+                    else if (orderDetailTemp.Item_type == "Giftcard") { taxRate = 0; }
                     _balance += orderDetailTemp.Item_price - orderDetailTemp.Discount;
-                    _tax += Util.calTax(orderDetailTemp.Item_price - orderDetailTemp.Discount, temp);
+                    _tax += Util.calTax(orderDetailTemp.Item_price - orderDetailTemp.Discount, taxRate);
                     discountTotal += orderDetailTemp.Discount;
                 }
                 _total = Util.calTotal(_balance, _tax);
@@ -1650,12 +1650,12 @@ namespace Salon
             SalonDB.Service Service = new Service();
             try
             {
-                foreach (SalonDB.Service temp in serviceList)
+                foreach (SalonDB.Service service in serviceList)
                 {
                     // Get information about the selected button from the database
-                    if (temp != null && temp.Service_Category_Id == selectedSubCategoryId && temp.Service_Pos_X == selectedBtn_X && temp.Service_Pos_Y == selectedBtn_Y)
+                    if (service != null && service.Service_Category_Id == selectedSubCategoryId && service.Service_Pos_X == selectedBtn_X && service.Service_Pos_Y == selectedBtn_Y)
                     {
-                        Service = temp;
+                        Service = service;
                     }
                 }
                 return Service;
@@ -1679,31 +1679,31 @@ namespace Salon
             try
             {
                 tempButtonOnDB.Visibility = Visibility.Hidden;
-                foreach (SalonDB.Service temp in serviceList)
+                foreach (SalonDB.Service service in serviceList)
                 {
                     // Put button name temporary by comparing name with button name on the list
-                    tempButtonOnDB.Name = "btnSvc" + temp.Service_Pos_X.ToString() + temp.Service_Pos_Y.ToString();
+                    tempButtonOnDB.Name = "btnSvc" + service.Service_Pos_X.ToString() + service.Service_Pos_Y.ToString();
 
                     // Show button. selected subcategory button
-                    if (ButtonOnUI.Name == tempButtonOnDB.Name && temp.Service_Status.ToString() == "Y" && temp.Service_Category_Id == selectedSubCategoryId)
+                    if (ButtonOnUI.Name == tempButtonOnDB.Name && service.Service_Status.ToString() == "Y" && service.Service_Category_Id == selectedSubCategoryId)
                     {
                         tempButtonOnDB.Visibility = Visibility.Visible;
-                        tempButtonOnDB.Content = temp.Service_Name;
+                        tempButtonOnDB.Content = service.Service_Name;
 
                         BrushConverter brushConverter = new BrushConverter();
                         SolidColorBrush brushColorConverted;
 
                         // Set button background color
-                        if (temp.Service_Btn_Color != string.Empty)
+                        if (service.Service_Btn_Color != string.Empty)
                         {
                             // BrushConverter accepts named colors and "#RRGGBB" or "#AARRGGBB". An
                             // unparsable value throws, and this method then returns null.
-                            brushColorConverted = brushConverter.ConvertFromString(temp.Service_Btn_Color) as SolidColorBrush;
+                            brushColorConverted = brushConverter.ConvertFromString(service.Service_Btn_Color) as SolidColorBrush;
                             tempButtonOnDB.Background = brushColorConverted;
                         }
-                        if (temp.Service_Font_Color != string.Empty)
+                        if (service.Service_Font_Color != string.Empty)
                         {
-                            brushColorConverted = brushConverter.ConvertFromString(temp.Service_Font_Color) as SolidColorBrush;
+                            brushColorConverted = brushConverter.ConvertFromString(service.Service_Font_Color) as SolidColorBrush;
                             tempButtonOnDB.Foreground = brushColorConverted;
                         }
                         return tempButtonOnDB;
@@ -1877,14 +1877,14 @@ namespace Salon
         /// </summary>
         private int GetFirstTopCategoryBySortId()
         {
-            int tempId = -1;
+            int firstTopCategoryId = -1;
             try
             {
                 foreach (SalonDB.Category category in categoryList)
                 {
                     if (category.Category_status == "Y" && category.Parent_id == 0)
                     {
-                        tempId = category.Category_id;
+                        firstTopCategoryId = category.Category_id;
                         break;
                     }
                 }
@@ -1893,7 +1893,7 @@ namespace Salon
             {
                 SalonDB.MyMessageBox.Show(ex.Message, SalonDB.MyMessageBox.STR_ERROR + " : GetFirstTopCategoryBySortId", MessageBoxButton.OK, MessageBoxImage.Error);
             }
-            return tempId;
+            return firstTopCategoryId;
         }
 
 
@@ -1902,7 +1902,7 @@ namespace Salon
         /// </summary>
         private int GetFirstSubCategoryBySortId()
         {
-            int tempId = -1;
+            int firstSubCategoryId = -1;
 
             try
             {
@@ -1911,7 +1911,7 @@ namespace Salon
                     if (category.Category_status == "Y" && category.Parent_id != 0 &&
                         category.Parent_id == selectedTopCategoryId)
                     {
-                        tempId = category.Category_id;
+                        firstSubCategoryId = category.Category_id;
                         break;
                     }
                 }
@@ -1920,7 +1920,7 @@ namespace Salon
             {
                 SalonDB.MyMessageBox.Show(ex.Message, SalonDB.MyMessageBox.STR_ERROR + " : GetFirstSubCategoryBySortId", MessageBoxButton.OK, MessageBoxImage.Error);
             }
-            return tempId;
+            return firstSubCategoryId;
         }
 
 
@@ -2184,9 +2184,9 @@ namespace Salon
             {
                 if (Util.IsWindowOpen<AppointmentWindow>("") == false)
                 {
-                    var appointment = new AppointmentWindow();
-                    appointment.pos = pos;
-                    appointment.Show();
+                    var appointmentWindow = new AppointmentWindow();
+                    appointmentWindow.pos = pos;
+                    appointmentWindow.Show();
                 }
                 else
                 {
@@ -2570,12 +2570,12 @@ namespace Salon
             try
             {
                 // The popup contents follow the selection only while it is open.
-                if (popup1.IsOpen == true)
+                if (popupItemInfo.IsOpen == true)
                 {
                     OrderDetail selectedItem = ServiceListView.SelectedItem as OrderDetail;
                     if (selectedItem == null)
                     {
-                        popup1.IsOpen = false;
+                        popupItemInfo.IsOpen = false;
                     }
                     else
                     {
@@ -2604,14 +2604,14 @@ namespace Salon
                 OrderDetail selectedItem = ((FrameworkElement)e.OriginalSource).DataContext as OrderDetail;
                 if (selectedItem == null)
                 {
-                    popup1.IsOpen = false;
+                    popupItemInfo.IsOpen = false;
                 }
                 else
                 {
                     this.PopupTxtBlkItem.Text = selectedItem.Item_name;
                     this.PopupTxtBlkDesc.Text = selectedItem.Item_description;
                     this.PopupTxtBlkEmployee.Text = selectedItem.Employee_name;
-                    popup1.IsOpen = true;
+                    popupItemInfo.IsOpen = true;
                 }
             }
             catch (Exception ex)
@@ -2627,7 +2627,7 @@ namespace Salon
         {
             try
             {
-                this.popup1.IsOpen = false;
+                this.popupItemInfo.IsOpen = false;
                 this.PopupTxtBlkItem.Text = string.Empty;
                 this.PopupTxtBlkDesc.Text = string.Empty;
                 this.PopupTxtBlkEmployee.Text = string.Empty;
@@ -2660,22 +2660,22 @@ namespace Salon
             // price.
             if (ServiceListView.Items.Count == 0 || ServiceListView.SelectedIndex < 0) return;
             OrderDetail od = ServiceListView.SelectedItem as OrderDetail;
-            ItemDiscountWindow discount = new ItemDiscountWindow();
-            discount.pos = pos;
-            discount.Owner = this;
-            discount.ItemDescription = od.Item_description;
-            discount.OriginalPrice = od.Item_price;
-            discount.inBalance = od.Item_price;
-            discount.ShowDialog();
-            if (discount.DialogResult == true)
+            ItemDiscountWindow itemDiscountWindow = new ItemDiscountWindow();
+            itemDiscountWindow.pos = pos;
+            itemDiscountWindow.Owner = this;
+            itemDiscountWindow.ItemDescription = od.Item_description;
+            itemDiscountWindow.OriginalPrice = od.Item_price;
+            itemDiscountWindow.inBalance = od.Item_price;
+            itemDiscountWindow.ShowDialog();
+            if (itemDiscountWindow.DialogResult == true)
             {
-                double selectedDiscount = discount.dcAmount;
+                double selectedDiscount = itemDiscountWindow.dcAmount;
                 if (selectedDiscount > 0)
                 {
                     // Only the text before the first '@' is kept. A second discount therefore
                     // replaces the earlier "@ $x OFF" suffix instead of stacking. Example:
                     // "Manicure" with 5 off becomes "Manicure @ $5.00 OFF".
-                    string[] discountTitle = discount.ItemDescription.Split(new Char[] { '@' });
+                    string[] discountTitle = itemDiscountWindow.ItemDescription.Split(new Char[] { '@' });
                     od.Item_description = discountTitle[0] + " @ $" + string.Format("{0:#,###,##0.00}", selectedDiscount) + " OFF";
                 }
                 // A zero discount leaves the description as it is but still resets Discount to 0.
