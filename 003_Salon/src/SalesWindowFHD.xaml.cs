@@ -85,10 +85,10 @@ namespace Salon
                 employeeList = pos.employeeList;
                 categoryList = pos.categoryList;
 
-                //168 카테고리 버튼 생성
+                // 카테고리 버튼 생성
                 CreateTopCategoryButtons();
 
-                //168 카테고리 첫번째 것 가져오기 및 서비스 버튼 생성
+                // 카테고리 첫번째 것 가져오기 및 서비스 버튼 생성
                 selectedTopCategoryId = defaultTopCategoryId = GetFirstTopCategoryBySortId();
                 serviceList = pos.serviceList;
                 // GetFirstSubCategoryBySortId reads the selectedTopCategoryId field, so that field
@@ -100,7 +100,6 @@ namespace Salon
 
                 SetBusinessType();
 
-                //257
                 if (selectedAppointmentList != null && selectedAppointmentList.Count > 0)
                 {
                     // Every appointment overwrites selectedEmployee and selectedCustomer, so the
@@ -338,11 +337,11 @@ namespace Salon
 
                 #region DispatcherTimer
                 // Ticks once a second on the UI thread to keep the clock label current.
-                DispatcherTimer _netTimer = new DispatcherTimer();
-                _netTimer.Tick += new EventHandler(DispatcherTimer_Tick);
-                _netTimer.Interval = new TimeSpan(0, 0, 1);
-                _netTimer.Start();
-                Closed += (s, args) => _netTimer.Stop();
+                DispatcherTimer dispatcherTimer = new DispatcherTimer();
+                dispatcherTimer.Tick += new EventHandler(DispatcherTimer_Tick);
+                dispatcherTimer.Interval = new TimeSpan(0, 0, 1);
+                dispatcherTimer.Start();
+                Closed += (s, args) => dispatcherTimer.Stop();
                 lbl_Current_Time.Content = DateTime.Now.ToString();
                 #endregion
 
@@ -821,24 +820,24 @@ namespace Salon
 
                 if (nonExistentServicesOnDB.Count > 0)
                 {
-                    string str = string.Empty;
-                    str += "This item does not exist.\n\n";
-                    str += "Items : ";
+                    string msg = string.Empty;
+                    msg += "This item does not exist.\n\n";
+                    msg += "Items : ";
 
 
                     // Names of all missing items are joined with ", ", for example "Cut, Wash".
                     for (int i = 0; i < nonExistentServicesOnDB.Count; i++)
                     {
-                        str += nonExistentServicesOnDB[i].Item_name;
+                        msg += nonExistentServicesOnDB[i].Item_name;
                         if (i < nonExistentServicesOnDB.Count - 1)
                         {
-                            str += ", ";
+                            msg += ", ";
                         }
                     }
 
-                    str += "\n\nRemove the above item on the order list.\n";
+                    msg += "\n\nRemove the above item on the order list.\n";
 
-                    MyMessageBox.Show(str, "Information", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    MyMessageBox.Show(msg, "Information", MessageBoxButton.OK, MessageBoxImage.Warning);
                     return false;
                 }
                 return true;
@@ -855,23 +854,23 @@ namespace Salon
         #region Employee and Customer
         private void btnSearchEmpoyeeId_Click(object sender, RoutedEventArgs e)
         {
-            EmployeeSelectWindow EmployeeNo = new EmployeeSelectWindow();
-            EmployeeNo.employeeList = this.employeeList;
-            EmployeeNo.Owner = this;
+            EmployeeSelectWindow employeeSelectWindow = new EmployeeSelectWindow();
+            employeeSelectWindow.employeeList = this.employeeList;
+            employeeSelectWindow.Owner = this;
 
             // OrderService sets this flag only around its raised click, so the prompt title
             // appears only when an item was picked before an employee.
             if (bEmployeeFirst)
             {
-                EmployeeNo.title = "Please select an employee first.";
+                employeeSelectWindow.title = "Please select an employee first.";
             }
-            EmployeeNo.ShowDialog();
-            if (EmployeeNo.DialogResult.HasValue)
+            employeeSelectWindow.ShowDialog();
+            if (employeeSelectWindow.DialogResult.HasValue)
             {
-                if (EmployeeNo.DialogResult.Value == true)
+                if (employeeSelectWindow.DialogResult.Value == true)
                 {
                     Employee previousEmployee = this.selectedEmployee;
-                    this.selectedEmployee = EmployeeNo.selectedEmployee;
+                    this.selectedEmployee = employeeSelectWindow.selectedEmployee;
 
                     if (Global.SalesForCheckInEmployeeOnly == "True")
                     {
@@ -930,15 +929,15 @@ namespace Salon
         {
             try
             {
-                CustomerListWindow CustomerNo = new CustomerListWindow();
-                CustomerNo.pos = pos;
+                CustomerListWindow customerListWindow = new CustomerListWindow();
+                customerListWindow.pos = pos;
 
-                CustomerNo.ShowDialog();
-                if (CustomerNo.DialogResult.HasValue)
+                customerListWindow.ShowDialog();
+                if (customerListWindow.DialogResult.HasValue)
                 {
-                    if (CustomerNo.DialogResult.Value == true)
+                    if (customerListWindow.DialogResult.Value == true)
                     {
-                        this.selectedCustomer = CustomerNo.selectedCustomer;
+                        this.selectedCustomer = customerListWindow.selectedCustomer;
 
                         // Id 0, the walk-in customer, is accepted here. The names must be non-null
                         // for the header to be filled.
@@ -1100,10 +1099,10 @@ namespace Salon
             // first successful read later clears skip the file.
             if (Global.BusinessName == "")
             {
-                string filepath = Util.updateBusinessInfo();
+                string businessInfo = Util.updateBusinessInfo();
                 // Util.updateBusinessInfo returns one value per line, read by index: 1 name, 2
                 // phone, 3 address, 4 city, 5 state, 6 zip code.
-                string[] businessArr = filepath.Split('\n');
+                string[] businessArr = businessInfo.Split('\n');
 
                 if (businessArr.Count() > 5)
                 {
@@ -1168,9 +1167,9 @@ namespace Salon
             {
                 // Closes the item popup so it does not stay over the list while the payment
                 // dialogs are open.
-                if (popup1.IsOpen)
+                if (popupItemInfo.IsOpen)
                 {
-                    popup1.IsOpen = false;
+                    popupItemInfo.IsOpen = false;
                 }
 
                 if (!CheckBeforePayment())
@@ -1178,27 +1177,27 @@ namespace Salon
                     return false;
                 }
 
-                #region 200 : Second Display
-                System.Windows.Forms.Screen[] sc;
-                sc = System.Windows.Forms.Screen.AllScreens;
+                #region Second Display
+                System.Windows.Forms.Screen[] screens;
+                screens = System.Windows.Forms.Screen.AllScreens;
 
                 // The receipt screen opens only when enabled in Global.SecondDisplay and Windows
                 // Forms reports more than one screen. Any open form named "frmSecondScreen" is
                 // closed first.
-                if (Global.SecondDisplay && sc.Count() > 1)
+                if (Global.SecondDisplay && screens.Count() > 1)
                 {
-                    frmSecondScreen frmss =
+                    frmSecondScreen secondScreen =
                                       (frmSecondScreen)System.Windows.Forms.Application.OpenForms["frmSecondScreen"];
-                    if (frmss != null) frmss.Close();
+                    if (secondScreen != null) secondScreen.Close();
 
-                    frmSDReceipt1 frmss1 = new frmSDReceipt1();
-                    frmss1.pos = this.pos;
-                    frmss1.OrderDetailList = OrderDetailList;
-                    frmss1.Show();
+                    frmSDReceipt1 secondDisplayReceipt = new frmSDReceipt1();
+                    secondDisplayReceipt.pos = this.pos;
+                    secondDisplayReceipt.OrderDetailList = OrderDetailList;
+                    secondDisplayReceipt.Show();
                     // Location is set after Show and then the form is maximized, so it fills the
                     // second screen as listed by Screen.AllScreens.
-                    frmss1.Location = System.Windows.Forms.Screen.AllScreens[1].WorkingArea.Location;
-                    frmss1.WindowState = System.Windows.Forms.FormWindowState.Maximized;
+                    secondDisplayReceipt.Location = System.Windows.Forms.Screen.AllScreens[1].WorkingArea.Location;
+                    secondDisplayReceipt.WindowState = System.Windows.Forms.FormWindowState.Maximized;
                 }
                 #endregion
 
@@ -1235,7 +1234,6 @@ namespace Salon
                 }
                 #endregion
 
-                //245
                 PaymentWindow PaymentWin = new PaymentWindow();
                 PaymentWin.pos = this.pos;
                 PaymentWin.Owner = this;
@@ -1264,7 +1262,7 @@ namespace Salon
                 // success.
                 if (PaymentWin.resultPayment == true)
                 {
-                    //257 used to give paid status when multi payment appointment
+                    // Gives the paid status to every appointment of a multi-appointment payment
                     if (selectedAppointmentList != null)
                     {
                         foreach (var selectedAppointment in selectedAppointmentList)
@@ -1286,7 +1284,6 @@ namespace Salon
                         this.DialogResult = true;
                     }
 
-                    //258
                     if (selectedInvoiceHold != null && selectedInvoiceHold.InvoiceHoldDetailList != null)
                     {
                         selectedInvoiceHold.Status = "Paid";
@@ -1312,7 +1309,7 @@ namespace Salon
                     ClearTotalAmount();
                     ClearOrderList();
 
-                    //20210818 added to set the default employee again
+                    // Sets the default employee again
                     if (Global.UseDefaultEmployee == "True")
                     {
                         // Single throws when DefaultEmployeeID matches no employee or several. The
@@ -1413,22 +1410,20 @@ namespace Salon
                     }
                 }
 
-                //181
                 GiftCard gc_tobeinserted = new GiftCard();
                 if (selectedService.Service_Type == "Giftcard")
                 {
-                    GiftCardNewWindow win = new GiftCardNewWindow();
-                    win.pos = this.pos;
-                    win.GCAmount = selectedService.Service_Price;
-                    win.OrderDetailList = OrderDetailList;
-                    win.ShowDialog();
+                    GiftCardNewWindow giftCardWindow = new GiftCardNewWindow();
+                    giftCardWindow.pos = this.pos;
+                    giftCardWindow.GCAmount = selectedService.Service_Price;
+                    giftCardWindow.OrderDetailList = OrderDetailList;
+                    giftCardWindow.ShowDialog();
                     // Cancelling the gift card dialog drops the item entirely.
-                    if (win.DialogResult != true) { return; }
-                    gc_tobeinserted = win.newGiftCard;
+                    if (giftCardWindow.DialogResult != true) { return; }
+                    gc_tobeinserted = giftCardWindow.newGiftCard;
                 }
 
 
-                //164
                 if (selectedService.Service_Id > 0)
                 {
                     // Only a positive service id is added. GetService returns a fresh Service when
@@ -1455,7 +1450,6 @@ namespace Salon
                         Product_code = selectedService.Product_Code
                     });
 
-                    //131
                     ServiceListView.ItemsSource = OrderDetailList;
 
                 }
@@ -1476,7 +1470,6 @@ namespace Salon
                 // Void needs a selected line; without one, only the totals are redrawn.
                 if (ServiceListView.Items.Count > 0 && ServiceListView.SelectedIndex >= 0)
                 {
-                    //170
                     OrderDetail deleteOrderDetailItem = this.ServiceListView.SelectedItem as OrderDetail;
 
                     OrderDetailList.Remove(deleteOrderDetailItem);
@@ -1676,7 +1669,7 @@ namespace Salon
                         uiButton.Name = CheckedButton.Name;
                         // Wrapped in a TextBlock so long service names wrap inside the fixed grid
                         // cell.
-                        uiButton.Content = (object)new TextBlock()
+                        uiButton.Content = new TextBlock()
                         {
                             Text = CheckedButton.Content.ToString(),
                             TextWrapping = System.Windows.TextWrapping.Wrap
@@ -1757,10 +1750,10 @@ namespace Salon
         {
             try
             {
-                //168 SortOrder에 따라 버튼 개수 반영을 위해서 새로운 filtered리스트 생성
+                // SortOrder에 따라 버튼 개수 반영을 위해서 새로운 filtered리스트 생성
                 categoryList = categoryList.OrderBy(x => x.Sort_order).ToList();
 
-                //168 Category는 동적으로 생성
+                // Category는 동적으로 생성
                 foreach (var topCategory in categoryList)
                 {
                     // Iterates the list just sorted by Sort_order, so buttons follow that order;
@@ -1772,7 +1765,7 @@ namespace Salon
                         button.Name = "btnTopCategory" + topCategory.Category_id.ToString();
                         button.Width = 100;
                         button.Height = 60;
-                        button.Content = (object)new TextBlock()
+                        button.Content = new TextBlock()
                         {
                             Text = topCategory.Category_name.ToString(),
                             TextWrapping = TextWrapping.Wrap
@@ -1817,7 +1810,7 @@ namespace Salon
 
         private int GetFirstTopCategoryBySortId()
         {
-            int selectedTopCategoryId = -1;
+            int firstTopCategoryId = -1;
             try
             {
                 foreach (Category cat in categoryList)
@@ -1826,7 +1819,7 @@ namespace Salon
                     {
                         // Returns the first active top category in sort order, or -1 when there is
                         // none.
-                        selectedTopCategoryId = cat.Category_id;
+                        firstTopCategoryId = cat.Category_id;
                         break;
                     }
                 }
@@ -1836,12 +1829,12 @@ namespace Salon
                 MyMessageBox.Show(ex.Message, MyMessageBox.STR_ERROR + " : GetFirstTopCategoryBySortId", MessageBoxButton.OK, MessageBoxImage.Error);
             }
 
-            return selectedTopCategoryId;
+            return firstTopCategoryId;
         }
 
         private int GetFirstSubCategoryBySortId()
         {
-            int selectedSubCategoryId = -1;
+            int firstSubCategoryId = -1;
             try
             {
                 foreach (Category cat in categoryList)
@@ -1850,7 +1843,7 @@ namespace Salon
                     // set it first. Returns -1 when that top category has no active child.
                     if (cat.Category_status == "Y" && cat.Parent_id != 0 && cat.Parent_id == selectedTopCategoryId)
                     {
-                        selectedSubCategoryId = cat.Category_id;
+                        firstSubCategoryId = cat.Category_id;
                         break;
                     }
                 }
@@ -1860,7 +1853,7 @@ namespace Salon
                 MyMessageBox.Show(ex.Message, MyMessageBox.STR_ERROR + " : GetFirstSubCategoryBySortId", MessageBoxButton.OK, MessageBoxImage.Error);
             }
 
-            return selectedSubCategoryId;
+            return firstSubCategoryId;
         }
 
         /// <summary>
@@ -1872,7 +1865,7 @@ namespace Salon
             try
             {
                 #region like a linq
-                //168SubCategory는 동적으로 생성
+                // SubCategory는 동적으로 생성
                 foreach (Category subCategory in categoryList)
                 {
                     if (subCategory.Category_status == "Y")
@@ -1883,7 +1876,7 @@ namespace Salon
                             button.Name = "btnSubCategory" + subCategory.Category_id.ToString();
                             button.Width = 100;
                             button.Height = 60;
-                            button.Content = (object)new TextBlock()
+                            button.Content = new TextBlock()
                             {
                                 Text = subCategory.Category_name.ToString(),
                                 TextWrapping = TextWrapping.Wrap
@@ -1892,7 +1885,7 @@ namespace Salon
                             button.FontWeight = FontWeights.Bold;
                             button.Margin = new Thickness(2, 0, 2, 0);
 
-                            //168 category button에 대한 BackgroundColor 설정
+                            // category button에 대한 BackgroundColor 설정
                             BrushConverter converter = new BrushConverter();
                             SolidColorBrush brush;
                             if (subCategory.Category_backgroundcolor != string.Empty)
@@ -1901,7 +1894,7 @@ namespace Salon
                                 button.Background = brush;
                             }
 
-                            //168 category button에 대한 FontColor 설정
+                            // category button에 대한 FontColor 설정
                             if (subCategory.Category_fontcolor != string.Empty)
                             {
                                 brush = converter.ConvertFromString(subCategory.Category_fontcolor) as SolidColorBrush;
@@ -1928,7 +1921,6 @@ namespace Salon
         }
 
         #endregion
-        //153
         #region Functions for list boxes
         private void ServiceListView_ScrollChanged(object sender, ScrollChangedEventArgs e)
         {
@@ -2012,7 +2004,6 @@ namespace Salon
         }
         #endregion
 
-        //169
         #region SCROLL FUNCTION
         private void btnSubCategoryBackward_Click(object sender, RoutedEventArgs e)
         {
@@ -2021,7 +2012,7 @@ namespace Salon
                 // Each click pages by one visible width, clamped to 0 to ScrollableWidth. For
                 // example, with width 800 and ScrollableWidth 1000, the offset goes 0 → 800 → 1000
                 // going forward and 1000 → 200 → 0 going back.
-                ScrollHorizontalOffset = (double)scViewerSubCategory.ActualWidth;
+                ScrollHorizontalOffset = scViewerSubCategory.ActualWidth;
 
                 currentSubHorizontal -= ScrollHorizontalOffset;
                 if (currentSubHorizontal < 0)
@@ -2040,7 +2031,7 @@ namespace Salon
         {
             try
             {
-                ScrollHorizontalOffset = (double)scViewerSubCategory.ActualWidth;
+                ScrollHorizontalOffset = scViewerSubCategory.ActualWidth;
 
                 currentSubHorizontal += ScrollHorizontalOffset;
                 // Clamped so repeated clicks cannot push the stored offset past the scrollable
@@ -2061,7 +2052,7 @@ namespace Salon
         {
             try
             {
-                ScrollHorizontalOffset = (double)scViewerTopCategory.ActualWidth;
+                ScrollHorizontalOffset = scViewerTopCategory.ActualWidth;
 
                 currentTopHorizontal -= ScrollHorizontalOffset;
                 if (currentTopHorizontal < 0)
@@ -2080,7 +2071,7 @@ namespace Salon
         {
             try
             {
-                ScrollHorizontalOffset = (double)scViewerTopCategory.ActualWidth;
+                ScrollHorizontalOffset = scViewerTopCategory.ActualWidth;
 
                 currentTopHorizontal += ScrollHorizontalOffset;
                 if (currentTopHorizontal > scViewerTopCategory.ScrollableWidth)
@@ -2130,10 +2121,10 @@ namespace Salon
         {
             try
             {
-                CustomerNewWindow newCustomer = new CustomerNewWindow();
-                newCustomer.pos = this.pos;
-                newCustomer.prevWindowName = "SalesWindow";
-                newCustomer.Show();
+                CustomerNewWindow customerNewWindow = new CustomerNewWindow();
+                customerNewWindow.pos = this.pos;
+                customerNewWindow.prevWindowName = "SalesWindow";
+                customerNewWindow.Show();
             }
             catch (Exception ex)
             {
@@ -2185,7 +2176,6 @@ namespace Salon
         #endregion
 
         #region LAST SALES REPRINT
-        //140
         private void btnLastRePrint_Click(object sender, RoutedEventArgs e)
         {
 
@@ -2235,7 +2225,6 @@ namespace Salon
         }
         #endregion
 
-        //157
         #region Customer memo
         private bool CheckSelectEmployeAndCustomer()
         {
@@ -2287,9 +2276,9 @@ namespace Salon
                     // Environment.CurrentDirectory is the process working directory, which need
                     // not be the application folder.
                     string appFile = Environment.CurrentDirectory + "\\Calculator.exe";
-                    Process p = new Process();
-                    p.StartInfo = new ProcessStartInfo(appFile);
-                    p.Start();
+                    Process calculatorProcess = new Process();
+                    calculatorProcess.StartInfo = new ProcessStartInfo(appFile);
+                    calculatorProcess.Start();
                 }
             }
             catch (Exception ex)
@@ -2316,10 +2305,10 @@ namespace Salon
                 if (selectedInvoiceHold == null)
                 {
                     //Hold Salse list addition
-                    SalesOnHoldWindow win = new SalesOnHoldWindow(selectedCustomer, OrderDetailList, _balance, _tax, _total, null, _discount);
+                    SalesOnHoldWindow salesOnHoldWindow = new SalesOnHoldWindow(selectedCustomer, OrderDetailList, _balance, _tax, _total, null, _discount);
                     // Cancelling the hold dialog leaves the order untouched.
-                    win.ShowDialog();
-                    if (win.DialogResult == false)
+                    salesOnHoldWindow.ShowDialog();
+                    if (salesOnHoldWindow.DialogResult == false)
                     {
                         return;
                     }
@@ -2357,8 +2346,8 @@ namespace Salon
                     invoiceHold.Discount = _discount;
                     invoiceHold.HoldTime = DateTime.Now;
                     invoiceHold.Status = "Hold";
-                    invoiceHold.Subject = win.subject;
-                    invoiceHold.Memo = win.memo;
+                    invoiceHold.Subject = salesOnHoldWindow.subject;
+                    invoiceHold.Memo = salesOnHoldWindow.memo;
 
                     //Detail data insert into DB
                     foreach (OrderDetail orderDetail in OrderDetailList)
@@ -2410,9 +2399,9 @@ namespace Salon
                 else
                 {
                     //Hold Salse list update
-                    SalesOnHoldWindow win = new SalesOnHoldWindow(selectedCustomer, OrderDetailList, _balance, _tax, _total, selectedInvoiceHold, _discount);
-                    win.ShowDialog();
-                    if (win.DialogResult == false)
+                    SalesOnHoldWindow salesOnHoldWindow = new SalesOnHoldWindow(selectedCustomer, OrderDetailList, _balance, _tax, _total, selectedInvoiceHold, _discount);
+                    salesOnHoldWindow.ShowDialog();
+                    if (salesOnHoldWindow.DialogResult == false)
                     {
                         return;
                     }
@@ -2429,8 +2418,8 @@ namespace Salon
                     selectedInvoiceHold.Discount = _discount;
                     selectedInvoiceHold.HoldTime = DateTime.Now;
                     selectedInvoiceHold.Status = "Hold";
-                    selectedInvoiceHold.Subject = win.subject;
-                    selectedInvoiceHold.Memo = win.memo;
+                    selectedInvoiceHold.Subject = salesOnHoldWindow.subject;
+                    selectedInvoiceHold.Memo = salesOnHoldWindow.memo;
 
                     foreach (var orderDetail in OrderDetailList)
                     {
@@ -2504,12 +2493,12 @@ namespace Salon
             {
                 // While the popup is open, moving the selection shows the newly selected line; a
                 // cleared selection closes it.
-                if (popup1.IsOpen)
+                if (popupItemInfo.IsOpen)
                 {
                     OrderDetail selectedData = this.ServiceListView.SelectedItem as OrderDetail;
                     if (selectedData == null)
                     {
-                        popup1.IsOpen = false;
+                        popupItemInfo.IsOpen = false;
                         return;
                     }
                     PopupTxtBlkItem.Text = selectedData.Item_name;
@@ -2533,13 +2522,13 @@ namespace Salon
                 OrderDetail selectedData = ((System.Windows.FrameworkElement)e.OriginalSource).DataContext as OrderDetail;
                 if (selectedData == null)
                 {
-                    popup1.IsOpen = false;
+                    popupItemInfo.IsOpen = false;
                     return;
                 }
                 PopupTxtBlkItem.Text = selectedData.Item_name;
                 PopupTxtBlkDesc.Text = selectedData.Item_description;
                 PopupTxtBlkEmployee.Text = selectedData.Employee_name;
-                popup1.IsOpen = true;
+                popupItemInfo.IsOpen = true;
             }
             catch (Exception ex)
             {
@@ -2551,7 +2540,7 @@ namespace Salon
         {
             try
             {
-                popup1.IsOpen = false;
+                popupItemInfo.IsOpen = false;
                 PopupTxtBlkItem.Text = string.Empty;
                 PopupTxtBlkDesc.Text = string.Empty;
                 PopupTxtBlkEmployee.Text = string.Empty;
@@ -2578,7 +2567,6 @@ namespace Salon
             }
         }
 
-        //177
         /// <summary>
         /// when user clicked item discount button, open ItemDiscountWindow and process discount.
         /// </summary>
@@ -2588,25 +2576,25 @@ namespace Salon
             if (ServiceListView.Items.Count == 0 || ServiceListView.SelectedIndex < 0) { return; };
 
             OrderDetail selectedData = ServiceListView.SelectedItem as OrderDetail;
-            ItemDiscountWindow win = new ItemDiscountWindow();
-            win.pos = pos;
-            win.ItemDescription = selectedData.Item_description;
-            win.OriginalPrice = selectedData.Item_price;
+            ItemDiscountWindow itemDiscountWindow = new ItemDiscountWindow();
+            itemDiscountWindow.pos = pos;
+            itemDiscountWindow.ItemDescription = selectedData.Item_description;
+            itemDiscountWindow.OriginalPrice = selectedData.Item_price;
             // The discount dialog is based on the line's full price, not on a price already
             // reduced by an earlier discount.
-            win.inBalance = selectedData.Item_price;
-            win.ShowDialog();
+            itemDiscountWindow.inBalance = selectedData.Item_price;
+            itemDiscountWindow.ShowDialog();
 
-            if (win.DialogResult == true)
+            if (itemDiscountWindow.DialogResult == true)
             {
-                double discountAmount = win.dcAmount;
+                double discountAmount = itemDiscountWindow.dcAmount;
                 // The description is rewritten only for a positive amount. Any earlier "@" suffix
                 // is cut off before the new one is appended, so "Cut" with 5.00 becomes "Cut @
                 // $5.00 OFF".
                 if (discountAmount > 0)
                 {
                     //set Discount amount set to Discount amount and description
-                    string[] descArr = win.ItemDescription.Split('@');
+                    string[] descArr = itemDiscountWindow.ItemDescription.Split('@');
                     selectedData.Item_description = descArr[0] + " @ $" + string.Format("{0:#,###,##0.00}", discountAmount) + " OFF";
                 }
                 // The new amount replaces any earlier discount on the line rather than adding to
@@ -2623,7 +2611,6 @@ namespace Salon
 
         }
 
-        //187 start
         private void TxtItemCode_PreviewKeyUp(object sender, KeyEventArgs e)
         {
             try
@@ -2740,6 +2727,5 @@ namespace Salon
             }
             TxtItemCode.Text = "";
         }
-        //187 ends
     }
 }
