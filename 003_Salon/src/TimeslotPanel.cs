@@ -83,8 +83,8 @@ namespace Salon
                 pen.DashCap = PenLineCap.Flat;
                 pen.DashStyle = new DashStyle(new double[] { 7, 4 }, 0);
 
-                double parentWidth = RenderSize.Width / DateRange.TotalDays;
-                double parentHeight = RenderSize.Height / TimeRange.TotalHours;
+                double columnWidth = RenderSize.Width / DateRange.TotalDays;
+                double hourHeight = RenderSize.Height / TimeRange.TotalHours;
 
                 //Vertical lines
                 for (int i = 0; i < DateRange.TotalDays; i++)
@@ -92,7 +92,7 @@ namespace Salon
                     // Index 0 is the panel's left edge, so no line is drawn there.
                     if (i != 0)
                     {
-                        dc.DrawLine(pen, new Point(parentWidth * i, 0), new Point(parentWidth * i, RenderSize.Height));
+                        dc.DrawLine(pen, new Point(columnWidth * i, 0), new Point(columnWidth * i, RenderSize.Height));
                     }
 
                     // Column Header
@@ -106,7 +106,7 @@ namespace Salon
                             System.Windows.Media.Brushes.Black
                             ),
                         new Point(
-                            parentWidth * i + 35,
+                            columnWidth * i + 35,
                             -25
                             )
                         );
@@ -118,7 +118,7 @@ namespace Salon
                     // The top edge gets no line, only the boundaries between hours.
                     if (i != 0)
                     {
-                        dc.DrawLine(pen, new Point(0, i * parentHeight), new Point(RenderSize.Width, i * parentHeight));
+                        dc.DrawLine(pen, new Point(0, i * hourHeight), new Point(RenderSize.Width, i * hourHeight));
                     }
                 }
             }
@@ -129,7 +129,7 @@ namespace Salon
                 pen.DashStyle = new DashStyle(new double[] { 7, 4 }, 0);
 
                 double parentWidth = RenderSize.Width;
-                double parentHeight = RenderSize.Height / TimeRange.TotalHours;
+                double hourHeight = RenderSize.Height / TimeRange.TotalHours;
 
                 // Without grid lines, only the right edge and the hour lines are drawn, with no
                 // day columns or headers.
@@ -141,7 +141,7 @@ namespace Salon
                 {
                     if (i != 0)
                     {
-                        dc.DrawLine(pen, new Point(0, i * parentHeight), new Point(RenderSize.Width, i * parentHeight));
+                        dc.DrawLine(pen, new Point(0, i * hourHeight), new Point(RenderSize.Width, i * hourHeight));
                     }
                 }
             }
@@ -202,21 +202,21 @@ namespace Salon
         /// </summary>
         private Rect RectFromTime(Size availableSize, DateTime startTime, DateTime endTime)
         {
-            double parentWidth = availableSize.Width / DateRange.TotalDays;
-            double parentHeight = availableSize.Height / TimeRange.TotalMinutes;
-            double height = (endTime - startTime).TotalMinutes;
+            double columnWidth = availableSize.Width / DateRange.TotalDays;
+            double minuteHeight = availableSize.Height / TimeRange.TotalMinutes;
+            double durationMinutes = (endTime - startTime).TotalMinutes;
             // An end before the start still gives a positive height, counted downward from the
             // start time.
-            if (height < 0)
+            if (durationMinutes < 0)
             {
-                height *= -1;
+                durationMinutes *= -1;
             }
 
             return new Rect(
-                parentWidth * DateRange.NormalizeDay(startTime),
-                parentHeight * TimeRange.NormalizeMinutes(startTime),
-                parentWidth,
-                parentHeight * height);
+                columnWidth * DateRange.NormalizeDay(startTime),
+                minuteHeight * TimeRange.NormalizeMinutes(startTime),
+                columnWidth,
+                minuteHeight * durationMinutes);
         }
     }
 }
