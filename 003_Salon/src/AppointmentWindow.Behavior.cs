@@ -376,42 +376,42 @@ namespace Salon
                 // which labels the closing hour.
                 for (int i = openTime.Hour; i <= openTime.Hour + cntTimeslot; i++)
                 {
-                    TextBlock tb1 = new TextBlock();
-                    tb1.Foreground = (Brush)bc.ConvertFrom(ForegroundColor);
-                    tb1.HorizontalAlignment = HorizontalAlignment.Right;
-                    tb1.Margin = new Thickness(0, 0, 5, 0);
-                    tb1.FontSize = 12;
+                    TextBlock tbHour = new TextBlock();
+                    tbHour.Foreground = (Brush)bc.ConvertFrom(ForegroundColor);
+                    tbHour.HorizontalAlignment = HorizontalAlignment.Right;
+                    tbHour.Margin = new Thickness(0, 0, 5, 0);
+                    tbHour.FontSize = 12;
                     // 12-hour labels: 15 becomes "3:00", while 12 stays "12:00". The second line
                     // then adds PM for 12 and later, AM before that.
                     if (i >= 13)
                     {
-                        tb1.Text = (i - 12).ToString() + ":00";
+                        tbHour.Text = (i - 12).ToString() + ":00";
                     }
                     else
                     {
-                        tb1.Text = i.ToString() + ":00";
+                        tbHour.Text = i.ToString() + ":00";
                     }
 
-                    TextBlock tb2 = new TextBlock();
-                    tb2.Foreground = (Brush)bc.ConvertFrom(ForegroundColor);
-                    tb2.HorizontalAlignment = HorizontalAlignment.Right;
-                    tb2.Margin = new Thickness(0, 0, 5, 0);
-                    tb2.FontSize = 12;
+                    TextBlock tbAmPm = new TextBlock();
+                    tbAmPm.Foreground = (Brush)bc.ConvertFrom(ForegroundColor);
+                    tbAmPm.HorizontalAlignment = HorizontalAlignment.Right;
+                    tbAmPm.Margin = new Thickness(0, 0, 5, 0);
+                    tbAmPm.FontSize = 12;
                     if (i >= 12)
                     {
-                        tb2.Text = "PM";
+                        tbAmPm.Text = "PM";
                     }
                     else
                     {
-                        tb2.Text = "AM";
+                        tbAmPm.Text = "AM";
                     }
 
                     StackPanel sp = new StackPanel();
                     sp.VerticalAlignment = VerticalAlignment.Top;
                     sp.HorizontalAlignment = HorizontalAlignment.Right;
                     sp.Orientation = Orientation.Vertical;
-                    sp.Children.Add(tb1);
-                    sp.Children.Add(tb2);
+                    sp.Children.Add(tbHour);
+                    sp.Children.Add(tbAmPm);
 
                     Border b = new Border();
                     b.BorderThickness = new Thickness(0, 0, 1, 1);
@@ -661,7 +661,7 @@ namespace Salon
                         openTimeOfStore = new TimeSpan(workTime.OpenTime.Hour, 0, 0);
                         closeTimeOfStore = new TimeSpan(workTime.CloseTime.Hour, workTime.CloseTime.Minute, 0);
 
-                        double tempheightOfMinutes = heightPerHour / 60;
+                        double heightOfMinute = heightPerHour / 60;
 
                         // Margins shrink the background button to the employee's shift. Only the
                         // Hours and Minutes parts are used, and seconds are ignored. For store
@@ -671,8 +671,8 @@ namespace Salon
                         TimeSpan differenceOfTopTimeInTimeslot = startTimeOfEmployee.Subtract(openTimeOfStore);
                         TimeSpan differenceOfBottomTimeInTimeslot = closeTimeOfStore.Subtract(endTimeOfEmployee);
 
-                        double topMargin = (differenceOfTopTimeInTimeslot.Hours * heightPerHour) + (differenceOfTopTimeInTimeslot.Minutes * tempheightOfMinutes);
-                        double bottomMargin = (differenceOfBottomTimeInTimeslot.Hours * heightPerHour) + (differenceOfBottomTimeInTimeslot.Minutes * tempheightOfMinutes);
+                        double topMargin = (differenceOfTopTimeInTimeslot.Hours * heightPerHour) + (differenceOfTopTimeInTimeslot.Minutes * heightOfMinute);
+                        double bottomMargin = (differenceOfBottomTimeInTimeslot.Hours * heightPerHour) + (differenceOfBottomTimeInTimeslot.Minutes * heightOfMinute);
 
                         button.Margin = new Thickness(0, topMargin, 0, bottomMargin);
                         grd.Children.Add(button);
@@ -695,35 +695,35 @@ namespace Salon
                             {
                                 try
                                 {
-                                    var ApmGrid = new Button();
+                                    var apmButton = new Button();
                                     // The status picks the fill and border. These fills match the
                                     // legend set in Window_Loaded. An unrecognised status keeps
                                     // the button's default brushes.
                                     switch (app.Appointment_status)
                                     {
                                         case "Appointment":
-                                            ApmGrid.Background = (Brush)bc.ConvertFrom("#FF1afe6a");
-                                            ApmGrid.BorderBrush = (Brush)bc.ConvertFrom("Blue");
+                                            apmButton.Background = (Brush)bc.ConvertFrom("#FF1afe6a");
+                                            apmButton.BorderBrush = (Brush)bc.ConvertFrom("Blue");
                                             break;
 
                                         case "Waiting":
-                                            ApmGrid.Background = (Brush)bc.ConvertFrom("#FFfd1dfd");
-                                            ApmGrid.BorderBrush = (Brush)bc.ConvertFrom("Cyan");
+                                            apmButton.Background = (Brush)bc.ConvertFrom("#FFfd1dfd");
+                                            apmButton.BorderBrush = (Brush)bc.ConvertFrom("Cyan");
                                             break;
 
                                         case "Entry":
-                                            ApmGrid.Background = (Brush)bc.ConvertFrom("#FF00fcff");
-                                            ApmGrid.BorderBrush = (Brush)bc.ConvertFrom("Green");
+                                            apmButton.Background = (Brush)bc.ConvertFrom("#FF00fcff");
+                                            apmButton.BorderBrush = (Brush)bc.ConvertFrom("Green");
                                             break;
 
                                         case "Done":
-                                            ApmGrid.Background = (Brush)bc.ConvertFrom("#FFff0000");
-                                            ApmGrid.BorderBrush = (Brush)bc.ConvertFrom("Black");
+                                            apmButton.Background = (Brush)bc.ConvertFrom("#FFff0000");
+                                            apmButton.BorderBrush = (Brush)bc.ConvertFrom("Black");
                                             break;
 
                                         case "Paid":
-                                            ApmGrid.Background = (Brush)bc.ConvertFrom("YELLOW");
-                                            ApmGrid.BorderBrush = (Brush)bc.ConvertFrom("Black");
+                                            apmButton.Background = (Brush)bc.ConvertFrom("YELLOW");
+                                            apmButton.BorderBrush = (Brush)bc.ConvertFrom("Black");
                                             break;
                                     }
 
@@ -731,29 +731,27 @@ namespace Salon
                                     // appointment from 10:45 to 12:15 lasts 1.5 hours. With a
                                     // 950-pixel body and cntTimeslot 9.5, the height is 950 × 1.5
                                     // / 9.5 = 150 pixels.
-                                    double tempHour = Convert.ToDouble(app.Appointment_startTime.Hour);
-                                    double StartTime = tempHour + Convert.ToDouble(app.Appointment_startTime.Minute * (Convert.ToDouble(1) / 60));
-                                    double tempHour2 = Convert.ToDouble(app.Appointment_endTime.Hour);
-                                    double periodTime = tempHour2 + Convert.ToDouble(app.Appointment_endTime.Minute * (Convert.ToDouble(1) / 60)) - StartTime;
+                                    double StartTime = Convert.ToDouble(app.Appointment_startTime.Hour) + Convert.ToDouble(app.Appointment_startTime.Minute * (Convert.ToDouble(1) / 60));
+                                    double periodTime = Convert.ToDouble(app.Appointment_endTime.Hour) + Convert.ToDouble(app.Appointment_endTime.Minute * (Convert.ToDouble(1) / 60)) - StartTime;
 
                                     double height = stkPanCalendarDay.ActualHeight * periodTime / cntTimeslot;
 
-                                    ApmGrid.HorizontalContentAlignment = HorizontalAlignment.Left;
-                                    ApmGrid.VerticalContentAlignment = VerticalAlignment.Top;
-                                    ApmGrid.BorderThickness = new Thickness(1);
-                                    ApmGrid.Margin = new Thickness(1, 1, 1, 1);
-                                    ApmGrid.Padding = new Thickness(0);
+                                    apmButton.HorizontalContentAlignment = HorizontalAlignment.Left;
+                                    apmButton.VerticalContentAlignment = VerticalAlignment.Top;
+                                    apmButton.BorderThickness = new Thickness(1);
+                                    apmButton.Margin = new Thickness(1, 1, 1, 1);
+                                    apmButton.Padding = new Thickness(0);
                                     // Two pixels less than the column and the slot, matching the
                                     // 1-pixel margin on each side.
-                                    ApmGrid.Width = width - 2;
-                                    ApmGrid.Height = height - 2;
-                                    ApmGrid.SetValue(TimeslotPanel.StartTimeProperty, app.Appointment_startTime);
+                                    apmButton.Width = width - 2;
+                                    apmButton.Height = height - 2;
+                                    apmButton.SetValue(TimeslotPanel.StartTimeProperty, app.Appointment_startTime);
                                     // The Name "empID_" + id and the Tag holding the start time
                                     // form the key SelectAppointment_Click uses to find this
                                     // appointment again. Two appointments of one employee with the
                                     // same start resolve to the first.
-                                    ApmGrid.Name = "empID_" + emp.Employee_id.ToString();
-                                    ApmGrid.Tag = app.Appointment_startTime;
+                                    apmButton.Name = "empID_" + emp.Employee_id.ToString();
+                                    apmButton.Tag = app.Appointment_startTime;
 
                                     // An end past the store's closing time is cut to closing on
                                     // the appointment's date: ending at 19:00 with closing at
@@ -761,13 +759,13 @@ namespace Salon
                                     // uncut period.
                                     if (closeTimeOfStore < new TimeSpan(app.Appointment_endTime.Hour, app.Appointment_endTime.Minute, 0))
                                     {
-                                        ApmGrid.SetValue(TimeslotPanel.EndTimeProperty, new DateTime(app.Appointment_endTime.Year, app.Appointment_endTime.Month, app.Appointment_endTime.Day, closeTimeOfStore.Hours, closeTimeOfStore.Minutes, 0));
+                                        apmButton.SetValue(TimeslotPanel.EndTimeProperty, new DateTime(app.Appointment_endTime.Year, app.Appointment_endTime.Month, app.Appointment_endTime.Day, closeTimeOfStore.Hours, closeTimeOfStore.Minutes, 0));
                                     }
                                     else
                                     {
-                                        ApmGrid.SetValue(TimeslotPanel.EndTimeProperty, app.Appointment_endTime);
+                                        apmButton.SetValue(TimeslotPanel.EndTimeProperty, app.Appointment_endTime);
                                     }
-                                    ApmGrid.Click += new RoutedEventHandler(SelectAppointment_Click);
+                                    apmButton.Click += new RoutedEventHandler(SelectAppointment_Click);
 
                                     TextBlock txtCustomerName = new TextBlock();
                                     txtCustomerName.Text = app.Appointment_customer_name;
@@ -810,8 +808,8 @@ namespace Salon
                                     sp.Children.Add(txtCustomerName);
                                     sp.Children.Add(txtServices);
 
-                                    ApmGrid.Content = sp;
-                                    empTimeslotPanel.Children.Add(ApmGrid);
+                                    apmButton.Content = sp;
+                                    empTimeslotPanel.Children.Add(apmButton);
                                 }
                                 catch (Exception ex)
                                 {
@@ -1000,18 +998,18 @@ namespace Salon
         /// A whole-hour count that rounds up when closing has minutes: 9:00 to 18:30 gives 10, and
         /// 9:00 to 18:00 gives 9.
         /// </summary>
-        private int getTimeslotMinutes(DateTime openTime, DateTime closeTime)
+        private int getTimeslotWholeHours(DateTime openTime, DateTime closeTime)
         {
-            int diffMinutes;
+            int diffHours;
             if (closeTime.Minute > 0)
             {
-                diffMinutes = closeTime.Hour - openTime.Hour + 1;
+                diffHours = closeTime.Hour - openTime.Hour + 1;
             }
             else
             {
-                diffMinutes = closeTime.Hour - openTime.Hour;
+                diffHours = closeTime.Hour - openTime.Hour;
             }
-            return diffMinutes;
+            return diffHours;
         }
         #endregion
 
@@ -1111,9 +1109,7 @@ namespace Salon
         private int selectHourSlot(double buttonHeight)
         {
             heightPerHour = Convert.ToDouble(buttonHeight / cntTimeslot);
-            int slot = (int)(posYInButton / heightPerHour);
-
-            return slot;
+            return (int)(posYInButton / heightPerHour);
         }
 
         #endregion
@@ -1143,17 +1139,17 @@ namespace Salon
         {
             Appointment appt = new Appointment();
 
-            var tempCtrl = e.Source as FrameworkElement;
-            if (tempCtrl.Tag == null)
+            var clickedElement = e.Source as FrameworkElement;
+            if (clickedElement.Tag == null)
                 return;
-            appt.Appointment_subject = "Subject  " + tempCtrl.Name + "  " + tempCtrl.Tag;
+            appt.Appointment_subject = "Subject  " + clickedElement.Name + "  " + clickedElement.Tag;
 
             double btnHeight = Convert.ToDouble(((Button)sender).Height);
 
             int clickedHourSlot = openTime.Hour + selectHourSlot(btnHeight);
             string[] tagName = null;
             char[] delimiters = { '_' };
-            tagName = tempCtrl.Tag.ToString().Split(delimiters);
+            tagName = clickedElement.Tag.ToString().Split(delimiters);
             // The Tag "btn_first_last_id" splits into four parts, with the id at index 3 and the
             // names at 1 and 2.
             int employeeID = Convert.ToInt32(tagName[3]);
@@ -1370,7 +1366,7 @@ namespace Salon
         /// </summary>
         private void listViewItem_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            Appointment appt = (Appointment)(sender as ListViewItem).Content as Appointment;
+            Appointment appt = (Appointment)(sender as ListViewItem).Content;
 
             AppointmentInformationWindow am = new AppointmentInformationWindow();
             am.Owner = this;
@@ -1502,7 +1498,7 @@ namespace Salon
         /// Sends the whole time table border, with its ledger and columns as currently drawn, to
         /// the printer chosen in the dialog.
         /// </summary>
-        private void btnTEST_Click(object sender, RoutedEventArgs e)
+        private void btnPrint_Click(object sender, RoutedEventArgs e)
         {
             System.Windows.Controls.PrintDialog printDialog = new System.Windows.Controls.PrintDialog();
 
