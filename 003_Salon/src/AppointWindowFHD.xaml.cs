@@ -372,15 +372,15 @@ namespace Salon
         }
         private void checkDuplicatedAppoint()
         {
-            // There are two identical snapshots. dupList1 is enumerated while items are removed
-            // from dupList3, because removing from the list being enumerated would throw.
-            List<Appointment> dupList1 = new List<Appointment>(
+            // There are two identical snapshots. candidateList is enumerated while items are removed
+            // from dupList, because removing from the list being enumerated would throw.
+            List<Appointment> candidateList = new List<Appointment>(
                 pos.appointmentList.ToList()
                     .Where(x => x.Appointment_startTime > DateTime.Today)
                     .ToList()
                 );
 
-            List<Appointment> dupList3 = new List<Appointment>(
+            List<Appointment> dupList = new List<Appointment>(
                 pos.appointmentList.ToList()
                     .Where(x => x.Appointment_startTime > DateTime.Today)
                     .ToList()
@@ -390,7 +390,7 @@ namespace Salon
             // excluding itself. The six index checks cover: same start, same end, the other
             // starting inside this one, the other lying wholly inside, the other overlapping this
             // one's start, and the other covering it.
-            foreach (Appointment apt1 in dupList1)
+            foreach (Appointment apt1 in candidateList)
             {
                 int ix1 = pos.appointmentList.FindIndex(x => x.Appointment_startTime == apt1.Appointment_startTime
                                                       && x.Appointment_id != apt1.Appointment_id
@@ -423,26 +423,26 @@ namespace Salon
                 // give 0.
                 if (ix1 <= -1 && ix2 <= -1 && ix3 <= -1 && ix4 <= -1 && ix5 <= -1 && ix6 <= -1)
                 {
-                    dupList3.Remove(apt1);
+                    dupList.Remove(apt1);
                 }
             }
 
-            lblDup.Content = dupList3.Count();
+            lblDup.Content = dupList.Count();
 
             // The Check button hands this same list to the double-booking dialog.
-            doubleListBuffer = dupList3;
+            doubleListBuffer = dupList;
         }
         private void displayAppointment()
         {
-            Appointment A = new Appointment();
+            Appointment appointment = new Appointment();
             appointmentList = new List<Appointment>();
 
-            DateTime dateAfter7Days = new DateTime(
+            DateTime dateAfterAppointmentDays = new DateTime(
                 DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 0, 0, 0)
                 + TimeSpan.FromDays(PosSystemConfig.day_of_appointment);
 
             // The argument is midnight today plus PosSystemConfig.day_of_appointment days.
-            appointmentList = A.GetAppointmentInfo(dateAfter7Days);
+            appointmentList = appointment.GetAppointmentInfo(dateAfterAppointmentDays);
 
             // Replacing pos.appointmentList lets checkDuplicatedAppoint and the sync worker see
             // the fresh load.
@@ -496,14 +496,14 @@ namespace Salon
                 return;
             }
 
-            Appointment AppointmentTest = new Appointment();
-            AppointmentTest.getOnlineAppointFromCloudDB(serviceList, pos.categoryList);
+            Appointment cloudAppointment = new Appointment();
+            cloudAppointment.getOnlineAppointFromCloudDB(serviceList, pos.categoryList);
 
             // New customers from the cloud pull are appended to the shared customer list that
             // booking lookups search.
-            if (AppointmentTest.CustomerList.Count > 0)
+            if (cloudAppointment.CustomerList.Count > 0)
             {
-                foreach (Customer newCustomer in AppointmentTest.CustomerList)
+                foreach (Customer newCustomer in cloudAppointment.CustomerList)
                 {
                     pos.customerList.Add(newCustomer);
                 }
@@ -536,9 +536,9 @@ namespace Salon
             waitingList.Clear();
             foreach (var item in appointmentList)
             {
-                string text = item.Appointment_status;
+                string status = item.Appointment_status;
 
-                switch (text)
+                switch (status)
                 {
                     case "Waiting":
                         DateTime today = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 0, 0, 0);
@@ -572,48 +572,48 @@ namespace Salon
                 // through 20: twelve rows, each heightPerHour tall.
                 for (int iOpen = openTime.Hour; iOpen <= openTime.Hour + cntTimeslot; iOpen++)
                 {
-                    TextBlock tb1 = new TextBlock();
-                    tb1.Foreground = (Brush)bc.ConvertFrom(ForegroundColor);
-                    tb1.HorizontalAlignment = HorizontalAlignment.Right;
-                    tb1.Margin = new Thickness(0, 0, 5, 0);
-                    tb1.FontSize = 12;
+                    TextBlock tbHour = new TextBlock();
+                    tbHour.Foreground = (Brush)bc.ConvertFrom(ForegroundColor);
+                    tbHour.HorizontalAlignment = HorizontalAlignment.Right;
+                    tbHour.Margin = new Thickness(0, 0, 5, 0);
+                    tbHour.FontSize = 12;
                     // This is a 12-hour display: 13 shows as 1:00 and 12 stays 12:00. The PM
                     // marker below starts at 12.
                     if (iOpen >= 13)
                     {
-                        tb1.Text = (iOpen - 12).ToString() + ":00";
+                        tbHour.Text = (iOpen - 12).ToString() + ":00";
                     }
                     else
                     {
-                        tb1.Text = iOpen.ToString() + ":00";
+                        tbHour.Text = iOpen.ToString() + ":00";
                     }
 
-                    TextBlock tb2 = new TextBlock();
-                    tb2.Foreground = (Brush)bc.ConvertFrom(ForegroundColor);
-                    tb2.HorizontalAlignment = HorizontalAlignment.Right;
-                    tb2.Margin = new Thickness(0, 0, 5, 0);
-                    tb2.FontSize = 12;
+                    TextBlock tbAmPm = new TextBlock();
+                    tbAmPm.Foreground = (Brush)bc.ConvertFrom(ForegroundColor);
+                    tbAmPm.HorizontalAlignment = HorizontalAlignment.Right;
+                    tbAmPm.Margin = new Thickness(0, 0, 5, 0);
+                    tbAmPm.FontSize = 12;
                     if (iOpen >= 12)
-                        tb2.Text = "PM";
+                        tbAmPm.Text = "PM";
                     else
-                        tb2.Text = "AM";
+                        tbAmPm.Text = "AM";
 
-                    StackPanel sp1 = new StackPanel();
-                    sp1.VerticalAlignment = VerticalAlignment.Top;
-                    sp1.HorizontalAlignment = HorizontalAlignment.Right;
-                    sp1.Orientation = Orientation.Vertical;
-                    sp1.Children.Add(tb1);
-                    sp1.Children.Add(tb2);
+                    StackPanel spHour = new StackPanel();
+                    spHour.VerticalAlignment = VerticalAlignment.Top;
+                    spHour.HorizontalAlignment = HorizontalAlignment.Right;
+                    spHour.Orientation = Orientation.Vertical;
+                    spHour.Children.Add(tbHour);
+                    spHour.Children.Add(tbAmPm);
 
-                    Border b1 = new Border();
-                    b1.BorderThickness = new Thickness(0, 0, 1, 1);
-                    b1.BorderBrush = (Brush)bc.ConvertFrom(BorderColor);
-                    b1.CornerRadius = new CornerRadius(0);
-                    b1.Margin = new Thickness(0);
-                    b1.Height = heightPerHour;
-                    b1.Child = sp1;
+                    Border brdHour = new Border();
+                    brdHour.BorderThickness = new Thickness(0, 0, 1, 1);
+                    brdHour.BorderBrush = (Brush)bc.ConvertFrom(BorderColor);
+                    brdHour.CornerRadius = new CornerRadius(0);
+                    brdHour.Margin = new Thickness(0);
+                    brdHour.Height = heightPerHour;
+                    brdHour.Child = spHour;
 
-                    stkPanCalendarLedger.Children.Add(b1);
+                    stkPanCalendarLedger.Children.Add(brdHour);
                 }
             }
             catch (Exception ex)
@@ -774,9 +774,9 @@ namespace Salon
                         this.stkHorizontal.Children.Add(headerBorderBlock);    // 헤더에 텍스트박스 렌더하여 추가시키기
 
                         #region STARTED_TO_RENDER_ALL_OF_THE_SLOT_PANEL_OF_EACH_EMPLOYEES_PANEL
-                        Grid sp = new Grid();
-                        sp.Width = calendarWidthPerEmployee;
-                        stkPanCalendarDay.Children.Add(sp);
+                        Grid grdEmployee = new Grid();
+                        grdEmployee.Width = calendarWidthPerEmployee;
+                        stkPanCalendarDay.Children.Add(grdEmployee);
 
                         /**
                          * The cell of body part of employee panel which has the slots available for appointment.
@@ -919,15 +919,15 @@ namespace Salon
                         // to pixels. With a 9:00 opening, a 10:30 start and 80 px per hour, that
                         // is 80 + 30 × 1.33 = 120 px. A staff member with no hours that day keeps
                         // zero times, so the gap is negative by the opening hour.
-                        double reservableTopMinute = TS_employeeStartTime.Subtract(TS_StoreStartTime).Hours * heightPerHour +
+                        double topMargin = TS_employeeStartTime.Subtract(TS_StoreStartTime).Hours * heightPerHour +
                                                    TS_employeeStartTime.Subtract(TS_StoreStartTime).Minutes * heightPerMinute;
                         // The bottom gap is the time between staff end and store closing, in the
                         // same units.
-                        double reservableBottomMinute = TS_StoreEndTime.Subtract(TS_employeeEndTime).Hours * heightPerHour +
+                        double bottomMargin = TS_StoreEndTime.Subtract(TS_employeeEndTime).Hours * heightPerHour +
                                                    TS_StoreEndTime.Subtract(TS_employeeEndTime).Minutes * heightPerMinute;
-                        emptyTimeSlot.Margin = new Thickness(0, reservableTopMinute, 0, reservableBottomMinute);
+                        emptyTimeSlot.Margin = new Thickness(0, topMargin, 0, bottomMargin);
 
-                        sp.Children.Add(emptyTimeSlot);
+                        grdEmployee.Children.Add(emptyTimeSlot);
 
                         /**
                          * The body part of employee panel, which is used for being marked by mouse event, and displaying all of the appointments of each employees.
@@ -955,96 +955,96 @@ namespace Salon
                             // and the rest of the column still draws.
                             try
                             {
-                                Button b = new Button();
+                                Button apmButton = new Button();
                                 switch (appointment.Appointment_status)
                                 {
                                     case "Appointment":
                                         if (appointment.Status == 1)
                                         {
                                             // 회색(#FFDDE2DD)
-                                            b.Background = (Brush)bc.ConvertFrom("#FFDDE2DD");
-                                            b.BorderBrush = (Brush)bc.ConvertFrom("Red");
+                                            apmButton.Background = (Brush)bc.ConvertFrom("#FFDDE2DD");
+                                            apmButton.BorderBrush = (Brush)bc.ConvertFrom("Red");
                                         }
                                         else if (appointment.Status == 2)
                                         {
-                                            b.Background = (Brush)bc.ConvertFrom("#FF0CAA22");
-                                            b.BorderBrush = (Brush)bc.ConvertFrom("Black");
+                                            apmButton.Background = (Brush)bc.ConvertFrom("#FF0CAA22");
+                                            apmButton.BorderBrush = (Brush)bc.ConvertFrom("Black");
                                         }
                                         else
                                         {
-                                            b.Background = (Brush)bc.ConvertFrom("#FF1afe6a");
-                                            b.BorderBrush = (Brush)bc.ConvertFrom("Blue");
+                                            apmButton.Background = (Brush)bc.ConvertFrom("#FF1afe6a");
+                                            apmButton.BorderBrush = (Brush)bc.ConvertFrom("Blue");
                                         }
                                         break;
                                     case "Waiting":
-                                        b.Background = (Brush)bc.ConvertFrom("#FFfd1dfd");
-                                        b.BorderBrush = (Brush)bc.ConvertFrom("Cyan");
+                                        apmButton.Background = (Brush)bc.ConvertFrom("#FFfd1dfd");
+                                        apmButton.BorderBrush = (Brush)bc.ConvertFrom("Cyan");
                                         break;
                                     case "Entry":
-                                        b.Background = (Brush)bc.ConvertFrom("#FF00fcff");
-                                        b.BorderBrush = (Brush)bc.ConvertFrom("Green");
+                                        apmButton.Background = (Brush)bc.ConvertFrom("#FF00fcff");
+                                        apmButton.BorderBrush = (Brush)bc.ConvertFrom("Green");
                                         break;
                                     case "Done":
-                                        b.Background = (Brush)bc.ConvertFrom("#FFff0000");
-                                        b.BorderBrush = (Brush)bc.ConvertFrom("Black");
+                                        apmButton.Background = (Brush)bc.ConvertFrom("#FFff0000");
+                                        apmButton.BorderBrush = (Brush)bc.ConvertFrom("Black");
                                         break;
                                     case "Paid":
-                                        b.Background = (Brush)bc.ConvertFrom("YELLOW");
-                                        b.BorderBrush = (Brush)bc.ConvertFrom("Black");
+                                        apmButton.Background = (Brush)bc.ConvertFrom("YELLOW");
+                                        apmButton.BorderBrush = (Brush)bc.ConvertFrom("Black");
                                         break;
                                     default:
                                         break;
                                 }
 
-                                Double hourParser = Convert.ToDouble(appointment.Appointment_startTime.Hour);
-                                Double minuteParser = Convert.ToDouble(appointment.Appointment_startTime.Minute);
-                                Double totalTimeSlot = hourParser + (minuteParser * 1 / 60);
+                                Double hourPart = Convert.ToDouble(appointment.Appointment_startTime.Hour);
+                                Double minutePart = Convert.ToDouble(appointment.Appointment_startTime.Minute);
+                                Double startHours = hourPart + (minutePart * 1 / 60);
 
-                                hourParser = Convert.ToDouble(appointment.Appointment_endTime.Hour);
-                                minuteParser = Convert.ToDouble(appointment.Appointment_endTime.Minute);
-                                Double totalTimeSlot2 = hourParser + (minuteParser * 1 / 60);
+                                hourPart = Convert.ToDouble(appointment.Appointment_endTime.Hour);
+                                minutePart = Convert.ToDouble(appointment.Appointment_endTime.Minute);
+                                Double endHours = hourPart + (minutePart * 1 / 60);
 
-                                Double totalTimeSlot3 = totalTimeSlot2 - totalTimeSlot;
+                                Double durationHours = endHours - startHours;
                                 // Block height is panel height × duration in hours / cntTimeslot.
                                 // For example, 10:00–11:30 on a 900 px panel with 11.67 hours
                                 // gives about 116 px. Seconds are ignored.
-                                double size = stkPanCalendarDay.ActualHeight * totalTimeSlot3 / cntTimeslot;
+                                double size = stkPanCalendarDay.ActualHeight * durationHours / cntTimeslot;
 
                                 // A negative duration means the end's clock time is before the
                                 // start's, as for a booking ending after midnight. The block then
                                 // runs from its start to store closing. For example, 20:00 with a
                                 // 21:00 close gives 1 hour.
-                                if (totalTimeSlot3 < 0)
+                                if (durationHours < 0)
                                 {
-                                    totalTimeSlot3 = TS_StoreEndTime.Subtract(appointment.Appointment_startTime.TimeOfDay).TotalHours;
-                                    size = stkPanCalendarDay.ActualHeight * totalTimeSlot3 / cntTimeslot;
+                                    durationHours = TS_StoreEndTime.Subtract(appointment.Appointment_startTime.TimeOfDay).TotalHours;
+                                    size = stkPanCalendarDay.ActualHeight * durationHours / cntTimeslot;
                                 }
                                 else
                                 {
-                                    size = stkPanCalendarDay.ActualHeight * totalTimeSlot3 / cntTimeslot;
+                                    size = stkPanCalendarDay.ActualHeight * durationHours / cntTimeslot;
                                 }
-                                b.HorizontalContentAlignment = HorizontalAlignment.Left;
-                                b.VerticalContentAlignment = VerticalAlignment.Top;
-                                b.BorderThickness = new Thickness(1);
-                                b.Margin = new Thickness(1, 1, 1, 1);
-                                b.Padding = new Thickness(0);
+                                apmButton.HorizontalContentAlignment = HorizontalAlignment.Left;
+                                apmButton.VerticalContentAlignment = VerticalAlignment.Top;
+                                apmButton.BorderThickness = new Thickness(1);
+                                apmButton.Margin = new Thickness(1, 1, 1, 1);
+                                apmButton.Padding = new Thickness(0);
                                 // Subtracting 2 leaves room for the 1 px margin on each side.
-                                b.Width = calendarWidthPerEmployee - 2;
-                                b.Height = size - 2;
-                                b.SetValue(TimeslotPanel.StartTimeProperty, appointment.Appointment_startTime);
+                                apmButton.Width = calendarWidthPerEmployee - 2;
+                                apmButton.Height = size - 2;
+                                apmButton.SetValue(TimeslotPanel.StartTimeProperty, appointment.Appointment_startTime);
 
                                 // SelectAppointment_Click parses this Name and Tag back into the
                                 // employee id and start time.
-                                b.Name = "empID_" + employee.Employee_id;
+                                apmButton.Name = "empID_" + employee.Employee_id;
                                 
-                                b.Tag = appointment.Appointment_startTime;
+                                apmButton.Tag = appointment.Appointment_startTime;
 
                                 // An end past store closing is pinned to closing time on the end's
                                 // date. A clock-wise earlier end is pinned to closing on the start
                                 // date.
                                 if (TS_StoreEndTime < new TimeSpan(appointment.Appointment_endTime.Hour, appointment.Appointment_endTime.Minute, 0))
                                 {
-                                    b.SetValue(TimeslotPanel.EndTimeProperty, new DateTime(
+                                    apmButton.SetValue(TimeslotPanel.EndTimeProperty, new DateTime(
                                                                                         appointment.Appointment_endTime.Year,
                                                                                         appointment.Appointment_endTime.Month,
                                                                                         appointment.Appointment_endTime.Day,
@@ -1052,9 +1052,9 @@ namespace Salon
                                                                                         TS_StoreEndTime.Minutes,
                                                                                         0));
                                 }
-                                else if (totalTimeSlot2 - totalTimeSlot < 0)
+                                else if (endHours - startHours < 0)
                                 {
-                                    b.SetValue(TimeslotPanel.EndTimeProperty, new DateTime(
+                                    apmButton.SetValue(TimeslotPanel.EndTimeProperty, new DateTime(
                                                                                         appointment.Appointment_startTime.Year,
                                                                                         appointment.Appointment_startTime.Month,
                                                                                         appointment.Appointment_startTime.Day,
@@ -1064,51 +1064,51 @@ namespace Salon
                                 }
                                 else
                                 {
-                                    b.SetValue(TimeslotPanel.EndTimeProperty, appointment.Appointment_endTime);                                    
+                                    apmButton.SetValue(TimeslotPanel.EndTimeProperty, appointment.Appointment_endTime);                                    
                                 }
 
-                                b.Click += new RoutedEventHandler(SelectAppointment_Click);
+                                apmButton.Click += new RoutedEventHandler(SelectAppointment_Click);
 
-                                TextBlock customerNameText1 = new TextBlock();
-                                customerNameText1.Text = appointment.Appointment_customer_name;
-                                customerNameText1.TextWrapping = TextWrapping.Wrap;
-                                customerNameText1.FontWeight = FontWeights.Bold;
-                                customerNameText1.FontSize = 12;
-                                customerNameText1.Padding = new Thickness(2, 0, 0, 0);
-                                customerNameText1.TextTrimming = TextTrimming.CharacterEllipsis;
+                                TextBlock customerNameText = new TextBlock();
+                                customerNameText.Text = appointment.Appointment_customer_name;
+                                customerNameText.TextWrapping = TextWrapping.Wrap;
+                                customerNameText.FontWeight = FontWeights.Bold;
+                                customerNameText.FontSize = 12;
+                                customerNameText.Padding = new Thickness(2, 0, 0, 0);
+                                customerNameText.TextTrimming = TextTrimming.CharacterEllipsis;
                                 // Measuring with unlimited space gives a one-line natural height,
                                 // which fixes the name row to one line.
-                                customerNameText1.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
-                                customerNameText1.Height = customerNameText1.DesiredSize.Height;
+                                customerNameText.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
+                                customerNameText.Height = customerNameText.DesiredSize.Height;
 
-                                TextBlock customerNameText2 = new TextBlock();
+                                TextBlock detailText = new TextBlock();
                                 TimeSpan timeOpen = this.closeTime.Subtract(this.openTime);
                                 // The detail font shrinks as opening hours grow, because each hour
                                 // gets fewer pixels. For example, 9:00–21:00 is 12 hours, giving
                                 // size 10. Only the whole-hours part is tested.
                                 if (timeOpen.Hours <= 10)
                                 {
-                                    customerNameText2.FontSize = 12;
+                                    detailText.FontSize = 12;
                                 }
                                 else if (timeOpen.Hours > 10 && timeOpen.Hours <= 11)
                                 {
-                                    customerNameText2.FontSize = 11;
+                                    detailText.FontSize = 11;
                                 }
                                 else if (timeOpen.Hours > 11 && timeOpen.Hours <= 12)
                                 {
-                                    customerNameText2.FontSize = 10;
+                                    detailText.FontSize = 10;
                                 }
                                 else if (timeOpen.Hours > 12)
                                 {
-                                    customerNameText2.FontSize = 09;
+                                    detailText.FontSize = 09;
                                 }
-                                customerNameText2.FontFamily = new System.Windows.Media.FontFamily("Tahoma");
-                                customerNameText2.Margin = new Thickness(5, -3, 1, 1);
+                                detailText.FontFamily = new System.Windows.Media.FontFamily("Tahoma");
+                                detailText.Margin = new Thickness(5, -3, 1, 1);
                                 // When the block is no taller than the name row less 2 px, the
                                 // detail line is collapsed to zero height.
-                                if (size <= (customerNameText1.DesiredSize.Height - 2))
+                                if (size <= (customerNameText.DesiredSize.Height - 2))
                                 {
-                                    customerNameText2.Height = 0;
+                                    detailText.Height = 0;
                                 }
 
                                 string serviceTime = "";
@@ -1126,18 +1126,18 @@ namespace Salon
                                 {
                                     serviceTime = serviceTime + appointment.Appointment_startTime.ToShortTimeString();
                                 }
-                                customerNameText2.Text += serviceTime;
-                                customerNameText2.TextWrapping = TextWrapping.WrapWithOverflow;
-                                customerNameText2.TextTrimming = TextTrimming.CharacterEllipsis;
+                                detailText.Text += serviceTime;
+                                detailText.TextWrapping = TextWrapping.WrapWithOverflow;
+                                detailText.TextTrimming = TextTrimming.CharacterEllipsis;
 
                                 StackPanel sp_customerNameText = new StackPanel();
                                 sp_customerNameText.Height = size;
-                                sp_customerNameText.Children.Add(customerNameText1);
-                                sp_customerNameText.Children.Add(customerNameText2);
+                                sp_customerNameText.Children.Add(customerNameText);
+                                sp_customerNameText.Children.Add(detailText);
                                 
-                                b.Content = sp_customerNameText;
+                                apmButton.Content = sp_customerNameText;
                                 
-                                empTimeslotPanel.Children.Add(b);
+                                empTimeslotPanel.Children.Add(apmButton);
                             }
                             catch (Exception ex)
                             {
@@ -1150,7 +1150,7 @@ namespace Salon
                         }
                         #endregion
 
-                        sp.Children.Add(empTimeslotPanel);
+                        grdEmployee.Children.Add(empTimeslotPanel);
                         
                     }
                     #endregion
@@ -1317,7 +1317,7 @@ namespace Salon
             return (closeTime.Hour + (closeTime.Minute / 60.0)) - (openTime.Hour + (openTime.Minute / 60.0));
         }
 
-        private int getTimeslotMinutes(DateTime openTime, DateTime closeTime)
+        private int getTimeslotWholeHours(DateTime openTime, DateTime closeTime)
         {
             int total_hours;
             // Hours are rounded up when closing has minutes. For example, 9:00–20:40 gives 12.
@@ -1345,25 +1345,21 @@ namespace Salon
         /// <returns></returns>
         private DateTime GetFirstDayOfWeek()
         {
-            // gTMD -> this month date
-            DateTime gTMD = CurrentDate;
-
             /*
-             * w -> weekly
-             * this month date - ((this month date day of week) - (current culture's First day of Week))
+             * current date - ((current date's day of week) - (current culture's First day of Week))
              */
-            int w = (int)gTMD.DayOfWeek - (int)CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek;
+            int dayDiff = (int)CurrentDate.DayOfWeek - (int)CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek;
 
             // This counts back to the culture's first weekday. Wednesday with a Sunday-first
             // culture goes back 3 days. Sunday with a Monday-first culture gives −1, wrapped to 6.
-            if (w < 0)
+            if (dayDiff < 0)
             {
-                w = 7 + w;
+                dayDiff = 7 + dayDiff;
             }
 
-            DateTime tempDate = CurrentDate.AddDays(-w);
+            DateTime startDate = CurrentDate.AddDays(-dayDiff);
 
-            return new DateTime(tempDate.Year, tempDate.Month, tempDate.Day);
+            return new DateTime(startDate.Year, startDate.Month, startDate.Day);
         }
 
         private void renderDate()
@@ -1444,9 +1440,7 @@ namespace Salon
         private double selectMinSlot(double buttonHeight)
         {
             heightPerHour = Convert.ToDouble(buttonHeight / this.cntTimeslot);
-            double remainPosY = posYInButton % heightPerHour;
-
-            return remainPosY;
+            return posYInButton % heightPerHour;
         }
 
         private void PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -1470,24 +1464,24 @@ namespace Salon
             double selectedButtonHeight = Convert.ToDouble(((Button)sender).Height);
 
             string[] tagData = null;
-            char[] parser = { '_' };
+            char[] delimiters = { '_' };
             // The tag has the form "btn_first_last_id", so index 3 is the employee id only while
             // neither name contains an underscore.
-            tagData = button.Tag.ToString().Split(parser);
+            tagData = button.Tag.ToString().Split(delimiters);
             int empID = Convert.ToInt32(tagData[3]);
 
             // The hour offset is added to openTime.Hour, which has no minutes because SetWorkTime
             // drops the opening minute.
-            int hourParser = openTime.Hour + selectHourSlot(selectedButtonHeight);
-            int minuteParser = 0;
+            int clickedHour = openTime.Hour + selectHourSlot(selectedButtonHeight);
+            int clickedMinute = 0;
             // The cut-off is half the hour height. At 90 px per hour, a remainder of 60 gives :30
             // and a remainder of 40 gives :00.
             if (selectMinSlot(selectedButtonHeight) > heightPerHour / 2)
-                minuteParser = 30;
+                clickedMinute = 30;
             else
-                minuteParser = 0;
+                clickedMinute = 0;
 
-            app.Appointment_startTime = new DateTime(this.CurrentDate.Year, this.CurrentDate.Month, this.CurrentDate.Day, hourParser, minuteParser, 0);
+            app.Appointment_startTime = new DateTime(this.CurrentDate.Year, this.CurrentDate.Month, this.CurrentDate.Day, clickedHour, clickedMinute, 0);
 
             // The current time is truncated to the hour, so a slot inside the current hour is
             // still accepted. At 14:20, 14:00 is allowed and 13:30 is refused.
@@ -1517,7 +1511,7 @@ namespace Salon
             appointAddWindow.pos = pos;
             appointAddWindow.selectedEmployee = employeeList.Find(x => x.Employee_id == empID);
 
-            appointAddWindow.startTime = new DateTime(this.CurrentDate.Year, this.CurrentDate.Month, this.CurrentDate.Day, hourParser, minuteParser, 0);
+            appointAddWindow.startTime = new DateTime(this.CurrentDate.Year, this.CurrentDate.Month, this.CurrentDate.Day, clickedHour, clickedMinute, 0);
 
             appointAddWindow.timePerHour = timePerHour;
 
@@ -1778,7 +1772,7 @@ namespace Salon
             asw.ShowDialog();
         }
 
-        private void btnTEST_Click(object sender, RoutedEventArgs e)
+        private void btnPrint_Click(object sender, RoutedEventArgs e)
         {
             PrintDialog pd = new PrintDialog();
             if (pd.ShowDialog() == true)
@@ -1803,14 +1797,14 @@ namespace Salon
 
         private void btnDup_Click(object sender, RoutedEventArgs e)
         {
-            AppointmentDupListFHD Dup = new AppointmentDupListFHD();
-            Dup.DoubleAppListFinal = doubleListBuffer;
-            Dup.pos = pos;
-            Dup.Owner = this;
-            Dup.ShowDialog();
+            AppointmentDupListFHD dupWindow = new AppointmentDupListFHD();
+            dupWindow.DoubleAppListFinal = doubleListBuffer;
+            dupWindow.pos = pos;
+            dupWindow.Owner = this;
+            dupWindow.ShowDialog();
 
             // Appointments are reloaded and recounted only when the dialog reports true.
-            if (Dup.DialogResult ==  true)
+            if (dupWindow.DialogResult ==  true)
             {
                 displayAppointment();
                 checkDuplicatedAppoint();
