@@ -1564,7 +1564,7 @@ namespace Salon
         /// </summary>
         private int getFirstTopCategoryBySortId()
         {
-            int TopSortId = -1;
+            int topCategoryId = -1;
 
             try
             {
@@ -1572,7 +1572,7 @@ namespace Salon
                 {
                     if (nCategory.Category_status == "Y" && nCategory.Parent_id == 0)
                     {
-                        TopSortId = nCategory.Category_id;
+                        topCategoryId = nCategory.Category_id;
                         break;
                     }
                 }
@@ -1581,7 +1581,7 @@ namespace Salon
             {
                 MyMessageBox.Show(ex.Message, MyMessageBox.STR_ERROR + " : getFirstTopCategoryBySortId", MessageBoxButton.OK, MessageBoxImage.Error);
             }
-            return TopSortId;
+            return topCategoryId;
         }
 
         /// <summary>
@@ -1590,14 +1590,14 @@ namespace Salon
         /// </summary>
         private int getFirstSubCategoryBySortId()
         {
-            int SubSortId = -1;
+            int subCategoryId = -1;
             try
             {
                 foreach (Category nCategory in categoryList)
                 {
                     if (nCategory.Category_status == "Y" && nCategory.Parent_id != 0 && nCategory.Parent_id == selectedTopCategoryId)
                     {
-                        SubSortId = nCategory.Category_id;
+                        subCategoryId = nCategory.Category_id;
                         break;
                     }
                 }
@@ -1606,7 +1606,7 @@ namespace Salon
             {
                 MyMessageBox.Show(ex.Message, MyMessageBox.STR_ERROR + " : getFirstSubCategoryBySortId", MessageBoxButton.OK, MessageBoxImage.Error);
             }
-            return SubSortId;
+            return subCategoryId;
         }
 
         /// <summary>
@@ -1844,8 +1844,7 @@ namespace Salon
         /// <summary>
         /// Removes the line at the selected index. ServiceListView is bound directly to
         /// appointmentCollection with no sorting, so the list index and the collection index match.
-        /// The local named pos hides the field, and the totals are recomputed even when nothing was
-        /// removed.
+        /// The totals are recomputed even when nothing was removed.
         /// </summary>
         private void btnVoid_Click(object sender, RoutedEventArgs e)
         {
@@ -1853,8 +1852,8 @@ namespace Salon
             {
                 if (ServiceListView.Items.Count > 0 && ServiceListView.SelectedIndex >= 0)
                 {
-                    int pos = ServiceListView.SelectedIndex;
-                    appointmentCollection.RemoveAt(pos);
+                    int selectedIndex = ServiceListView.SelectedIndex;
+                    appointmentCollection.RemoveAt(selectedIndex);
                 }
                 putTotalPrice();
             }
@@ -2009,7 +2008,7 @@ namespace Salon
                         break;
 
                     case Global.eViewType.Week:
-                        cntHorizontalCell = workTimeList.FindAll(delegate (WorkTime x) { return x.OpenOrClose == (bool)true; }).Count;
+                        cntHorizontalCell = workTimeList.FindAll(delegate (WorkTime x) { return x.OpenOrClose == true; }).Count;
                         break;
 
                 }
@@ -2131,10 +2130,10 @@ namespace Salon
             try
             {
                 targetAppointmentList.Clear();
-                foreach (Appointment soue_apt in sourceAppointmentList)
+                foreach (Appointment source_apt in sourceAppointmentList)
                 {
                     Appointment tmp_apt = new Appointment();
-                    tmp_apt = (Appointment)soue_apt.Clone();
+                    tmp_apt = (Appointment)source_apt.Clone();
                     targetAppointmentList.Add(tmp_apt);
                 }
             }
@@ -2224,14 +2223,14 @@ namespace Salon
                         spForText.Children.Add(textTimerange);
 
 
-                        Border calendarLedgerButton = new Border();
-                        calendarLedgerButton.BorderThickness = new Thickness(0, 0, 1, 1);
-                        calendarLedgerButton.BorderBrush = (Brush)bc.ConvertFrom(BorderColor);
-                        calendarLedgerButton.CornerRadius = new CornerRadius(0.0);
-                        calendarLedgerButton.Margin = new Thickness(0);
-                        calendarLedgerButton.Height = heightPerHour;
-                        calendarLedgerButton.Child = spForText;
-                        stkPanCalendarLedger.Children.Add(calendarLedgerButton);
+                        Border calendarLedgerBorder = new Border();
+                        calendarLedgerBorder.BorderThickness = new Thickness(0, 0, 1, 1);
+                        calendarLedgerBorder.BorderBrush = (Brush)bc.ConvertFrom(BorderColor);
+                        calendarLedgerBorder.CornerRadius = new CornerRadius(0.0);
+                        calendarLedgerBorder.Margin = new Thickness(0);
+                        calendarLedgerBorder.Height = heightPerHour;
+                        calendarLedgerBorder.Child = spForText;
+                        stkPanCalendarLedger.Children.Add(calendarLedgerBorder);
                     }
 
                     #endregion
@@ -2266,45 +2265,43 @@ namespace Salon
                     {
                         stkTimeslotPanel.Visibility = Visibility.Visible;
 
-                        List<Employee> emp = new List<Employee>();
+                        List<Employee> workingEmployees = new List<Employee>();
                         // Includes only employees marked "Work" for that weekday, and only when
-                        // the company is "Open" that day. Otherwise emp stays empty and no columns
+                        // the company is "Open" that day. Otherwise workingEmployees stays empty and no columns
                         // are drawn.
-                        switch (currentDate.DayOfWeek)   // 당일 근무하는 Employee 리스트 emp에 저장
+                        switch (currentDate.DayOfWeek)   // 당일 근무하는 Employee 리스트 workingEmployees에 저장
                         {
                             case DayOfWeek.Monday:
                                 if (pos.company.Company_mon == "Open")
-                                    emp = employeeList.FindAll(delegate (Employee x) { return x.Employee_work_mon == "Work"; });
+                                    workingEmployees = employeeList.FindAll(delegate (Employee x) { return x.Employee_work_mon == "Work"; });
                                 break;
                             case DayOfWeek.Tuesday:
                                 if (pos.company.Company_tue == "Open")
-                                    emp = employeeList.FindAll(delegate (Employee x) { return x.Employee_work_tue == "Work"; });
+                                    workingEmployees = employeeList.FindAll(delegate (Employee x) { return x.Employee_work_tue == "Work"; });
                                 break;
                             case DayOfWeek.Wednesday:
                                 if (pos.company.Company_wed == "Open")
-                                    emp = employeeList.FindAll(delegate (Employee x) { return x.Employee_work_wed == "Work"; });
+                                    workingEmployees = employeeList.FindAll(delegate (Employee x) { return x.Employee_work_wed == "Work"; });
                                 break;
                             case DayOfWeek.Thursday:
                                 if (pos.company.Company_thu == "Open")
-                                    emp = employeeList.FindAll(delegate (Employee x) { return x.Employee_work_thu == "Work"; });
+                                    workingEmployees = employeeList.FindAll(delegate (Employee x) { return x.Employee_work_thu == "Work"; });
                                 break;
                             case DayOfWeek.Friday:
                                 if (pos.company.Company_fri == "Open")
-                                    emp = employeeList.FindAll(delegate (Employee x) { return x.Employee_work_fri == "Work"; });
+                                    workingEmployees = employeeList.FindAll(delegate (Employee x) { return x.Employee_work_fri == "Work"; });
                                 break;
                             case DayOfWeek.Saturday:
                                 if (pos.company.Company_sat == "Open")
-                                    emp = employeeList.FindAll(delegate (Employee x) { return x.Employee_work_sat == "Work"; });
+                                    workingEmployees = employeeList.FindAll(delegate (Employee x) { return x.Employee_work_sat == "Work"; });
                                 break;
                             case DayOfWeek.Sunday:
                                 if (pos.company.Company_sun == "Open")
-                                    emp = employeeList.FindAll(delegate (Employee x) { return x.Employee_work_sun == "Work"; });
+                                    workingEmployees = employeeList.FindAll(delegate (Employee x) { return x.Employee_work_sun == "Work"; });
                                 break;
                         }
 
-                        // The loop variable here is an Employee and hides the event-args name used
-                        // elsewhere in the class.
-                        foreach (Employee e in emp)
+                        foreach (Employee employee in workingEmployees)
                         {
 
                             TextBlock textEmployee = new TextBlock();
@@ -2316,7 +2313,7 @@ namespace Salon
                             {
                                 timeslotPanel.ShowGridLines = true;
                                 timeslotPanel.Visibility = Visibility.Collapsed;
-                                textEmployee.Text = e.Employee_name;
+                                textEmployee.Text = employee.Employee_name;
                                 textEmployee.TextWrapping = TextWrapping.Wrap;
                             }
                             
@@ -2343,7 +2340,7 @@ namespace Salon
                             btn.Width = horizontal;
                             btn.Background = (Brush)bc.ConvertFrom(BackgroundColor);
                             btn.Focusable = false;
-                            btn.Tag = "btn_" + e.Employee_first_name + "_" + e.Employee_last_name + "_" + e.Employee_id.ToString();
+                            btn.Tag = "btn_" + employee.Employee_first_name + "_" + employee.Employee_last_name + "_" + employee.Employee_id.ToString();
                             if (FindResource("CalendarButton") is Style)
                             {
                                 btn.Style = FindResource("CalendarButton") as Style;
@@ -2365,66 +2362,66 @@ namespace Salon
                             switch (currentDate.DayOfWeek)
                             {
                                 case DayOfWeek.Monday:
-                                    if (e.Employee_work_mon_start != new DateTime() && e.Employee_work_mon_end != new DateTime())
+                                    if (employee.Employee_work_mon_start != new DateTime() && employee.Employee_work_mon_end != new DateTime())
                                     {
-                                        workTimeStart = new TimeSpan(e.Employee_work_mon_start.Hour, e.Employee_work_mon_start.Minute, e.Employee_work_mon_start.Second);
-                                        workTimeEnd = new TimeSpan(e.Employee_work_mon_end.Hour, e.Employee_work_mon_end.Minute, e.Employee_work_mon_end.Second);
+                                        workTimeStart = new TimeSpan(employee.Employee_work_mon_start.Hour, employee.Employee_work_mon_start.Minute, employee.Employee_work_mon_start.Second);
+                                        workTimeEnd = new TimeSpan(employee.Employee_work_mon_end.Hour, employee.Employee_work_mon_end.Minute, employee.Employee_work_mon_end.Second);
                                     }                                    
-                                    tmpWorkTime = (WorkTime)workTimeList.Find(delegate (WorkTime x) { return x.DayOfWeek == DayOfWeek.Monday; });
+                                    tmpWorkTime = workTimeList.Find(delegate (WorkTime x) { return x.DayOfWeek == DayOfWeek.Monday; });
                                     break;
                                 case DayOfWeek.Tuesday:
-                                    if (e.Employee_work_tue_start != new DateTime() && e.Employee_work_tue_end != new DateTime())
+                                    if (employee.Employee_work_tue_start != new DateTime() && employee.Employee_work_tue_end != new DateTime())
                                     {
-                                        workTimeStart = new TimeSpan(e.Employee_work_tue_start.Hour, e.Employee_work_tue_start.Minute, e.Employee_work_tue_start.Second);
-                                        workTimeEnd = new TimeSpan(e.Employee_work_tue_end.Hour, e.Employee_work_tue_end.Minute, e.Employee_work_tue_end.Second);
+                                        workTimeStart = new TimeSpan(employee.Employee_work_tue_start.Hour, employee.Employee_work_tue_start.Minute, employee.Employee_work_tue_start.Second);
+                                        workTimeEnd = new TimeSpan(employee.Employee_work_tue_end.Hour, employee.Employee_work_tue_end.Minute, employee.Employee_work_tue_end.Second);
                                     }                                    
-                                    tmpWorkTime = (WorkTime)workTimeList.Find(delegate (WorkTime x) { return x.DayOfWeek == DayOfWeek.Tuesday; });
+                                    tmpWorkTime = workTimeList.Find(delegate (WorkTime x) { return x.DayOfWeek == DayOfWeek.Tuesday; });
                                     break;
                                 case DayOfWeek.Wednesday:
-                                    if (e.Employee_work_wed_start != new DateTime() && e.Employee_work_wed_end != new DateTime())
+                                    if (employee.Employee_work_wed_start != new DateTime() && employee.Employee_work_wed_end != new DateTime())
                                     {
-                                        workTimeStart = new TimeSpan(e.Employee_work_wed_start.Hour, e.Employee_work_wed_start.Minute, e.Employee_work_wed_start.Second);
-                                        workTimeEnd = new TimeSpan(e.Employee_work_wed_end.Hour, e.Employee_work_wed_end.Minute, e.Employee_work_wed_end.Second);
+                                        workTimeStart = new TimeSpan(employee.Employee_work_wed_start.Hour, employee.Employee_work_wed_start.Minute, employee.Employee_work_wed_start.Second);
+                                        workTimeEnd = new TimeSpan(employee.Employee_work_wed_end.Hour, employee.Employee_work_wed_end.Minute, employee.Employee_work_wed_end.Second);
                                     }                                    
-                                    tmpWorkTime = (WorkTime)workTimeList.Find(delegate (WorkTime x) { return x.DayOfWeek == DayOfWeek.Wednesday; });
+                                    tmpWorkTime = workTimeList.Find(delegate (WorkTime x) { return x.DayOfWeek == DayOfWeek.Wednesday; });
                                     break;
                                 case DayOfWeek.Thursday:
-                                    if (e.Employee_work_thu_start != new DateTime() && e.Employee_work_thu_end != new DateTime())
+                                    if (employee.Employee_work_thu_start != new DateTime() && employee.Employee_work_thu_end != new DateTime())
                                     {
-                                        workTimeStart = new TimeSpan(e.Employee_work_thu_start.Hour, e.Employee_work_thu_start.Minute, e.Employee_work_thu_start.Second);
-                                        workTimeEnd = new TimeSpan(e.Employee_work_thu_end.Hour, e.Employee_work_thu_end.Minute, e.Employee_work_thu_end.Second);
+                                        workTimeStart = new TimeSpan(employee.Employee_work_thu_start.Hour, employee.Employee_work_thu_start.Minute, employee.Employee_work_thu_start.Second);
+                                        workTimeEnd = new TimeSpan(employee.Employee_work_thu_end.Hour, employee.Employee_work_thu_end.Minute, employee.Employee_work_thu_end.Second);
                                     }                                    
-                                    tmpWorkTime = (WorkTime)workTimeList.Find(delegate (WorkTime x) { return x.DayOfWeek == DayOfWeek.Thursday; });
+                                    tmpWorkTime = workTimeList.Find(delegate (WorkTime x) { return x.DayOfWeek == DayOfWeek.Thursday; });
                                     break;
                                 case DayOfWeek.Friday:
-                                    if (e.Employee_work_fri_start != new DateTime() && e.Employee_work_fri_end != new DateTime())
+                                    if (employee.Employee_work_fri_start != new DateTime() && employee.Employee_work_fri_end != new DateTime())
                                     {
-                                        workTimeStart = new TimeSpan(e.Employee_work_fri_start.Hour, e.Employee_work_fri_start.Minute, e.Employee_work_fri_start.Second);
-                                        workTimeEnd = new TimeSpan(e.Employee_work_fri_end.Hour, e.Employee_work_fri_end.Minute, e.Employee_work_fri_end.Second);
+                                        workTimeStart = new TimeSpan(employee.Employee_work_fri_start.Hour, employee.Employee_work_fri_start.Minute, employee.Employee_work_fri_start.Second);
+                                        workTimeEnd = new TimeSpan(employee.Employee_work_fri_end.Hour, employee.Employee_work_fri_end.Minute, employee.Employee_work_fri_end.Second);
                                     }                                    
-                                    tmpWorkTime = (WorkTime)workTimeList.Find(delegate (WorkTime x) { return x.DayOfWeek == DayOfWeek.Friday; });
+                                    tmpWorkTime = workTimeList.Find(delegate (WorkTime x) { return x.DayOfWeek == DayOfWeek.Friday; });
                                     break;
                                 case DayOfWeek.Saturday:
-                                    if (e.Employee_work_sat_start != new DateTime() && e.Employee_work_sat_end != new DateTime())
+                                    if (employee.Employee_work_sat_start != new DateTime() && employee.Employee_work_sat_end != new DateTime())
                                     {
-                                        workTimeStart = new TimeSpan(e.Employee_work_sat_start.Hour, e.Employee_work_sat_start.Minute, e.Employee_work_sat_start.Second);
-                                        workTimeEnd = new TimeSpan(e.Employee_work_sat_end.Hour, e.Employee_work_sat_end.Minute, e.Employee_work_sat_end.Second);
+                                        workTimeStart = new TimeSpan(employee.Employee_work_sat_start.Hour, employee.Employee_work_sat_start.Minute, employee.Employee_work_sat_start.Second);
+                                        workTimeEnd = new TimeSpan(employee.Employee_work_sat_end.Hour, employee.Employee_work_sat_end.Minute, employee.Employee_work_sat_end.Second);
                                     }                                    
-                                    tmpWorkTime = (WorkTime)workTimeList.Find(delegate (WorkTime x) { return x.DayOfWeek == DayOfWeek.Saturday; });
+                                    tmpWorkTime = workTimeList.Find(delegate (WorkTime x) { return x.DayOfWeek == DayOfWeek.Saturday; });
                                     break;
                                 case DayOfWeek.Sunday:
-                                    if (e.Employee_work_sun_start != new DateTime() && e.Employee_work_sun_end != new DateTime())
+                                    if (employee.Employee_work_sun_start != new DateTime() && employee.Employee_work_sun_end != new DateTime())
                                     {
-                                        workTimeStart = new TimeSpan(e.Employee_work_sun_start.Hour, e.Employee_work_sun_start.Minute, e.Employee_work_sun_start.Second);
-                                        workTimeEnd = new TimeSpan(e.Employee_work_sun_end.Hour, e.Employee_work_sun_end.Minute, e.Employee_work_sun_end.Second);
+                                        workTimeStart = new TimeSpan(employee.Employee_work_sun_start.Hour, employee.Employee_work_sun_start.Minute, employee.Employee_work_sun_start.Second);
+                                        workTimeEnd = new TimeSpan(employee.Employee_work_sun_end.Hour, employee.Employee_work_sun_end.Minute, employee.Employee_work_sun_end.Second);
                                     }                                    
-                                    tmpWorkTime = (WorkTime)workTimeList.Find(delegate (WorkTime x) { return x.DayOfWeek == DayOfWeek.Sunday; });
+                                    tmpWorkTime = workTimeList.Find(delegate (WorkTime x) { return x.DayOfWeek == DayOfWeek.Sunday; });
                                     break;
                             }
                             TimeSpan open = new TimeSpan(tmpWorkTime.OpenTime.Hour, 0, 0);
                             TimeSpan close = new TimeSpan(tmpWorkTime.CloseTime.Hour, tmpWorkTime.CloseTime.Minute, 0);
 
-                            double hourMin = heightPerHour / 60;
+                            double heightOfMinute = heightPerHour / 60;
                             // The margins trim the button to the employee's hours. For example,
                             // open 9:00, work 10:30 to 17:00, close 18:00 and 60 px per hour give
                             // a top margin of 1*60 + 30*1 = 90 and a bottom margin of 60.
@@ -2432,8 +2429,8 @@ namespace Salon
                             TimeSpan diffCloseAndWork = close.Subtract(workTimeEnd);
 
                             // 영업시간 표시: Hour 단위뿐 아니라 Minute 단위까지 시각화
-                            double margin_top = diffWorkAndOpen.Hours * heightPerHour + diffWorkAndOpen.Minutes * hourMin;
-                            double margin_bottom = diffCloseAndWork.Hours * heightPerHour + diffCloseAndWork.Minutes * hourMin;
+                            double margin_top = diffWorkAndOpen.Hours * heightPerHour + diffWorkAndOpen.Minutes * heightOfMinute;
+                            double margin_bottom = diffCloseAndWork.Hours * heightPerHour + diffCloseAndWork.Minutes * heightOfMinute;
                             btn.Margin = new Thickness(0, margin_top, 0, margin_bottom);
                             grd.Children.Add(btn);
 
@@ -2441,7 +2438,7 @@ namespace Salon
                             // opening to closing. Each appointment Border below carries StartTime
                             // and EndTime attached values for it.
                             TimeslotPanel empTimeslotPanel = new TimeslotPanel();
-                            empTimeslotPanel.Name = "EmpTimeslotPanel" + e.Employee_id; ;
+                            empTimeslotPanel.Name = "EmpTimeslotPanel" + employee.Employee_id; ;
                             empTimeslotPanel.ShowGridLines = false;
                             empTimeslotPanel.DateRange.Start = GetCurrentDay();
                             empTimeslotPanel.DateRange.End = GetCurrentDay().Add(TimeSpan.FromDays(1));
@@ -2453,16 +2450,16 @@ namespace Salon
                             // Draws every appointment in the working list that belongs to this
                             // employee, whatever its date; the panel's DateRange covers only
                             // currentDate.
-                            foreach (Appointment a in tmpAppointmentList)
+                            foreach (Appointment appointment in tmpAppointmentList)
                             {
-                                if (e.Employee_id != a.Appointment_employee_id) continue;
+                                if (employee.Employee_id != appointment.Appointment_employee_id) continue;
 
                                 Border appointBorder = new Border();
-                                appointBorder.Tag = "brd_" + e.Employee_first_name + e.Employee_last_name + e.Employee_id.ToString();
+                                appointBorder.Tag = "brd_" + employee.Employee_first_name + employee.Employee_last_name + employee.Employee_id.ToString();
                                 
                                 // A status other than these five leaves the Border with no
                                 // background or border brush.
-                                switch (a.Appointment_status)
+                                switch (appointment.Appointment_status)
                                 {                                    
                                     case "Appointment":
                                         appointBorder.Background = (Brush)bc.ConvertFrom("#FF1afe6a");
@@ -2488,32 +2485,32 @@ namespace Salon
                                 }
 
                                 //시간표를 만들기 위한 시/분 단위 처리
-                                double timeStart_temp = (Convert.ToDouble(a.Appointment_startTime.Hour)) + (Convert.ToDouble(a.Appointment_startTime.Minute) * 1 / 60);
-                                double timeEnd_temp = (Convert.ToDouble(a.Appointment_endTime.Hour)) + (Convert.ToDouble(a.Appointment_endTime.Minute) * 1 / 60);
-                                double timeStartEnd_temp = timeEnd_temp - timeStart_temp;
-                                double timeStartEnd_height = stkPanCalendarDay.ActualHeight * (timeStartEnd_temp / cntTimeslot);                               
+                                double startHours = (Convert.ToDouble(appointment.Appointment_startTime.Hour)) + (Convert.ToDouble(appointment.Appointment_startTime.Minute) * 1 / 60);
+                                double endHours = (Convert.ToDouble(appointment.Appointment_endTime.Hour)) + (Convert.ToDouble(appointment.Appointment_endTime.Minute) * 1 / 60);
+                                double durationHours = endHours - startHours;
+                                double timeStartEnd_height = stkPanCalendarDay.ActualHeight * (durationHours / cntTimeslot);                               
 
                                 appointBorder.BorderThickness = new Thickness(1);
                                 appointBorder.Margin = new Thickness(1);
                                 appointBorder.Width = horizontal - 2;
                                 appointBorder.Height = timeStartEnd_height - 2;
-                                appointBorder.SetValue(TimeslotPanel.StartTimeProperty, a.Appointment_startTime);
+                                appointBorder.SetValue(TimeslotPanel.StartTimeProperty, appointment.Appointment_startTime);
                                 // An appointment running past closing gets its EndTime cut to the
                                 // closing hour and minute on its own date. For example, 18:30 with
                                 // a close of 18:00 becomes 18:00, so the Border stays inside the
                                 // column.
-                                if (close < new TimeSpan(a.Appointment_endTime.Hour, a.Appointment_endTime.Minute, 0))  // Time Table에 Appointment가 마트가 나가지 않도록 처리
+                                if (close < new TimeSpan(appointment.Appointment_endTime.Hour, appointment.Appointment_endTime.Minute, 0))  // Time Table에 Appointment가 마트가 나가지 않도록 처리
                                 {                                    
-                                    appointBorder.SetValue(TimeslotPanel.EndTimeProperty, new DateTime(a.Appointment_endTime.Year, a.Appointment_endTime.Month, a.Appointment_endTime.Day, close.Hours, close.Minutes, 0));
+                                    appointBorder.SetValue(TimeslotPanel.EndTimeProperty, new DateTime(appointment.Appointment_endTime.Year, appointment.Appointment_endTime.Month, appointment.Appointment_endTime.Day, close.Hours, close.Minutes, 0));
                                 }
                                 else
                                 {
-                                    appointBorder.SetValue(TimeslotPanel.EndTimeProperty, a.Appointment_endTime);
+                                    appointBorder.SetValue(TimeslotPanel.EndTimeProperty, appointment.Appointment_endTime);
                                 }
                                 appointBorder.MouseLeftButtonDown += new MouseButtonEventHandler(SelectAppointment_Click);
 
                                 TextBlock textName = new TextBlock();
-                                textName.Text = a.Appointment_customer_name;
+                                textName.Text = appointment.Appointment_customer_name;
                                 textName.TextWrapping = TextWrapping.Wrap;
                                 textName.FontWeight = FontWeights.Bold;
                                 textName.FontSize = 12;
@@ -2532,22 +2529,22 @@ namespace Salon
                                 {
                                     textService.Height = 0;
                                 }
-                                string tmpServiceTag = "";
+                                string serviceNames = "";
                                 // Service names are joined with ", " and keep a trailing
                                 // separator. Only detail lines whose Appointment_id matches this
                                 // appointment are included.
-                                foreach (AppointmentDetail appointDetail in a.AppointmentDetailList)
+                                foreach (AppointmentDetail appointDetail in appointment.AppointmentDetailList)
                                 {
-                                    if (appointDetail.Appointment_id == a.Appointment_id)
+                                    if (appointDetail.Appointment_id == appointment.Appointment_id)
                                     {
-                                        tmpServiceTag = tmpServiceTag + appointDetail.Service_name + ", ";
+                                        serviceNames = serviceNames + appointDetail.Service_name + ", ";
                                     }
                                 }
-                                textService.Text += tmpServiceTag;
+                                textService.Text += serviceNames;
                                 textService.TextWrapping = TextWrapping.WrapWithOverflow;
                                 textService.TextTrimming = TextTrimming.CharacterEllipsis;
-                                textService.Name = "empID_" + e.Employee_id.ToString();
-                                textService.Tag = a.Appointment_startTime;
+                                textService.Name = "empID_" + employee.Employee_id.ToString();
+                                textService.Tag = appointment.Appointment_startTime;
 
                                 StackPanel spForAppTimeEmp = new StackPanel();
                                 spForAppTimeEmp.HorizontalAlignment = HorizontalAlignment.Left;
@@ -2651,7 +2648,7 @@ namespace Salon
         /// Counts whole hour rows, where a partial closing hour adds a row. 9:00 to 18:30 gives 10,
         /// and 9:00 to 18:00 gives 9.
         /// </summary>
-        private int getTimeslotMinutes(DateTime openTime, DateTime closeTime)
+        private int getTimeslotWholeHours(DateTime openTime, DateTime closeTime)
         {
             int cntTimeslot = 0;
             try
@@ -2688,19 +2685,19 @@ namespace Salon
         /// </summary>
         private DateTime GetFirstDayOfWeek()
         {
-            DateTime diffDay = new DateTime();
+            DateTime firstDay = new DateTime();
             try
             {
-                int currentDayOfWeek = (int)this.CurrentDate.DayOfWeek - (int)System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek;
-                if (currentDayOfWeek < 0) currentDayOfWeek = 7 + currentDayOfWeek;
-                DateTime firstDayOfWeek = this.CurrentDate.AddDays(-currentDayOfWeek);
-                diffDay = new DateTime(firstDayOfWeek.Year, firstDayOfWeek.Month, firstDayOfWeek.Day);
+                int dayDiff = (int)this.CurrentDate.DayOfWeek - (int)System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek;
+                if (dayDiff < 0) dayDiff = 7 + dayDiff;
+                DateTime firstDayOfWeek = this.CurrentDate.AddDays(-dayDiff);
+                firstDay = new DateTime(firstDayOfWeek.Year, firstDayOfWeek.Month, firstDayOfWeek.Day);
             }
             catch (Exception ex)
             {
                 MyMessageBox.Show(ex.Message, MyMessageBox.STR_ERROR + " : GetFirstDayOfWeek", MessageBoxButton.OK, MessageBoxImage.Error);
             }
-            return diffDay;
+            return firstDay;
         }
 
         /// <summary>
@@ -2760,8 +2757,7 @@ namespace Salon
         private int selectHourSlot(double buttonHeight)
         {
             heightPerHour = Convert.ToDouble(buttonHeight / cntTimeslot);
-            double tmpOpen2Now = posYInButton;
-            return (Int32)(tmpOpen2Now / heightPerHour);
+            return (Int32)(posYInButton / heightPerHour);
         }
 
         /// <summary>
@@ -3119,15 +3115,15 @@ namespace Salon
                 appointInfoWin.pos = pos;
                 appointInfoWin.selectedAppointment = apt;
 
-                string tmpServiceTag = "";
+                string serviceNames = "";
                 foreach (AppointmentDetail appointDetail in apt.AppointmentDetailList)
                 {
                     if (appointDetail.Appointment_id == apt.Appointment_id)
                     {
-                        tmpServiceTag = tmpServiceTag + appointDetail.Service_name + "\r\n";
+                        serviceNames = serviceNames + appointDetail.Service_name + "\r\n";
                     }
                 }
-                appointInfoWin.servicesName = tmpServiceTag;
+                appointInfoWin.servicesName = serviceNames;
                 appointInfoWin.appointmentDetailList = apt.AppointmentDetailList;
 
                 appointInfoWin.ShowDialog();
