@@ -560,23 +560,23 @@ namespace Salon
                 // 5. Minute box
                 for (int idx = 0; idx < timePerHour; idx++)
                 {
-                    RadComboBoxItem item1 = new RadComboBoxItem();
-                    item1.HorizontalAlignment = HorizontalAlignment.Right;
-                    item1.Padding = new Thickness(0, 5, 0, 5);
-                    item1.FontSize = 20;
-                    item1.Content = string.Format("{0:00}", (60 / timePerHour) * idx);
-                    this.comBoxStartMinute.Items.Add(item1);
+                    RadComboBoxItem startMinuteItem = new RadComboBoxItem();
+                    startMinuteItem.HorizontalAlignment = HorizontalAlignment.Right;
+                    startMinuteItem.Padding = new Thickness(0, 5, 0, 5);
+                    startMinuteItem.FontSize = 20;
+                    startMinuteItem.Content = string.Format("{0:00}", (60 / timePerHour) * idx);
+                    this.comBoxStartMinute.Items.Add(startMinuteItem);
                 }
                 // The end-minute box gets its own set of items with the same values, because a WPF
                 // element can have only one logical parent.
                 for (int idx = 0; idx < timePerHour; idx++)
                 {
-                    RadComboBoxItem item2 = new RadComboBoxItem();
-                    item2.HorizontalAlignment = HorizontalAlignment.Right;
-                    item2.Padding = new Thickness(0, 5, 0, 5);
-                    item2.FontSize = 20;
-                    item2.Content = string.Format("{0:00}", (60 / timePerHour) * idx);
-                    this.comBoxEndMinute.Items.Add(item2);
+                    RadComboBoxItem endMinuteItem = new RadComboBoxItem();
+                    endMinuteItem.HorizontalAlignment = HorizontalAlignment.Right;
+                    endMinuteItem.Padding = new Thickness(0, 5, 0, 5);
+                    endMinuteItem.FontSize = 20;
+                    endMinuteItem.Content = string.Format("{0:00}", (60 / timePerHour) * idx);
+                    this.comBoxEndMinute.Items.Add(endMinuteItem);
                 }
 
                 // 3. End Hour box                // Salon Operation Time
@@ -585,18 +585,18 @@ namespace Salon
                     // There is one entry per hour from the start hour through the close hour
                     // inclusive. For example, start 09:00 and close 18:00 give ten entries, and a
                     // close hour earlier than the start hour gives none.
-                    RadComboBoxItem item5 = new RadComboBoxItem();
-                    item5.HorizontalAlignment = HorizontalAlignment.Right;
-                    item5.Padding = new Thickness(0, 5, 0, 5);
-                    item5.FontSize = 20;
+                    RadComboBoxItem endHourItem = new RadComboBoxItem();
+                    endHourItem.HorizontalAlignment = HorizontalAlignment.Right;
+                    endHourItem.Padding = new Thickness(0, 5, 0, 5);
+                    endHourItem.FontSize = 20;
                     // Content shows the period and hour, such as PM 02, while Tag keeps the
                     // ToShortTimeString text that saveAppointmentInformation parses back under the
                     // same culture. Only the hour of that parse is used, so the start's minute
                     // carried into the Tag has no effect.
-                    item5.Content = string.Format("{0:tt hh}", this.startTime.AddHours(idx));
-                    item5.Tag = this.startTime.AddHours(idx).ToShortTimeString();
-                    Console.WriteLine("Tag: {0}", item5.Tag);
-                    this.comBoxEndHour.Items.Add(item5);
+                    endHourItem.Content = string.Format("{0:tt hh}", this.startTime.AddHours(idx));
+                    endHourItem.Tag = this.startTime.AddHours(idx).ToShortTimeString();
+                    Console.WriteLine("Tag: {0}", endHourItem.Tag);
+                    this.comBoxEndHour.Items.Add(endHourItem);
                 }
             }
             catch (Exception err)
@@ -1013,19 +1013,19 @@ namespace Salon
                 }
                 foreach (Button btn in this.btnServices.Children)
                 {
-                    Button gets = checkInServiceList(btn, selectedSubCategoryId);
-                    if (gets.Visibility == Visibility.Visible)
+                    Button scratchButton = checkInServiceList(btn, selectedSubCategoryId);
+                    if (scratchButton.Visibility == Visibility.Visible)
                     {
-                        btn.Name = gets.Name;
-                        btn.Content = new TextBlock { Text = gets.Content.ToString(), TextWrapping = TextWrapping.Wrap };
-                        btn.Visibility = gets.Visibility;
-                        if (gets.Background != null)
+                        btn.Name = scratchButton.Name;
+                        btn.Content = new TextBlock { Text = scratchButton.Content.ToString(), TextWrapping = TextWrapping.Wrap };
+                        btn.Visibility = scratchButton.Visibility;
+                        if (scratchButton.Background != null)
                         {
-                            btn.Background = gets.Background;
+                            btn.Background = scratchButton.Background;
                         }
-                        if (gets.Foreground != null)
+                        if (scratchButton.Foreground != null)
                         {
-                            btn.Foreground = gets.Foreground;
+                            btn.Foreground = scratchButton.Foreground;
                         }
                     }
                 }
@@ -1047,12 +1047,12 @@ namespace Salon
             // redraws the grid. Handled stops the click from routing further.
             try
             {
-                FrameworkElement fendBtn = e.Source as FrameworkElement;
+                FrameworkElement clickedButton = e.Source as FrameworkElement;
                 foreach (Category item in categoryList)
                 {
                     if (item.Parent_id == 0 && item.Category_status == "Y")
                     {
-                        if (fendBtn.Name.ToString() == "btnTopCategory" + item.Category_id.ToString())
+                        if (clickedButton.Name.ToString() == "btnTopCategory" + item.Category_id.ToString())
                         {
                             this.SubCategory.Children.Clear();
                             createSubCategoryButtons(item.Category_id);
@@ -1060,7 +1060,7 @@ namespace Salon
                     }
                     else if (item.Parent_id != 0 && item.Category_status == "Y")
                     {
-                        if (fendBtn.Name.ToString() == "btnSubCategory" + item.Category_id.ToString())
+                        if (clickedButton.Name.ToString() == "btnSubCategory" + item.Category_id.ToString())
                         {
                             selectedTopCategoryId = item.Parent_id;
                             selectedSubCategoryId = item.Category_id;
