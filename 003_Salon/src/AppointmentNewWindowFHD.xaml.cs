@@ -255,19 +255,18 @@ namespace Salon
                 if (pos.company.Company_allow_beyond_hours == "0")
                 {
                     // work 종료 시간 체크.
-                    DateTime startTimeD = new DateTime(endTime.Year, endTime.Month, endTime.Day, endTime.Hour, endTime.Minute, 0);
+                    DateTime endTimeD = new DateTime(endTime.Year, endTime.Month, endTime.Day, endTime.Hour, endTime.Minute, 0);
                     DateTime workEndTimeD = new DateTime(endTime.Year, endTime.Month, endTime.Day, closeTime.Hour, closeTime.Minute, 0);
-                    if (startTimeD > workEndTimeD)
+                    if (endTimeD > workEndTimeD)
                     {
                         MyMessageBox.Show("Select an End Time.", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
                         return;
                     }
 
-                    // appointStartTime is built from endTime and appointEndTime from startTime, so
-                    // this rejects an end at or before the start.
-                    DateTime appointStartTime = new DateTime(endTime.Year, endTime.Month, endTime.Day, endTime.Hour, endTime.Minute, 0);
-                    DateTime appointEndTime = new DateTime(startTime.Year, startTime.Month, startTime.Day, startTime.Hour, startTime.Minute, 0);
-                    if (appointStartTime <= appointEndTime)
+                    // Rejects an end at or before the start.
+                    DateTime appointEndTime = new DateTime(endTime.Year, endTime.Month, endTime.Day, endTime.Hour, endTime.Minute, 0);
+                    DateTime appointStartTime = new DateTime(startTime.Year, startTime.Month, startTime.Day, startTime.Hour, startTime.Minute, 0);
+                    if (appointEndTime <= appointStartTime)
                     {
                         MyMessageBox.Show("Select a Start/End Time.", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
                         return;
@@ -577,10 +576,10 @@ namespace Salon
         {
             try
             {
-                int Anow_minure = Convert.ToInt32(((ComboBoxItem)comBoxStartMinute.SelectedItem).Content);
-                Double Aduration = Convert.ToDouble(((ComboBoxItem)comBoxDuration.SelectedItem).Tag);
-                startTime = new System.DateTime(startTime.Year, startTime.Month, startTime.Day, startTime.Hour, Anow_minure, 0);
-                endTime = startTime + System.TimeSpan.FromHours(Aduration);
+                int startMinute = Convert.ToInt32(((ComboBoxItem)comBoxStartMinute.SelectedItem).Content);
+                Double duration = Convert.ToDouble(((ComboBoxItem)comBoxDuration.SelectedItem).Tag);
+                startTime = new System.DateTime(startTime.Year, startTime.Month, startTime.Day, startTime.Hour, startMinute, 0);
+                endTime = startTime + System.TimeSpan.FromHours(duration);
                 // With 12 slots per hour the duration tags are multiples of 0.083 h, which fall
                 // just short of whole minutes. For example, 0.083 h is 4.98 min, so 10:00 plus it
                 // is 10:04:58.8 and shows minute 04. Adding one minute gives 10:05:58.8, which
@@ -602,7 +601,7 @@ namespace Salon
                 else
                 {
                     DateTime currentTime = DateTime.Now;
-                    WorkTime pWwork = new WorkTime();
+                    WorkTime todayWorkTime = new WorkTime();
                     List<WorkTime> WorkTimeList = new List<WorkTime>();
 
                     WorkTimeList.Clear();
@@ -616,32 +615,32 @@ namespace Salon
                     WorkTimeList.Add(new WorkTime { DayOfWeek = DayOfWeek.Saturday, OpenTime = new DateTime(1, 1, 1, pos.company.Company_sat_open.Hour, 0, 0), CloseTime = new DateTime(1, 1, 1, pos.company.Company_sat_close.Hour, pos.company.Company_sat_close.Minute, pos.company.Company_sat_close.Second), OpenOrClose = (pos.company.Company_sat == "Open") ? true : false });
                     WorkTimeList.Add(new WorkTime { DayOfWeek = DayOfWeek.Sunday, OpenTime = new DateTime(1, 1, 1, pos.company.Company_sun_open.Hour, 0, 0), CloseTime = new DateTime(1, 1, 1, pos.company.Company_sun_close.Hour, pos.company.Company_sun_close.Minute, pos.company.Company_sun_close.Second), OpenOrClose = (pos.company.Company_sun == "Open") ? true : false });
 
-                    // Every DayOfWeek value has an entry in WorkTimeList, so pWwork always comes
+                    // Every DayOfWeek value has an entry in WorkTimeList, so todayWorkTime always comes
                     // from the list.
                     switch (startTime.DayOfWeek)
                     {
-                        case DayOfWeek.Monday: pWwork = WorkTimeList.Find(x => x.DayOfWeek == DayOfWeek.Monday); break;
-                        case DayOfWeek.Tuesday: pWwork = WorkTimeList.Find(x => x.DayOfWeek == DayOfWeek.Tuesday); break;
-                        case DayOfWeek.Wednesday: pWwork = WorkTimeList.Find(x => x.DayOfWeek == DayOfWeek.Wednesday); break;
-                        case DayOfWeek.Thursday: pWwork = WorkTimeList.Find(x => x.DayOfWeek == DayOfWeek.Thursday); break;
-                        case DayOfWeek.Friday: pWwork = WorkTimeList.Find(x => x.DayOfWeek == DayOfWeek.Friday); break;
-                        case DayOfWeek.Saturday: pWwork = WorkTimeList.Find(x => x.DayOfWeek == DayOfWeek.Saturday); break;
-                        case DayOfWeek.Sunday: pWwork = WorkTimeList.Find(x => x.DayOfWeek == DayOfWeek.Sunday); break;
+                        case DayOfWeek.Monday: todayWorkTime = WorkTimeList.Find(x => x.DayOfWeek == DayOfWeek.Monday); break;
+                        case DayOfWeek.Tuesday: todayWorkTime = WorkTimeList.Find(x => x.DayOfWeek == DayOfWeek.Tuesday); break;
+                        case DayOfWeek.Wednesday: todayWorkTime = WorkTimeList.Find(x => x.DayOfWeek == DayOfWeek.Wednesday); break;
+                        case DayOfWeek.Thursday: todayWorkTime = WorkTimeList.Find(x => x.DayOfWeek == DayOfWeek.Thursday); break;
+                        case DayOfWeek.Friday: todayWorkTime = WorkTimeList.Find(x => x.DayOfWeek == DayOfWeek.Friday); break;
+                        case DayOfWeek.Saturday: todayWorkTime = WorkTimeList.Find(x => x.DayOfWeek == DayOfWeek.Saturday); break;
+                        case DayOfWeek.Sunday: todayWorkTime = WorkTimeList.Find(x => x.DayOfWeek == DayOfWeek.Sunday); break;
                     }
 
-                    TimeSpan workEndTime = new TimeSpan(pWwork.CloseTime.Hour, pWwork.CloseTime.Minute, 0);
-                    TimeSpan endDate;
-                    endDate = new TimeSpan();
-                    endDate = new TimeSpan(endTime.Hour, endTime.Minute, 0);
-                    TimeSpan startTimeD = endDate;
+                    TimeSpan workEndTime = new TimeSpan(todayWorkTime.CloseTime.Hour, todayWorkTime.CloseTime.Minute, 0);
+                    TimeSpan endTimeOfDay;
+                    endTimeOfDay = new TimeSpan();
+                    endTimeOfDay = new TimeSpan(endTime.Hour, endTime.Minute, 0);
+                    TimeSpan comparedEndTime = endTimeOfDay;
 
                     // An end exactly at midnight has a zero time of day. Adding TimeSpan.MaxValue
                     // to zero cannot overflow, and it makes midnight compare as later than any
                     // close time, so the next step clamps it.
-                    if (endDate.TotalDays == 0)
-                        startTimeD = endDate.Add(TimeSpan.MaxValue);
+                    if (endTimeOfDay.TotalDays == 0)
+                        comparedEndTime = endTimeOfDay.Add(TimeSpan.MaxValue);
 
-                    TimeSpan diff = workEndTime - startTimeD;
+                    TimeSpan diff = workEndTime - comparedEndTime;
 
                     // When the end passes the day's close time, the last entries of both end lists
                     // are selected. For example, with close 19:00 and a computed end of 19:30,
@@ -695,8 +694,8 @@ namespace Salon
                 // A matching duration item fires comBoxDuration_SelectionChanged and then
                 // calculateServiceTime, which sets the end from the tag. The lines below then
                 // overwrite that end from the summed minutes.
-                int Anow_minure = Convert.ToInt32(((ComboBoxItem)comBoxStartMinute.SelectedItem).Content);
-                startTime = new System.DateTime(startTime.Year, startTime.Month, startTime.Day, startTime.Hour, Anow_minure, 0);
+                int startMinute = Convert.ToInt32(((ComboBoxItem)comBoxStartMinute.SelectedItem).Content);
+                startTime = new System.DateTime(startTime.Year, startTime.Month, startTime.Day, startTime.Hour, startMinute, 0);
                 endTime = startTime + System.TimeSpan.FromMinutes(duration);
                 // Because duration is already whole minutes, no extra minute is added here; a
                 // 30-minute total from 10:00 ends at 10:30 with 12 slots per hour.
@@ -1222,20 +1221,20 @@ namespace Salon
 
                 foreach (Button ButtonOnUI in btnServices.Children)
                 {
-                    Button Temp_Button = checkInServiceList(ButtonOnUI, selectedSubCategoryId);
+                    Button ButtonOnMemory = checkInServiceList(ButtonOnUI, selectedSubCategoryId);
 
                     // A null carrier from checkInServiceList throws here. The catch ends the pass,
                     // leaving later cells hidden.
-                    if (Temp_Button.Visibility == Visibility.Visible)
+                    if (ButtonOnMemory.Visibility == Visibility.Visible)
                     {
-                        ButtonOnUI.Name = Temp_Button.Name;
-                        ButtonOnUI.Content = new TextBlock() { Text = Temp_Button.Content.ToString(), TextWrapping = TextWrapping.Wrap };
-                        ButtonOnUI.Visibility = Temp_Button.Visibility;
+                        ButtonOnUI.Name = ButtonOnMemory.Name;
+                        ButtonOnUI.Content = new TextBlock() { Text = ButtonOnMemory.Content.ToString(), TextWrapping = TextWrapping.Wrap };
+                        ButtonOnUI.Visibility = ButtonOnMemory.Visibility;
 
                         // Colours are copied only when set. A service without its own colour keeps
                         // whatever colour that button showed for the previous category.
-                        if (Temp_Button.Background != null) ButtonOnUI.Background = Temp_Button.Background;
-                        if (Temp_Button.Foreground != null) ButtonOnUI.Foreground = Temp_Button.Foreground;
+                        if (ButtonOnMemory.Background != null) ButtonOnUI.Background = ButtonOnMemory.Background;
+                        if (ButtonOnMemory.Foreground != null) ButtonOnUI.Foreground = ButtonOnMemory.Foreground;
                     }
                 }
             }
@@ -1463,11 +1462,11 @@ namespace Salon
                 }
                 else
                 {
-                    int count = rowIndex - 1;
-                    if (count >= 0)
+                    int newIndex = rowIndex - 1;
+                    if (newIndex >= 0)
                     {
-                        ServiceListView.SelectedIndex = count;
-                        rowIndex = count;
+                        ServiceListView.SelectedIndex = newIndex;
+                        rowIndex = newIndex;
                         ServiceListView.UpdateLayout();
                         ServiceListView.ScrollIntoView(ServiceListView.SelectedItem);
                     }
@@ -1496,11 +1495,11 @@ namespace Salon
                 }
                 else
                 {
-                    int count = rowIndex + 1;
-                    if (count < ServiceListView.Items.Count)
+                    int newIndex = rowIndex + 1;
+                    if (newIndex < ServiceListView.Items.Count)
                     {
-                        ServiceListView.SelectedIndex = count;
-                        rowIndex = count;
+                        ServiceListView.SelectedIndex = newIndex;
+                        rowIndex = newIndex;
                         ServiceListView.UpdateLayout();
                         ServiceListView.ScrollIntoView(ServiceListView.SelectedItem);
                     }
