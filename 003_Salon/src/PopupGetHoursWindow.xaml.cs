@@ -42,40 +42,40 @@ namespace Salon
                     // Two fresh items are made for each source item because a ComboBoxItem can
                     // belong to only one ComboBox; the start and end lists each need their own
                     // copy.
-                    ComboBoxItem item1 = new ComboBoxItem();
-                    ComboBoxItem item2 = new ComboBoxItem();
+                    ComboBoxItem startItem = new ComboBoxItem();
+                    ComboBoxItem endItem = new ComboBoxItem();
 
-                    item1.HorizontalAlignment = ((ComboBoxItem)comboStartHour.Items[i]).HorizontalAlignment;
-                    item1.Padding = ((ComboBoxItem)comboStartHour.Items[i]).Padding;
-                    item1.FontSize = ((ComboBoxItem)comboStartHour.Items[i]).FontSize;
-                    item1.Content = ((ComboBoxItem)comboStartHour.Items[i]).Content;
+                    startItem.HorizontalAlignment = ((ComboBoxItem)comboStartHour.Items[i]).HorizontalAlignment;
+                    startItem.Padding = ((ComboBoxItem)comboStartHour.Items[i]).Padding;
+                    startItem.FontSize = ((ComboBoxItem)comboStartHour.Items[i]).FontSize;
+                    startItem.Content = ((ComboBoxItem)comboStartHour.Items[i]).Content;
 
-                    item2.HorizontalAlignment = ((ComboBoxItem)comboStartHour.Items[i]).HorizontalAlignment;
-                    item2.Padding = ((ComboBoxItem)comboStartHour.Items[i]).Padding;
-                    item2.FontSize = ((ComboBoxItem)comboStartHour.Items[i]).FontSize;
-                    item2.Content = ((ComboBoxItem)comboStartHour.Items[i]).Content;
+                    endItem.HorizontalAlignment = ((ComboBoxItem)comboStartHour.Items[i]).HorizontalAlignment;
+                    endItem.Padding = ((ComboBoxItem)comboStartHour.Items[i]).Padding;
+                    endItem.FontSize = ((ComboBoxItem)comboStartHour.Items[i]).FontSize;
+                    endItem.Content = ((ComboBoxItem)comboStartHour.Items[i]).Content;
 
 
-                    this.comBoxStartHour.Items.Add(item1);
-                    this.comBoxEndHour.Items.Add(item2);
+                    this.comBoxStartHour.Items.Add(startItem);
+                    this.comBoxEndHour.Items.Add(endItem);
                 }
                 for (int i = 0; i < comboEndMin.Items.Count; i++)
                 {
-                    ComboBoxItem item1 = new ComboBoxItem();
-                    ComboBoxItem item2 = new ComboBoxItem();
+                    ComboBoxItem startItem = new ComboBoxItem();
+                    ComboBoxItem endItem = new ComboBoxItem();
 
-                    item1.HorizontalAlignment = ((ComboBoxItem)comboEndMin.Items[i]).HorizontalAlignment;
-                    item1.Padding = ((ComboBoxItem)comboEndMin.Items[i]).Padding;
-                    item1.FontSize = ((ComboBoxItem)comboEndMin.Items[i]).FontSize;
-                    item1.Content = ((ComboBoxItem)comboEndMin.Items[i]).Content;
+                    startItem.HorizontalAlignment = ((ComboBoxItem)comboEndMin.Items[i]).HorizontalAlignment;
+                    startItem.Padding = ((ComboBoxItem)comboEndMin.Items[i]).Padding;
+                    startItem.FontSize = ((ComboBoxItem)comboEndMin.Items[i]).FontSize;
+                    startItem.Content = ((ComboBoxItem)comboEndMin.Items[i]).Content;
 
-                    item2.HorizontalAlignment = ((ComboBoxItem)comboEndMin.Items[i]).HorizontalAlignment;
-                    item2.Padding = ((ComboBoxItem)comboEndMin.Items[i]).Padding;
-                    item2.FontSize = ((ComboBoxItem)comboEndMin.Items[i]).FontSize;
-                    item2.Content = ((ComboBoxItem)comboEndMin.Items[i]).Content;
+                    endItem.HorizontalAlignment = ((ComboBoxItem)comboEndMin.Items[i]).HorizontalAlignment;
+                    endItem.Padding = ((ComboBoxItem)comboEndMin.Items[i]).Padding;
+                    endItem.FontSize = ((ComboBoxItem)comboEndMin.Items[i]).FontSize;
+                    endItem.Content = ((ComboBoxItem)comboEndMin.Items[i]).Content;
 
-                    this.comBoxStartMinute.Items.Add(item1);
-                    this.comBoxEndMinute.Items.Add(item2);
+                    this.comBoxStartMinute.Items.Add(startItem);
+                    this.comBoxEndMinute.Items.Add(endItem);
                 }
                 // The caller must set startTime first. The text selects an item only if its
                 // content matches exactly, e.g. "05".
@@ -269,7 +269,7 @@ namespace Salon
 
              
                     // The closing hour used is the one for the appointment's own weekday.
-                    switch (((DateTime)startTime).DayOfWeek)
+                    switch (startTime.DayOfWeek)
                     {
                         case DayOfWeek.Monday:
                             workTimeToday = WorkingHours.Find(x => x.DayOfWeek == DayOfWeek.Monday);
@@ -296,23 +296,23 @@ namespace Salon
                     // The closing time's seconds are dropped before comparing.
                     TimeSpan dtWorkEnd = new TimeSpan(workTimeToday.CloseTime.Hour, workTimeToday.CloseTime.Minute, 0);
  
-                    TimeSpan t1;
-                    t1 = default(TimeSpan);
-                    t1 = new TimeSpan(endTime.Hour, endTime.Minute, 0);
-                    TimeSpan t2 = t1;
+                    TimeSpan endTimeOfDay;
+                    endTimeOfDay = default(TimeSpan);
+                    endTimeOfDay = new TimeSpan(endTime.Hour, endTime.Minute, 0);
+                    TimeSpan comparedEndTime = endTimeOfDay;
                     // An end on a later day than the start, or of exactly 00:00, has run past
                     // midnight, so it is treated as the latest possible time and always counts as past closing.
-                    if(t1.TotalDays==0 || endTime.Date > startTime.Date)
+                    if(endTimeOfDay.TotalDays==0 || endTime.Date > startTime.Date)
                     {
-                        t2 = TimeSpan.MaxValue;
+                        comparedEndTime = TimeSpan.MaxValue;
                     }
                     // A negative gap means the service would end after closing, e.g. close 19:00
                     // and end 19:30 gives minus 30 minutes.
-                    TimeSpan t3 = dtWorkEnd - t2;
+                    TimeSpan gapToClose = dtWorkEnd - comparedEndTime;
 
                     // Past closing, the end is set to the last item of the hour list and the last
                     // item of the minute list, not to the calculated time.
-                    if (comBoxEndHour.Items.Count>0 && t3.TotalDays < 0)
+                    if (comBoxEndHour.Items.Count>0 && gapToClose.TotalDays < 0)
                     {
                         comBoxEndHour.SelectedIndex = comBoxEndHour.Items.Count - 1;
                         comBoxEndMinute.SelectedIndex = comBoxEndMinute.Items.Count - 1;
