@@ -90,7 +90,7 @@ namespace Salon
         {
             // Drops the time of day, so the relative presets start at midnight.
             today = new DateTime(today.Year, today.Month, today.Day, 0, 0, 0);
-            DateTime temp;
+            DateTime now;
 
             String duration = ((Button)sender).Name;
             switch (duration)
@@ -133,8 +133,8 @@ namespace Salon
 
                     break;
                 case "btnThisMonth":
-                    temp = System.DateTime.Now;
-                    dateFrom = new DateTime(temp.Year, temp.Month, 1);
+                    now = System.DateTime.Now;
+                    dateFrom = new DateTime(now.Year, now.Month, 1);
                     // The first of next month minus one second is the last day of this month at
                     // 23:59:59, for example 29 February in a leap year.
                     dateTo = dateFrom.AddMonths(1).AddSeconds(-1);
@@ -144,8 +144,8 @@ namespace Salon
 
                     break;
                 case "btnThisYear":
-                    temp = System.DateTime.Now;
-                    dateFrom = new DateTime(temp.Year, 1, 1);
+                    now = System.DateTime.Now;
+                    dateFrom = new DateTime(now.Year, 1, 1);
                     dateTo = dateFrom.AddYears(1).AddSeconds(-1);
 
                     datePickerFrom.Text = dateFrom.ToShortDateString();
