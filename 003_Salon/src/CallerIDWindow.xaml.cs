@@ -318,7 +318,7 @@ namespace Salon
                         }
                     }
                     ////search startdate <date
-                    else if (!string.IsNullOrEmpty(txtSearch) && !string.IsNullOrEmpty((string)this.TxtBoxStartDate.Text) && string.IsNullOrEmpty((string)this.TxtBoxEndDate.Text))
+                    else if (!string.IsNullOrEmpty(txtSearch) && !string.IsNullOrEmpty(this.TxtBoxStartDate.Text) && string.IsNullOrEmpty(this.TxtBoxEndDate.Text))
                     {
                         // Keyword plus start date: the same keyword test, and AddedDate must be
                         // strictly later than startDate.
@@ -330,7 +330,7 @@ namespace Salon
                         }
                     }
                     ////search date< enddate
-                    else if (!string.IsNullOrEmpty(txtSearch) && string.IsNullOrEmpty((string)this.TxtBoxStartDate.Text) && !string.IsNullOrEmpty((string)this.TxtBoxEndDate.Text))
+                    else if (!string.IsNullOrEmpty(txtSearch) && string.IsNullOrEmpty(this.TxtBoxStartDate.Text) && !string.IsNullOrEmpty(this.TxtBoxEndDate.Text))
                     {
                         // Keyword plus end date: the same keyword test, and AddedDate must be
                         // strictly earlier than endDate.
@@ -342,7 +342,7 @@ namespace Salon
                         }
                     }
                     ////search date : startdate < date < enddate
-                    else if (string.IsNullOrEmpty(txtSearch) && (!string.IsNullOrEmpty((string)this.TxtBoxStartDate.Text) || !string.IsNullOrEmpty((string)this.TxtBoxEndDate.Text)))
+                    else if (string.IsNullOrEmpty(txtSearch) && (!string.IsNullOrEmpty(this.TxtBoxStartDate.Text) || !string.IsNullOrEmpty(this.TxtBoxEndDate.Text)))
                     {
                         // Date-only case: both bounds are strict, so with the start normalized to
                         // 00:00:00 and the end to 23:59:59, calls on either boundary day are kept
