@@ -29,7 +29,7 @@ namespace Salon
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            dataGrid1.ItemsSource = DoubleAppListFinal;
+            dgAppointments.ItemsSource = DoubleAppListFinal;
         }
 
         private void btnClose_Click(object sender, RoutedEventArgs e)
@@ -43,7 +43,7 @@ namespace Salon
         /// </summary>
         private void btnUp_Click(object sender, RoutedEventArgs e)
         {
-            int currentRowIndex = dataGrid1.SelectedIndex;
+            int currentRowIndex = dgAppointments.SelectedIndex;
  
             if (currentRowIndex < 0)
             {
@@ -61,43 +61,43 @@ namespace Salon
 
             if (newRowIndex >= 0)
             {
-                dataGrid1.SelectedIndex = newRowIndex;
+                dgAppointments.SelectedIndex = newRowIndex;
                 currentRowIndex = newRowIndex;
 
                 // The layout is updated first so the newly selected row can be scrolled into view.
-                dataGrid1.UpdateLayout();
-                dataGrid1.ScrollIntoView(dataGrid1.SelectedItem);
+                dgAppointments.UpdateLayout();
+                dgAppointments.ScrollIntoView(dgAppointments.SelectedItem);
             }
         }
 
         private void btnDown_Click(object sender, RoutedEventArgs e)
         {
-            int currentRowIndex = dataGrid1.SelectedIndex;
+            int currentRowIndex = dgAppointments.SelectedIndex;
 
             // With no selection, index -1 becomes 0 and the first row is selected. In an empty
             // grid -1 equals Count - 1 (0 - 1), so nothing happens.
-            if (currentRowIndex == (dataGrid1.Items.Count - 1))
+            if (currentRowIndex == (dgAppointments.Items.Count - 1))
             {
 
-                currentRowIndex = (dataGrid1.Items.Count - 1);
+                currentRowIndex = (dgAppointments.Items.Count - 1);
                 return;
             }
 
             int newRowIndex = currentRowIndex + 1;
 
-            if (newRowIndex > dataGrid1.Items.Count - 1)
+            if (newRowIndex > dgAppointments.Items.Count - 1)
             {
-                currentRowIndex = (dataGrid1.Items.Count - 1);
+                currentRowIndex = (dgAppointments.Items.Count - 1);
                 return;
             }
 
-            if (newRowIndex <= dataGrid1.Items.Count - 1)
+            if (newRowIndex <= dgAppointments.Items.Count - 1)
             {
-                dataGrid1.SelectedIndex = newRowIndex;
+                dgAppointments.SelectedIndex = newRowIndex;
                 currentRowIndex = newRowIndex;
 
-                dataGrid1.UpdateLayout();
-                dataGrid1.ScrollIntoView(dataGrid1.SelectedItem);
+                dgAppointments.UpdateLayout();
+                dgAppointments.ScrollIntoView(dgAppointments.SelectedItem);
             }
         }
 
@@ -107,9 +107,9 @@ namespace Salon
         /// </summary>
         private void btnSelect_Click(object sender, RoutedEventArgs e)
         {
-           var currentRowIndex = dataGrid1.SelectedIndex;
+           var currentRowIndex = dgAppointments.SelectedIndex;
 
-           Appointment selected = dataGrid1.SelectedItem as Appointment;
+           Appointment selected = dgAppointments.SelectedItem as Appointment;
 
             if (selected != null)
             {
