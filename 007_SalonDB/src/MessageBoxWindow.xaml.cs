@@ -110,8 +110,8 @@ namespace SalonDB
         /// </summary>
         private void btnExcute_Click(object sender, RoutedEventArgs e)
         {
-            String exe = ((Button)sender).Name;
-            switch (exe)
+            String buttonName = ((Button)sender).Name;
+            switch (buttonName)
             {
                 case "btnOK":
                     ReturnValue = "OK";
