@@ -14,24 +14,24 @@ namespace SalonDB
         /// </summary>
         public static MessageBoxResult switchMsg(string inputMsg)
         {
-            MessageBoxResult msg = MessageBoxResult.None;
+            MessageBoxResult result = MessageBoxResult.None;
             switch (inputMsg)
             { 
                 case "OK": 
-                    msg = MessageBoxResult.OK;
+                    result = MessageBoxResult.OK;
                     break;
                 case "Yes":
-                    msg = MessageBoxResult.Yes;
+                    result = MessageBoxResult.Yes;
                     break;
                 case "No":
-                    msg = MessageBoxResult.No;
+                    result = MessageBoxResult.No;
                     break;
                 case "Cancel":
-                    msg = MessageBoxResult.Cancel;
+                    result = MessageBoxResult.Cancel;
                     break;
             }
 
-            return msg;
+            return result;
         }
 
         public static string STR_QUESTION = "QUESTION";
