@@ -29,9 +29,9 @@ namespace SalonDB
 				conn = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO);
 
             }
-            catch (SqlException DBConnect)
+            catch (SqlException ex)
             {
-                throw new Exception("Connection Error:" + DBConnect.Message);
+                throw new Exception("Connection Error:" + ex.Message);
             }
 
             result = true;
@@ -46,9 +46,9 @@ namespace SalonDB
                 conn.Open();
                 result = true;
             }
-            catch (SqlException DBopen)
+            catch (SqlException ex)
             {
-                throw new Exception("Open Error:" + DBopen.Message);
+                throw new Exception("Open Error:" + ex.Message);
             }
             return result;
         }
@@ -67,9 +67,9 @@ namespace SalonDB
                     result = true;
                 } 
             }
-            catch (SqlException DBClose)
+            catch (SqlException ex)
             {
-                throw new Exception("Close Error:" + DBClose.Message);
+                throw new Exception("Close Error:" + ex.Message);
             }
 
             return result;
@@ -89,11 +89,11 @@ namespace SalonDB
                 cmd.ExecuteNonQuery();
                 result = true;
             }
-            catch (SqlException DBCommand)
+            catch (SqlException ex)
             {
                 // SQL errors are shown here and reported as false instead of thrown, so callers
                 // must check the return value.
-                MessageBox.Show("SQL Exception Error! : DB Command ...\r\n\r\n " + DBCommand.Message + "\r\n\r\n\r\n" + query, "Error : DbCommand ", MessageBoxButton.OK, MessageBoxImage.Hand);
+                MessageBox.Show("SQL Exception Error! : DB Command ...\r\n\r\n " + ex.Message + "\r\n\r\n\r\n" + query, "Error : DbCommand ", MessageBoxButton.OK, MessageBoxImage.Hand);
                 result = false ;
             }
 
@@ -112,9 +112,9 @@ namespace SalonDB
                 cmd.ExecuteNonQuery();
                 result = true;
             }
-            catch (SqlException DBCommand)
+            catch (SqlException ex)
             {
-                MessageBox.Show("SQL Exception Error! : DB Command ...\r\n\r\n " + DBCommand.Message + "\r\n\r\n\r\n" + query, "Error : DbCommand ", MessageBoxButton.OK, MessageBoxImage.Hand);
+                MessageBox.Show("SQL Exception Error! : DB Command ...\r\n\r\n " + ex.Message + "\r\n\r\n\r\n" + query, "Error : DbCommand ", MessageBoxButton.OK, MessageBoxImage.Hand);
                 result = false;
             }
 
@@ -133,11 +133,11 @@ namespace SalonDB
 
                 dbReader = cmd.ExecuteReader();
             }
-            catch (SqlException DBExecuteReader)
+            catch (SqlException ex)
             {
                 // On a SQL error this returns null, so a caller that reads without a check will
                 // fail with a null reference.
-                MessageBox.Show(DBExecuteReader.Message, "SQL Excute Error");
+                MessageBox.Show(ex.Message, "SQL Excute Error");
             }
             return dbReader;
         }
