@@ -179,7 +179,7 @@ namespace SalonDB
                     new SqlParameter("@egiftcard_id", Egiftcard_id),
                     new SqlParameter("@transaction_id", (object)TransactioniID ?? DBNull.Value),
                     new SqlParameter("@card_value", Cardvalue),
-                    new SqlParameter("@giftcard_number", (object)GiftcardNumber ?? string.Empty),
+                    new SqlParameter("@giftcard_number", GiftcardNumber ?? string.Empty),
                     new SqlParameter("@sync_status", SyncStatus));
             }
             finally
