@@ -72,15 +72,15 @@ namespace SalonDB {
         mailMessage.BodyEncoding = Encoding.UTF8;
         mailMessage.SubjectEncoding = Encoding.UTF8;
         mailMessage.From = new System.Net.Mail.MailAddress(from);
-        string[] ss = to.Split(',');
+        string[] toAddresses = to.Split(',');
 
         string[] toArray = null;
         // Recipients go out in batches of PosSystemConfig.MaxRecipients; with a limit of 50 and
         // 120 addresses, multiplyer is 2 and rest 20, giving batches of 50, 50 and 20.
-        int multiplyer = (ss.Length / PosSystemConfig.MaxRecipients);
-        int rest = (ss.Length % PosSystemConfig.MaxRecipients);
+        int multiplyer = (toAddresses.Length / PosSystemConfig.MaxRecipients);
+        int rest = (toAddresses.Length % PosSystemConfig.MaxRecipients);
         for (int i = 0; i <= multiplyer; i++) {
-          if ((PosSystemConfig.MaxRecipients * (i + 1)) <= ss.Length) {
+          if ((PosSystemConfig.MaxRecipients * (i + 1)) <= toAddresses.Length) {
             toArray = new string[PosSystemConfig.MaxRecipients];
           }
           else {
@@ -93,8 +93,8 @@ namespace SalonDB {
           }
 
           for (int j = 0; j <= toArray.Length - 1; j++) {
-            if (((i * PosSystemConfig.MaxRecipients) + j) < ss.Length) {
-              toArray[j] = ss[(i * PosSystemConfig.MaxRecipients) + j];
+            if (((i * PosSystemConfig.MaxRecipients) + j) < toAddresses.Length) {
+              toArray[j] = toAddresses[(i * PosSystemConfig.MaxRecipients) + j];
             }
           }
 
@@ -168,13 +168,13 @@ namespace SalonDB {
         mailMessage.BodyEncoding = Encoding.UTF8;
         mailMessage.SubjectEncoding = Encoding.UTF8;
         mailMessage.From = new System.Net.Mail.MailAddress(from);
-        string[] ss = to.Split(',');
+        string[] toAddresses = to.Split(',');
 
         string[] toArray = null;
-        int multiplyer = (ss.Length / PosSystemConfig.MaxRecipients);
-        int rest = (ss.Length % PosSystemConfig.MaxRecipients);
+        int multiplyer = (toAddresses.Length / PosSystemConfig.MaxRecipients);
+        int rest = (toAddresses.Length % PosSystemConfig.MaxRecipients);
         for (int i = 0; i <= multiplyer; i++) {
-          if ((PosSystemConfig.MaxRecipients * (i + 1)) <= ss.Length) {
+          if ((PosSystemConfig.MaxRecipients * (i + 1)) <= toAddresses.Length) {
             toArray = new string[PosSystemConfig.MaxRecipients];
           }
           else {
@@ -184,8 +184,8 @@ namespace SalonDB {
             break;
           }
           for (int j = 0; j <= toArray.Length - 1; j++) {
-            if (((i * PosSystemConfig.MaxRecipients) + j) < ss.Length) {
-              toArray[j] = ss[(i * PosSystemConfig.MaxRecipients) + j];
+            if (((i * PosSystemConfig.MaxRecipients) + j) < toAddresses.Length) {
+              toArray[j] = toAddresses[(i * PosSystemConfig.MaxRecipients) + j];
             }
           }
           mailMessage.Bcc.Clear();
