@@ -76,7 +76,7 @@ namespace SalonDB
 
         public bool GetGiftCardInfo(List<GiftCard> giftcardList)
         {
-            bool blnFlag = false;
+            bool blnRetFlag = false;
 
             giftcardList.Clear();
             SqlDataReader Reader;
@@ -126,7 +126,7 @@ namespace SalonDB
                     }
                     Reader.Close();
 
-                    blnFlag = true;
+                    blnRetFlag = true;
                 }
 
             }
@@ -136,14 +136,14 @@ namespace SalonDB
                                 "Get GiftCard Information",
                                 MessageBoxButton.OK,
                                 MessageBoxImage.Error);
-                blnFlag = false;
+                blnRetFlag = false;
             }
             finally
             {
                 dB.DbClose();
             }
 
-            return blnFlag;
+            return blnRetFlag;
         }
 
         public bool addGiftCardToDB()
