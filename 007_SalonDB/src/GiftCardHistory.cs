@@ -92,7 +92,7 @@ namespace SalonDB
 
         public bool GetGiftCardHistoryInfo(List<GiftCardHistory> giftcardhistoryList, GiftCard selectedGiftCard = null)
         {
-            bool blnFlag = false;
+            bool blnRetFlag = false;
 
             string strQuery = "";
 
@@ -144,7 +144,7 @@ namespace SalonDB
                     }
                     Reader.Close();
 
-                    blnFlag = true;
+                    blnRetFlag = true;
                 }
 
             }
@@ -154,14 +154,14 @@ namespace SalonDB
                                 "Error : Get Gift Card History Information",
                                 MessageBoxButton.OK,
                                 MessageBoxImage.Error);
-                blnFlag = false;
+                blnRetFlag = false;
             }
             finally
             {
                 dB.DbClose();
             }
 
-            return blnFlag;
+            return blnRetFlag;
         }
 
         public bool addGiftCardHistoryToDB()
