@@ -83,7 +83,7 @@ namespace SalonDB
         // 2. Get RewardCard info
         public bool GetRewardCardInfo(List<RewardCard> rewardcardList)
         {
-            bool flag = false;
+            bool result = false;
             rewardcardList.Clear();
             SqlDataReader dbReader = null;
             DB db = new DB();
@@ -155,26 +155,26 @@ namespace SalonDB
 
                     }
                     dbReader.Close();
-                    flag = true;
+                    result = true;
                 }
 
             }
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "Get RewardCard Information", MessageBoxButton.OK, MessageBoxImage.Error);
-                flag = false;
+                result = false;
             }
             finally
             {
                 db.DbClose();
             }
-            return flag;
+            return result;
         }
 
         // 5. add RewardCard to DB
         public bool addRewardCardToDB()
         {
-            bool flag = false;
+            bool result = false;
             string strCommand = "";
             DB db = new DB();
 
@@ -196,26 +196,26 @@ namespace SalonDB
                         + rewardcard_customer_id + ")";
                     
                     if (db.DbCommand(strCommand))
-                        flag = true;
+                        result = true;
                 }
             }
             catch (Exception e)
             {
                 MessageBox.Show(e.Message + "\r\n\r\n" + strCommand,
                     "Error : addRewardCardToDB", MessageBoxButton.OK, MessageBoxImage.Error);
-                flag = false;
+                result = false;
             }
             finally
             {
                 db.DbClose();
             }
-            return flag;
+            return result;
         }
 
         // XX. Update RewardCard status
         public bool updateRewardCardToDB()
         {
-            bool flag = false;
+            bool result = false;
             string strCommand = "";
             DB db = new DB();
 
@@ -249,26 +249,26 @@ namespace SalonDB
                     }
                     strCommand = strCommand + " WHERE rewardcard_id = '" + SqlText(rewardcard_id) + "'";
                     db.DbCommand(strCommand, renewParameter);
-                    flag = true;
+                    result = true;
                 }
             }
             catch (Exception e)
             {
                 MessageBox.Show(e.Message + "\r\n\r\n" + strCommand,
                     "Error : updateRewardCardToDB", MessageBoxButton.OK, MessageBoxImage.Error);
-                flag = false;
+                result = false;
             }
             finally
             {
                 db.DbClose();
             }
-            return flag;
+            return result;
         }
 
         // 6. delete RewardCard to DB
         public bool deleteRewardCardToDB()
         {
-            bool flag = false;
+            bool result = false;
             string strCommand = "";
             DB db = new DB();
 
@@ -282,20 +282,20 @@ namespace SalonDB
                     strCommand = strCommand + "WHERE rewardcard_id = '" + SqlText(rewardcard_id) + "'";
                     if (!db.DbCommand(strCommand))
                         return false;
-                    flag = true;
+                    result = true;
                 }
             }
             catch (Exception e)
             {
                 MessageBox.Show(e.Message + "\r\n\r\n" + strCommand,
                     "Error : deleteCategoryToDB", MessageBoxButton.OK, MessageBoxImage.Error);
-                flag = false;
+                result = false;
             }
             finally
             {
                 db.DbClose();
             }
-            return flag;
+            return result;
         }
 
         // 1. Create : DB table 생성
