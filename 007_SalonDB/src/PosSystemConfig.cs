@@ -176,7 +176,7 @@ namespace SalonDB
         // 2. Create : 시스템 설정 정보 읽어오기
         public bool GetPosInfoDB()
         {
-            bool flag = false;
+            bool result = false;
             SqlDataReader dbReader = null;
             DB db = new DB();
             
@@ -520,9 +520,9 @@ namespace SalonDB
                     {
                         while (dbReader.Read())
                         {
-                            string set = dbReader["system_configure_name"].ToString();
+                            string name = dbReader["system_configure_name"].ToString();
 
-                            if (set == "Card MID Number")
+                            if (name == "Card MID Number")
                             {
                                 // A NULL decrypt result becomes an empty string through
                                 // Convert.ToString.
@@ -536,7 +536,7 @@ namespace SalonDB
                         // With no Card MID Number row the merchant number falls back to "0000".
                         midNumber = "0000";
                     }
-                    flag = true;
+                    result = true;
                     dbReader.Close();
                 }
             }
@@ -544,20 +544,20 @@ namespace SalonDB
             {
                 // Any failure is shown to the user here and reported to the caller as false.
                 MyMessageBox.Show( ex.Message + "\n\n", MyMessageBox.STR_ERROR + " : GetPosSystemConfigInfo", MessageBoxButton.OK, MessageBoxImage.Error);
-                flag = false;
+                result = false;
             }
             finally
             {
                 // Runs on success, on failure and on early return alike.
                 db.DbClose();
             }
-            return flag;
+            return result;
         }
 
         // 3. Update : 디비에 시스템 설정 정보 Update
         public bool UpdatePosSystemConfigToDB(string field_name = null, string field_value= null)
         {
-            bool flag = false;
+            bool result = false;
             DB db = new DB();
 
             try
@@ -778,19 +778,19 @@ namespace SalonDB
                     }
 
                     // Reached without checking whether the commands above succeeded.
-                    flag = true;
+                    result = true;
                 }
             }
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "Error: UpdatePosSystemConfigToDB", MessageBoxButton.OK, MessageBoxImage.Error);
-                flag = false;
+                result = false;
             }
             finally
             {
                 db.DbClose();
             }
-            return flag;
+            return result;
         }
 
         /// <summary>
@@ -799,7 +799,7 @@ namespace SalonDB
         /// </summary>
         public bool UpdatePosOneValueSystemConfigToDB(string field_name, string field_value)
         {
-            bool flag = false;
+            bool result = false;
             DB db = new DB();
 
             try
@@ -819,19 +819,19 @@ namespace SalonDB
                         db.DbCommand(sql);
                     }
 
-                    flag = true;
+                    result = true;
                 }
             }
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "Error: UpdatePosSystemConfigToDB", MessageBoxButton.OK, MessageBoxImage.Error);
-                flag = false;
+                result = false;
             }
             finally
             {
                 db.DbClose();
             }
-            return flag;
+            return result;
         }
 
 
