@@ -98,7 +98,7 @@ namespace SalonDB
             return value == null ? value : value.Replace("'", "''");
         }
 
-        public bool GetRewardPointHistoryInfo(List<SalonDB.RewardPointChangeHistory> rewardCardHistoryList, SalonDB.Customer selectedCustomer = null)
+        public bool GetRewardPointHistoryInfo(List<SalonDB.RewardPointChangeHistory> rewardPointHistoryList, SalonDB.Customer selectedCustomer = null)
         {
             bool Result = false;
 
@@ -135,7 +135,7 @@ namespace SalonDB
                         if (dr["Reason"] != DBNull.Value) { Reason = dr["Reason"].ToString(); }
                         if (dr["AddedDate"] != DBNull.Value) { AddedDate = Convert.ToDateTime(dr["AddedDate"]); }
 
-                        rewardCardHistoryList.Add(new RewardPointChangeHistory
+                        rewardPointHistoryList.Add(new RewardPointChangeHistory
                         {
                             ID = ID,
                             RewardCardID = RewardCardID,
