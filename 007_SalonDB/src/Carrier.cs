@@ -142,16 +142,16 @@ namespace SalonDB {
           }
           sSelect += "ORDER BY Id";
 
-          SqlCommand scmd = new SqlCommand(sSelect, db.conn);
+          SqlCommand selectCmd = new SqlCommand(sSelect, db.conn);
           if (Name != null) {
-            scmd.Parameters.AddWithValue("@Name", Name);
+            selectCmd.Parameters.AddWithValue("@Name", Name);
           }
           if (Url != null) {
-            scmd.Parameters.AddWithValue("@Url", Url);
+            selectCmd.Parameters.AddWithValue("@Url", Url);
           }
 
-          scmd.ExecuteNonQuery();
-          SqlDataReader dr = scmd.ExecuteReader();
+          selectCmd.ExecuteNonQuery();
+          SqlDataReader dr = selectCmd.ExecuteReader();
           while (dr.Read()) {
             Id = Convert.ToInt32(dr["Id"]);
             bRet = true;
