@@ -499,8 +499,8 @@ namespace SalonDB
                 queryStr += ", LineNum nvarchar(2) ";
                 queryStr += ", Status nvarchar(10) ";
                 queryStr += ", AddedDate datetime ";
-                DBManager m = new DBManager();
-                if (!m.CreateTableInDB("CallerID", queryStr))
+                DBManager dbManager = new DBManager();
+                if (!dbManager.CreateTableInDB("CallerID", queryStr))
                 {
                     return false;
                 }
