@@ -247,56 +247,56 @@ namespace SalonDB
                         // column therefore leaves the field at its C# default: 0, null or
                         // DateTime.MinValue, not the -1 and empty strings that
                         // appointmentDetailClear sets.
-                        AppointmentDetail tempRow = new AppointmentDetail();
+                        AppointmentDetail detail = new AppointmentDetail();
 
                         if (dbRow[salonDataSet.Appointment_Details.Columns["appointmentdetail_id"]] != DBNull.Value)
                         {
-                            tempRow.appointmentdetail_id = Convert.ToInt64(dbRow[salonDataSet.Appointment_Details.Columns["appointmentdetail_id"]]);
+                            detail.appointmentdetail_id = Convert.ToInt64(dbRow[salonDataSet.Appointment_Details.Columns["appointmentdetail_id"]]);
                         }
                         if (dbRow[salonDataSet.Appointment_Details.Columns["appointment_id"]] != DBNull.Value)
                         {
-                            tempRow.appointment_id = Convert.ToInt64(dbRow[salonDataSet.Appointment_Details.Columns["appointment_id"]]);
+                            detail.appointment_id = Convert.ToInt64(dbRow[salonDataSet.Appointment_Details.Columns["appointment_id"]]);
                         }
                         if (dbRow[salonDataSet.Appointment_Details.Columns["service_id"]] != DBNull.Value)
                         {
-                            tempRow.service_id = Convert.ToInt32(dbRow[salonDataSet.Appointment_Details.Columns["service_id"]]);
+                            detail.service_id = Convert.ToInt32(dbRow[salonDataSet.Appointment_Details.Columns["service_id"]]);
                         }
                         if (dbRow[salonDataSet.Appointment_Details.Columns["service_name"]] != DBNull.Value)
                         {
-                            tempRow.service_name = Convert.ToString(dbRow[salonDataSet.Appointment_Details.Columns["service_name"]]);
+                            detail.service_name = Convert.ToString(dbRow[salonDataSet.Appointment_Details.Columns["service_name"]]);
                         }
                         if (dbRow[salonDataSet.Appointment_Details.Columns["service_price"]] != DBNull.Value)
                         {
-                            tempRow.service_price = Convert.ToDouble(dbRow[salonDataSet.Appointment_Details.Columns["service_price"]]);
+                            detail.service_price = Convert.ToDouble(dbRow[salonDataSet.Appointment_Details.Columns["service_price"]]);
                         }
                         if (dbRow[salonDataSet.Appointment_Details.Columns["service_description"]] != DBNull.Value)
                         {
-                            tempRow.service_description = Convert.ToString(dbRow[salonDataSet.Appointment_Details.Columns["service_description"]]);
+                            detail.service_description = Convert.ToString(dbRow[salonDataSet.Appointment_Details.Columns["service_description"]]);
                         }
                         // DBNull.ToString() is empty, so this test skips NULL dates just as the
                         // DBNull comparisons do elsewhere.
                         if (!string.IsNullOrEmpty(dbRow[salonDataSet.Appointment_Details.Columns["appointment_reg_date"]].ToString()))
                         {
-                            tempRow.appointment_reg_date = Convert.ToDateTime(dbRow[salonDataSet.Appointment_Details.Columns["appointment_reg_date"]]);
+                            detail.appointment_reg_date = Convert.ToDateTime(dbRow[salonDataSet.Appointment_Details.Columns["appointment_reg_date"]]);
                         }
                         if (dbRow[salonDataSet.Appointment_Details.Columns["parent_category_id"]] != DBNull.Value)
                         {
-                            tempRow.parent_category_id = Convert.ToInt32(dbRow[salonDataSet.Appointment_Details.Columns["parent_category_id"]]);
+                            detail.parent_category_id = Convert.ToInt32(dbRow[salonDataSet.Appointment_Details.Columns["parent_category_id"]]);
                         }
                         if (dbRow[salonDataSet.Appointment_Details.Columns["parent_category_name"]] != DBNull.Value)
                         {
-                            tempRow.parent_category_name = Convert.ToString(dbRow[salonDataSet.Appointment_Details.Columns["parent_category_name"]]);
+                            detail.parent_category_name = Convert.ToString(dbRow[salonDataSet.Appointment_Details.Columns["parent_category_name"]]);
                         }
                         if (dbRow[salonDataSet.Appointment_Details.Columns["category_id"]] != DBNull.Value)
                         {
-                            tempRow.category_id = Convert.ToInt32(dbRow[salonDataSet.Appointment_Details.Columns["category_id"]]);
+                            detail.category_id = Convert.ToInt32(dbRow[salonDataSet.Appointment_Details.Columns["category_id"]]);
                         }
                         if (dbRow[salonDataSet.Appointment_Details.Columns["category_name"]] != DBNull.Value)
                         {
-                            tempRow.category_name = Convert.ToString(dbRow[salonDataSet.Appointment_Details.Columns["category_name"]]);
+                            detail.category_name = Convert.ToString(dbRow[salonDataSet.Appointment_Details.Columns["category_name"]]);
                         }
 
-                        appointmentDetailList.Add(tempRow);
+                        appointmentDetailList.Add(detail);
                     }
                 }
             }
@@ -537,8 +537,8 @@ namespace SalonDB
                 queryStr += ", parent_category_name nvarchar(50) ";
                 queryStr += ", category_id int ";
                 queryStr += ", category_name nvarchar(50) ";
-                DBManager m = new DBManager();
-                if (!m.CreateTableInDB("Appointment_Details", queryStr))
+                DBManager dbManager = new DBManager();
+                if (!dbManager.CreateTableInDB("Appointment_Details", queryStr))
                 {
                     return false;
                 }
