@@ -372,10 +372,10 @@ namespace SalonDB
                         if (dataRow[dataSet.Appointments.Columns["Status"]] != DBNull.Value)
                             appointment.status = Convert.ToInt32(dataRow[dataSet.Appointments.Columns["Status"]]);
 
-                        var app = new AppointmentDetail();
+                        var appointmentDetail = new AppointmentDetail();
                         // Runs one more query per appointment. Loading N appointments costs N + 1
                         // round trips.
-                        appointment.AppointmentDetailList = app.GetAppointmentDetailInfo(appointment.appointment_id);
+                        appointment.AppointmentDetailList = appointmentDetail.GetAppointmentDetailInfo(appointment.appointment_id);
                         appointments.Add(appointment);
             
                     }
