@@ -738,34 +738,34 @@ namespace SalonDB
                     // nothing, so ExecuteNonQuery returns 0 and the method reports false.
                     sqlQuery += "WHERE StoreCode = @store_code";
 
-                    MySqlCommand stat = new MySqlCommand(sqlQuery, conn.Connection);
+                    MySqlCommand cmd = new MySqlCommand(sqlQuery, conn.Connection);
                     // Parameters are bound by name, so their order here does not need to match the
                     // order of the SET list.
-                    stat.Parameters.AddWithValue("@mon_status", CloudText(this.company_mon));
-                    stat.Parameters.AddWithValue("@tue_status", CloudText(this.company_tue));
-                    stat.Parameters.AddWithValue("@wed_status", CloudText(this.company_wed));
-                    stat.Parameters.AddWithValue("@thu_status", CloudText(this.company_thu));
-                    stat.Parameters.AddWithValue("@fri_status", CloudText(this.company_fri));
-                    stat.Parameters.AddWithValue("@sat_status", CloudText(this.company_sat));
-                    stat.Parameters.AddWithValue("@sun_status", CloudText(this.company_sun));
+                    cmd.Parameters.AddWithValue("@mon_status", CloudText(this.company_mon));
+                    cmd.Parameters.AddWithValue("@tue_status", CloudText(this.company_tue));
+                    cmd.Parameters.AddWithValue("@wed_status", CloudText(this.company_wed));
+                    cmd.Parameters.AddWithValue("@thu_status", CloudText(this.company_thu));
+                    cmd.Parameters.AddWithValue("@fri_status", CloudText(this.company_fri));
+                    cmd.Parameters.AddWithValue("@sat_status", CloudText(this.company_sat));
+                    cmd.Parameters.AddWithValue("@sun_status", CloudText(this.company_sun));
                     // The times are sent as DateTime.ToString text in the current culture, the
                     // same form the local table stores, rather than as MySQL date values.
-                    stat.Parameters.AddWithValue("@mon_open", this.company_mon_open.ToString());
-                    stat.Parameters.AddWithValue("@mon_close", this.company_mon_close.ToString());
-                    stat.Parameters.AddWithValue("@tue_open", this.company_tue_open.ToString());
-                    stat.Parameters.AddWithValue("@tue_close", this.company_tue_close.ToString());
-                    stat.Parameters.AddWithValue("@wed_open", this.company_wed_open.ToString());
-                    stat.Parameters.AddWithValue("@wed_close", this.company_wed_close.ToString());
-                    stat.Parameters.AddWithValue("@thu_open", this.company_thu_open.ToString());
-                    stat.Parameters.AddWithValue("@thu_close", this.company_thu_close.ToString());
-                    stat.Parameters.AddWithValue("@fri_open", this.company_fri_open.ToString());
-                    stat.Parameters.AddWithValue("@fri_close", this.company_fri_close.ToString());
-                    stat.Parameters.AddWithValue("@sat_open", this.company_sat_open.ToString());
-                    stat.Parameters.AddWithValue("@sat_close", this.company_sat_close.ToString());
-                    stat.Parameters.AddWithValue("@sun_open", this.company_sun_open.ToString());
-                    stat.Parameters.AddWithValue("@sun_close", this.company_sun_close.ToString());
-                    stat.Parameters.AddWithValue("@store_code", Global.HostStoreCode);
-                    if (stat.ExecuteNonQuery() == 0)
+                    cmd.Parameters.AddWithValue("@mon_open", this.company_mon_open.ToString());
+                    cmd.Parameters.AddWithValue("@mon_close", this.company_mon_close.ToString());
+                    cmd.Parameters.AddWithValue("@tue_open", this.company_tue_open.ToString());
+                    cmd.Parameters.AddWithValue("@tue_close", this.company_tue_close.ToString());
+                    cmd.Parameters.AddWithValue("@wed_open", this.company_wed_open.ToString());
+                    cmd.Parameters.AddWithValue("@wed_close", this.company_wed_close.ToString());
+                    cmd.Parameters.AddWithValue("@thu_open", this.company_thu_open.ToString());
+                    cmd.Parameters.AddWithValue("@thu_close", this.company_thu_close.ToString());
+                    cmd.Parameters.AddWithValue("@fri_open", this.company_fri_open.ToString());
+                    cmd.Parameters.AddWithValue("@fri_close", this.company_fri_close.ToString());
+                    cmd.Parameters.AddWithValue("@sat_open", this.company_sat_open.ToString());
+                    cmd.Parameters.AddWithValue("@sat_close", this.company_sat_close.ToString());
+                    cmd.Parameters.AddWithValue("@sun_open", this.company_sun_open.ToString());
+                    cmd.Parameters.AddWithValue("@sun_close", this.company_sun_close.ToString());
+                    cmd.Parameters.AddWithValue("@store_code", Global.HostStoreCode);
+                    if (cmd.ExecuteNonQuery() == 0)
                     {
                         result = false;
                     }
