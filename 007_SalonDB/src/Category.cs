@@ -1028,34 +1028,34 @@ namespace SalonDB
         /// </summary>
         public static bool CreateTable()
         {
-            string str = string.Empty;
+            string query = string.Empty;
 
             try
             {
                 
-                str = "category_id bigint IDENTITY(1,1)  ";
-                str += ", category_name nvarchar(50) ";
-                str += ", category_image image ";
-                str += ", parent_id int ";
-                str += ", parent_category_name nvarchar(50) ";
-                str += ", sort_order int ";
-                str += ", last_modified datetime ";
-                str += ", date_added datetime ";
-                str += ", category_status varchar(1) ";
-                str += ", category_description ntext ";
-                str += ", category_backgroundcolor varchar(50) ";
-                str += ", category_fontcolor varchar(50) ";                
+                query = "category_id bigint IDENTITY(1,1)  ";
+                query += ", category_name nvarchar(50) ";
+                query += ", category_image image ";
+                query += ", parent_id int ";
+                query += ", parent_category_name nvarchar(50) ";
+                query += ", sort_order int ";
+                query += ", last_modified datetime ";
+                query += ", date_added datetime ";
+                query += ", category_status varchar(1) ";
+                query += ", category_description ntext ";
+                query += ", category_backgroundcolor varchar(50) ";
+                query += ", category_fontcolor varchar(50) ";                
                 
                 DBManager dbManager = new DBManager();
 
-				if (!dbManager.CreateTableInDB("Categories", str))
+				if (!dbManager.CreateTableInDB("Categories", query))
 					return false;
 
             }
             catch (Exception ex)
             {
                 // The column list is shown with the error so the failing definition can be seen.
-                MyMessageBox.Show(ex.Message + "\n\n" + str, "Error : CreateTable (Category)", MessageBoxButton.OK, MessageBoxImage.Error);
+                MyMessageBox.Show(ex.Message + "\n\n" + query, "Error : CreateTable (Category)", MessageBoxButton.OK, MessageBoxImage.Error);
                 return false;
             }
 
@@ -1064,7 +1064,7 @@ namespace SalonDB
 
         public static bool UpdateTable()
         {
-            string str = string.Empty;
+            string query = string.Empty;
 
             try
             {
@@ -1072,7 +1072,7 @@ namespace SalonDB
             }
             catch (Exception ex)
             {
-                MyMessageBox.Show(ex.Message + "\n\n" + str, "Error : CreateTable ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MyMessageBox.Show(ex.Message + "\n\n" + query, "Error : CreateTable ", MessageBoxButton.OK, MessageBoxImage.Error);
                 return false;
             }
 
