@@ -282,8 +282,8 @@ namespace SalonDB
                     sqlQuery += "(employee_id, employee_first_name, employee_last_name, employee_clockinout_status, employee_clockin_time ";                    
                     sqlQuery += ") ";
                     // The clock-in time goes in as text in the invariant sortable ("s") DateTime
-                    // format. The lookup at 264 and the update at 306 build it the same way, so
-                    // all three strings match only while that format stays unchanged.
+                    // format. The lookup below and updateEmployeeClockInOutToDB build it the same
+                    // way, so all three strings match only while that format stays unchanged.
                     sqlQuery += "VALUES (" + employee_id +", '" + SqlText(employee_first_name) + "', '" + SqlText(employee_last_name) + "', '" + SqlText(employee_clockinout_status) + "', '" + employee_clockin_time.ToString("s", CultureInfo.InvariantCulture) + "' ";
                     sqlQuery += ")";
 
@@ -428,11 +428,11 @@ namespace SalonDB
                     cloudCmd.Parameters.AddWithValue("@status", employee_clockinout_status ?? string.Empty);
                     // Times are sent as yyyy-MM-dd HH:mm:ss text, so sub-second parts are dropped.
                     // Example: 2:05:30.7 PM becomes "… 14:05:30". The clock-in value must be
-                    // formatted as on insert (417), or the WHERE at 374 finds no row.
+                    // formatted as in insertCloudClockInOutInfo, or the WHERE above finds no row.
                     cloudCmd.Parameters.AddWithValue("@clockOutTime", employee_clockout_time.ToString("yyyy-MM-dd HH:mm:ss"));
                     cloudCmd.Parameters.AddWithValue("@duration", employee_duration_time ?? string.Empty);
                     // The local identity id is reused as the cloud id. Ids from different shops
-                    // can repeat, so StoreCode at 375 keeps each shop's rows apart.
+                    // can repeat, so StoreCode in the WHERE keeps each shop's rows apart.
                     cloudCmd.Parameters.AddWithValue("@clockInOutId", employee_clockinout_id);
                     cloudCmd.Parameters.AddWithValue("@clockInTime", employee_clockin_time.ToString("yyyy-MM-dd HH:mm:ss"));
                     cloudCmd.Parameters.AddWithValue("@storeCode", Global.HostStoreCode);
