@@ -445,8 +445,8 @@ namespace SalonDB
         /// <summary>
         /// The line display is 2 rows by 20 columns, so a row's text should fit in 20 characters.
         /// </summary>
-        public static int LineDisplayRowLength = Convert.ToInt32(2);
-        public static int LineDisplayColLength = Convert.ToInt32(20);
+        public static int LineDisplayRowLength = 2;
+        public static int LineDisplayColLength = 20;
         /// <summary>
         /// How long the completion message stays on the display.
         /// </summary>
