@@ -124,7 +124,7 @@ namespace SetupConfig
                     newItem.FontSize = 18;
                     newItem.Margin = new Thickness(0, 0, 0, 0);
 
-                    txtBoxProcessor.Items.Add(newItem);
+                    comBoxProcessor.Items.Add(newItem);
 
                 }
 
@@ -189,7 +189,7 @@ namespace SetupConfig
 
                 //PC Charge
                 chkBoxUse.IsChecked = Global.bPC_Use;
-                txtBoxProcessor.Text = Global.sPC_Processor;
+                comBoxProcessor.Text = Global.sPC_Processor;
                 txtBoxServerIP.Text = Global.sPC_IP;
                 txtBoxPort.Text = Global.sPC_Port;
                 txtBoxTimeOut.Text = Global.sPC_TimeOut;
@@ -256,7 +256,7 @@ namespace SetupConfig
 
                 //PC Charge
                 Global.bPC_Use = (bool)chkBoxUse.IsChecked;
-                Global.sPC_Processor = txtBoxProcessor.Text;
+                Global.sPC_Processor = comBoxProcessor.Text;
                 Global.sPC_IP = txtBoxServerIP.Text;
                 Global.sPC_Port = txtBoxPort.Text;
                 Global.sPC_TimeOut = txtBoxTimeOut.Text;
@@ -414,9 +414,9 @@ namespace SetupConfig
             {
                 // Dispatch is by control name, so renaming a radio button in the XAML needs the
                 // matching case renamed here.
-                string sInstance = ((RadioButton)sender).Name;
+                string sButtonName = ((RadioButton)sender).Name;
 
-                switch (sInstance)
+                switch (sButtonName)
                 {
                     case "RadBtnLocal":
                         GrdIP.Visibility = System.Windows.Visibility.Visible;
@@ -501,10 +501,7 @@ namespace SetupConfig
 
                 if (result == null || result == false) return;
 
-                string sFilePath = openFileDialog.FileName;
-
-
-                TxtBoxSqlFilePath.Text = sFilePath;
+                TxtBoxSqlFilePath.Text = openFileDialog.FileName;
             }
             catch (Exception err)
             {
@@ -657,19 +654,19 @@ namespace SetupConfig
                 DBManager dbManager = new DBManager();
                 // The list offers only each server's Name.
                 ObservableCollection<DBServer> instanceCollection = dbManager.GetSQLNetworkInstances();
-                ObservableCollection<string> instanceCollection1 = new ObservableCollection<string>();
+                ObservableCollection<string> instanceNames = new ObservableCollection<string>();
 
                 foreach (DBServer instance in instanceCollection)
                 {
                     string instanceName = instance.Name + "\\" + instance.Instance;
-                    instanceCollection1.Add(instance.Name);
+                    instanceNames.Add(instance.Name);
                 }
 
                 // Items cannot be cleared while ItemsSource is set, so it is detached first, then
                 // the list is cleared and the new collection attached.
                 ComBoxDBInstanceNetwork.ItemsSource = null;
                 ComBoxDBInstanceNetwork.Items.Clear();
-                ComBoxDBInstanceNetwork.ItemsSource = instanceCollection1;
+                ComBoxDBInstanceNetwork.ItemsSource = instanceNames;
 
             }
             catch (Exception err)
