@@ -14,55 +14,55 @@ namespace Salon
 
         public void timer_Tick(object sender, EventArgs e)
         {
-            if (flag == 1)
+            if (dotStep == 1)
             {
                 Info1.Visible = true;
                 Info2.Visible = false;
                 Info3.Visible = false;
                 Info4.Visible = false;
                 Info5.Visible = false;
-                flag = 2;
+                dotStep = 2;
             }
-            else if (flag == 2)
+            else if (dotStep == 2)
             {
                 Info1.Visible = false;
                 Info2.Visible = true;
                 Info3.Visible = false;
                 Info4.Visible = false;
                 Info5.Visible = false;
-                flag = 3;
+                dotStep = 3;
             }
-            else if (flag == 3)
+            else if (dotStep == 3)
             {
                 Info1.Visible = false;
                 Info2.Visible = false;
                 Info3.Visible = true;
                 Info4.Visible = false;
                 Info5.Visible = false;
-                flag = 4;
+                dotStep = 4;
             }
-            else if (flag == 4)
+            else if (dotStep == 4)
             {
                 Info1.Visible = false;
                 Info2.Visible = false;
                 Info3.Visible = false;
                 Info4.Visible = true;
                 Info5.Visible = false;
-                flag = 5;
+                dotStep = 5;
             }
-            else if (flag == 5)
+            else if (dotStep == 5)
             {
                 Info1.Visible = false;
                 Info2.Visible = false;
                 Info3.Visible = false;
                 Info4.Visible = false;
                 Info5.Visible = true;
-                flag = 1;
+                dotStep = 1;
             }
         }
 
 
-        int flag = 1;
+        int dotStep = 1;
 
         private void WaitForm_Load(object sender, EventArgs e)
         {
