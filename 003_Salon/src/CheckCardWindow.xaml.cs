@@ -29,7 +29,7 @@ namespace Salon
                 {
                     this.cardType = Global.CARD_TYPE_GIFTCARD;
                     this.cardBalance = giftCard.GiftCard_amount;
-                    this.txtBoxBalance.Content = String.Format("{0:$#,##0.00}", cardBalance);
+                    this.lblBalance.Content = String.Format("{0:$#,##0.00}", cardBalance);
                 }
 
                 RewardCard rewardCard = pos.rewardcardList.Find(x => x.RewardCard_id == cardNumber);
@@ -40,11 +40,11 @@ namespace Salon
                     {
                         this.cardType = "Reward Card";
                         this.cardBalance = customer.Customer_saved_point;
-                        this.txtBoxBalance.Content = String.Format("{0:#,##0.00}", cardBalance);
+                        this.lblBalance.Content = String.Format("{0:#,##0.00}", cardBalance);
                     }
                 }
-                this.txtBoxCardID.Content = this.cardNumber;
-                this.txtBoxType.Content = this.cardType;
+                this.lblCardID.Content = this.cardNumber;
+                this.lblType.Content = this.cardType;
             }
             catch (Exception)
             { }
