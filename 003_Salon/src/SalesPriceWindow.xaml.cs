@@ -97,14 +97,14 @@ namespace Salon
             // The text goes to whatever holds keyboard focus, normally txtBoxPrice, which
             // Window_Loaded focuses and the non-focusable keypad buttons never take.
             IInputElement ie = Keyboard.FocusedElement;
-            var e1 = TextCompositionManager.TextInputEvent;
-            ie.RaiseEvent(new TextCompositionEventArgs(InputManager.Current.PrimaryKeyboardDevice, new TextComposition(InputManager.Current, ie, digitButtonText)) { RoutedEvent = e1 });
+            var routedEvent = TextCompositionManager.TextInputEvent;
+            ie.RaiseEvent(new TextCompositionEventArgs(InputManager.Current.PrimaryKeyboardDevice, new TextComposition(InputManager.Current, ie, digitButtonText)) { RoutedEvent = routedEvent });
         }
 
         private void btnBackSpace_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            Key k = Key.Back;
-            var myEventArgs = new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, k)
+            Key key = Key.Back;
+            var myEventArgs = new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, key)
             {
                 RoutedEvent = Keyboard.KeyDownEvent
             };
