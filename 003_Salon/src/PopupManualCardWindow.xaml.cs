@@ -136,13 +136,13 @@ namespace Salon
         {
             Key key = Key.Back;
 
-            var routedEvent = new KeyEventArgs(Keyboard.PrimaryDevice,Keyboard.PrimaryDevice.ActiveSource, 0, key)
+            var keyEventArgs = new KeyEventArgs(Keyboard.PrimaryDevice,Keyboard.PrimaryDevice.ActiveSource, 0, key)
             {
                 RoutedEvent = Keyboard.KeyDownEvent
             };
             // Back is sent through InputManager as a real KeyDown, so the focused text box deletes
             // the character before the caret.
-            InputManager.Current.ProcessInput(routedEvent);
+            InputManager.Current.ProcessInput(keyEventArgs);
         }
     }
 }
