@@ -151,12 +151,12 @@ namespace Salon {
             }
         }
         private void enableMSR() {
-            ((PosCommon)pos.MSR.activeMsr).DeviceEnabled = true;
+            pos.MSR.activeMsr.DeviceEnabled = true;
             pos.MSR.activeMsr.DataEventEnabled = true;
 
         }
         private void disableMSR() {
-            ((PosCommon)pos.MSR.activeMsr).DeviceEnabled = false;
+            pos.MSR.activeMsr.DeviceEnabled = false;
             pos.MSR.activeMsr.DataEventEnabled = false;
         }
         private void processCardAccount() {
@@ -270,10 +270,10 @@ namespace Salon {
                 TextBox TxtBox = sender as TextBox;
                 string CardInfo = TxtBox.Text;
                 if (CardInfo.Contains('\r') && CardInfo.Contains('\n')) {
-                    char[] temp = new char[CardInfo.Length];
-                    temp = CardInfo.ToCharArray(0, CardInfo.Length);
-                    if (temp.Length > 2) {
-                        if (temp[CardInfo.Length - 2] == '\r' && temp[CardInfo.Length - 1] == '\n') {
+                    char[] chars = new char[CardInfo.Length];
+                    chars = CardInfo.ToCharArray(0, CardInfo.Length);
+                    if (chars.Length > 2) {
+                        if (chars[CardInfo.Length - 2] == '\r' && chars[CardInfo.Length - 1] == '\n') {
                             Card card = new Card();
                             card.CardTrackParsing(CardInfo);
 
@@ -316,10 +316,10 @@ namespace Salon {
                 // Enter into CR LF, so text ending in CR LF marks a complete swipe. Length above 2
                 // requires at least one character before the terminator.
                 if (inData.Contains('\r') && inData.Contains('\n')) {
-                    char[] temp = new char[inData.Length];
-                    temp = inData.ToCharArray(0, inData.Length);
-                    if (temp.Length > 2) {
-                        if (temp[inData.Length - 2] == '\r' && temp[inData.Length - 1] == '\n') {
+                    char[] chars = new char[inData.Length];
+                    chars = inData.ToCharArray(0, inData.Length);
+                    if (chars.Length > 2) {
+                        if (chars[inData.Length - 2] == '\r' && chars[inData.Length - 1] == '\n') {
                             new Card().CardTrackParsing(inData);
                             // Strips the track sentinels and the terminator, so ";12345?\r\n"
                             // becomes "12345". That bare text is both the account number and the
@@ -339,16 +339,16 @@ namespace Salon {
                             // must not be "Not Available". Otherwise the popup stays open,
                             // ReturnValue is unchanged, no DialogResult is set and the box is
                             // cleared for the next swipe.
-                            RewardCard giftCard = pos.rewardcardList.Find(x => x.RewardCard_id == inData);
-                            if (giftCard == null) {
+                            RewardCard rewardCard = pos.rewardcardList.Find(x => x.RewardCard_id == inData);
+                            if (rewardCard == null) {
                                 MyMessageBox.Show("The reward card does not exist.", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                                 TxtBox.Clear();
                                 return;
                             }
                             else {
-                                if(giftCard.RewardCard_status == "Not Available") {
+                                if(rewardCard.RewardCard_status == "Not Available") {
                                     MyMessageBox.Show("This card is not available.\n", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Asterisk);
-                                    giftCard = null;
+                                    rewardCard = null;
                                     TxtBox.Clear();
                                     return;
                                 }
