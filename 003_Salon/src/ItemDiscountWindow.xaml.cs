@@ -79,10 +79,10 @@ namespace Salon
             // Unchecking the other button raises its Unchecked event, which falls through both
             // branches. Clicking the active button unchecks it and leaves the current panel
             // showing.
-            ToggleButton b = (ToggleButton)sender;
+            ToggleButton btn = (ToggleButton)sender;
 
-            if (b.Name == "btnAmount")
-                if (b.IsChecked == true)
+            if (btn.Name == "btnAmount")
+                if (btn.IsChecked == true)
                 {
                     btnAmount.IsChecked = true;
                     btnRate.IsChecked = false;
@@ -91,8 +91,8 @@ namespace Salon
                     stkPanBtnBodyPercent.Visibility = Visibility.Hidden;
                 }
 
-            if (b.Name == "btnRate")
-                if (b.IsChecked == true)
+            if (btn.Name == "btnRate")
+                if (btn.IsChecked == true)
                 {
                     btnAmount.IsChecked = false;
                     btnRate.IsChecked = true;
@@ -135,14 +135,14 @@ namespace Salon
         // 퍼센트 or 달러 버튼
         private void btnDC_Click(object sender, RoutedEventArgs e)
         {
-            Button b = (Button)sender;
+            Button btn = (Button)sender;
 
             // A cancelled manual entry below leaves dcAmount unchanged, so a leftover amount
             // larger than the balance is dropped first.
             if (inBalance < dcAmount)
                 dcAmount = 0;
 
-            switch (b.Name)
+            switch (btn.Name)
             {
                 case "btnDC1Percent":
                     dcPercent = Convert.ToInt16((Label_P1.Content.ToString()).Replace("%", ""));
@@ -312,7 +312,7 @@ namespace Salon
         {
             try
             {
-                string a = "";
+                string inputText = "";
 
                 // Substring(0, 1) below would throw on an empty string. Assigning "0" re-enters
                 // this handler before the outer call continues.
@@ -320,13 +320,13 @@ namespace Salon
                     txtBoxDC.Text = "0";
 
                 if (txtBoxDC.Text.Substring(0, 1) == "$")   // Substring -> $ 가 들어가므로, 숫자만 처리하기 위하여 $ 제거 한다. 
-                    a = txtBoxDC.Text.Substring(1);
+                    inputText = txtBoxDC.Text.Substring(1);
                 else
-                    a = txtBoxDC.Text.ToString();
+                    inputText = txtBoxDC.Text.ToString();
 
                 // Text that is not a number throws here and is reported below, and the boxes keep
                 // their previous values.
-                dcAmount = Convert.ToDouble(a);
+                dcAmount = Convert.ToDouble(inputText);
 
                 // putDC below sets txtBoxDC again and re-enters this handler. outBalance is
                 // assigned first, so the nested call finds it already equal and stops.
