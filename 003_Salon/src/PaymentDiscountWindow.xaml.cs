@@ -248,7 +248,7 @@ namespace Salon
                     break;
                 case "btnDCFullDollar":
                     // Only option 89 also passes inBalance to the keypad.
-                    dcValueString = this.openKeyboard(89);
+                    dcValueString = this.openKeyboard(Global.KEYBOARD_OPTION_89);
                     double dAmount;
                     if (dcValueString != null && dcValueString != "" && dcValueString != "-1" && double.TryParse(dcValueString.Replace("$", ""), out dAmount))
                     {
@@ -285,7 +285,7 @@ namespace Salon
                 PopupKeyboardWindow keyBoard = new PopupKeyboardWindow();
                 keyBoard.pos = this.pos;
                 keyBoard.Options = parOption;
-                if(parOption == 89)
+                if(parOption == Global.KEYBOARD_OPTION_89)
                 {
                     keyBoard.Amount = this.inBalance;
                 }
