@@ -89,7 +89,7 @@ namespace Salon
         private string CreditCardAccountNumber = null;
         private string GiftCardAccountNumber = null;
         private bool BlinkOn = false;
-        private bool BlinkOn2 = false;
+        private bool BlinkOnOk = false;
 
         // PushedButton Status
         private bool pushedBtnCreditCard = false;
@@ -217,7 +217,7 @@ namespace Salon
         }
         private void timerOK_Tick(object sender, EventArgs e)
         {
-            if (BlinkOn2)
+            if (BlinkOnOk)
             {
                 btnOk.Background = Brushes.White;
             }
@@ -225,7 +225,7 @@ namespace Salon
             {
                 btnOk.Background = Brushes.LightPink;
             }
-            BlinkOn2 = !BlinkOn2;
+            BlinkOnOk = !BlinkOnOk;
         }
         /// <summary>
         /// Leaves without writing anything. The line display goes back to its idle rows, and the
@@ -282,7 +282,7 @@ namespace Salon
 
                     // A walk-in is recognised by id 0 and first name "Walk". Only then is the
                     // customer replaced by the card holder.
-                    if (selectedCustomer.Customer_id == 0 && selectedCustomer.Customer_first_name == "Walk")
+                    if (selectedCustomer.Customer_id == Global.CUSTOMER_WALKIN_ID && selectedCustomer.Customer_first_name == "Walk")
                     {
                         selectedCustomer = customer;
                     }
@@ -339,7 +339,7 @@ namespace Salon
                             else if (popupWindow.ReturnValue == "NoCard")
                             {
                                 // "NoCard" falls back to the selected named customer's own card.
-                                if (selectedCustomer.Customer_id != 0 && selectedCustomer.Customer_first_name != "Walk" && !string.IsNullOrEmpty(selectedCustomer.Customer_reward_card_id))
+                                if (selectedCustomer.Customer_id != Global.CUSTOMER_WALKIN_ID && selectedCustomer.Customer_first_name != "Walk" && !string.IsNullOrEmpty(selectedCustomer.Customer_reward_card_id))
                                 {
                                     selectedRewardCard = pos.rewardcardList.Find(x => x.RewardCard_id == selectedCustomer.Customer_reward_card_id);
                                 }
@@ -376,7 +376,7 @@ namespace Salon
                                 }
 
                                 // 2.5.2 Card checked.
-                                if (selectedCustomer.Customer_id == 0 && selectedCustomer.Customer_first_name == "Walk")
+                                if (selectedCustomer.Customer_id == Global.CUSTOMER_WALKIN_ID && selectedCustomer.Customer_first_name == "Walk")
                                 {
                                     selectedCustomer = customer;
                                 }
@@ -621,10 +621,10 @@ namespace Salon
                                 // The refill adds to the balance held in pos.giftcardList: 25.00
                                 // on file plus 50.00 gives 75.00. A card missing from the list
                                 // throws, and the outer catch returns false.
-                                double currentSavedPoint = pos.giftcardList.Find(x => x.GiftCard_id == newGiftCard.GiftCard_id).GiftCard_amount;
+                                double currentGiftCardAmount = pos.giftcardList.Find(x => x.GiftCard_id == newGiftCard.GiftCard_id).GiftCard_amount;
 
                                 double refillAmount = newGiftCard.Giftcard_refill_amount;
-                                double totalAmount = currentSavedPoint + refillAmount;
+                                double totalAmount = currentGiftCardAmount + refillAmount;
 
                                 // Update newGiftCard
                                 newGiftCard.GiftCard_amount = totalAmount;
@@ -694,12 +694,12 @@ namespace Salon
             bool bPaid = false;
             try
             {
-                DateTime dt1 = DateTime.Now;
+                DateTime paymentTime = DateTime.Now;
                 // 1. Order Information
                 order.Order_subtotal = total + discount + depositAmount - tax;
                 order.Order_tax = tax;
                 order.Order_total = total + discount + depositAmount;
-                order.DateTime_payment = dt1;
+                order.DateTime_payment = paymentTime;
                 
 
                 // 1.1 Order Detail
@@ -978,7 +978,7 @@ namespace Salon
                                 selectedCustomer.Customer_lastVisitDate = order.DateTime_payment;
                                 // A walk-in (id 0) is not written, so its deduction stays in
                                 // memory only.
-                                if (selectedCustomer.Customer_id != 0 && selectedCustomer.updateCustomerToDB() == false)
+                                if (selectedCustomer.Customer_id != Global.CUSTOMER_WALKIN_ID && selectedCustomer.updateCustomerToDB() == false)
                                 {
                                     MyMessageBox.Show("Saved Point Information cannot be updated.",
                                   "", MessageBoxButton.OK, MessageBoxImage.Hand);
@@ -1103,18 +1103,18 @@ namespace Salon
                         selectedGiftCard.GiftCard_last_use_date = order.DateTime_payment;
                         selectedGiftCard.GiftCard_used = Global.GIFTCARD_USED_USED;
 
-                        GiftCardHistory castCardHistory = new GiftCardHistory();
-                        castCardHistory.GiftCard_id = selectedGiftCard.GiftCard_id;
-                        castCardHistory.GiftCard_action = "Use";
+                        GiftCardHistory giftCardHistory = new GiftCardHistory();
+                        giftCardHistory.GiftCard_id = selectedGiftCard.GiftCard_id;
+                        giftCardHistory.GiftCard_action = "Use";
 
-                        castCardHistory.GiftCard_use_amount = paidGiftCard;
-                        castCardHistory.GiftCard_remained_amount = remainedGiftCardAmount;
+                        giftCardHistory.GiftCard_use_amount = paidGiftCard;
+                        giftCardHistory.GiftCard_remained_amount = remainedGiftCardAmount;
                         if (selectedCustomer != null)
                         {
-                            castCardHistory.GiftCard_use_customer_id = selectedCustomer.Customer_id;
+                            giftCardHistory.GiftCard_use_customer_id = selectedCustomer.Customer_id;
                         }
-                        castCardHistory.GiftCard_use_employee_id = selectedEmployee.Employee_id;
-                        castCardHistory.GiftCard_use_date = order.DateTime_payment;
+                        giftCardHistory.GiftCard_use_employee_id = selectedEmployee.Employee_id;
+                        giftCardHistory.GiftCard_use_date = order.DateTime_payment;
 
                         // The card balance is written before its history row. If the history write
                         // fails, the balance and last-use date go back to the values read above.
@@ -1125,7 +1125,7 @@ namespace Salon
                             return bPaid;
                         }
 
-                        if (castCardHistory.addGiftCardHistoryToDB() == false)
+                        if (giftCardHistory.addGiftCardHistoryToDB() == false)
                         {
                             selectedGiftCard.GiftCard_amount = currentGiftCardAmount;
                             selectedGiftCard.GiftCard_last_use_date = currentGiftCardUseDate;
@@ -1136,7 +1136,7 @@ namespace Salon
                             return bPaid;
                         }
 
-                        pos.giftcardhistoryList.Add(castCardHistory);
+                        pos.giftcardhistoryList.Add(giftCardHistory);
 
                         order.Paid_giftcard_before = currentGiftCardAmount;
                         order.Paid_giftcard_after = remainedGiftCardAmount;
@@ -1197,18 +1197,18 @@ namespace Salon
                             gc.GiftCard_last_use_date = order.DateTime_payment;
                             gc.GiftCard_used = Global.GIFTCARD_USED_USED;
 
-                            GiftCardHistory castCardHistory = new GiftCardHistory();
-                            castCardHistory.GiftCard_id = gc.GiftCard_id;
-                            castCardHistory.GiftCard_action = "Use";
+                            GiftCardHistory giftCardHistory = new GiftCardHistory();
+                            giftCardHistory.GiftCard_id = gc.GiftCard_id;
+                            giftCardHistory.GiftCard_action = "Use";
 
-                            castCardHistory.GiftCard_use_amount = currentGiftCardAmount - remainedGiftCardAmount;
-                            castCardHistory.GiftCard_remained_amount = remainedGiftCardAmount;
+                            giftCardHistory.GiftCard_use_amount = currentGiftCardAmount - remainedGiftCardAmount;
+                            giftCardHistory.GiftCard_remained_amount = remainedGiftCardAmount;
                             if (selectedCustomer != null)
                             {
-                                castCardHistory.GiftCard_use_customer_id = selectedCustomer.Customer_id;
+                                giftCardHistory.GiftCard_use_customer_id = selectedCustomer.Customer_id;
                             }
-                            castCardHistory.GiftCard_use_employee_id = selectedEmployee.Employee_id;
-                            castCardHistory.GiftCard_use_date = order.DateTime_payment;
+                            giftCardHistory.GiftCard_use_employee_id = selectedEmployee.Employee_id;
+                            giftCardHistory.GiftCard_use_date = order.DateTime_payment;
 
                             if (gc.updateGiftCardToDB() == false)
                             {
@@ -1217,7 +1217,7 @@ namespace Salon
                                 return bPaid;
                             }
 
-                            if (castCardHistory.addGiftCardHistoryToDB() == false)
+                            if (giftCardHistory.addGiftCardHistoryToDB() == false)
                             {
                                 gc.GiftCard_amount = currentGiftCardAmount;
                                 gc.GiftCard_last_use_date = currentGiftCardUseDate;
@@ -1228,7 +1228,7 @@ namespace Salon
                                 return bPaid;
                             }
 
-                            pos.giftcardhistoryList.Add(castCardHistory);
+                            pos.giftcardhistoryList.Add(giftCardHistory);
 
                         }
 
@@ -1415,7 +1415,7 @@ namespace Salon
                 order.Order_zeropay = zeropay;
 
                 // 8. Reward Point
-                double camPoint = paidPoint;
+                double unappliedPoint = paidPoint;
 
                 order.OrderDetail = OrderDetailList;
                 // The order row is inserted here, and everything after depends on its id. Point
@@ -1444,14 +1444,14 @@ namespace Salon
                     // 7. Give Reward.
                     dcAmount = 0;
                     double giveRewardPoint = 0;
-                    double givenRewardPoint = 0;
+                    double earningAmount = 0;
 
                     // Lines are taken highest price first, so points spent are charged against the
                     // dearest lines, and only the part of each line not covered by points earns.
                     // Example: 30.00 of points over lines of 50.00 and 20.00 leaves 20.00 and
                     // 20.00 earning, which gives 2.00 at a system rate of 5.
-                    ObservableCollection<OrderDetail> tempOdl = new ObservableCollection<OrderDetail>(OrderDetailList.OrderByDescending(p => p.Item_price));
-                    foreach (OrderDetail orderDetailTemp in tempOdl)
+                    ObservableCollection<OrderDetail> detailsByPrice = new ObservableCollection<OrderDetail>(OrderDetailList.OrderByDescending(p => p.Item_price));
+                    foreach (OrderDetail orderDetailTemp in detailsByPrice)
                     {
                         Service service = pos.serviceList.Find(x => x.Service_Id == orderDetailTemp.Item_id);
 
@@ -1466,56 +1466,56 @@ namespace Salon
                                     if (service.Service_point_from == "SystemRate")
                                     {    
                                         { 
-                                            if ((orderDetailTemp.Item_price - orderDetailTemp.Discount) >= camPoint)
+                                            if ((orderDetailTemp.Item_price - orderDetailTemp.Discount) >= unappliedPoint)
                                             {
-                                                givenRewardPoint = orderDetailTemp.Item_price - orderDetailTemp.Discount - camPoint;
-                                                camPoint = 0;
+                                                earningAmount = orderDetailTemp.Item_price - orderDetailTemp.Discount - unappliedPoint;
+                                                unappliedPoint = 0;
                                             }
                                             else
                                             {
-                                                givenRewardPoint = 0;
-                                                camPoint = camPoint - (orderDetailTemp.Item_price - orderDetailTemp.Discount);
+                                                earningAmount = 0;
+                                                unappliedPoint = unappliedPoint - (orderDetailTemp.Item_price - orderDetailTemp.Discount);
 
                                             }
                                             rate = pos.posSystemConfig.SavedPointRate / 100.0;
 
-                                            giveRewardPoint += givenRewardPoint * rate;
+                                            giveRewardPoint += earningAmount * rate;
                                         }                                        
                                     }
                                     else if (service.Service_point_from == "ItemRate")
                                     {
-                                        if (orderDetailTemp.Item_price - orderDetailTemp.Discount >= camPoint)
+                                        if (orderDetailTemp.Item_price - orderDetailTemp.Discount >= unappliedPoint)
                                         {
-                                            givenRewardPoint = orderDetailTemp.Item_price - orderDetailTemp.Discount - camPoint;
-                                            camPoint = 0;
+                                            earningAmount = orderDetailTemp.Item_price - orderDetailTemp.Discount - unappliedPoint;
+                                            unappliedPoint = 0;
                                         }
                                         else
                                         {
-                                            givenRewardPoint =0;
-                                            camPoint = camPoint - (orderDetailTemp.Item_price - orderDetailTemp.Discount);
+                                            earningAmount =0;
+                                            unappliedPoint = unappliedPoint - (orderDetailTemp.Item_price - orderDetailTemp.Discount);
 
                                         }
                                         rate = service.Service_point_rate_or_amount / 100.0;
-                                        giveRewardPoint += givenRewardPoint * rate;
+                                        giveRewardPoint += earningAmount * rate;
 
                                     }
                                     else if (service.Service_point_from == "ItemAmount")
                                     {
                                         
-                                        if (orderDetailTemp.Item_price - orderDetailTemp.Discount >= camPoint)
+                                        if (orderDetailTemp.Item_price - orderDetailTemp.Discount >= unappliedPoint)
                                         {
-                                            givenRewardPoint = orderDetailTemp.Item_price - orderDetailTemp.Discount - camPoint;
-                                            camPoint = 0;
+                                            earningAmount = orderDetailTemp.Item_price - orderDetailTemp.Discount - unappliedPoint;
+                                            unappliedPoint = 0;
                                         }
                                         else
                                         {
-                                            givenRewardPoint = 0;
-                                            camPoint = camPoint - (orderDetailTemp.Item_price - orderDetailTemp.Discount);
+                                            earningAmount = 0;
+                                            unappliedPoint = unappliedPoint - (orderDetailTemp.Item_price - orderDetailTemp.Discount);
 
                                         }
                                         // ItemAmount adds a flat amount per line even when points
                                         // covered that line, though the line still uses up
-                                        // camPoint.
+                                        // unappliedPoint.
                                         rate = service.Service_point_rate_or_amount;
                                         giveRewardPoint += rate;
                                         
@@ -1583,7 +1583,7 @@ namespace Salon
                             totalSavedRewardPoint = totalSavedRewardPoint + giveRewardPoint;
                             // Without a card, only a named customer (id not 0) collects points. A
                             // walk-in's saved point is set to 0 and stored.
-                            if (selectedCustomer.Customer_id != 0)
+                            if (selectedCustomer.Customer_id != Global.CUSTOMER_WALKIN_ID)
                             {
                                 selectedCustomer.Customer_saved_point = totalSavedRewardPoint;
                                 selectedCustomer.Customer_lastVisitDate = order.DateTime_payment;
@@ -1615,33 +1615,33 @@ namespace Salon
                     // written again, and a separate Accumulate row then records the points earned.
                     rewardCardHistory.RewardCard_use_date = order.DateTime_payment;
                     rewardCardHistory.updateRewardCardHistoryToDB();
-                    RewardCardHistory rewardCardHistoryTemp = new RewardCardHistory();
-                    rewardCardHistoryTemp.RewardCard_id = rewardCardHistory.RewardCard_id;
-                    rewardCardHistoryTemp.Customer_id = rewardCardHistory.Customer_id;
-                    rewardCardHistoryTemp.Customer_Name = rewardCardHistory.Customer_Name;
-                    rewardCardHistoryTemp.RewardCard_use_date = rewardCardHistory.RewardCard_use_date;
-                    rewardCardHistoryTemp.Order_id = rewardCardHistory.Order_id;
-                    rewardCardHistoryTemp.Process_type = "Accumulate";
-                    rewardCardHistoryTemp.RewardCard_used_point = giveRewardPoint;
+                    RewardCardHistory accumulateHistory = new RewardCardHistory();
+                    accumulateHistory.RewardCard_id = rewardCardHistory.RewardCard_id;
+                    accumulateHistory.Customer_id = rewardCardHistory.Customer_id;
+                    accumulateHistory.Customer_Name = rewardCardHistory.Customer_Name;
+                    accumulateHistory.RewardCard_use_date = rewardCardHistory.RewardCard_use_date;
+                    accumulateHistory.Order_id = rewardCardHistory.Order_id;
+                    accumulateHistory.Process_type = "Accumulate";
+                    accumulateHistory.RewardCard_used_point = giveRewardPoint;
                     // Customer id 0 with no card records no points at all. With a card, the card's
                     // figures are kept even for a walk-in.
-                    if (order.Customer_id != 0)
+                    if (order.Customer_id != Global.CUSTOMER_WALKIN_ID)
                     {
-                        rewardCardHistoryTemp.RewardCard_remained_point = totalSavedRewardPoint;
+                        accumulateHistory.RewardCard_remained_point = totalSavedRewardPoint;
 
                         order.Current_saved_point = totalSavedRewardPoint;
                         order.Saving_point = giveRewardPoint;
                     }
                     else if (selectedRewardCard==null)
                     {
-                        rewardCardHistoryTemp.RewardCard_remained_point = 0;
-                        rewardCardHistoryTemp.RewardCard_used_point = 0;
+                        accumulateHistory.RewardCard_remained_point = 0;
+                        accumulateHistory.RewardCard_used_point = 0;
                         order.Current_saved_point = 0;
                         order.Saving_point = 0;
                     }
                     else
                     {
-                        rewardCardHistoryTemp.RewardCard_remained_point = totalSavedRewardPoint;
+                        accumulateHistory.RewardCard_remained_point = totalSavedRewardPoint;
 
                         order.Current_saved_point = totalSavedRewardPoint;
                         order.Saving_point = giveRewardPoint;
@@ -1651,9 +1651,9 @@ namespace Salon
                     {
                         if (SalonDB.Global.AvailOposSwipeCard || pos.posSystemConfig.check_reward_card == "Enable")
                         {
-                            if (rewardCardHistoryTemp.addRewardCardHistoryToDB() == true)
+                            if (accumulateHistory.addRewardCardHistoryToDB() == true)
                             {
-                                pos.rewardcardhistoryList.Add(rewardCardHistoryTemp);
+                                pos.rewardcardhistoryList.Add(accumulateHistory);
                             }
                         }
                     }
@@ -2038,7 +2038,7 @@ namespace Salon
                     // Old Saved Point Process.
                     else if (pushedBtnPoint == true)
                     {
-                        if (selectedCustomer != null && selectedCustomer.Customer_id != 0)
+                        if (selectedCustomer != null && selectedCustomer.Customer_id != Global.CUSTOMER_WALKIN_ID)
                         {
                             if (getPaidBalance() < selectedCustomer.Customer_saved_point)
                             {
@@ -2227,28 +2227,28 @@ namespace Salon
             discount = 0;
             discount = dcAmount;
 
-            // taxTypeTemp is not reset per line. A line whose type is none of the three keeps the
+            // taxRate is not reset per line. A line whose type is none of the three keeps the
             // rate of the line before it, or 0 when it comes first.
-            double taxTypeTemp = 0;
+            double taxRate = 0;
 
             foreach (OrderDetail orderDetailTemp in OrderDetailList)
             {
                 // Apply Tax Rate
                 if (orderDetailTemp.Item_type == "Service")
                 {
-                    taxTypeTemp = pos.posSystemConfig.ServiceTaxRate;
+                    taxRate = pos.posSystemConfig.ServiceTaxRate;
                 }
                 else if (orderDetailTemp.Item_type == "Product")
                 {
-                    taxTypeTemp = pos.posSystemConfig.ProductTaxRate;
+                    taxRate = pos.posSystemConfig.ProductTaxRate;
                 }
                 else if (orderDetailTemp.Item_type == "Giftcard")
                 {
-                    taxTypeTemp = 0;
+                    taxRate = 0;
                 }
 
                 balance += orderDetailTemp.Item_price;
-                tax += Util.calTax((orderDetailTemp.Item_price - orderDetailTemp.Discount), taxTypeTemp);
+                tax += Util.calTax((orderDetailTemp.Item_price - orderDetailTemp.Discount), taxRate);
                 discount += orderDetailTemp.Discount;
             }
 
@@ -2409,8 +2409,7 @@ namespace Salon
             // worked in decimal so cent amounts subtract exactly. Example: tendered 103.00,
             // balance 100.00 and surcharge 3.00 give 0.00. A negative result is the amount still
             // owed, and it blocks OK.
-            double change = (double) ((decimal)amount - (decimal)balance - (decimal)tip);
-            return change;
+            return (double) ((decimal)amount - (decimal)balance - (decimal)tip);
         }
 
         private void putPaidChange(double amount)
@@ -2450,7 +2449,7 @@ namespace Salon
 
         private double getZeropayAmount(double parPaidAmount)
         {
-            double remainedPaidAmount = 0;
+            double zeropayAmount = 0;
 
             try
             {
@@ -2459,14 +2458,14 @@ namespace Salon
                 {
 
 
-                    remainedPaidAmount = parPaidAmount * (Convert.ToDouble(_zeropayRate) * 0.01);
+                    zeropayAmount = parPaidAmount * (Convert.ToDouble(_zeropayRate) * 0.01);
                 }
             }
             catch (Exception exc)
             {
                 MessageBox.Show(exc.Message);
             }
-            return remainedPaidAmount;
+            return zeropayAmount;
         }
 
         /// <summary>
@@ -2479,20 +2478,20 @@ namespace Salon
             // Cash discount. Kind "%" takes a percentage of the amount; kind "$" takes a flat sum
             // that ignores the amount. Any other kind, or the setting not "True", gives 0.
             // Example: 80.00 at "5" gives 4.00 under "%" and 5.00 under "$".
-            double remainedPaidAmount = 0;
+            double cashDCAmount = 0;
             try
             {
                 if (PosSystemConfig.ZeropayCashDC == "True")
                 {
                     if (PosSystemConfig.ZeropayCashDCRateKinds == "%")
                     {
-                        remainedPaidAmount = parPaidAmount * (Convert.ToDouble(_zeropayCashDCRate) * 0.01);
+                        cashDCAmount = parPaidAmount * (Convert.ToDouble(_zeropayCashDCRate) * 0.01);
 
                     }
                     else if (PosSystemConfig.ZeropayCashDCRateKinds == "$")
                     {
 
-                        remainedPaidAmount = Convert.ToDouble(_zeropayCashDCRate);
+                        cashDCAmount = Convert.ToDouble(_zeropayCashDCRate);
                     }
                 }
             }
@@ -2500,7 +2499,7 @@ namespace Salon
             {
                 MessageBox.Show(exc.Message);
             }
-            return remainedPaidAmount;
+            return cashDCAmount;
         }
 
         private double getRemainPaidAmount_OLD()
@@ -2736,14 +2735,14 @@ namespace Salon
             if (isInputTextBox(txtBox) == false)
                 return;
 
-            string strTemp = txtBox.Text;
+            string currentText = txtBox.Text;
 
 
 
             // An empty box stays empty.
-            if (strTemp.Length > 0)
+            if (currentText.Length > 0)
             {
-                txtBox.Text = strTemp.Substring(0, strTemp.Length - 1);
+                txtBox.Text = currentText.Substring(0, currentText.Length - 1);
             }
 
             txtBox.Select(txtBox.Text.Length, 0);
@@ -2758,10 +2757,10 @@ namespace Salon
         {
             TextBox txtBox = new TextBox();
 
-            FrameworkElement strFormNames = FocusManager.GetFocusedElement(this) as FrameworkElement;
+            FrameworkElement focusedElement = FocusManager.GetFocusedElement(this) as FrameworkElement;
 
-            if (!(strFormNames == null) && (strFormNames).GetType().ToString() == txtBox.GetType().ToString())
-                txtBox = (TextBox)strFormNames;
+            if (!(focusedElement == null) && (focusedElement).GetType().ToString() == txtBox.GetType().ToString())
+                txtBox = (TextBox)focusedElement;
 
 
             return txtBox;
@@ -2821,7 +2820,7 @@ namespace Salon
         /// Shows a modal progress window on the thread that runs this method; that thread must be
         /// STA. An interrupt closes the window.
         /// </summary>
-        private void TreadProcessing()
+        private void ThreadProcessing()
         {
             ProcessbarWindow pWindow = new ProcessbarWindow();
             try 
@@ -2900,12 +2899,12 @@ namespace Salon
 
                         creditCard = popupCardWindow.newCard;
 
-                        Thread t = new Thread(TreadProcessing);
-                        t.Name = "Popup Card Processing Window";
-                        t.Priority = ThreadPriority.Highest;
-                        t.IsBackground = true;
-                        t.SetApartmentState(ApartmentState.STA);
-                        t.Start();
+                        Thread progressThread = new Thread(ThreadProcessing);
+                        progressThread.Name = "Popup Card Processing Window";
+                        progressThread.Priority = ThreadPriority.Highest;
+                        progressThread.IsBackground = true;
+                        progressThread.SetApartmentState(ApartmentState.STA);
+                        progressThread.Start();
 
                         pccharge = new PCCharge();
                         pccharge.cardNumber = creditCard.CardAccountNumber;
@@ -2919,64 +2918,64 @@ namespace Salon
                         switch (pccharge.StartPCCharge(PCCharge.TRANSACTION.SALE))
                         {
                             case PCCharge.PCResult.CAPTURED:
-                                t.Abort();
+                                progressThread.Abort();
                                 Activate();
                                 break;
                             case PCCharge.PCResult.APPROVED:
                                 MyMessageBox.Show("Approved Complete!");
-                                t.Abort();
+                                progressThread.Abort();
                                 Activate();
                                 break;
                             case PCCharge.PCResult.VOIDED:
-                                t.Abort();
+                                progressThread.Abort();
                                 Activate();
                                 MyMessageBox.Show("Voided Complete!");
                                 break;
                             case PCCharge.PCResult.PROCESSED:
-                                t.Abort();
+                                progressThread.Abort();
                                 Activate();
                                 MyMessageBox.Show("Processed Complete!");
                                 break;
                             case PCCharge.PCResult.NOT_CAPTURED:
-                                t.Abort();
+                                progressThread.Abort();
                                 Activate();
                                 MyMessageBox.Show("Card Error. Please check if the credit card number is correct.",
                                     "PCCharge Server", MessageBoxButton.OK, MessageBoxImage.Hand);
                                 return;
 
                             case PCCharge.PCResult.NOT_APPROVED:
-                                t.Abort();
+                                progressThread.Abort();
                                 Activate();
                                 MyMessageBox.Show("Declined.");
                                 return;
                             case PCCharge.PCResult.CANCELED:
-                                t.Abort();
+                                progressThread.Abort();
                                 Activate();
                                 MyMessageBox.Show("CANCELED Complete!");
                                 return;
                             case PCCharge.PCResult.SALE_NOT_FOUND:
-                                t.Abort();
+                                progressThread.Abort();
                                 Activate();
                                 MyMessageBox.Show("SALE_NOT_FOUND Complete!");
                                 return;
 
 
                             case PCCharge.PCResult.NOT_RUN_SERVER:
-                                t.Abort();
+                                progressThread.Abort();
                                 Activate();
                                 MyMessageBox.Show("PcCharge must be running to swipe a card.", "PCCharge Server", MessageBoxButton.OK, MessageBoxImage.Hand);
                                 return;
 
 
                             case PCCharge.PCResult.INVALID_CARD:
-                                t.Abort();
+                                progressThread.Abort();
                                 Activate();
                                 MyMessageBox.Show("Invalid Card. Process cannot be completed.",
                                     "PCCharge Server", MessageBoxButton.OK, MessageBoxImage.Hand);
                                 return;
 
                             default:
-                                t.Abort();
+                                progressThread.Abort();
                                 Activate();
                                 // For an unlisted result, authCode carries the gateway's text;
                                 // null means there was no reply.
@@ -3207,10 +3206,9 @@ namespace Salon
             dlg.CustomerID = selectedCustomer.Customer_id;
             dlg.AccountInfo = "";
             dlg.AddressZipcode = "";
-            // This local hides the order field and is used only to read the last order id, with no
-            // +1 as step 1 adds.
-            Order order = new Order();
-            dlg.InvoiceNos = order.GetLastOrderID().ToString();
+            // This local is used only to read the last order id, with no +1 as step 1 adds.
+            Order orderLookup = new Order();
+            dlg.InvoiceNos = orderLookup.GetLastOrderID().ToString();
 
             dlg.ShowDialog();
 
@@ -3274,10 +3272,10 @@ namespace Salon
                     dlg.ZeroPay = Convert.ToDecimal(zeropay);
                     dlg.FinalCardAmountDue = Convert.ToDecimal(total);
                     //Invoice Id
-                    Order order1 = new Order();
+                    Order orderLookup = new Order();
                     // The order is not saved yet, so the invoice number sent is the last order id
                     // plus 1.
-                    dlg.InvoiceNos = (order1.GetLastOrderID() + 1).ToString();
+                    dlg.InvoiceNos = (orderLookup.GetLastOrderID() + 1).ToString();
 
                     dlg.ShowDialog();
                     // Reset before the result is read, so a cancelled or failed dialog leaves no
@@ -3385,10 +3383,10 @@ namespace Salon
                 return;
 
             btnCreditCard.RaiseEvent(new RoutedEventArgs(Button.ClickEvent)); 
-            string str = PosSystemConfig.ZeropayRate;
+            string configuredRate = PosSystemConfig.ZeropayRate;
             _zeropayRate = "0";
             btnCreditCard.RaiseEvent(new RoutedEventArgs(Button.ClickEvent)); 
-            _zeropayRate = str;
+            _zeropayRate = configuredRate;
         }
 
         private void Window_Unloaded(object sender, RoutedEventArgs e)
@@ -3408,10 +3406,10 @@ namespace Salon
                 return;
 
             btnCash.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
-            string str = PosSystemConfig.ZeropayCashDCRate;
+            string configuredRate = PosSystemConfig.ZeropayCashDCRate;
             _zeropayCashDCRate = "0";
             btnCash.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
-            _zeropayCashDCRate = str;
+            _zeropayCashDCRate = configuredRate;
         }
 
         /// <summary>
