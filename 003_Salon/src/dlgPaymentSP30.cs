@@ -37,13 +37,13 @@ namespace Salon
     private string chargeUsingTokenURL = "https://secure.suregate.net/ws/cardsafe.asmx/ProcessCreditCard?";
 
 
-    WaitForm waitform_sample1 = new WaitForm();
+    WaitForm waitForm = new WaitForm();
 
     /// <summary>
-    /// The only PosLink instance. Run1 and Run2 both use it, and the Cancel button uses it from the
-    /// UI thread.
+    /// The only PosLink instance. RunTransaction and PollTerminalStatus both use it, and the Cancel
+    /// button uses it from the UI thread.
     /// </summary>
-    private PosLink pg = new PosLink();
+    private PosLink posLink = new PosLink();
     private ProcessTransResult result = new ProcessTransResult();
 
 
@@ -91,7 +91,7 @@ namespace Salon
 
     private string accountInfo;
     private string addressZipcode;
-    Thread process2;
+    Thread statusThread;
 
     public string AccountInfo
     {
@@ -134,7 +134,7 @@ namespace Salon
       cbNoPrint.Visible = false;
 
       bool chargeUsingToken = TokenNo != "" ? true : false;
-      // Comm settings must be on pg before the automatic charge below starts ProcessTrans.
+      // Comm settings must be on posLink before the automatic charge below starts ProcessTrans.
       SP30_Payment_Request();
 
 
@@ -236,13 +236,14 @@ namespace Salon
 
     private void btnCancel_Click(object sender, EventArgs e)
     {
-      pg.CancelTrans();
-      if (waitform_sample1.Visible == true)
+      posLink.CancelTrans();
+      if (waitForm.Visible == true)
       {
-        waitform_sample1.Info0.Text = "POSLink is Cancelling, Please wait";
+        waitForm.Info0.Text = "POSLink is Cancelling, Please wait";
       }
-      // Stops the status poller. Run1 returns on its own once the terminal reports the cancel.
-      process2.Abort();
+      // Stops the status poller. RunTransaction returns on its own once the terminal reports the
+      // cancel.
+      statusThread.Abort();
     }
 
     private void btnCharge_Click(object sender,  EventArgs e)
@@ -267,71 +268,70 @@ namespace Salon
       btnTerminal.Visible = false;
       btnReturn.Enabled = false;
 
-      // Run1 hands its control updates to the UI thread through Invoke. This still turns off the
-      // WinForms cross-thread check.
+      // RunTransaction hands its control updates to the UI thread through Invoke. This still turns
+      // off the WinForms cross-thread check.
       CheckForIllegalCrossThreadCalls = false;
-      waitform_sample1.Info0.Text = "Creditcard Is Processing, Please Insert it.";
+      waitForm.Info0.Text = "Creditcard Is Processing, Please Insert it.";
 
-      PaymentRequest pwq1 = new PaymentRequest();
-      pwq1.TenderType = pwq1.ParseTenderType("CREDIT");
+      PaymentRequest paymentRequest = new PaymentRequest();
+      paymentRequest.TenderType = paymentRequest.ParseTenderType("CREDIT");
 
       // ADJUST needs the reference number of the original sale, which the caller supplies in
       // RefNum.
       if (TransType == "ADJUST")
-        pwq1.TransType = pwq1.ParseTransType("ADJUST");
+        paymentRequest.TransType = paymentRequest.ParseTransType("ADJUST");
       else
-        pwq1.TransType = pwq1.ParseTransType("SALE");
+        paymentRequest.TransType = paymentRequest.ParseTransType("SALE");
 
       string Amt = txtPay.Text;
 
       if (Amt == "")
       {
-        pwq1.Amount = "";
+        paymentRequest.Amount = "";
       }
       else
       {
         // The terminal takes the amount in cents as a string, so "25.00" is sent as "2500".
-        string data = Convert.ToString(Convert.ToDouble(Amt) * 100 );
-        pwq1.Amount = data;
+        paymentRequest.Amount = Convert.ToString(Convert.ToDouble(Amt) * 100 );
       }
 
       if (TransType == "ADJUST")
-        pwq1.OrigRefNum = RefNum;
+        paymentRequest.OrigRefNum = RefNum;
       else
-        pwq1.OrigRefNum = "";
+        paymentRequest.OrigRefNum = "";
 
-      pwq1.InvNum = "";
-      pwq1.UserID = "";
-      pwq1.PassWord = "";
-      pwq1.ClerkID = "";
-      pwq1.ServerID = "";
-      pwq1.ECRRefNum = "1";
-      pwq1.PONum = "";
-      pwq1.Street = "";
-      pwq1.Zip = "";
-      pwq1.CssPath = "";
-      pwq1.ExtData = "";
-      pwq1.AuthCode = "";
+      paymentRequest.InvNum = "";
+      paymentRequest.UserID = "";
+      paymentRequest.PassWord = "";
+      paymentRequest.ClerkID = "";
+      paymentRequest.ServerID = "";
+      paymentRequest.ECRRefNum = "1";
+      paymentRequest.PONum = "";
+      paymentRequest.Street = "";
+      paymentRequest.Zip = "";
+      paymentRequest.CssPath = "";
+      paymentRequest.ExtData = "";
+      paymentRequest.AuthCode = "";
 
-      waitform_sample1.Show();
+      waitForm.Show();
 
-      pg.PaymentRequest = pwq1;
+      posLink.PaymentRequest = paymentRequest;
 
-      // Run1 blocks on ProcessTrans while Run2 polls terminal status. Both are background threads,
-      // so neither keeps the process alive after the form closes.
-      Thread re2 = new Thread(new ThreadStart(Run1));
+      // RunTransaction blocks on ProcessTrans while PollTerminalStatus polls terminal status. Both
+      // are background threads, so neither keeps the process alive after the form closes.
+      Thread transThread = new Thread(new ThreadStart(RunTransaction));
 
 
       #region Asynchronously with Action Delegate
-      process2 = new Thread(new ThreadStart(Run2));
+      statusThread = new Thread(new ThreadStart(PollTerminalStatus));
       #endregion
 
       // Run threads...
-      re2.IsBackground = true;
-      re2.Start();
+      transThread.IsBackground = true;
+      transThread.Start();
 
-      process2.IsBackground = true;
-      process2.Start();
+      statusThread.IsBackground = true;
+      statusThread.Start();
     }
 
     private void threadTrans()
@@ -339,27 +339,27 @@ namespace Salon
 
     }
 
-  private void Run1()
+  private void RunTransaction()
   {
     try
     {
       myDelegate1 ThreadWork = new myDelegate1(threadTrans);
 
       // Blocks until the terminal answers, times out or is cancelled.
-      result = pg.ProcessTrans();
+      result = posLink.ProcessTrans();
 
       this.Invoke(ThreadWork);
 
       this.Invoke((MethodInvoker)delegate
       {
-      waitform_sample1.Hide();
+      waitForm.Hide();
 
       if (result.Code == ProcessTransResultCode.OK)
       {
         CardType = "";
         nameOnCard = "";
 
-        PaymentResponse paymentReport = pg.PaymentResponse;
+        PaymentResponse paymentReport = posLink.PaymentResponse;
 
         if (paymentReport != null && paymentReport.ResultCode != null)
         {
@@ -631,7 +631,7 @@ namespace Salon
       btnCharge.Enabled = true;
       btnCharge.Visible = true;
       btnReturn.Enabled = true;
-      process2.Abort();
+      statusThread.Abort();
       });
     }
     catch (Exception ex)
@@ -648,8 +648,8 @@ namespace Salon
 
         TopMost = true;
 
-            process2.Abort();
-            waitform_sample1.Close();
+            statusThread.Abort();
+            waitForm.Close();
             btnReturn.Enabled = true;
             btnReturn.PerformClick();
       });
@@ -748,12 +748,12 @@ namespace Salon
  /// Loops until the thread is aborted. Status codes 0 through 4 each raise a message box, and other
  /// values are ignored.
  /// </summary>
- private void Run2()
+ private void PollTerminalStatus()
   {
     int status = 9;
     while (true)
     {
-      status = pg.GetReportedStatus();
+      status = posLink.GetReportedStatus();
 
       if (status == 0)
         System.Windows.Forms.MessageBox.Show("Ready for swipe card/input account.");
@@ -782,14 +782,14 @@ namespace Salon
         con.Open();
         
         SqlCommand cmd = con.CreateCommand();
-        var jaja = DateTime.Now;
+        var trDate = DateTime.Now;
 
         // Business-day rule: a sale from 00:00 through 03:59 is stamped at 23:59:58 on the
         // previous day. A sale at 02:15 lands on the prior day's books.
-        if (jaja.ToString("tt", System.Globalization.CultureInfo.InvariantCulture) == "AM" &&  jaja.Hour >= 0 && jaja.Hour <= 3)
+        if (trDate.ToString("tt", System.Globalization.CultureInfo.InvariantCulture) == "AM" &&  trDate.Hour >= 0 && trDate.Hour <= 3)
         {
-          jaja = jaja.AddDays(-1);
-          jaja = new DateTime(jaja.Year,jaja.Month,jaja.Day,23,59,58);
+          trDate = trDate.AddDays(-1);
+          trDate = new DateTime(trDate.Year,trDate.Month,trDate.Day,23,59,58);
         }
 
         cmd.CommandText = "insert into CCTransactions ( TrDate, Amount, Name, BogusNum, ExpDate, AuthCode, RefNum, Message, Comment, Kinds, InvoiceNos, Tip, Status, NameOnCard, CardType, BatchNum, Zeropay, AID, TC, EntryMode  )  values (@TrDate, @Amount, @Name, @BogusNum, @ExpDate, @AuthCode, @RefNum, @Message, @Comment, @Kinds, @InvoiceNos, @Tip, @Status, @NameOnCard, @CardType, @BatchNum, @Zeropay, @AID, @TC, @EntryMode );SELECT CAST(scope_identity() AS int); ";
@@ -816,7 +816,7 @@ namespace Salon
         cmd.Parameters.Add("@TC", SqlDbType.VarChar, 30);
         cmd.Parameters.Add("@EntryMode", SqlDbType.VarChar, 15);
 
-        cmd.Parameters["@TrDate"].Value = jaja;
+        cmd.Parameters["@TrDate"].Value = trDate;
         // The stored amount is taken from txtPay, not from the parameters. Callers must set txtPay
         // first.
         cmd.Parameters["@Amount"].Value = Convert.ToDecimal(txtPay.Text);
@@ -910,43 +910,43 @@ namespace Salon
         cmd.ExecuteNonQuery();
 
 
-        SqlCommand cmd1 = con.CreateCommand();
+        SqlCommand cmdOrders = con.CreateCommand();
 
-        cmd1.CommandText = "update orders set order_tip =@Tip Where order_id = @ID  ";
+        cmdOrders.CommandText = "update orders set order_tip =@Tip Where order_id = @ID  ";
 
-        cmd1.Parameters.Add("@Tip", SqlDbType.Money);
-        cmd1.Parameters.Add("@ID", SqlDbType.BigInt);
+        cmdOrders.Parameters.Add("@Tip", SqlDbType.Money);
+        cmdOrders.Parameters.Add("@ID", SqlDbType.BigInt);
 
-        cmd1.Parameters["@Tip"].Value = Convert.ToDecimal(txtPay.Text);
-        cmd1.Parameters["@ID"].Value = InvoiceNos;
+        cmdOrders.Parameters["@Tip"].Value = Convert.ToDecimal(txtPay.Text);
+        cmdOrders.Parameters["@ID"].Value = InvoiceNos;
 
-        cmd1.ExecuteNonQuery();
+        cmdOrders.ExecuteNonQuery();
 
 
-        SqlCommand cmd2 = con.CreateCommand();
+        SqlCommand cmdOrderDetails = con.CreateCommand();
 
         // Only one detail row of the order takes card_tip, the first one returned by Top 1.
-        cmd2.CommandText = "update  order_details set card_tip =@Tip Where order_detail_id =  ( Select Top 1 order_detail_id  From order_details where order_id = @ID )  ";
+        cmdOrderDetails.CommandText = "update  order_details set card_tip =@Tip Where order_detail_id =  ( Select Top 1 order_detail_id  From order_details where order_id = @ID )  ";
 
-        cmd2.Parameters.Add("@Tip", SqlDbType.Money);
-        cmd2.Parameters.Add("@ID", SqlDbType.BigInt);
+        cmdOrderDetails.Parameters.Add("@Tip", SqlDbType.Money);
+        cmdOrderDetails.Parameters.Add("@ID", SqlDbType.BigInt);
 
-        cmd2.Parameters["@Tip"].Value = Convert.ToDecimal(txtPay.Text);
-        cmd2.Parameters["@ID"].Value = InvoiceNos;
+        cmdOrderDetails.Parameters["@Tip"].Value = Convert.ToDecimal(txtPay.Text);
+        cmdOrderDetails.Parameters["@ID"].Value = InvoiceNos;
 
-        cmd2.ExecuteNonQuery();
+        cmdOrderDetails.ExecuteNonQuery();
 
-        SqlCommand cmd3 = con.CreateCommand();
+        SqlCommand cmdPayments = con.CreateCommand();
 
-        cmd3.CommandText = "update payments set payment_tip = @Tip Where order_id = @ID  ";
+        cmdPayments.CommandText = "update payments set payment_tip = @Tip Where order_id = @ID  ";
 
-        cmd3.Parameters.Add("@Tip", SqlDbType.Money);
-        cmd3.Parameters.Add("@ID", SqlDbType.BigInt);
+        cmdPayments.Parameters.Add("@Tip", SqlDbType.Money);
+        cmdPayments.Parameters.Add("@ID", SqlDbType.BigInt);
 
-        cmd3.Parameters["@Tip"].Value = Convert.ToDecimal(txtPay.Text);
-        cmd3.Parameters["@ID"].Value = InvoiceNos;
+        cmdPayments.Parameters["@Tip"].Value = Convert.ToDecimal(txtPay.Text);
+        cmdPayments.Parameters["@ID"].Value = InvoiceNos;
 
-        cmd3.ExecuteNonQuery();
+        cmdPayments.ExecuteNonQuery();
 
         con.Close();
         }
@@ -978,7 +978,7 @@ namespace Salon
         // and CreditCardPort.
         commInfo.CommType = "TCP";
 
-        pg.CommSetting = commInfo;
+        posLink.CommSetting = commInfo;
 
       }
       catch (Exception ex)
@@ -1032,8 +1032,8 @@ namespace Salon
     {
       string indent = "     ";
 
-      string newLine9 =  "     ";
-      string date = "";
+      string rightPad =  "     ";
+      string receipt = "";
 
 
       string entryMode = "";
@@ -1101,155 +1101,155 @@ namespace Salon
         bizPhone = SalonDB.Global.BusinessPhoneNo;
       }
 
-      date = EscPrinterHelper.escClear + EscPrinterHelper.escCenter + EscPrinterHelper.escEmpOn + bizName + "\n";
-      date = date + EscPrinterHelper.escBigCharOff + bizPhone + "\n";
-      date = date + EscPrinterHelper.escBigCharOff + SalonDB.Global.BusinessAddress + "\n" + SalonDB.Global.BusinessCity + " " + SalonDB.Global.BusinessState + " " + SalonDB.Global.BusinessZipcode + "\n";
-      date = date + "\n";
+      receipt = EscPrinterHelper.escClear + EscPrinterHelper.escCenter + EscPrinterHelper.escEmpOn + bizName + "\n";
+      receipt = receipt + EscPrinterHelper.escBigCharOff + bizPhone + "\n";
+      receipt = receipt + EscPrinterHelper.escBigCharOff + SalonDB.Global.BusinessAddress + "\n" + SalonDB.Global.BusinessCity + " " + SalonDB.Global.BusinessState + " " + SalonDB.Global.BusinessZipcode + "\n";
+      receipt = receipt + "\n";
 
 
-      date = date + EscPrinterHelper.escClear + EscPrinterHelper.escRight + string.Format("{0:d}", DateTime.Now) + " " + string.Format("{0:T}", DateTime.Now)
-        + newLine9  + "\n";
+      receipt = receipt + EscPrinterHelper.escClear + EscPrinterHelper.escRight + string.Format("{0:d}", DateTime.Now) + " " + string.Format("{0:T}", DateTime.Now)
+        + rightPad  + "\n";
 
       if (!string.IsNullOrEmpty(CustomerName))
       {
-        date = date + EscPrinterHelper.escLeft + indent + "Name      : " + CustomerName.ToUpper() + "\n";
+        receipt = receipt + EscPrinterHelper.escLeft + indent + "Name      : " + CustomerName.ToUpper() + "\n";
       }
 
-      date = date + EscPrinterHelper.escLeft + indent + "Card Type : " + parCardType + "\n";
+      receipt = receipt + EscPrinterHelper.escLeft + indent + "Card Type : " + parCardType + "\n";
       // Prints twelve asterisks followed by the account digits the terminal returns.
-      date = date + EscPrinterHelper.escLeft + indent + "Card Num  : ************" + parBogusAccountNum + "\n";
+      receipt = receipt + EscPrinterHelper.escLeft + indent + "Card Num  : ************" + parBogusAccountNum + "\n";
 
       // AID and TC print only for the raw entry code "4", which is chip.
       if (parEntryMode == "4")
       {
-        date = date + EscPrinterHelper.escLeft + indent + "AID       : " + parEmvAID + "\n";
-        date = date + EscPrinterHelper.escLeft + indent + "TC        : " + parEmvTC + "\n";
+        receipt = receipt + EscPrinterHelper.escLeft + indent + "AID       : " + parEmvAID + "\n";
+        receipt = receipt + EscPrinterHelper.escLeft + indent + "TC        : " + parEmvTC + "\n";
       }
 
-      date = date + EscPrinterHelper.escLeft + indent + "AuthCode  : " + parAuthCode + "\n";
-      date = date + EscPrinterHelper.escLeft + indent + "Ref. Num  : " + parRefNo + "\n";
+      receipt = receipt + EscPrinterHelper.escLeft + indent + "AuthCode  : " + parAuthCode + "\n";
+      receipt = receipt + EscPrinterHelper.escLeft + indent + "Ref. Num  : " + parRefNo + "\n";
 
       if ((EntryKind == "1") || (EntryKind == "21") || (EntryKind == "3"))
-        date = date + EscPrinterHelper.escLeft + indent + "Entry Mode: " + entryMode + "\n";
+        receipt = receipt + EscPrinterHelper.escLeft + indent + "Entry Mode: " + entryMode + "\n";
 
-      date = date + "\n";
-      date = date + EscPrinterHelper.escLeft + indent + "Receipt No.  : " + InvoiceNos + "\n\n";
+      receipt = receipt + "\n";
+      receipt = receipt + EscPrinterHelper.escLeft + indent + "Receipt No.  : " + InvoiceNos + "\n\n";
 
       // Subtotal and discount lines print only when a discount exists and OriginalTotal - Discount
       // + Tax equals FinalCardAmountDue exactly.
       if (Discount > 0 && OriginalTotal - Discount + Tax == FinalCardAmountDue)
       {
         // PadLeft(9) right-aligns the figure, so "$5.00" prints as "    $5.00".
-        date = date + EscPrinterHelper.escRight + "SUBTOTAL : " + ("$" + (OriginalTotal + Tax).ToString("0.00",System.Globalization.CultureInfo.InvariantCulture)).PadLeft(9) + "\n";
-        date = date + EscPrinterHelper.escRight + "DISCOUNT : " + ("$" + Discount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).PadLeft(9) + "\n";
+        receipt = receipt + EscPrinterHelper.escRight + "SUBTOTAL : " + ("$" + (OriginalTotal + Tax).ToString("0.00",System.Globalization.CultureInfo.InvariantCulture)).PadLeft(9) + "\n";
+        receipt = receipt + EscPrinterHelper.escRight + "DISCOUNT : " + ("$" + Discount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).PadLeft(9) + "\n";
       }
 
       // With ZeroPay, TOTAL is the paid amount minus ZeroPay. 52.00 with a ZeroPay of 2.00 prints
       // TOTAL $50.00, then the ZeroPay line, then AMOUNT $52.00.
       if (ZeroPay > 0)
       {
-        date = date + EscPrinterHelper.escRight + "TOTAL : " + ("$" + (Convert.ToDecimal(txtPay.Text) - ZeroPay).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).PadLeft(9) + "\n";
-        date = date + EscPrinterHelper.escRight + SalonDB.PosSystemConfig.ZeropayDescription + " : " + ("$" + ZeroPay.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).PadLeft(9) + "\n";
-        date = date + EscPrinterHelper.escRight + "AMOUNT : " + ("$" + txtPay.Text.Trim()).PadLeft(9) + "\n\n";
+        receipt = receipt + EscPrinterHelper.escRight + "TOTAL : " + ("$" + (Convert.ToDecimal(txtPay.Text) - ZeroPay).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).PadLeft(9) + "\n";
+        receipt = receipt + EscPrinterHelper.escRight + SalonDB.PosSystemConfig.ZeropayDescription + " : " + ("$" + ZeroPay.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).PadLeft(9) + "\n";
+        receipt = receipt + EscPrinterHelper.escRight + "AMOUNT : " + ("$" + txtPay.Text.Trim()).PadLeft(9) + "\n\n";
       }
       else
       {
         // The customer copy takes ApprovedAmount in the current culture's currency format, while
         // the merchant copy takes the text of txtPay.
-        date = date + EscPrinterHelper.escRight + "AMOUNT : " + ( ApprovedAmount.ToString("C")).PadLeft(9) + "\n\n";
+        receipt = receipt + EscPrinterHelper.escRight + "AMOUNT : " + ( ApprovedAmount.ToString("C")).PadLeft(9) + "\n\n";
       }
 
       if (SalonDB.PosSystemConfig.TipPrinting.Trim() =="True")
       {
-                date = date + EscPrinterHelper.escRight + "TIP   __________________" + newLine9 + "\n\n";
-        date = date + EscPrinterHelper.escRight + "TOTAL __________________" + newLine9 + "\n\n";
+                receipt = receipt + EscPrinterHelper.escRight + "TIP   __________________" + rightPad + "\n\n";
+        receipt = receipt + EscPrinterHelper.escRight + "TOTAL __________________" + rightPad + "\n\n";
       }
-      date = date + EscPrinterHelper.escCenter + "APPROVED\n\n";
-      date = date + EscPrinterHelper.escCenter + "CUSTOMER COPY\n\n";
-      date = date + "\n";
+      receipt = receipt + EscPrinterHelper.escCenter + "APPROVED\n\n";
+      receipt = receipt + EscPrinterHelper.escCenter + "CUSTOMER COPY\n\n";
+      receipt = receipt + "\n";
 
-      date = date + EscPrinterHelper.escCutPaperAfterFeed;
-      date = date + "\n";
+      receipt = receipt + EscPrinterHelper.escCutPaperAfterFeed;
+      receipt = receipt + "\n";
 
 
       // The customer copy prints only when more than one card receipt is configured. The merchant
       // copy below always prints.
       if (SalonDB.PosSystemConfig.NoOfCCReceipt > 1)
       {
-        EscPrinterHelper.PrintString(PrinterName, date);
+        EscPrinterHelper.PrintString(PrinterName, receipt);
       }
 
 
-      date = "";
-      date = EscPrinterHelper.escClear + EscPrinterHelper.escCenter + EscPrinterHelper.escEmpOn + bizName + "\n";
-      date = date + EscPrinterHelper.escBigCharOff + bizPhone + "\n";
-      date = date + EscPrinterHelper.escBigCharOff + SalonDB.Global.BusinessAddress + "\n" + SalonDB.Global.BusinessCity + " " + SalonDB.Global.BusinessState + " " + SalonDB.Global.BusinessZipcode + "\n";
-      date = date + "\n";
-      date = date + EscPrinterHelper.escRight + string.Format("{0:d}", DateTime.Now) + " " + string.Format("{0:T}", DateTime.Now) + newLine9 + "\n";
+      receipt = "";
+      receipt = EscPrinterHelper.escClear + EscPrinterHelper.escCenter + EscPrinterHelper.escEmpOn + bizName + "\n";
+      receipt = receipt + EscPrinterHelper.escBigCharOff + bizPhone + "\n";
+      receipt = receipt + EscPrinterHelper.escBigCharOff + SalonDB.Global.BusinessAddress + "\n" + SalonDB.Global.BusinessCity + " " + SalonDB.Global.BusinessState + " " + SalonDB.Global.BusinessZipcode + "\n";
+      receipt = receipt + "\n";
+      receipt = receipt + EscPrinterHelper.escRight + string.Format("{0:d}", DateTime.Now) + " " + string.Format("{0:T}", DateTime.Now) + rightPad + "\n";
       if (!string.IsNullOrEmpty(CustomerName))
       {
-        date = date + EscPrinterHelper.escLeft + indent + "Name      : " + CustomerName.ToUpper() + "\n";
+        receipt = receipt + EscPrinterHelper.escLeft + indent + "Name      : " + CustomerName.ToUpper() + "\n";
       }
 
-      date = date + EscPrinterHelper.escLeft + indent + "Card Type : " + parCardType + "\n";
-      date = date + EscPrinterHelper.escLeft + indent + "Card Num  : ************" + parBogusAccountNum + "\n";
+      receipt = receipt + EscPrinterHelper.escLeft + indent + "Card Type : " + parCardType + "\n";
+      receipt = receipt + EscPrinterHelper.escLeft + indent + "Card Num  : ************" + parBogusAccountNum + "\n";
 
       if (parEntryMode == "4")
       {
-        date = date + EscPrinterHelper.escLeft + indent + "AID       : " + parEmvAID + "\n";
-        date = date + EscPrinterHelper.escLeft + indent + "TC        : " + parEmvTC + "\n";
+        receipt = receipt + EscPrinterHelper.escLeft + indent + "AID       : " + parEmvAID + "\n";
+        receipt = receipt + EscPrinterHelper.escLeft + indent + "TC        : " + parEmvTC + "\n";
       }
 
-      date = date + EscPrinterHelper.escLeft + indent + "AuthCode  : " + parAuthCode + "\n";
-      date = date + EscPrinterHelper.escLeft + indent + "Ref. Num  : " + parRefNo + "\n";
+      receipt = receipt + EscPrinterHelper.escLeft + indent + "AuthCode  : " + parAuthCode + "\n";
+      receipt = receipt + EscPrinterHelper.escLeft + indent + "Ref. Num  : " + parRefNo + "\n";
 
 
       if ((EntryKind == "1") || (EntryKind == "21") || (EntryKind == "3"))
-        date = date + EscPrinterHelper.escLeft + indent + "Entry Mode: " + entryMode + "\n";
+        receipt = receipt + EscPrinterHelper.escLeft + indent + "Entry Mode: " + entryMode + "\n";
 
-      date = date + "\n";
+      receipt = receipt + "\n";
 
-      date = date + EscPrinterHelper.escLeft + indent + "Receipt No. : " + InvoiceNos + "\n\n";
+      receipt = receipt + EscPrinterHelper.escLeft + indent + "Receipt No. : " + InvoiceNos + "\n\n";
 
       if (Discount > 0 && OriginalTotal - Discount + Tax == FinalCardAmountDue)
       {
-        date = date + EscPrinterHelper.escRight + "SUBTOTAL : " +  ("$" + (OriginalTotal + Tax).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).PadLeft(9) + "\n";
-        date = date + EscPrinterHelper.escRight + "DISCOUNT : " + ("$" + Discount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).PadLeft(9) + "\n";
+        receipt = receipt + EscPrinterHelper.escRight + "SUBTOTAL : " +  ("$" + (OriginalTotal + Tax).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).PadLeft(9) + "\n";
+        receipt = receipt + EscPrinterHelper.escRight + "DISCOUNT : " + ("$" + Discount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).PadLeft(9) + "\n";
       }
 
       if (ZeroPay > 0)
       {
-        date = date + EscPrinterHelper.escRight + "TOTAL : " + ("$" + (Convert.ToDecimal(txtPay.Text) - ZeroPay).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).PadLeft(9) + "\n";
-        date = date + EscPrinterHelper.escRight + SalonDB.PosSystemConfig.ZeropayDescription + " : " + ("$" + ZeroPay.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).PadLeft(9) + "\n";
-        date = date + EscPrinterHelper.escRight + "AMOUNT : " + ("$" + txtPay.Text.Trim()).PadLeft(9) + "\n\n";
+        receipt = receipt + EscPrinterHelper.escRight + "TOTAL : " + ("$" + (Convert.ToDecimal(txtPay.Text) - ZeroPay).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).PadLeft(9) + "\n";
+        receipt = receipt + EscPrinterHelper.escRight + SalonDB.PosSystemConfig.ZeropayDescription + " : " + ("$" + ZeroPay.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).PadLeft(9) + "\n";
+        receipt = receipt + EscPrinterHelper.escRight + "AMOUNT : " + ("$" + txtPay.Text.Trim()).PadLeft(9) + "\n\n";
       }
       else
       {
-        date = date + EscPrinterHelper.escRight + "AMOUNT : " + ("$" + txtPay.Text.Trim()).PadLeft(9) + "\n\n";
+        receipt = receipt + EscPrinterHelper.escRight + "AMOUNT : " + ("$" + txtPay.Text.Trim()).PadLeft(9) + "\n\n";
       }
 
       if (SalonDB.PosSystemConfig.TipPrinting.Trim() == "True")
       {
-        date = date + EscPrinterHelper.escRight + "TIP   __________________" + newLine9 + "\n\n";
-        date = date + EscPrinterHelper.escRight + "TOTAL __________________" + newLine9  + "\n\n";
+        receipt = receipt + EscPrinterHelper.escRight + "TIP   __________________" + rightPad + "\n\n";
+        receipt = receipt + EscPrinterHelper.escRight + "TOTAL __________________" + rightPad  + "\n\n";
       }
 
-      date = date + "\n";
+      receipt = receipt + "\n";
 
-      date = date + indent + "Signature : _________________________\n";
+      receipt = receipt + indent + "Signature : _________________________\n";
 
       // The cardholder name under the signature line is left out for swiped cards.
       if (entryMode != "Swipped")
       {
-        date = date + indent + "            " + nameOnCard + "\n\n";
+        receipt = receipt + indent + "            " + nameOnCard + "\n\n";
       }
-      date = date + EscPrinterHelper.escCenter + "APPROVED\n\n";
-      date = date + EscPrinterHelper.escCenter + "MERCHANT COPY\n\n";
-      date = date + "\n";
+      receipt = receipt + EscPrinterHelper.escCenter + "APPROVED\n\n";
+      receipt = receipt + EscPrinterHelper.escCenter + "MERCHANT COPY\n\n";
+      receipt = receipt + "\n";
 
-      date = date + EscPrinterHelper.escCutPaperAfterFeed;
-      date = date + "\n";
-      EscPrinterHelper.PrintString(PrinterName, date);
+      receipt = receipt + EscPrinterHelper.escCutPaperAfterFeed;
+      receipt = receipt + "\n";
+      EscPrinterHelper.PrintString(PrinterName, receipt);
     }
 
 
