@@ -17,12 +17,12 @@ namespace Salon
         /// the saved comment.
         /// </summary>
         string VoidOrRefund = "";
-        WaitForm waitform_sample1 = new WaitForm();
-        PosLink    pg      = new PosLink();
+        WaitForm waitForm = new WaitForm();
+        PosLink    posLink      = new PosLink();
 
         ProcessTransResult result = new ProcessTransResult();
 
-        Thread process2;
+        Thread statusThread;
 
         /// <summary>
         /// Set by btnChange_Click and cleared by the next digit or back key.
@@ -45,22 +45,22 @@ namespace Salon
         /// terminal answers, times out or is cancelled. On approval it prints, records and closes
         /// the dialog with OK. On decline it records the attempt and restores the buttons.
         /// </summary>
-        private void Run1()
+        private void RunTransaction()
         {
-            myDelegate1 main = new myDelegate1(Run1);
+            myDelegate1 main = new myDelegate1(RunTransaction);
             if (this.InvokeRequired)
             {
-                this.result = this.pg.ProcessTrans();
+                this.result = this.posLink.ProcessTrans();
                 this.Invoke(main);
                 return;
             }
-            waitform_sample1.Hide();
+            waitForm.Hide();
 
             if (result.Code == ProcessTransResultCode.OK)
             {
                 // A null response and a null ResultCode both end in the same message, and nothing
                 // is written to the database.
-                PaymentResponse rsp = pg.PaymentResponse;
+                PaymentResponse rsp = posLink.PaymentResponse;
 
                 if (rsp != null)
                 {
@@ -203,7 +203,7 @@ namespace Salon
             btnCancel.Visible = false;
             btnReturn.Visible = true;
 
-            process2.Abort();
+            statusThread.Abort();
         }
 
 
@@ -215,37 +215,37 @@ namespace Salon
         /// blocks this thread until dismissed, so polling pauses meanwhile. Codes other than 0 to 4
         /// show nothing. As a background thread it does not keep the process alive.
         /// </summary>
-        private void Run2()
+        private void PollTerminalStatus()
         {
-            int rsp = 9;
+            int status = 9;
             while (true)
             {
-                rsp = this.pg.GetReportedStatus();
-                if (rsp == 0)
+                status = this.posLink.GetReportedStatus();
+                if (status == 0)
                 {
                     MessageBox.Show("Ready for swipe card/input account.");
                 }
                 else
                 {
-                    if (rsp == 1)
+                    if (status == 1)
                     {
                         MessageBox.Show("Ready for PIN entry.");
                     }
                     else
                     {
-                        if (rsp == 2)
+                        if (status == 2)
                         {
                             MessageBox.Show("Ready for Signature.");
                         }
                         else
                         {
-                            if (rsp == 3)
+                            if (status == 3)
                             {
                                 MessageBox.Show("Ready for Online Processing.");
                             }
                             else
                             {
-                                if (rsp == 4)
+                                if (status == 4)
                                 {
                                     MessageBox.Show("Ready for second card input.");
                                 }
@@ -365,7 +365,7 @@ namespace Salon
             cs.BaudRate        = "9600" ;
             cs.CommType        = "TCP";
 
-            pg.CommSetting     = cs;
+            posLink.CommSetting     = cs;
 
         }
 
@@ -531,18 +531,18 @@ namespace Salon
         }
 
         /// <summary>
-        /// Only asks POSLink to cancel. The outcome still arrives through Run1 when ProcessTrans
-        /// returns.
+        /// Only asks POSLink to cancel. The outcome still arrives through RunTransaction when
+        /// ProcessTrans returns.
         /// </summary>
         private void btnCancel_Click(object sender, EventArgs e)
         {
 
 
 
-            pg.CancelTrans();
-            if (waitform_sample1.Visible)
+            posLink.CancelTrans();
+            if (waitForm.Visible)
             {
-                waitform_sample1.Info0.Text = "POSLink is Cancelling,Please wait";
+                waitForm.Info0.Text = "POSLink is Cancelling,Please wait";
             }
 
 
@@ -565,8 +565,8 @@ namespace Salon
 
 
 
-            // While a request is in flight, Cancel is the only visible action. Run1 restores
-            // Charge and Return afterwards.
+            // While a request is in flight, Cancel is the only visible action. RunTransaction
+            // restores Charge and Return afterwards.
             btnCharge.Visible = false;
             btnCancel.Visible = true;
             btnReturn.Visible = false;
@@ -574,7 +574,7 @@ namespace Salon
 
 
             CheckForIllegalCrossThreadCalls = false;
-            waitform_sample1.Info0.Text = "POSLink Is Processing, Please Wait";
+            waitForm.Info0.Text = "POSLink Is Processing, Please Wait";
 
 
 
@@ -607,8 +607,7 @@ namespace Salon
                 else
                 {
                     // Normal : 12.34 -> 1234
-                    string CurAmt = Convert.ToString(Convert.ToDouble(tmpAmt) * 100);
-                    paymentRequest.Amount = CurAmt;
+                    paymentRequest.Amount = Convert.ToString(Convert.ToDouble(tmpAmt) * 100);
                 }
             }
 
@@ -643,22 +642,21 @@ namespace Salon
 
 
             // Shown non-modally so this handler returns and the UI thread stays free for Cancel.
-            waitform_sample1.Show();
+            waitForm.Show();
 
 
 
-            // The request must be assigned before Run1 starts, because ProcessTrans reads it from
-            // pg.
-            this.pg.PaymentRequest = paymentRequest;
-            Thread process1 = new Thread(new ThreadStart(Run1));
-            process1.IsBackground = true;
-            process1.Start();
+            // The request must be assigned before RunTransaction starts, because ProcessTrans reads
+            // it from posLink.
+            this.posLink.PaymentRequest = paymentRequest;
+            Thread transThread = new Thread(new ThreadStart(RunTransaction));
+            transThread.IsBackground = true;
+            transThread.Start();
 
 
-            ThreadStart Run2st              = new ThreadStart(Run2);
-            this.process2                   = new Thread(Run2st);
-            process2.IsBackground           = true;
-            process2.Start();
+            this.statusThread                   = new Thread(new ThreadStart(PollTerminalStatus));
+            statusThread.IsBackground           = true;
+            statusThread.Start();
 
         }
 
