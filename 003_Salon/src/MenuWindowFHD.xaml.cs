@@ -93,7 +93,7 @@ namespace Salon
         /// One wait form for every automatic batch. The UI thread hides it, and the thread started
         /// in performAutoBatchClose shows it.
         /// </summary>
-        WaitForm waitform_sample1 = new WaitForm();
+        WaitForm batchWaitForm = new WaitForm();
 
         /// <summary>
         /// The run-mode label is set here, before Loaded. Full leaves it empty, and a mode not
@@ -204,13 +204,13 @@ namespace Salon
                 // second-screen form that is already open from being created again.
                 if ((Global.SecondDisplay == true) && (aScreen.Count() > 1) && ((frmSecondScreen)System.Windows.Forms.Application.OpenForms["frmSecondScreen"] == null))
                 {
-                    frmSecondScreen dMore = new frmSecondScreen();
+                    frmSecondScreen secondScreen = new frmSecondScreen();
 
                     // Location is set after Show and before maximizing, so the form is maximized
                     // on the screen whose working area it was moved to.
-                    dMore.Show();
-                    dMore.Location = System.Windows.Forms.Screen.AllScreens[1].WorkingArea.Location;
-                    dMore.WindowState = System.Windows.Forms.FormWindowState.Maximized;
+                    secondScreen.Show();
+                    secondScreen.Location = System.Windows.Forms.Screen.AllScreens[1].WorkingArea.Location;
+                    secondScreen.WindowState = System.Windows.Forms.FormWindowState.Maximized;
                 }
 
                 bSummaryReportLoadDone = false;
@@ -882,14 +882,14 @@ namespace Salon
 
                 pdfSummaryName = DateTime.Today.Month.ToString() + "." + DateTime.Today.Day.ToString() + "." + DateTime.Today.Year + ".pdf";
 
-                string padSummaryPath = currentPath + "\\PDF\\" + pdfSummaryName;
+                string pdfSummaryPath = currentPath + "\\PDF\\" + pdfSummaryName;
 
                 CrystalDecisions.Shared.DiskFileDestinationOptions crDiskFileDestinationOptions = new CrystalDecisions.Shared.DiskFileDestinationOptions();
                 CrystalDecisions.Shared.PdfRtfWordFormatOptions crFormatTypeOptions = new CrystalDecisions.Shared.PdfRtfWordFormatOptions();
 
-                crDiskFileDestinationOptions.DiskFileName = padSummaryPath;                    // PDF로 만들 파일 이름 정의
+                crDiskFileDestinationOptions.DiskFileName = pdfSummaryPath;                    // PDF로 만들 파일 이름 정의
 
-                pdfSummaryName = padSummaryPath;                    // PDF로 만들 파일 이름 정의
+                pdfSummaryName = pdfSummaryPath;                    // PDF로 만들 파일 이름 정의
 
 
                 CrystalDecisions.Shared.ExportOptions crExportOptions;
@@ -937,14 +937,14 @@ namespace Salon
                 if (System.IO.Directory.Exists(currentPath + "\\PDF") == false)
                     System.IO.Directory.CreateDirectory(currentPath + "\\PDF");
 
-                string padDetailPath = currentPath + "\\PDF\\" + pdfDetailName;
+                string pdfDetailPath = currentPath + "\\PDF\\" + pdfDetailName;
 
                 CrystalDecisions.Shared.DiskFileDestinationOptions crDiskFileDestinationOptions = new CrystalDecisions.Shared.DiskFileDestinationOptions();
                 CrystalDecisions.Shared.PdfRtfWordFormatOptions crFormatTypeOptions = new CrystalDecisions.Shared.PdfRtfWordFormatOptions();
 
-                crDiskFileDestinationOptions.DiskFileName = padDetailPath;                    // PDF로 만들 파일 이름 정의
+                crDiskFileDestinationOptions.DiskFileName = pdfDetailPath;                    // PDF로 만들 파일 이름 정의
 
-                pdfDetailName = padDetailPath;                    // PDF로 만들 파일 이름 정의
+                pdfDetailName = pdfDetailPath;                    // PDF로 만들 파일 이름 정의
 
 
                 CrystalDecisions.Shared.ExportOptions crExportOptions;
@@ -1144,9 +1144,9 @@ namespace Salon
 
                 if (Global.UseCloudingReport == "1")
                 {
-                    Service s = new Service();
-                    List<Service> d = new List<Service>();
-                    s.GetServiceInfo(d);
+                    Service service = new Service();
+                    List<Service> serviceList = new List<Service>();
+                    service.GetServiceInfo(serviceList);
                 }
 
                 System.Windows.Application.Current.Shutdown();  //Shutdown is clean but Close does not shuts down the application
@@ -1195,8 +1195,8 @@ namespace Salon
                 }
 
                 // Runs only after the weekday folder exists.
-                dlgBackup bw = new dlgBackup();
-                bw.ShowDialog();
+                dlgBackup backupDialog = new dlgBackup();
+                backupDialog.ShowDialog();
             }
             catch (Exception)
             {
@@ -1259,7 +1259,7 @@ namespace Salon
             {
             	PasswordWindow w = new PasswordWindow();
             	w.pos =pos;
-            	w.CheckWhat = 10;
+            	w.CheckWhat = (int)PasswordWindow.ButtonPW.Management;
             	w.ShowDialog();
             	
             	if (w.DialogResult == true)
@@ -1447,7 +1447,7 @@ namespace Salon
             	PasswordWindow w = new PasswordWindow();
             	w.pos =pos;
             	// 2017.08.02 - 현재 CASH DRAWER 인지 알려주기 위해서
-            	w.CheckForOpenDrawer = 9;
+            	w.CheckForOpenDrawer = (int)PasswordWindow.ButtonPW.OpenDrawer;
             	w.ShowDialog();
             	
             	if (w.DialogResult == true)
@@ -1530,18 +1530,18 @@ namespace Salon
         private void BtnSendingEmail_Click(object sender, RoutedEventArgs e)
         {
   
-            string to = "";
-            string to_name = "";
-            string stmp_host = "smtp.gmail.com";
-            int Smpt_port = 587;
-            bool UseDefaultCredentialse = true;
-            string smpt_id = "tester@mail.example";
-            string smpt_pw = "test@test.com";
+            string smtp_id = "";
+            string smtp_pw = "";
+            string smtp_host = "smtp.gmail.com";
+            int smtp_port = 587;
+            bool use_ssl = true;
+            string to = "tester@mail.example";
+            string from = "test@test.com";
 
             string title = "TEST " + DateTime.Now;
             string content = "<h1>Write some HTML code here</h1><br /><h2>" + DateTime.Now + "</h2><h3>한글 입력</h3>";
 
-            SalonDB.Email email = new SalonDB.Email(to, to_name, stmp_host, smpt_id, smpt_pw, title, content, Smpt_port, UseDefaultCredentialse);
+            SalonDB.Email email = new SalonDB.Email(smtp_id, smtp_pw, smtp_host, to, from, title, content, smtp_port, use_ssl);
 
             email.AttachFile(@"D:\Test.jpg");
             email.SendEmailHtml();
@@ -1736,7 +1736,7 @@ namespace Salon
             }).Start();
         }
 
-        private void button_Click(object sender, RoutedEventArgs e)
+        private void btnReportDB_Click(object sender, RoutedEventArgs e)
         {
             MysqlConnection conn = MysqlConnection.Instance();
             conn.DatabaseName = "evsarel_nailreport";
@@ -1750,10 +1750,10 @@ namespace Salon
                     {
                         while (true == reader.Read())
                         {
-                            string Investigation_ChildGuid = reader.GetString(0);
-                            string Investigation_PatientID = reader.GetString(1);
+                            string orderId = reader.GetString(0);
+                            string total = reader.GetString(1);
 
-                            Console.WriteLine(Investigation_ChildGuid + "," + Investigation_PatientID);
+                            Console.WriteLine(orderId + "," + total);
                         }
                     }
                 }
@@ -1764,7 +1764,7 @@ namespace Salon
             }
         }
 
-    private void button1_Click_2(object sender, RoutedEventArgs e)
+    private void btnAppointmentHD_Click(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -2081,14 +2081,14 @@ namespace Salon
         /// Each click creates and shows a new form on the second entry of Screen.AllScreens. With
         /// one screen nothing happens.
         /// </summary>
-        private void button2_Click(object sender, RoutedEventArgs e)
+        private void btnSecondScreen_Click(object sender, RoutedEventArgs e)
         {
             if (System.Windows.Forms.Screen.AllScreens.Count() > 1)
             {
-                frmSecondScreen dMore = new frmSecondScreen();
-                dMore.Show();
-                dMore.Location = System.Windows.Forms.Screen.AllScreens[1].WorkingArea.Location;
-                dMore.WindowState = System.Windows.Forms.FormWindowState.Maximized;
+                frmSecondScreen secondScreen = new frmSecondScreen();
+                secondScreen.Show();
+                secondScreen.Location = System.Windows.Forms.Screen.AllScreens[1].WorkingArea.Location;
+                secondScreen.WindowState = System.Windows.Forms.FormWindowState.Maximized;
             }
         }
 
@@ -2185,14 +2185,14 @@ namespace Salon
                 // DateTime.Now.ToString().
                 DateTime LastBatchDateTime = Convert.ToDateTime(Global.LastBatchDateTime);
 
-                DateTime TimeWillSend1 = Convert.ToDateTime(System.DateTime.Parse(System.DateTime.Now.ToShortDateString() + " " + Convert.ToDateTime(Global.BatchTime).ToShortTimeString()));
-                var diff1 = (System.DateTime.Now - TimeWillSend1).TotalSeconds;
+                DateTime TimeWillBatch = Convert.ToDateTime(System.DateTime.Parse(System.DateTime.Now.ToShortDateString() + " " + Convert.ToDateTime(Global.BatchTime).ToShortTimeString()));
+                var diffBatch = (System.DateTime.Now - TimeWillBatch).TotalSeconds;
 
                 // Same 0–60 second window and once-a-day date test as the report.
                 // LastBatchDateTime changes only after a batch that returned data. A failed or
                 // empty batch therefore leaves today eligible, and a second tick inside the same
                 // window tries again.
-                if (LastBatchDateTime.ToShortDateString() != System.DateTime.Now.ToShortDateString() && diff1 < 60 && diff1 >= 0)
+                if (LastBatchDateTime.ToShortDateString() != System.DateTime.Now.ToShortDateString() && diffBatch < 60 && diffBatch >= 0)
                 {
                     // Blocks the UI thread until the terminal answers or times out.
                     performAutoBatchClose();
@@ -2250,10 +2250,10 @@ namespace Salon
             {
                 DateTime LastBatchDateTime = Convert.ToDateTime(Global.LastBatchDateTime);
 
-                DateTime TimeWillSend1 = Convert.ToDateTime(System.DateTime.Parse(System.DateTime.Now.ToShortDateString() + " " + Convert.ToDateTime(Global.BatchTime).ToShortTimeString()));
-                var diff1 = (System.DateTime.Now - TimeWillSend1).TotalSeconds;
+                DateTime TimeWillBatch = Convert.ToDateTime(System.DateTime.Parse(System.DateTime.Now.ToShortDateString() + " " + Convert.ToDateTime(Global.BatchTime).ToShortTimeString()));
+                var diffBatch = (System.DateTime.Now - TimeWillBatch).TotalSeconds;
 
-                if (LastBatchDateTime.ToShortDateString() != System.DateTime.Now.ToShortDateString() && diff1 < 60 && diff1 >= 0)
+                if (LastBatchDateTime.ToShortDateString() != System.DateTime.Now.ToShortDateString() && diffBatch < 60 && diffBatch >= 0)
                 {
                     performAutoBatchClose();
                 }
@@ -2588,15 +2588,15 @@ namespace Salon
                 // the same name.
                 pdfSummaryName = DateTime.Today.Month.ToString() + "." + DateTime.Today.Day.ToString() + "." + DateTime.Today.Year + ".pdf";
 
-                string padSummaryPath = currentPath + "\\PDF\\" + pdfSummaryName;
+                string pdfSummaryPath = currentPath + "\\PDF\\" + pdfSummaryName;
 
                 CrystalDecisions.Shared.DiskFileDestinationOptions crDiskFileDestinationOptions = new CrystalDecisions.Shared.DiskFileDestinationOptions();
                 CrystalDecisions.Shared.PdfRtfWordFormatOptions crFormatTypeOptions = new CrystalDecisions.Shared.PdfRtfWordFormatOptions();
 
-                crDiskFileDestinationOptions.DiskFileName = padSummaryPath;                    // PDF로 만들 파일 이름 정의
+                crDiskFileDestinationOptions.DiskFileName = pdfSummaryPath;                    // PDF로 만들 파일 이름 정의
 
                 // Set before Export runs, so it names the file even when the export below fails.
-                emailSummaryName = padSummaryPath;
+                emailSummaryName = pdfSummaryPath;
 
 
                 CrystalDecisions.Shared.ExportOptions crExportOptions;
@@ -2921,15 +2921,15 @@ namespace Salon
                 // each other.
                 pdfDetailName = DateTime.Today.Month.ToString() + "." + DateTime.Today.Day.ToString() + "." + DateTime.Today.Year + "D.pdf";
 
-                string padDetailPath = currentPath + "\\PDF\\" + pdfDetailName;
+                string pdfDetailPath = currentPath + "\\PDF\\" + pdfDetailName;
 
                 CrystalDecisions.Shared.DiskFileDestinationOptions crDiskFileDestinationOptions = new CrystalDecisions.Shared.DiskFileDestinationOptions();
                 CrystalDecisions.Shared.PdfRtfWordFormatOptions crFormatTypeOptions = new CrystalDecisions.Shared.PdfRtfWordFormatOptions();
 
-                crDiskFileDestinationOptions.DiskFileName = padDetailPath;                    // PDF로 만들 파일 이름 정의
+                crDiskFileDestinationOptions.DiskFileName = pdfDetailPath;                    // PDF로 만들 파일 이름 정의
 
                 // Set before Export, like emailSummaryName.
-                emailDetailName = padDetailPath;
+                emailDetailName = pdfDetailPath;
 
 
                 CrystalDecisions.Shared.ExportOptions crExportOptions;
@@ -3002,27 +3002,27 @@ namespace Salon
             batchRequest.Timestamp = "";
 
             // iThreadRunFlag is reset before the thread starts, so the wait loop further down
-            // passes only after run() has set it again. run() sets it to 1 before it calls
+            // passes only after showWaitForm() has set it again. showWaitForm() sets it to 1 before it calls
             // ShowDialog, so the flag means the thread has begun, not that the wait form is on
             // screen.
             iThreadRunFlag = 0;
             // ProcessTrans below blocks this thread, which is the UI thread of the timer tick, so
             // nothing this thread owns can repaint during the batch. The wait form therefore runs
             // its own message loop on a separate thread.
-            Thread threadHardWare = new Thread(run);
+            Thread waitFormThread = new Thread(showWaitForm);
             // WinForms UI expects a single-threaded apartment, and the apartment can only be
             // chosen before Start.
-            threadHardWare.TrySetApartmentState(ApartmentState.STA);
-            threadHardWare.Start();
+            waitFormThread.TrySetApartmentState(ApartmentState.STA);
+            waitFormThread.Start();
 
             // Busy-waits on the UI thread until the new thread reports itself alive. Nothing else
             // on this thread runs in the meantime.
             do
             {
 
-            } while (!threadHardWare.IsAlive);
+            } while (!waitFormThread.IsAlive);
 
-            // Yields the rest of the time slice so run() can get going before this thread enters
+            // Yields the rest of the time slice so showWaitForm() can get going before this thread enters
             // the blocking call.
             Thread.Sleep(1);
 
@@ -3032,7 +3032,7 @@ namespace Salon
             // CommSetting.TimeOut runs out, and the outcome is only read from result.Code.
             ProcessTransResult result = poslink.ProcessTrans();
 
-            // Spins until run() has raised the flag. Because run() raises it before showing the
+            // Spins until showWaitForm() has raised the flag. Because showWaitForm() raises it before showing the
             // form, this loop normally ends at once.
             do
             {
@@ -3040,13 +3040,13 @@ namespace Salon
             // Waits until ShowDialog has shown the form before it is hidden. If Hide ran first it
             // would do nothing, ShowDialog would then show the form, and nothing would hide it again.
             Thread.Sleep(100);
-            while (!waitform_sample1.Visible && !waitform_sample1.IsDisposed)
+            while (!batchWaitForm.Visible && !batchWaitForm.IsDisposed)
             {
                 Thread.Sleep(1);
             }
 
             // This method already runs on the UI thread, so Dispatcher.Invoke runs the delegate
-            // inline. The form is run by the other thread. run() switched WinForms cross-thread
+            // inline. The form is run by the other thread. showWaitForm() switched WinForms cross-thread
             // checks off, so touching the form from here raises no cross-thread exception.
             this.Dispatcher.Invoke((MethodInvoker)(() =>
             {
@@ -3054,7 +3054,7 @@ namespace Salon
                 {
                     // A disposed form or one in an invalid state is ignored. Both exceptions are
                     // swallowed so that a failed hide does not stop the result handling below.
-                    waitform_sample1.Hide();
+                    batchWaitForm.Hide();
                 }
                 catch (ObjectDisposedException)
                 {
@@ -3124,7 +3124,7 @@ namespace Salon
         /// Body of the wait-form thread. The flag is raised before ShowDialog because ShowDialog
         /// blocks this thread until the form is hidden or closed.
         /// </summary>
-        private void run()
+        private void showWaitForm()
         {
             try
             {
@@ -3138,8 +3138,8 @@ namespace Salon
                 // ShowDialog throws on a disposed form and on one already visible, so both are
                 // skipped. This class only hides the form and never closes it, so the same
                 // instance is shown again at the next batch.
-                if (!waitform_sample1.IsDisposed && !waitform_sample1.Visible)
-                    waitform_sample1.ShowDialog();
+                if (!batchWaitForm.IsDisposed && !batchWaitForm.Visible)
+                    batchWaitForm.ShowDialog();
             }
             catch (ObjectDisposedException)
             {
@@ -3245,26 +3245,26 @@ namespace Salon
             }
         }
 
-        private void button3_Click(object sender, RoutedEventArgs e)
+        private void btnTestMail_Click(object sender, RoutedEventArgs e)
         {
             try
             {
-                System.Net.Mail.MailMessage m = new System.Net.Mail.MailMessage();
-                System.Net.Mail.SmtpClient sc = new System.Net.Mail.SmtpClient("smtppro.zoho.com");
+                System.Net.Mail.MailMessage mail = new System.Net.Mail.MailMessage();
+                System.Net.Mail.SmtpClient smtpClient = new System.Net.Mail.SmtpClient("smtppro.zoho.com");
 
-                m.From = new System.Net.Mail.MailAddress("sender@mail.example");
-                m.To.Add("owner@mail.example");
-                m.Subject = "Test Mail - 1";
-                m.Body = "mail with attachment";
+                mail.From = new System.Net.Mail.MailAddress("sender@mail.example");
+                mail.To.Add("owner@mail.example");
+                mail.Subject = "Test Mail - 1";
+                mail.Body = "mail with attachment";
 
-                System.Net.Mail.Attachment a = new System.Net.Mail.Attachment("c:/textfile.txt");
+                System.Net.Mail.Attachment attachment = new System.Net.Mail.Attachment("c:/textfile.txt");
 
-                m.Attachments.Add(a);
+                mail.Attachments.Add(attachment);
 
-                sc.Port = 587;
-                sc.Credentials = new System.Net.NetworkCredential("sender@mail.example", "<SMTP_PASSWORD>");
-                sc.EnableSsl = true;
-                sc.Send(m);
+                smtpClient.Port = 587;
+                smtpClient.Credentials = new System.Net.NetworkCredential("sender@mail.example", "<SMTP_PASSWORD>");
+                smtpClient.EnableSsl = true;
+                smtpClient.Send(mail);
                 System.Windows.MessageBox.Show("Done");
             }
             catch (Exception e2)
