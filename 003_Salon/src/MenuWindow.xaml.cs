@@ -48,7 +48,7 @@ namespace Salon
         /// the wait-form thread both read and write it.
         /// </summary>
         private static volatile int iThreadRunFlag;
-        WaitForm waitform_sample1 = new WaitForm();
+        WaitForm batchWaitForm = new WaitForm();
 
         
         public MenuWindow()
@@ -314,14 +314,14 @@ namespace Salon
                             MyMessageBox.Show(ex.Message, MyMessageBox.STR_ERROR, MessageBoxButton.OK, MessageBoxImage.Error);
                             return;
                         }
-                        SqlDataAdapter da = new SqlDataAdapter("SELECT * FROM orders WHERE datetime_payment >= @fromDate AND datetime_payment <= @toDate ", db.conn);
-                        da.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate.ToString());
-                        da.SelectCommand.Parameters.AddWithValue("@toDate", toDate.ToString());
-                        da.Fill(ds.orders);
-                        SqlDataAdapter da2 = new SqlDataAdapter("SELECT * FROM order_details WHERE datetime_payment >= @fromDate AND datetime_payment <= @toDate ", db.conn);
-                        da2.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate.ToString());
-                        da2.SelectCommand.Parameters.AddWithValue("@toDate", toDate.ToString());
-                        da2.Fill(ds.order_details);
+                        SqlDataAdapter daOrders = new SqlDataAdapter("SELECT * FROM orders WHERE datetime_payment >= @fromDate AND datetime_payment <= @toDate ", db.conn);
+                        daOrders.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate.ToString());
+                        daOrders.SelectCommand.Parameters.AddWithValue("@toDate", toDate.ToString());
+                        daOrders.Fill(ds.orders);
+                        SqlDataAdapter daDetails = new SqlDataAdapter("SELECT * FROM order_details WHERE datetime_payment >= @fromDate AND datetime_payment <= @toDate ", db.conn);
+                        daDetails.SelectCommand.Parameters.AddWithValue("@fromDate", fromDate.ToString());
+                        daDetails.SelectCommand.Parameters.AddWithValue("@toDate", toDate.ToString());
+                        daDetails.Fill(ds.order_details);
 
                         // Gives the report the same rows that the loop below sums into parameters.
                         // The two must come from one dataset so the printed totals match the
@@ -596,8 +596,8 @@ namespace Salon
 
         void sendSalesReport()
         {
-            Company aRecord = pos.company;
-            sendEmail2(aRecord.Company_name, aRecord.Company_email);
+            Company aCompany = pos.company;
+            sendEmail2(aCompany.Company_name, aCompany.Company_email);
         }
 
         void sendEmail2(string parCustomerName, string parEmail)
@@ -619,8 +619,8 @@ namespace Salon
                 mailMessage.IsBodyHtml = true;
 
                 // The PDF goes as an attachment with content type application/pdf.
-                Attachment htmlView = new Attachment(pdfFileName, "application/pdf");
-                mailMessage.Attachments.Add(htmlView);
+                Attachment pdfAttachment = new Attachment(pdfFileName, "application/pdf");
+                mailMessage.Attachments.Add(pdfAttachment);
 
                 NetworkCredential networkCredential = new NetworkCredential();
                 networkCredential.UserName = PosSystemConfig.SmtpId;
@@ -698,9 +698,9 @@ namespace Salon
                 if (Global.UseCloudingReport == "1")
                 {
                     
-                        SalonDB.Service aServices = new SalonDB.Service();
-                        var AnCService = new List<SalonDB.Service>();
-                        aServices.GetServiceInfo(AnCService);
+                        SalonDB.Service aService = new SalonDB.Service();
+                        var serviceList = new List<SalonDB.Service>();
+                        aService.GetServiceInfo(serviceList);
                 }
 
                 // Ends the WPF application. A running reminder thread still keeps the process
@@ -785,12 +785,12 @@ namespace Salon
                     File.Delete(backupFilePath);
                 }
                 string backupStr = "Backup database GlobalCleaner to disk = @backupFilePath";
-                SqlConnection sqlEx = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO);
-                SqlCommand sqlCommand = new SqlCommand(backupStr, sqlEx);
+                SqlConnection sqlConn = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO);
+                SqlCommand sqlCommand = new SqlCommand(backupStr, sqlConn);
                 sqlCommand.Parameters.AddWithValue("@backupFilePath", backupFilePath);
                 sqlCommand.Connection.Open();
                 sqlCommand.ExecuteNonQuery();
-                sqlEx.Close();
+                sqlConn.Close();
             }
             catch (Exception ex)
             {
@@ -995,10 +995,10 @@ namespace Salon
 
                         // The Windows drawer is driven through the receipt printer, so the device
                         // is opened, kicked and closed on every press.
-                        UsbCashDrawer usbTest = new UsbCashDrawer(Global.ReceiptPrinterName);
-                        usbTest.OpenDevice();
-                        usbTest.OpenCashDrawer();
-                        usbTest.CloseDevice();
+                        UsbCashDrawer usbCashDrawer = new UsbCashDrawer(Global.ReceiptPrinterName);
+                        usbCashDrawer.OpenDevice();
+                        usbCashDrawer.OpenCashDrawer();
+                        usbCashDrawer.CloseDevice();
                     }
                     else if (Global.AvailOposCashDrawer)
                     {
@@ -1059,18 +1059,18 @@ namespace Salon
 
         private void BtnSendingEmail_Click(object sender, RoutedEventArgs e)
         {
-            string emailSecurity = "";
-            string wherId = "";
+            string smtpId = "";
+            string smtpPwd = "";
 
             string mailServer = "smtp.gmail.com";
             int mailPort = 587;
-            bool isHtml = true;
-            string fromEmail = "sender@mailhost.example";
-            string toEmail = "test@test.com";
+            bool useSsl = true;
+            string toEmail = "sender@mailhost.example";
+            string fromEmail = "test@test.com";
             string emailSubject = "TEST " + DateTime.Now.ToString();
             string emailMsg = @"<h1>Write some HTML code here</h1><br /><h2>" + DateTime.Now.ToString() + @"</h2>" + @"<h3>한글 입력</h3>";
 
-            Email email = new Email(emailSecurity, wherId, mailServer, fromEmail, toEmail, emailSubject, emailMsg, mailPort, isHtml);
+            Email email = new Email(smtpId, smtpPwd, mailServer, toEmail, fromEmail, emailSubject, emailMsg, mailPort, useSsl);
             email.AttachFile(@"D:\Test.jpg");
             email.SendEmailHtml();
         }
@@ -1273,7 +1273,7 @@ namespace Salon
             {
                 return;
             }
-            Thread thr = new Thread(() =>
+            new Thread(() =>
             {
                 try
                 {
@@ -1283,11 +1283,10 @@ namespace Salon
                 {
                     Interlocked.Exchange(ref reminderThreadRunning, 0);
                 }
-            });
-            thr.Start();
+            }).Start();
         }
 
-        private void button_Click(object sender, RoutedEventArgs e)
+        private void btnOrders_Click(object sender, RoutedEventArgs e)
         {
             MysqlConnection conn = MysqlConnection.Instance();
             // Changes DatabaseName on the shared instance, so later users of
@@ -1309,9 +1308,9 @@ namespace Salon
                         //Read data
                         while (dataReader.Read())
                         {
-                            string sStudentID = dataReader.GetString(0);
-                            string sStudentName = dataReader.GetString(1);
-                            Console.WriteLine(sStudentID + "," + sStudentName);
+                            string sOrderID = dataReader.GetString(0);
+                            string sTotal = dataReader.GetString(1);
+                            Console.WriteLine(sOrderID + "," + sTotal);
                         }
                     }
                 }
@@ -1324,7 +1323,7 @@ namespace Salon
 
         }
 
-        private void button1_Click_2(object sender, RoutedEventArgs e)
+        private void btnAppointmentHD_Click(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -1352,46 +1351,46 @@ namespace Salon
                 return;
             }
 
-            PosLink pl = new PosLink();
+            PosLink poslink = new PosLink();
 
-            CommSetting cs = new CommSetting();
+            CommSetting commSetting = new CommSetting();
 
-            cs.DestPort = Global.CreditCardPort;
-            cs.DestIP = Global.CreditCardIPAddress;
-            cs.TimeOut = Global.CreditCardTimeOut;
-            cs.CommType = "UART";
-            cs.SerialPort = "COM4";
-            cs.BaudRate = "9600";
+            commSetting.DestPort = Global.CreditCardPort;
+            commSetting.DestIP = Global.CreditCardIPAddress;
+            commSetting.TimeOut = Global.CreditCardTimeOut;
+            commSetting.CommType = "UART";
+            commSetting.SerialPort = "COM4";
+            commSetting.BaudRate = "9600";
 
             // This overrides the UART settings above. The CommType that ProcessTrans sees is TCP,
             // with DestIP and DestPort.
-            cs.CommType = "TCP";
+            commSetting.CommType = "TCP";
 
-            pl.CommSetting = cs;
+            poslink.CommSetting = commSetting;
 
-            BatchRequest br = new BatchRequest();
-            br.TransType = 1;                   // batch close
-            br.Timestamp = "";
+            BatchRequest batchRequest = new BatchRequest();
+            batchRequest.TransType = 1;                   // batch close
+            batchRequest.Timestamp = "";
 
             iThreadRunFlag = 0;                                         // ativate wait message box
-            Thread t = new Thread(run);
-            t.TrySetApartmentState(ApartmentState.STA);
-            t.Start();
+            Thread waitFormThread = new Thread(showWaitForm);
+            waitFormThread.TrySetApartmentState(ApartmentState.STA);
+            waitFormThread.Start();
             // The batch close runs on the UI thread, because it is called from a DispatcherTimer
             // tick. The wait form therefore gets its own STA thread. This loop spins until that
             // thread has started, so it exists before ProcessTrans blocks this thread.
             do
             {
             }
-            while (t.IsAlive == false);
+            while (waitFormThread.IsAlive == false);
             Thread.Sleep(1);
 
-            pl.BatchRequest = br;
+            poslink.BatchRequest = batchRequest;
             // Blocks the calling thread until the terminal answers or CreditCardTimeOut runs out.
-            ProcessTransResult ptr = pl.ProcessTrans();
+            ProcessTransResult result = poslink.ProcessTrans();
 
-            // ProcessTrans can return before run() has reached ShowDialog. This loop waits for
-            // run() to set iThreadRunFlag to 1, so that Hide is never called ahead of ShowDialog.
+            // ProcessTrans can return before showWaitForm() has reached ShowDialog. This loop waits for
+            // showWaitForm() to set iThreadRunFlag to 1, so that Hide is never called ahead of ShowDialog.
             do
             {
             }
@@ -1399,7 +1398,7 @@ namespace Salon
             // Gives ShowDialog time to make the form visible, so the Hide below has something to
             // hide.
             Thread.Sleep(100);
-            while (!waitform_sample1.Visible && !waitform_sample1.IsDisposed)
+            while (!batchWaitForm.Visible && !batchWaitForm.IsDisposed)
             {
                 Thread.Sleep(1);
             }
@@ -1410,28 +1409,28 @@ namespace Salon
             {
                 try
                 {
-                    waitform_sample1.Hide();
+                    batchWaitForm.Hide();
                 }
                 catch (ObjectDisposedException) { } // signed object dispose process but it does not affect to running.
                 catch (System.InvalidOperationException) { }
             }));                    // to hide Wait Form
 
-            if (ptr.Code == ProcessTransResultCode.OK)                  // if getting OK code
+            if (result.Code == ProcessTransResultCode.OK)                  // if getting OK code
             {
-                BatchResponse br2 = pl.BatchResponse;
+                BatchResponse batchResponse = poslink.BatchResponse;
                 // An empty CreditCount means the terminal returned no batch data. Only a full
                 // response gets printed, stamped on the transactions and logged.
-                if (br2 != null &&br2.ResultCode!=null && br2.CreditCount!="" )
+                if (batchResponse != null &&batchResponse.ResultCode!=null && batchResponse.CreditCount!="" )
                 {
 
-                    this.printBatchClose(br2.BatchNum, br2.CreditCount, br2.CreditAmount);
-                    updateBatchNum(br2.BatchNum, br2.MID);
+                    this.printBatchClose(batchResponse.BatchNum, batchResponse.CreditCount, batchResponse.CreditAmount);
+                    updateBatchNum(batchResponse.BatchNum, batchResponse.MID);
 
                     // write logfile
-                    decimal dVal = System.Convert.ToDecimal(br2.CreditAmount) * new decimal(1, 0, 0, false, 2);
+                    decimal totalAmount = System.Convert.ToDecimal(batchResponse.CreditAmount) * new decimal(1, 0, 0, false, 2);
                     // CreditAmount is in cents. Multiplying by new decimal(1,0,0,false,2), which
                     // is 0.01, turns "12345" into 123.45.
-                    SalonDB.Util.writeLogToFile(DateTime.Now + " --- AutoBatch : " + br2.BatchNum + ", Amount : " + dVal.ToString("0.00", CultureInfo.InvariantCulture));
+                    SalonDB.Util.writeLogToFile(DateTime.Now + " --- AutoBatch : " + batchResponse.BatchNum + ", Amount : " + totalAmount.ToString("0.00", CultureInfo.InvariantCulture));
 
                     // This must be set before UpdatePosSystemConfigToDB so the saved config
                     // carries it. It is what stops a second batch close in the same minute and on
@@ -1445,7 +1444,7 @@ namespace Salon
                 }
                 else
                 {
-                    if (br2 != null && br2.CreditCount == "")
+                    if (batchResponse != null && batchResponse.CreditCount == "")
                     {
                         MyMessageBox.Show("No Batch Data.", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     }
@@ -1457,13 +1456,13 @@ namespace Salon
                     return;
                 }
             }
-            else if (ptr.Code == ProcessTransResultCode.TimeOut)        // if timed out
+            else if (result.Code == ProcessTransResultCode.TimeOut)        // if timed out
             {
                 MessageBox.Show("Action Timeout.");
             }
             else
             {
-                MessageBox.Show(ptr.Msg + " PAX Batch Error - Error Processing Manage");
+                MessageBox.Show(result.Msg + " PAX Batch Error - Error Processing Manage");
             }
         }
         private void updateBatchNum(string parBatchNum, string parMIDNumber)
@@ -1492,7 +1491,7 @@ namespace Salon
                     sqlCommand.CommandText = "UPDATE systems SET system_configure_value = @MIDNumber WHERE system_configure_name = 'Term MID Number'";
                     // The command object is reused, so the earlier parameters stay attached. A
                     // null MID is stored as an empty string.
-                    sqlCommand.Parameters.AddWithValue("@MIDNumber", (object)parMIDNumber ?? string.Empty);
+                    sqlCommand.Parameters.AddWithValue("@MIDNumber", parMIDNumber ?? string.Empty);
                     sqlCommand.ExecuteNonQuery();
                 }
                 conn.Close();
@@ -1510,7 +1509,7 @@ namespace Salon
             }
             
         }
-        private void run()
+        private void showWaitForm()
         {
             try
             {
@@ -1520,11 +1519,11 @@ namespace Salon
                 // Set before ShowDialog, because ShowDialog blocks until Hide is called. The
                 // waiting loop in performAutoBatchClose relies on this flag.
                 iThreadRunFlag = 1;
-                // The same waitform_sample1 instance is reused for every batch, so it is shown
+                // The same batchWaitForm instance is reused for every batch, so it is shown
                 // only if it is still undisposed and hidden.
-                if (waitform_sample1.IsDisposed == false && waitform_sample1.Visible == false)
+                if (batchWaitForm.IsDisposed == false && batchWaitForm.Visible == false)
                 {
-                    waitform_sample1.ShowDialog();
+                    batchWaitForm.ShowDialog();
                 }
             }
             catch (ObjectDisposedException)
@@ -1539,8 +1538,8 @@ namespace Salon
             {
                 // Same cents conversion as the log line: "12345" becomes "123.45", always with a
                 // dot because of the invariant culture.
-                decimal dVal = Convert.ToDecimal(parTotal) * new decimal(1, 0, 0, false, 2);
-                parTotal = dVal.ToString("0.00", CultureInfo.InvariantCulture);
+                decimal totalAmount = Convert.ToDecimal(parTotal) * new decimal(1, 0, 0, false, 2);
+                parTotal = totalAmount.ToString("0.00", CultureInfo.InvariantCulture);
 
                 string printerName = Global.ReceiptPrinterName;
 
