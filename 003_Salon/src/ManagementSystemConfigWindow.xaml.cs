@@ -455,7 +455,7 @@ namespace Salon
             {
                 // Get Company Information 
                 company = pos.company;
-                if ((object)company != null)
+                if (company != null)
                 {
                     this.txtBoxCompanyName.Text = company.Company_name;
                     this.txtBoxCorporationName.Text = company.Company_corporation_name;
@@ -468,9 +468,7 @@ namespace Salon
                     {
                         this.txtBoxPhone.Text = string.Format("{0:(###) ###-####}", Convert.ToDouble(company.Company_phone));
                     }
-                    // The box named txtBoxFax is the Website field in XAML, and it shows
-                    // Company_website.
-                    this.txtBoxFax.Text = company.Company_website;
+                    this.txtBoxWebsite.Text = company.Company_website;
                     this.txtBoxEmail.Text = company.Company_email;
                     this.TxtBoxFooterMessage.Text = company.Receipt_message;
                     this.txtSerial.Password = SalonDB.Global.LicenseKeyString;
@@ -482,48 +480,20 @@ namespace Salon
                     this.chkBoxSat.IsChecked = (company.Company_sat == "Open" ? true : false);
                     this.chkBoxSun.IsChecked = (company.Company_sun == "Open" ? true : false);
                     this.chkBoxAllow.IsChecked = (company.Company_allow_beyond_hours == "1" ? true : false);
-                    TextBox textBox = txtBoxMonOpen;
-                    DateTime company_mon_open = company.Company_mon_open;
-                    textBox.Text = string.Format("{0:hh:mm tt}", company.Company_mon_open);
-                    TextBox textBox2 = txtBoxMonClose;
-                    company_mon_open = company.Company_mon_close;
-                    textBox2.Text = string.Format("{0:hh:mm tt}", company.Company_mon_close);
-                    TextBox textBox3 = txtBoxTueOpen;
-                    company_mon_open = company.Company_tue_open;
-                    textBox3.Text = string.Format("{0:hh:mm tt}", company.Company_tue_open);
-                    TextBox textBox4 = txtBoxTueClose;
-                    company_mon_open = company.Company_tue_close;
-                    textBox4.Text = string.Format("{0:hh:mm tt}", company.Company_tue_close);
-                    TextBox textBox5 = txtBoxWedOpen;
-                    company_mon_open = company.Company_wed_open;
-                    textBox5.Text = string.Format("{0:hh:mm tt}", company.Company_wed_open);
-                    TextBox textBox6 = txtBoxWedClose;
-                    company_mon_open = company.Company_wed_close;
-                    textBox6.Text = string.Format("{0:hh:mm tt}", company.Company_wed_close);
-                    TextBox textBox7 = txtBoxThuOpen;
-                    company_mon_open = company.Company_thu_open;
-                    textBox7.Text = string.Format("{0:hh:mm tt}", company.Company_thu_open);
-                    TextBox textBox8 = txtBoxThuClose;
-                    company_mon_open = company.Company_thu_close;
-                    textBox8.Text = string.Format("{0:hh:mm tt}", company.Company_thu_close);
-                    TextBox textBox9 = txtBoxFriOpen;
-                    company_mon_open = company.Company_fri_open;
-                    textBox9.Text = string.Format("{0:hh:mm tt}", company.Company_fri_open);
-                    TextBox textBox10 = txtBoxFriClose;
-                    company_mon_open = company.Company_fri_close;
-                    textBox10.Text = string.Format("{0:hh:mm tt}", company.Company_fri_close);
-                    TextBox textBox11 = txtBoxSatOpen;
-                    company_mon_open = company.Company_sat_open;
-                    textBox11.Text = string.Format("{0:hh:mm tt}", company.Company_sat_open);
-                    TextBox textBox12 = txtBoxSatClose;
-                    company_mon_open = company.Company_sat_close;
-                    textBox12.Text = string.Format("{0:hh:mm tt}", company.Company_sat_close);
-                    TextBox textBox13 = txtBoxSunOpen;
-                    company_mon_open = company.Company_sun_open;
-                    textBox13.Text = string.Format("{0:hh:mm tt}", company.Company_sun_open);
-                    TextBox textBox14 = txtBoxSunClose;
-                    company_mon_open = company.Company_sun_close;
-                    textBox14.Text = string.Format("{0:hh:mm tt}", company.Company_sun_close);
+                    this.txtBoxMonOpen.Text = string.Format("{0:hh:mm tt}", company.Company_mon_open);
+                    this.txtBoxMonClose.Text = string.Format("{0:hh:mm tt}", company.Company_mon_close);
+                    this.txtBoxTueOpen.Text = string.Format("{0:hh:mm tt}", company.Company_tue_open);
+                    this.txtBoxTueClose.Text = string.Format("{0:hh:mm tt}", company.Company_tue_close);
+                    this.txtBoxWedOpen.Text = string.Format("{0:hh:mm tt}", company.Company_wed_open);
+                    this.txtBoxWedClose.Text = string.Format("{0:hh:mm tt}", company.Company_wed_close);
+                    this.txtBoxThuOpen.Text = string.Format("{0:hh:mm tt}", company.Company_thu_open);
+                    this.txtBoxThuClose.Text = string.Format("{0:hh:mm tt}", company.Company_thu_close);
+                    this.txtBoxFriOpen.Text = string.Format("{0:hh:mm tt}", company.Company_fri_open);
+                    this.txtBoxFriClose.Text = string.Format("{0:hh:mm tt}", company.Company_fri_close);
+                    this.txtBoxSatOpen.Text = string.Format("{0:hh:mm tt}", company.Company_sat_open);
+                    this.txtBoxSatClose.Text = string.Format("{0:hh:mm tt}", company.Company_sat_close);
+                    this.txtBoxSunOpen.Text = string.Format("{0:hh:mm tt}", company.Company_sun_open);
+                    this.txtBoxSunClose.Text = string.Format("{0:hh:mm tt}", company.Company_sun_close);
                 }
             }
             catch (Exception ex)
@@ -557,8 +527,8 @@ namespace Salon
                 reportSummary = new ReportDocument();
                 SalonDataSet SrcSummaryDataSet = new SalonDataSet();
 
-                String s = System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
-                s += @"/";
+                String currentPath = System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
+                currentPath += @"/";
                 // WhichReport is assigned just before use. The file choice, the data selection and
                 // the parameter list below therefore all follow the employee-summary branch. The
                 // three switches must agree on the report type.
@@ -608,7 +578,7 @@ namespace Salon
                 {
                     // The path is the executable folder plus "/Reports/"; Windows accepts the
                     // mixed separators. The .rpt files must be in that folder.
-                    reportPath = s + "Reports/" + reportName;
+                    reportPath = currentPath + "Reports/" + reportName;
                     if ((reportSummary != null) && (!string.IsNullOrEmpty(reportPath)))
                     {
                         reportSummary.Load(reportPath);
@@ -740,14 +710,14 @@ namespace Salon
                 // The parameter names must match the parameter fields defined in the .rpt files.
                 // The Zeropay list adds pZeropay and pairs with ReportSaleByEmployeeSummary2.rpt,
                 // which is chosen above by the same Zeropay == "True" test. Change both together.
-                String[] parValues = new String[0];
+                String[] parNames = new String[0];
                 switch (WhichReport)
                 {
                     case SalonDB.Global.eReportType.SaleByEmp_Summary:
                         {
                             if (SalonDB.PosSystemConfig.Zeropay == "True")
                             {
-                                parValues = new String[] {   "FromDate",
+                                parNames = new String[] {   "FromDate",
                                                             "ToDate",
                                                             "Employee",
                                                             "pQty",             // Qty
@@ -777,7 +747,7 @@ namespace Salon
                             }
                             else
                             {
-                                parValues = new String[] {   "FromDate",
+                                parNames = new String[] {   "FromDate",
                                                             "ToDate",
                                                             "Employee",
                                                             "pQty",             // Qty
@@ -809,14 +779,14 @@ namespace Salon
                 }
                 #endregion
                 ParameterFields myParameterFields = new ParameterFields();
-                for (int i = 0; i < parValues.Length; i++)
+                for (int i = 0; i < parNames.Length; i++)
                 {
                     ParameterField myParameterField = new ParameterField();
                     ParameterDiscreteValue myParameterDiscreteValue = new ParameterDiscreteValue();
-                    myParameterField.Name = parValues[i];
+                    myParameterField.Name = parNames[i];
                     // A name without a case here still gets a field, but its discrete value is
                     // left unset. "Customer" only takes effect if a list above names it.
-                    switch (parValues[i])
+                    switch (parNames[i])
                     {
                         case "FromDate":
                             {
@@ -1009,15 +979,15 @@ namespace Salon
             try
             {
                 string pdfPath;
-                String s = System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
-                if (!System.IO.Directory.Exists(s + "\\PDF"))
-                    System.IO.Directory.CreateDirectory(s + "\\PDF");
+                String currentPath = System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
+                if (!System.IO.Directory.Exists(currentPath + "\\PDF"))
+                    System.IO.Directory.CreateDirectory(currentPath + "\\PDF");
 
                 // The file name is month.day.year without zero padding. Each day maps to one path
                 // in the PDF folder beside the executable, so a second export the same day targets
                 // the same file.
                 pdfSummaryName = DateTime.Today.Month.ToString() + "." + DateTime.Today.Day.ToString() + "." + DateTime.Today.Year + ".pdf";
-                this.emailSummaryName = pdfPath = s + "\\PDF\\" + pdfSummaryName;
+                this.emailSummaryName = pdfPath = currentPath + "\\PDF\\" + pdfSummaryName;
 
                 DiskFileDestinationOptions crDiskFileDestinationOptions = new DiskFileDestinationOptions();
                 PdfRtfWordFormatOptions crFormatTypeOptions = new PdfRtfWordFormatOptions();
@@ -1583,7 +1553,7 @@ namespace Salon
         {
             try
             {
-                if ((object)company != null)
+                if (company != null)
                 {
                     company.Company_name = this.txtBoxCompanyName.Text;
                     company.Company_corporation_name = this.txtBoxCorporationName.Text;
@@ -1618,10 +1588,9 @@ namespace Salon
                         company.Company_phone = Util.getPhoneNumber(this.txtBoxPhone.Text);
                     }
 
-                    // The Website box is txtBoxFax; its text goes into both Company_website and
-                    // Company_fax.
-                    company.Company_website = company.Company_fax = txtBoxFax.Text;
-                    if (txtBoxFax.Text == "")
+                    // The Website box's text goes into both Company_website and Company_fax.
+                    company.Company_website = company.Company_fax = txtBoxWebsite.Text;
+                    if (txtBoxWebsite.Text == "")
                     {
                         company.Company_website = company.Company_fax = "";
                     }
@@ -1912,20 +1881,18 @@ namespace Salon
         {
         }
 
-        private void BtnLineDisplay_Click(object sender, RoutedEventArgs e)
+        private void BtnCreditCard_Click(object sender, RoutedEventArgs e)
         {
-            // In XAML this handler belongs to the "Credit Card" button, and it selects the credit
-            // card tab.
             this.TabItemCreditCard.IsSelected = true;
         }
 
         private void ChangePassword_Click(object sender, RoutedEventArgs e)
         {
-            PopupChangePasswordWindow popA = new PopupChangePasswordWindow(pos);
-            popA.ShowDialog();
+            PopupChangePasswordWindow changePasswordWindow = new PopupChangePasswordWindow(pos);
+            changePasswordWindow.ShowDialog();
             // Only an explicit false returns early; a null DialogResult still shows the success
             // message.
-            if (popA.DialogResult == false)
+            if (changePasswordWindow.DialogResult == false)
             {
                 return;
             }
@@ -1935,10 +1902,8 @@ namespace Salon
             SalonDB.MyMessageBox.Show("Changed admin password.", "Success", MessageBoxButton.OK, MessageBoxImage.None);
         }
 
-        private void BtnCreditCard_Click(object sender, RoutedEventArgs e)
+        private void BtnLineDisplay_Click(object sender, RoutedEventArgs e)
         {
-            // In XAML this handler belongs to the "Caller ID / Line Display" button, and it
-            // selects that tab.
             this.TabItemCallerID.IsSelected = true;
         }
 
@@ -2134,9 +2099,9 @@ namespace Salon
                     btnClose.Focus();
                     return;
                 }
-                SalonDB.Order tmpOrder = new SalonDB.Order();
+                SalonDB.Order order = new SalonDB.Order();
                 // The new number goes to InitOrderTBID exactly as typed in txtNewInvoiceNo.
-                tmpOrder.InitOrderTBID(this.txtNewInvoiceNo.Text);
+                order.InitOrderTBID(this.txtNewInvoiceNo.Text);
                 SalonDB.MyMessageBox.Show("Done!", SalonDB.MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.None);
             }
         } 
