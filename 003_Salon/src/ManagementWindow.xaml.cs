@@ -39,10 +39,8 @@ namespace Salon
             String currentPath = System.IO.Directory.GetCurrentDirectory();
             if (System.IO.File.Exists(currentPath + "/bobackground.jpg"))
             {
-                var uri1 = new Uri(currentPath+"/bobackground.jpg", UriKind.Absolute);
-                var imageBrush = new ImageBrush(new BitmapImage(uri1));
-
-                this.Background = imageBrush;
+                var backgroundUri = new Uri(currentPath+"/bobackground.jpg", UriKind.Absolute);
+                this.Background = new ImageBrush(new BitmapImage(backgroundUri));
             }
             // Hidden rather than Collapsed keeps the button's cell in the uniform grid, so the
             // other buttons do not shift.
@@ -350,14 +348,14 @@ namespace Salon
         {
             try
             {
-                Service cat = new Service();
+                Service service = new Service();
                 List<Service> serviceList = new List<Service>();
                 // Same pattern as the category delete, using mode 8 for services.
-                cat.GetServiceInfoFromCloud(serviceList, 8);
+                service.GetServiceInfoFromCloud(serviceList, 8);
 
                 foreach (Service aSer in serviceList)
                 {
-                    cat.deleteServiceToCloud(aSer.Service_Id);
+                    service.deleteServiceToCloud(aSer.Service_Id);
                     aSer.deleteServiceToDB();
 
                     pos.serviceList.RemoveAll(x => x.Service_Id == aSer.Service_Id);
@@ -407,25 +405,25 @@ namespace Salon
 
                 // The cloud rows are deleted first and every row in this list is inserted again,
                 // so the cloud ends up as a full copy of pos.employeeServiceList.
-                List<EmployeeService> list = pos.employeeServiceList;
+                List<EmployeeService> employeeServices = pos.employeeServiceList;
 
                 EmployeeService es = new EmployeeService();
                 es.deleteCloudEmployeesServices();
-                foreach (EmployeeService obj in list)
+                foreach (EmployeeService employeeService in employeeServices)
                 {
                     // ID -1 marks a row not yet inserted locally. Any other value sends the next
                     // sync down the update path.
-                    if (obj.ID == -1)
+                    if (employeeService.ID == -1)
                     {
-                        obj.addEmployeeServiceToDB();
-                        obj.ID = 1;
+                        employeeService.addEmployeeServiceToDB();
+                        employeeService.ID = 1;
                     }
                     else
                     {
-                        obj.updateEmployeeServiceToDB();
+                        employeeService.updateEmployeeServiceToDB();
                     }
 
-                    obj.insertCloudEmployeesServices();
+                    employeeService.insertCloudEmployeesServices();
                 }
             }
             catch (Exception ex)
@@ -466,9 +464,9 @@ namespace Salon
             try
             {
                 Service service = new Service();
-                List<Service> service_listc = new List<Service>();
-                service.GetServiceInfo(service_listc);
-                service.SyncCloudDB(service_listc);
+                List<Service> service_list = new List<Service>();
+                service.GetServiceInfo(service_list);
+                service.SyncCloudDB(service_list);
             }
             catch (Exception ex)
             {
@@ -491,12 +489,12 @@ namespace Salon
                 // CategoryTemp_id 5 and Category_id 12 turns a child's Parent_id from 5 into 12.
                 // Only top-level parents (Parent_id 0) are scanned.
                 HashSet<Category> rewired = new HashSet<Category>();
-                foreach (Category aCategory in category_list.Where(aCategory => aCategory.Parent_id == 0))
+                foreach (Category parentCategory in category_list.Where(category => category.Parent_id == 0))
                 {
-                    foreach (Category bCategory in category_list.Where(child => child.Parent_id == aCategory.CategoryTemp_id && !rewired.Contains(child)))
+                    foreach (Category childCategory in category_list.Where(child => child.Parent_id == parentCategory.CategoryTemp_id && !rewired.Contains(child)))
                     {
-                        bCategory.Parent_id = aCategory.Category_id;
-                        rewired.Add(bCategory);
+                        childCategory.Parent_id = parentCategory.Category_id;
+                        rewired.Add(childCategory);
                     }
                 }
 
