@@ -140,19 +140,19 @@ namespace Salon
             if (passwordWindow.DialogResult != true)
                 return;
 
-            OpenFileDialog openFilediag1 = new OpenFileDialog();
-            openFilediag1.InitialDirectory = @"c:\"; // 첫 시작의 경로
-            openFilediag1.Filter = @"bak files (*.bak)|*.bak|All files (*.*)|*.*"; // bak 나 모든 파일의 설정
-            openFilediag1.FilterIndex = 1; // 처음에 작동하는 필터 설정 1번이므로 bak파일이 먼저 나옴      
-            openFilediag1.RestoreDirectory = true; // 창을 닫기 전에 이전에 작업하던 전에 위치한 곳으로 복귀            
-            if (openFilediag1.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+            OpenFileDialog openFileDialog = new OpenFileDialog();
+            openFileDialog.InitialDirectory = @"c:\"; // 첫 시작의 경로
+            openFileDialog.Filter = @"bak files (*.bak)|*.bak|All files (*.*)|*.*"; // bak 나 모든 파일의 설정
+            openFileDialog.FilterIndex = 1; // 처음에 작동하는 필터 설정 1번이므로 bak파일이 먼저 나옴      
+            openFileDialog.RestoreDirectory = true; // 창을 닫기 전에 이전에 작업하던 전에 위치한 곳으로 복귀            
+            if (openFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                 return;
             
                 // When this returns false, RestoreSqlDatabase has already shown the error. The
                 // window closes either way.
-                if (RestoreSqlDatabase(System.Environment.MachineName, Global.DB_NAME, Global.DB_ID, Global.DB_PWD, openFilediag1.FileName))
+                if (RestoreSqlDatabase(System.Environment.MachineName, Global.DB_NAME, Global.DB_ID, Global.DB_PWD, openFileDialog.FileName))
                 {
-                    MyMessageBox.Show("Database Restoration Complete." + "\nDB Name :" + Global.DB_NAME + "\nPath: " + openFilediag1.FileName, "RESTORE DATABASE"
+                    MyMessageBox.Show("Database Restoration Complete." + "\nDB Name :" + Global.DB_NAME + "\nPath: " + openFileDialog.FileName, "RESTORE DATABASE"
                         , MessageBoxButton.OK, MessageBoxImage.Information);
                 }
             
@@ -222,25 +222,25 @@ namespace Salon
                 // RESTORE needs exclusive access to the database. SINGLE_USER WITH ROLLBACK
                 // IMMEDIATE disconnects other sessions and rolls back their open transactions. All
                 // three commands share this one connection, in this order.
-                SqlCommand myOleDbCommand = new SqlCommand("ALTER DATABASE [SALON] SET SINGLE_USER WITH ROLLBACK IMMEDIATE "
+                SqlCommand singleUserCommand = new SqlCommand("ALTER DATABASE [SALON] SET SINGLE_USER WITH ROLLBACK IMMEDIATE "
                                                        ,myConn);
 
-                myOleDbCommand.Connection.Open();
-                myOleDbCommand.ExecuteNonQuery();
+                singleUserCommand.Connection.Open();
+                singleUserCommand.ExecuteNonQuery();
 
                 // USE MASTER moves this connection off the database being replaced. Single quotes
                 // in the path are doubled so the path stays inside the string literal. WITH
                 // REPLACE overwrites the existing database.
-                SqlCommand myOleDbCommand2 = new SqlCommand("USE MASTER RESTORE DATABASE [SALON] " +
+                SqlCommand restoreCommand = new SqlCommand("USE MASTER RESTORE DATABASE [SALON] " +
                                                        "FROM DISK='"+filePath.Replace("'", "''")+"' WITH REPLACE"
                                                        , myConn);
-                myOleDbCommand2.ExecuteNonQuery();
+                restoreCommand.ExecuteNonQuery();
 
                 // This runs only after the restore succeeds, and lets other sessions connect
                 // again.
-                SqlCommand myOleDbCommand3 = new SqlCommand("ALTER DATABASE [SALON] SET MULTI_USER"
+                SqlCommand multiUserCommand = new SqlCommand("ALTER DATABASE [SALON] SET MULTI_USER"
                                                        , myConn);
-                myOleDbCommand3.ExecuteNonQuery();
+                multiUserCommand.ExecuteNonQuery();
 
             }
             catch (Exception ex)
