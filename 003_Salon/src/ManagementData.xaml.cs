@@ -44,20 +44,20 @@ namespace Salon
             myThread.WorkerReportsProgress = true;
             myThread.WorkerSupportsCancellation = true;
             myThread.DoWork += new DoWorkEventHandler(this.myThread_DoWork);
-            myThread.ProgressChanged += new ProgressChangedEventHandler(this.myThread_ProcessChanged);
+            myThread.ProgressChanged += new ProgressChangedEventHandler(this.myThread_ProgressChanged);
             myThread.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.myThread_RunWorkerCompleted);
         }
 
         private void ManagementDataUI_Loaded(object sender, RoutedEventArgs e)
         {
-            setCalendarForTodayMinus3Years();
+            setCalendarForTodayMinus5Years();
         }
 
         /// <summary>
         /// The default cutoff is January 1 five years back: in year Y it is January 1 of Y-5. today
         /// is overwritten with January 1 of the current year.
         /// </summary>
-        private void setCalendarForTodayMinus3Years()
+        private void setCalendarForTodayMinus5Years()
         {
             today = new DateTime(today.Year, 1, 1, 0, 0, 0);
             dtFrom = today.AddYears(-5);
@@ -116,7 +116,7 @@ namespace Salon
         /// <summary>
         /// ProgressChanged is raised on the UI thread, so the bar can be set directly.
         /// </summary>
-        private void myThread_ProcessChanged(object sender, ProgressChangedEventArgs e)
+        private void myThread_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             progressBar.Value = e.ProgressPercentage;         
         }
@@ -162,7 +162,6 @@ namespace Salon
 
                 if (calendar.DialogResult == true)
                 {
-                    DateTime getDate = calendar.returnDate;
                     ((TextBox)sender).Text = calendar.returnDate.ToShortDateString();
                 }
             }
@@ -198,9 +197,9 @@ namespace Salon
             try
             {
                 // <= includes rows stamped exactly at the cutoff.
-                string selectQuery = "delete from appointments where appointment_make_time <= @dateFrom";
+                string deleteQuery = "delete from appointments where appointment_make_time <= @dateFrom";
                 using (SqlConnection sqlCon = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO))
-                using (SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon))
+                using (SqlCommand sqlCmd = new SqlCommand(deleteQuery, sqlCon))
                 {
                     sqlCon.Open();
                     // The cutoff is parsed from the text box on the client and sent as a date.
@@ -226,9 +225,9 @@ namespace Salon
             {
                 // Each table is cut by its own date column, not by links to the appointments
                 // deleted above.
-                string selectQuery = "delete from appointment_details where appointment_reg_date <= @dateFrom";
+                string deleteQuery = "delete from appointment_details where appointment_reg_date <= @dateFrom";
                 using (SqlConnection sqlCon = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO))
-                using (SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon))
+                using (SqlCommand sqlCmd = new SqlCommand(deleteQuery, sqlCon))
                 {
                     sqlCon.Open();
                     sqlCmd.Parameters.AddWithValue("@dateFrom", Convert.ToDateTime(datePickerFrom.Text));
@@ -251,9 +250,9 @@ namespace Salon
             {
                 // Orders and order_details are both cut on datetime_payment, each in its own
                 // statement with no shared transaction.
-                string selectQuery = "delete from orders where datetime_payment <= @dateFrom";
+                string deleteQuery = "delete from orders where datetime_payment <= @dateFrom";
                 using (SqlConnection sqlCon = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO))
-                using (SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon))
+                using (SqlCommand sqlCmd = new SqlCommand(deleteQuery, sqlCon))
                 {
                     sqlCon.Open();
                     sqlCmd.Parameters.AddWithValue("@dateFrom", Convert.ToDateTime(datePickerFrom.Text));
@@ -274,9 +273,9 @@ namespace Salon
         {
             try
             {
-                string selectQuery = "delete from order_details where datetime_payment <= @dateFrom";
+                string deleteQuery = "delete from order_details where datetime_payment <= @dateFrom";
                 using (SqlConnection sqlCon = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO))
-                using (SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon))
+                using (SqlCommand sqlCmd = new SqlCommand(deleteQuery, sqlCon))
                 {
                     sqlCon.Open();
                     sqlCmd.Parameters.AddWithValue("@dateFrom", Convert.ToDateTime(datePickerFrom.Text));
@@ -298,9 +297,9 @@ namespace Salon
             try
             {
                 // Payments use payment_added_datetime as their cutoff column.
-                string selectQuery = "delete from payments where payment_added_datetime <= @dateFrom";
+                string deleteQuery = "delete from payments where payment_added_datetime <= @dateFrom";
                 using (SqlConnection sqlCon = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO))
-                using (SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon))
+                using (SqlCommand sqlCmd = new SqlCommand(deleteQuery, sqlCon))
                 {
                     sqlCon.Open();
                     sqlCmd.Parameters.AddWithValue("@dateFrom", Convert.ToDateTime(datePickerFrom.Text));
@@ -323,9 +322,9 @@ namespace Salon
             {
                 // Card transactions use TrDate as their cutoff column. This is the last step and
                 // reports progress 6.
-                string selectQuery = "delete from ccTransactions where TrDate <= @dateFrom";
+                string deleteQuery = "delete from ccTransactions where TrDate <= @dateFrom";
                 using (SqlConnection sqlCon = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO))
-                using (SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon))
+                using (SqlCommand sqlCmd = new SqlCommand(deleteQuery, sqlCon))
                 {
                     sqlCon.Open();
                     sqlCmd.Parameters.AddWithValue("@dateFrom", Convert.ToDateTime(datePickerFrom.Text));
