@@ -92,7 +92,7 @@ namespace Salon
             {
                 if (this.passwordBox.Password == superPassword || this.passwordBox.Password == superPassword2 || this.passwordBox.Password == Global.AdminPwd)
                 {
-                    if (CheckWhat == 10)
+                    if (CheckWhat == (int)ButtonPW.Management)
                     {
                         isVlid = true;
                     }
@@ -114,7 +114,7 @@ namespace Salon
                     {
                         foreach (Employee emp in pos.employeeList)
                         {
-                            if (CheckForOpenDrawer == 9)
+                            if (CheckForOpenDrawer == (int)ButtonPW.OpenDrawer)
                             {
                                 if (emp.Employee_password == this.passwordBox.Password && ((emp.Employee_position == "Manager") || emp.No_open_drawer != 1))
                                 {
