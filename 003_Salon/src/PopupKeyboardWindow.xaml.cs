@@ -94,7 +94,7 @@ namespace Salon
 
             // Options picks the input mode: 2 shows a date hint, 3 a time hint, 88 and 89 are
             // amounts, and 1 and 4 only filter characters in TextChanged.
-            if (this.Options == 2)
+            if (this.Options == (int)EnumInput.Type.DateBirthDay)
             {
                 this.lblFormat.Content = " Input Format : MM/DD/YYYY";
             }
@@ -493,13 +493,13 @@ namespace Salon
             try
             {
                 this.txtBoxInputText.Text.Replace("?", "").Replace(";", "");
-                if (this.Options == 1)
+                if (this.Options == (int)EnumInput.Type.Number)
                 {
                     // Assigning Text here raises TextChanged again; the second pass finds nothing
                     // left to strip.
                     this.txtBoxInputText.Text = Regex.Replace(this.txtBoxInputText.Text, @"\t|\n|\r", "");
                 }
-                if (this.Options == 4)
+                if (this.Options == (int)EnumInput.Type.Card)
                 {
                     // Option 4 also removes ";" and "?" before the tab, CR and LF filter.
                     this.txtBoxInputText.Text = Regex.Replace(this.txtBoxInputText.Text, @"[;?]", "");
