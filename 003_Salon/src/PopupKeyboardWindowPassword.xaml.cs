@@ -111,7 +111,7 @@ namespace Salon
         }
         private void btnKey_Click(object sender, RoutedEventArgs e)
         {
-            string content= ((Button)sender).Name;
+            string name= ((Button)sender).Name;
             string text =((Button)sender).Content.ToString();
             // Buttons are styled non-focusable in the XAML, so keyboard focus stays on the
             // PasswordBox and it receives the text sent here.
