@@ -100,8 +100,8 @@ namespace Salon
         private void btnBackSpace_Click(object sender, RoutedEventArgs e)
         {
             var key = Key.Back;
-            var e1 = new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, key) { RoutedEvent = Keyboard.KeyDownEvent };
-            InputManager.Current.ProcessInput(e1);
+            var keyArgs = new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, key) { RoutedEvent = Keyboard.KeyDownEvent };
+            InputManager.Current.ProcessInput(keyArgs);
         }
     }
 }
