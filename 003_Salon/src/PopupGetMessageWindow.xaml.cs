@@ -50,7 +50,7 @@ namespace Salon
 
             // Any other key's Content is typed into the focused element; nothing happens when no
             // element has focus.
-            String key1 = (sender as Button).Content.ToString();
+            String keyText = (sender as Button).Content.ToString();
 
             IInputElement target = Keyboard.FocusedElement;
 
@@ -59,7 +59,7 @@ namespace Salon
                 RoutedEvent myEvent = TextCompositionManager.TextInputEvent;
 
                 target.RaiseEvent(new TextCompositionEventArgs(InputManager.Current.PrimaryKeyboardDevice,
-                    new TextComposition(InputManager.Current, target, key1)) { RoutedEvent = myEvent }
+                    new TextComposition(InputManager.Current, target, keyText)) { RoutedEvent = myEvent }
                 );
             }
         }
