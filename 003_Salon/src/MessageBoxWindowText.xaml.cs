@@ -125,8 +125,7 @@ namespace Salon
         /// </summary>
         void Text2_ButtonClicked(object sender, IdentityUpdateEventArgs e)
         {
-            string pChosedButton = e.ChosedButton;
-              txtInput2.Text = pChosedButton;
+              txtInput2.Text = e.ChosedButton;
             
 
         }
