@@ -55,7 +55,7 @@ namespace Salon
                 popupWin.ShowDialog();
 
                 ((TextBox)sender).Text = popupWin.inputText;
-                ((SalonDB.Customer)selectedCustomer).Customer_mobile = popupWin.inputText;
+                selectedCustomer.Customer_mobile = popupWin.inputText;
 
 
 
@@ -73,14 +73,14 @@ namespace Salon
             
             // A customer with no stored mobile number starts with an empty box rather than a null
             // Text.
-            if(((SalonDB.Customer)selectedCustomer).Customer_mobile == null)
+            if(selectedCustomer.Customer_mobile == null)
             {
                 txtInput.Text = "";
 
             }
             else
             {
-                txtInput.Text = ((SalonDB.Customer)selectedCustomer).Customer_mobile;
+                txtInput.Text = selectedCustomer.Customer_mobile;
 
 
             }
@@ -107,8 +107,7 @@ namespace Salon
                 case "btnOK":
                     ReturnValue = "OK";
                     strFrom2ndDisp = "Print ";
-                    var args1 = new IdentityUpdateEventArgs("", strFrom2ndDisp);
-                    IdentityUpdated(this, args1);
+                    IdentityUpdated(this, new IdentityUpdateEventArgs("", strFrom2ndDisp));
                     break;
                 case "btnYes":
                     ReturnValue = "Yes";
@@ -116,8 +115,7 @@ namespace Salon
                 case "btnNo":
                     ReturnValue = "No";
                     strFrom2ndDisp = "No Receipt ";
-                    var args2 = new IdentityUpdateEventArgs("", strFrom2ndDisp);
-                    IdentityUpdated(this, args2);
+                    IdentityUpdated(this, new IdentityUpdateEventArgs("", strFrom2ndDisp));
                     break;
                 case "btnCancel":
                     ReturnValue = "Cancel";
@@ -135,8 +133,7 @@ namespace Salon
                     // recognise it with Contains and then read strMobileNo.
                     strFrom2ndDisp = "Text Receipt , " + txtInput.Text;
                     strMobileNo = txtInput.Text;
-                    var args3 = new IdentityUpdateEventArgs("", strFrom2ndDisp);
-                    IdentityUpdated(this, args3);
+                    IdentityUpdated(this, new IdentityUpdateEventArgs("", strFrom2ndDisp));
                     break;
             }
 
