@@ -25,8 +25,7 @@ namespace Salon
         {
             lblModel.Content = "Torrato Salon POS";
             var version = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
-            string versionTxt = string.Format(System.Globalization.CultureInfo.InvariantCulture, "v{0}.{1}.{2} (r{3})", version.Major, version.Minor, version.Build, version.Revision);
-            lblVersion.Content = versionTxt;
+            lblVersion.Content = string.Format(System.Globalization.CultureInfo.InvariantCulture, "v{0}.{1}.{2} (r{3})", version.Major, version.Minor, version.Build, version.Revision);
         }
 
 
