@@ -72,10 +72,9 @@ namespace Salon {
 
                 //Initalize Appointment
                 DateTime dtEnd = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 0, 0, 0) + TimeSpan.FromDays(PosSystemConfig.day_of_appointment);
-                Appointment appt = new Appointment();
                 // Unlike the other loaders, this one returns a new list that replaces the field,
                 // and a null result means failure.
-                appointmentList = appt.GetAppointmentInfo(dtEnd);
+                appointmentList = new Appointment().GetAppointmentInfo(dtEnd);
                 if (appointmentList == null) {
                     return false;
                 }
@@ -91,7 +90,7 @@ namespace Salon {
                 }
 
                 //Initialize Giftcard History
-                if (!new GiftCardHistory().GetGiftCardHistoryInfo(giftcardhistoryList, (GiftCard)null)) {
+                if (!new GiftCardHistory().GetGiftCardHistoryInfo(giftcardhistoryList, null)) {
                     return false;
                 }
 
