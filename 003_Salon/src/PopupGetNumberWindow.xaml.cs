@@ -58,20 +58,20 @@ namespace Salon
             }
             else
             {
-                string chkBoxName = ((Button)sender).Content.ToString();
+                string pressedButtonContent = ((Button)sender).Content.ToString();
 
-                IInputElement ie = Keyboard.FocusedElement;
+                IInputElement focusedElement = Keyboard.FocusedElement;
 
                 // With nothing focused, a digit press is ignored.
-                if (ie != null)
+                if (focusedElement != null)
                 {
-                    var e1 = TextCompositionManager.TextInputEvent;
+                    var textInputEvent = TextCompositionManager.TextInputEvent;
                     // Raising TextInput on the focused element inserts the button's text at the
                     // caret; pressing "7" types 7.
-                    ie.RaiseEvent(
+                    focusedElement.RaiseEvent(
                         new TextCompositionEventArgs(InputManager.Current.PrimaryKeyboardDevice,
-                                                        new TextComposition(InputManager.Current, ie, chkBoxName)) 
-                    { RoutedEvent = e1 });
+                                                        new TextComposition(InputManager.Current, focusedElement, pressedButtonContent)) 
+                    { RoutedEvent = textInputEvent });
                 }
             }
         }
