@@ -38,11 +38,10 @@ namespace Salon
             // control deletes text exactly as it would for a physical Back key.
             if (((Button)sender).Name == "btnBackSpace")
             {
-                Key k = Key.Back;
-                KeyEventArgs e1 = new KeyEventArgs(Keyboard.PrimaryDevice,
-                        Keyboard.PrimaryDevice.ActiveSource, 0, k);
-                e1.RoutedEvent = Keyboard.KeyDownEvent;
-                InputManager.Current.ProcessInput(e1);
+                KeyEventArgs keyArgs = new KeyEventArgs(Keyboard.PrimaryDevice,
+                        Keyboard.PrimaryDevice.ActiveSource, 0, Key.Back);
+                keyArgs.RoutedEvent = Keyboard.KeyDownEvent;
+                InputManager.Current.ProcessInput(keyArgs);
             }
             else
             {
