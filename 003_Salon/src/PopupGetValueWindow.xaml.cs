@@ -36,7 +36,7 @@ namespace Salon {
         private void Window_Loaded(object sender, RoutedEventArgs e) {
             // Focusing the text box on load gives the digit and backspace buttons a target, since
             // they act on the focused element.
-            txtBoxGiftCardID.Focus();
+            txtBoxValue.Focus();
         }
 
 
@@ -62,12 +62,12 @@ namespace Salon {
         }
 
         private void btnOK_Click(object sender, RoutedEventArgs e) {
-            if (string.IsNullOrEmpty(txtBoxGiftCardID.Text)) {
+            if (string.IsNullOrEmpty(txtBoxValue.Text)) {
                 MessageBox.Show("Textbox is empty.", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Information);
                 return;
             }
 
-            returnValue = txtBoxGiftCardID.Text;
+            returnValue = txtBoxValue.Text;
             this.Close();
         }
 
@@ -96,14 +96,14 @@ namespace Salon {
         }
 
         private bool isInputTextBox(TextBox targetTxtBox) {
-            bool flag = false;
+            bool isInputBox = false;
 
-            // Only the text box named txtBoxGiftCardID accepts added or deleted keys.
-            if (targetTxtBox.Name == "txtBoxGiftCardID") {
-                flag = true;
+            // Only the text box named txtBoxValue accepts added or deleted keys.
+            if (targetTxtBox.Name == "txtBoxValue") {
+                isInputBox = true;
             }
 
-            return flag;
+            return isInputBox;
         }
 
         private void processAddKey(string inputString) {
@@ -161,16 +161,16 @@ namespace Salon {
         }
         #endregion
 
-        private void txtBoxGiftCardID_TextChanged(object sender, TextChangedEventArgs e) {
+        private void txtBoxValue_TextChanged(object sender, TextChangedEventArgs e) {
             // Assigning Text here raises TextChanged again, and the recursion stops once a pass
             // changes nothing.
-            txtBoxGiftCardID.Text = txtBoxGiftCardID.Text.Replace("?", "").Replace(";", "").Replace(" ", "");
+            txtBoxValue.Text = txtBoxValue.Text.Replace("?", "").Replace(";", "").Replace(" ", "");
 
             // Each pass drops only the last character, so pasting 13 characters re-enters this
             // handler until the text is cut back to 10. The caret is then placed at the end.
-            if (txtBoxGiftCardID.Text.Length > 10) {
-                txtBoxGiftCardID.Text = txtBoxGiftCardID.Text.Substring(0, txtBoxGiftCardID.Text.Length - 1);
-                txtBoxGiftCardID.Select(txtBoxGiftCardID.Text.Length, 0);
+            if (txtBoxValue.Text.Length > 10) {
+                txtBoxValue.Text = txtBoxValue.Text.Substring(0, txtBoxValue.Text.Length - 1);
+                txtBoxValue.Select(txtBoxValue.Text.Length, 0);
             }
         }
     }
