@@ -1,7 +1,7 @@
 /*
  * Offers a colour from a palette selector whose main palette staff step through with the < and >
  * buttons, or from the full editor behind More Colors. The private enum mirrors the library's
- * ColorPreset names: CurrentPallete tracks the position, GetPalletName moves it one step and
+ * ColorPreset names: CurrentPallete tracks the position, StepPalette moves it one step and
  * applies the matching preset, and the label shows the position and name. Picking a swatch, or
  * confirming the editor, stores selectedColor and sets DialogResult true, which closes the dialog
  * when it is shown modally.
@@ -32,8 +32,8 @@ namespace Salon
 
         /// <summary>
         /// Member order sets both the Prev/Next sequence and the number shown in the label, from
-        /// Apex = 0 to Verve = 21. GetPalletName's upper limit is that literal 21, so adding or
-        /// reordering members means updating it.
+        /// Apex = 0 to Verve = 21. StepPalette's upper limit is Verve, so adding a member after it
+        /// means updating that limit.
         /// </summary>
         enum PalleteCollect
         {
@@ -106,20 +106,20 @@ namespace Salon
 
         private void BtnPrev_Click(object sender, RoutedEventArgs e)
         {
-            // GetPalletName changes the palette and CurrentPallete first, so the number formatted
+            // StepPalette changes the palette and CurrentPallete first, so the number formatted
             // here is already the new position.
-            String name = GetPalletName(PalleteStep.Prev).ToString();
+            String name = StepPalette(PalleteStep.Prev).ToString();
             TxtBlkPallete.Text = string.Format("{0}. {1}", ((int)CurrentPallete).ToString(), name);
         }
 
         private void BtnNext_Click(object sender, RoutedEventArgs e)
         {
             // Next from Office (12) selects Opulent and shows "13. Opulent".
-            String name = GetPalletName(PalleteStep.Next).ToString();
+            String name = StepPalette(PalleteStep.Next).ToString();
             TxtBlkPallete.Text = string.Format("{0}. {1}", ((int)CurrentPallete).ToString(), name);
         }
 
-        private PalleteCollect GetPalletName(PalleteStep step)
+        private PalleteCollect StepPalette(PalleteStep step)
         {
             // Steps stop at the ends rather than wrap: Prev from Apex gives -1, which resets to
             // Apex, and Next from Verve gives 22, which resets to Verve.
@@ -131,7 +131,7 @@ namespace Salon
             else if (step == PalleteStep.Next)
             {
                 CurrentPallete++;
-                if ((int)CurrentPallete > 21) CurrentPallete = PalleteCollect.Verve;
+                if ((int)CurrentPallete > (int)PalleteCollect.Verve) CurrentPallete = PalleteCollect.Verve;
             }
 
 
@@ -218,8 +218,7 @@ namespace Salon
             // too, so cancelling the editor returns to the palettes.
             PopupGetColorEditWindow editWindow = new PopupGetColorEditWindow();
             editWindow.ShowDialog();
-            var buttonResult = editWindow.DialogResult;
-            if (buttonResult == true)
+            if (editWindow.DialogResult == true)
             {
                 selectedColor = editWindow.selectedColor;
                 DialogResult = true;
