@@ -107,12 +107,12 @@ namespace Salon
             // Text goes to whatever element has keyboard focus, normally txtBoxAmount; pressing 5
             // inserts 5 at its caret as if it were typed.
             IInputElement focusedControl = Keyboard.FocusedElement;
-            RoutedEvent trstEvent = TextCompositionManager.TextInputEvent;
+            RoutedEvent textInputEvent = TextCompositionManager.TextInputEvent;
 
             // Create the event arguments to raise the event with                                   
             TextCompositionEventArgs tea = new TextCompositionEventArgs
                 (InputManager.Current.PrimaryKeyboardDevice, new TextComposition(InputManager.Current, focusedControl, inputChar));
-            tea.RoutedEvent = trstEvent;
+            tea.RoutedEvent = textInputEvent;
 
             // Raise an event to alert the focused element that text has been input.
             focusedControl.RaiseEvent(tea);
