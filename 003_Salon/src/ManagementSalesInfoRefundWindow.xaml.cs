@@ -152,10 +152,10 @@ namespace Salon
             // shows the change.
             if (selectedOrder.updateOrderToDB() == true)
             {
-                Window owelWin = Window.GetWindow(Owner);
-                if (owelWin != null)
+                Window ownerWindow = Window.GetWindow(Owner);
+                if (ownerWindow != null)
                 {
-                    DataGrid dgBox = (DataGrid)owelWin.FindName("dgBox");
+                    DataGrid dgBox = (DataGrid)ownerWindow.FindName("dgBox");
                     dgBox.ItemsSource = orderList;
                     dgBox.Items.Refresh();
                 }
