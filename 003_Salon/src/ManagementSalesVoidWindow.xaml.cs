@@ -379,11 +379,11 @@ namespace Salon
                 // returnValue stays null when the popup is cancelled and is only set from
                 // non-empty text on OK, so a cancel leaves the grid unchanged.
                 if (!string.IsNullOrEmpty(newWindow.returnValue)) {
-                    var order = new List<Order>();
+                    var cardOrderList = new List<Order>();
                     // An exact string match on Card_last_code: entering 1234 matches only orders
                     // whose stored code is exactly 1234.
-                    order = orderList.FindAll(x => x.Card_last_code == newWindow.returnValue);
-                    dgBox.ItemsSource = order;
+                    cardOrderList = orderList.FindAll(x => x.Card_last_code == newWindow.returnValue);
+                    dgBox.ItemsSource = cardOrderList;
                     dgBox.Items.Refresh();
 
                     selectFirstCell();
