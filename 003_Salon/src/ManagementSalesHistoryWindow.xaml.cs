@@ -32,7 +32,7 @@ namespace Salon
         /// This is the filter mode that the date buttons re-run. 0 means all orders in the range, 1
         /// means the selected employee and 2 means the selected customer.
         /// </summary>
-        Int32 Kinds;
+        Int32 filterKind;
 
 
         double dgBoxAcutalHeight;
@@ -51,7 +51,7 @@ namespace Salon
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            Kinds = 0;
+            filterKind = 0;
             setCalendarForToday();
             // Only the date range bar is offered. The popup date search stays hidden.
             this.btnSearchDate.Visibility = Visibility.Hidden;
@@ -113,16 +113,16 @@ namespace Salon
         }
         private void btnAdd_Click(object sender, RoutedEventArgs e)
         {
-            EmployeeNewWindow productNewWindow = new EmployeeNewWindow();
-            productNewWindow.pos = this.pos;
-            productNewWindow.ShowDialog();
+            EmployeeNewWindow employeeNewWindow = new EmployeeNewWindow();
+            employeeNewWindow.pos = this.pos;
+            employeeNewWindow.ShowDialog();
 
-            if (productNewWindow.DialogResult == true)
+            if (employeeNewWindow.DialogResult == true)
             {
 
                 dgBox.ItemsSource = employeeList;
                 dgBox.Items.Refresh();
-                dgBox.SelectedItem = employeeList.Find(x => x.Employee_id == productNewWindow.addedEmployee.Employee_id);
+                dgBox.SelectedItem = employeeList.Find(x => x.Employee_id == employeeNewWindow.addedEmployee.Employee_id);
                 dgBox.ScrollIntoView(dgBox.SelectedItem);
             }
         }
@@ -145,13 +145,13 @@ namespace Salon
 
         private void btnSearchCustomer_Click(object sender, RoutedEventArgs e)
         {
-            CustomerListWindow w = new CustomerListWindow();
-            w.pos = this.pos;
-            w.ShowDialog();
-            if (w.DialogResult == true)
+            CustomerListWindow customerListWindow = new CustomerListWindow();
+            customerListWindow.pos = this.pos;
+            customerListWindow.ShowDialog();
+            if (customerListWindow.DialogResult == true)
             {
-                Kinds = 2;
-                this.selectedCustomer = w.selectedCustomer;
+                filterKind = 2;
+                this.selectedCustomer = customerListWindow.selectedCustomer;
                 showCustomerSaleHistory();
             }
         }
@@ -168,7 +168,7 @@ namespace Salon
                 {
 
 
-                    Order s = new Order();
+                    Order order = new Order();
                     string query = string.Empty;
                     query += "SELECT * ";
                     query += "FROM orders ";
@@ -179,7 +179,7 @@ namespace Salon
 
                     query += " order by " + "orders.datetime_payment" + " ASC ";
 
-                    s.QueryGetOrderInfo(this.orderList, query);
+                    order.QueryGetOrderInfo(this.orderList, query);
                     // The ID sort replaces the SQL payment-time order, so the newest order ID is
                     // listed first. Payment order survives only among equal IDs, because
                     // OrderByDescending is stable.
@@ -201,13 +201,13 @@ namespace Salon
 
         private void btnSearchEmployee_Click(object sender, RoutedEventArgs e)
         {
-            EmployeeListWindow w = new EmployeeListWindow();
-            w.pos = this.pos;
-            w.ShowDialog();
-            if (w.DialogResult == true)
+            EmployeeListWindow employeeListWindow = new EmployeeListWindow();
+            employeeListWindow.pos = this.pos;
+            employeeListWindow.ShowDialog();
+            if (employeeListWindow.DialogResult == true)
             {
-                Kinds = 1;
-                this.selectedEmployee = w.selectedEmployee;
+                filterKind = 1;
+                this.selectedEmployee = employeeListWindow.selectedEmployee;
                 showEmployeeSaleHistory();
             }
 
@@ -224,7 +224,7 @@ namespace Salon
                 {
 
 
-                    Order o = new Order();
+                    Order order = new Order();
                     string query = string.Empty;
 
                     // DISTINCT lists each order once even when the employee worked several of its
@@ -238,7 +238,7 @@ namespace Salon
 
                     query += " order by " + "o1.datetime_payment" + " ASC ";
 
-                    o.QueryGetOrderInfo(this.orderList, query);
+                    order.QueryGetOrderInfo(this.orderList, query);
                     this.orderList = this.orderList.OrderByDescending(x => x.Order_id).ToList();
                     // Every row's Employee_name is overwritten with the chosen employee, so orders
                     // shared with other staff still show this employee. ToList copies only the
@@ -262,7 +262,7 @@ namespace Salon
 
         private void btnSelectOrderInfo_Click(object sender, RoutedEventArgs e)
         {
-            Order tmpOrder = new Order();
+            Order order = new Order();
 
             try
             {
@@ -272,11 +272,11 @@ namespace Salon
                     {
                         // The selected row itself is used, because after the Ref_id substitution
                         // two rows can share an ID.
-                        tmpOrder = dgBox.SelectedItem as Order;
+                        order = dgBox.SelectedItem as Order;
                     }
                     else
                     {
-                        tmpOrder = null;
+                        order = null;
                     }
 
                 }
@@ -294,7 +294,7 @@ namespace Salon
 
                     // The status picks the sale or the refund details window. Any other status,
                     // such as "REFUNDED SALE", opens nothing.
-                    switch(tmpOrder.Card_status)
+                    switch(order.Card_status)
                     {
                         case ("SALE"):
                         case ("ACTIVE"):
@@ -306,7 +306,7 @@ namespace Salon
                             // dialog over this window.
                             new ManagementSalesInfoWindow() {
                                 pos = this.pos,
-                                selectedOrder = tmpOrder,
+                                selectedOrder = order,
                                 orderList = this.orderList,
                                 Owner =this
                             }.ShowDialog();
@@ -317,7 +317,7 @@ namespace Salon
                         case ("VOIDED REFUND"):
                             new ManagementSalesInfoRefundWindow() {
                                 pos = this.pos,
-                                selectedOrder = tmpOrder,
+                                selectedOrder = order,
                                 orderList = this.orderList,
                                 Owner = this
                             }.ShowDialog();
@@ -332,23 +332,23 @@ namespace Salon
         private void btnSearchDate_Click(object sender, RoutedEventArgs e)
         {
 
-            PopupGetDateWindow w = new PopupGetDateWindow();
-            w.pos = this.pos;
-            w.ShowDialog();
-            if (w.DialogResult == true)
+            PopupGetDateWindow dateWindow = new PopupGetDateWindow();
+            dateWindow.pos = this.pos;
+            dateWindow.ShowDialog();
+            if (dateWindow.DialogResult == true)
             {
-                Order s = new Order();
+                Order order = new Order();
                 string query = string.Empty;
                 query += "SELECT * ";
                 query += "FROM orders ";
                 query += "WHERE ";
                 // Inclusive comparisons keep orders stamped exactly at either picked bound.
                 // Unlike the today and period views, Price and IDs are not adjusted here.
-                query += "orders.datetime_payment >= '" + w.dateFrom.ToString("s", CultureInfo.InvariantCulture) + "' ";
+                query += "orders.datetime_payment >= '" + dateWindow.dateFrom.ToString("s", CultureInfo.InvariantCulture) + "' ";
                 query += "AND ";
-                query += "orders.datetime_payment <= '" + w.dateTo.ToString("s", CultureInfo.InvariantCulture) + "' ";
+                query += "orders.datetime_payment <= '" + dateWindow.dateTo.ToString("s", CultureInfo.InvariantCulture) + "' ";
 
-                s.QueryGetOrderInfo(this.orderList, query);
+                order.QueryGetOrderInfo(this.orderList, query);
                 this.orderList = this.orderList.OrderByDescending(x => x.Order_id).ToList();
                 dgBox.ItemsSource = orderList;
                 dgBox.Items.Refresh();
@@ -363,7 +363,7 @@ namespace Salon
         {
             try
             {
-                Order s = new Order();
+                Order order = new Order();
                 string query = string.Empty;
                 query += "SELECT * ";
                 query += "FROM orders ";
@@ -374,7 +374,7 @@ namespace Salon
                 query += "AND ";
                 query += "orders.datetime_payment <= '" + DateTime.Today.AddDays(1).AddSeconds(-1).ToString("s", CultureInfo.InvariantCulture) + "' ";
 
-                s.QueryGetOrderInfo(this.orderList, query);
+                order.QueryGetOrderInfo(this.orderList, query);
                 this.orderList = this.orderList.OrderByDescending(x => x.Order_id).ToList();
 
                 for (Int32 i =0; i < this.orderList.Count; i++)
@@ -413,7 +413,7 @@ namespace Salon
             {
 
 
-                Order s = new Order();
+                Order order = new Order();
                 string query = string.Empty;
                 query += "SELECT * ";
                 query += "FROM orders ";
@@ -422,7 +422,7 @@ namespace Salon
 
                 query += " order by datetime_payment ASC ";
 
-                s.QueryGetOrderInfo(this.orderList, query);
+                order.QueryGetOrderInfo(this.orderList, query);
                 this.orderList = this.orderList.OrderByDescending(x => x.Order_id).ToList();
 
                 for (Int32 i = 0; i < this.orderList.Count; i++)
@@ -538,7 +538,7 @@ namespace Salon
             // This re-reads the box even when the calendar was cancelled, so the query re-runs
             // with the unchanged date. The picked day starts at 00:00.
             this.dtFrom = Convert.ToDateTime(this.datePickerFrom.Text);
-            switch(Kinds)
+            switch(filterKind)
             {
                 case (0):
                     showPeriosSalesHistory();
@@ -563,7 +563,7 @@ namespace Salon
             // One day less one second is added so the whole picked day falls inside the range.
             // Picking day 10 gives 23:59:59 on day 10, which the <= test includes.
             this.dtTo = Convert.ToDateTime(this.datePickerTo.Text).AddDays(1).AddSeconds(-1);
-            switch (Kinds)
+            switch (filterKind)
             {
                 case (0):
                     showPeriosSalesHistory();
@@ -664,7 +664,7 @@ namespace Salon
 
             // A new range re-runs the query for the current filter, so an employee or customer
             // filter stays in force.
-            switch (Kinds)
+            switch (filterKind)
             {
                 case (0):
                     showPeriosSalesHistory();
