@@ -156,10 +156,10 @@ namespace Salon
                 if (refundAmt <= 0)
                     return;
 
-                // Started as a background STA thread running treadProcessing; STA is the
+                // Started as a background STA thread running ThreadProcessing; STA is the
                 // apartment a WPF window needs, and IsBackground keeps the thread from holding the
                 // process open at exit.
-                Thread threadProcessing = new Thread(new ThreadStart(treadProcessing));
+                Thread threadProcessing = new Thread(new ThreadStart(ThreadProcessing));
                 threadProcessing.Name = "Popup Card Processing Window";
                 threadProcessing.Priority = ThreadPriority.Highest;
                 threadProcessing.IsBackground = true;
@@ -348,7 +348,7 @@ namespace Salon
 
                 Order order = window.selectedOrder;
 
-                Thread threadProcessing = new Thread(new ThreadStart(treadProcessing));
+                Thread threadProcessing = new Thread(new ThreadStart(ThreadProcessing));
                 threadProcessing.Name = "Popup Card Processing Window";
                 threadProcessing.Priority = ThreadPriority.Highest;
                 threadProcessing.IsBackground = true;
@@ -468,7 +468,7 @@ namespace Salon
         /// Thread body that shows ProcessbarWindow modally on its own thread; ShowDialog blocks
         /// until that window closes, and a ThreadInterruptedException closes it.
         /// </summary>
-        private void treadProcessing()
+        private void ThreadProcessing()
         {
             ProcessbarWindow window = new ProcessbarWindow();
             try
