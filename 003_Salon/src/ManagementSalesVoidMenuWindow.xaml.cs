@@ -113,18 +113,18 @@ namespace Salon {
             double tmpSavedPointPayment = selectedOrder.Payment_method_savedpoint;
             S.RewardCardHistory selectedRewardCardHistory = pos.rewardcardhistoryList.Find(x => x.Order_id == selectedOrder.Order_id && x.Process_type == "Use");
             if (selectedRewardCardHistory != null) {
-                S.Customer found1 = pos.customerList.Find(x => x.Customer_id == selectedRewardCardHistory.Customer_id);
+                S.Customer customer = pos.customerList.Find(x => x.Customer_id == selectedRewardCardHistory.Customer_id);
                 S.Customer foundCustomer = pos.customerList.Find(x => x.Customer_id == selectedRewardCardHistory.Customer_id);
-                if (found1 == null) {
+                if (customer == null) {
                     MyMessageBox.Show("Selected customer is not exist.\n" + "Customer ID : " + selectedRewardCardHistory.Customer_id,
                         MyMessageBox.STR_WARNING, MessageBoxButton.OK, MessageBoxImage.Warning);
                 } else {
-                    found1.Customer_saved_point = found1.Customer_saved_point + tmpSavedPointPayment;
-                    if (found1.updateCustomerToDB()) {
+                    customer.Customer_saved_point = customer.Customer_saved_point + tmpSavedPointPayment;
+                    if (customer.updateCustomerToDB()) {
                         if (Global.AvailOposSwipeCard && pos.posSystemConfig.check_reward_card == "Enable") {
                             S.RewardCard updatedRewardCard = pos.rewardcardList.Find(x => x.RewardCard_id == selectedRewardCardHistory.RewardCard_id);
                             if (updatedRewardCard != null) {
-                                updatedRewardCard.RewardCard_amount = found1.Customer_saved_point;
+                                updatedRewardCard.RewardCard_amount = customer.Customer_saved_point;
                                 updatedRewardCard.updateRewardCardToDB();
                             }
                         }
@@ -181,7 +181,7 @@ namespace Salon {
                             newRewardcardHistory.RewardCard_used_point = selectedRewardCardHistory.RewardCard_used_point * -1;
                             newRewardcardHistory.RewardCard_remained_point = selectedRewardCardHistory.RewardCard_remained_point + newRewardcardHistory.RewardCard_used_point;
                             newRewardcardHistory.Order_id = selectedRewardCardHistory.Order_id;
-                            // 2015-07-24 : Use => Accumulate으로 변경
+                            // An Accumulate entry is reversed as VOID_Accumulate, not VOID_Use.
                             newRewardcardHistory.Process_type = "VOID_Accumulate";
                             newRewardcardHistory.Ref_id = selectedRewardCardHistory.RewardCard_history_id;
                             newRewardcardHistory.RewardCard_use_date = currentTime;
@@ -235,75 +235,74 @@ namespace Salon {
                 }
 
 
-                var thrA = new System.Threading.Thread(Util.TreadProcessing);
-                thrA.Name = "Popup Card Processing Window";
-                thrA.Priority = System.Threading.ThreadPriority.Highest;
-                thrA.IsBackground = true;
-                thrA.SetApartmentState(System.Threading.ApartmentState.STA);
-                thrA.Start();
+                var threadProcessing = new System.Threading.Thread(Util.TreadProcessing);
+                threadProcessing.Name = "Popup Card Processing Window";
+                threadProcessing.Priority = System.Threading.ThreadPriority.Highest;
+                threadProcessing.IsBackground = true;
+                threadProcessing.SetApartmentState(System.Threading.ApartmentState.STA);
+                threadProcessing.Start();
 
                 pccharge = new S.PCCharge();
                 pccharge.troutDCode = selectedOrder.Card_troutd;
-                S.PCCharge.PCResult piresult = pccharge.StartPCCharge(S.PCCharge.TRANSACTION.VOID);
-                switch (piresult) {
+                switch (pccharge.StartPCCharge(S.PCCharge.TRANSACTION.VOID)) {
                     case S.PCCharge.PCResult.PC_SUCCESS:
-                        thrA.Abort();
+                        threadProcessing.Abort();
                         this.Activate();
                         break;
                     case S.PCCharge.PCResult.PC_SUBMIT:
-                        thrA.Abort();
+                        threadProcessing.Abort();
                         this.Activate();
                         break;
                     case S.PCCharge.PCResult.PC_SUBMITTER:
-                        thrA.Abort();
+                        threadProcessing.Abort();
                         this.Activate();
                         break;
                     case S.PCCharge.PCResult.PC_SETTLE:
-                        thrA.Abort();
+                        threadProcessing.Abort();
                         this.Activate();
                         break;
                     case S.PCCharge.PCResult.PC_CARD_ERROR:
-                        thrA.Abort();
+                        threadProcessing.Abort();
                         this.Activate();
                         S.MyMessageBox.Show("Card Error. Please check if the credit card number is correct.", "PCCharge Server",
                         MessageBoxButton.OK, MessageBoxImage.Information);
                         return false;
                     case S.PCCharge.PCResult.PC_DECLINED:
-                        thrA.Abort();
+                        threadProcessing.Abort();
                         this.Activate();
                         S.MyMessageBox.Show("Declined.");
                         return false;
                     case S.PCCharge.PCResult.PC_CANCEL:
-                        thrA.Abort();
+                        threadProcessing.Abort();
                         this.Activate();
                         S.MyMessageBox.Show("CANCELED!");
                         return false;
                     case S.PCCharge.PCResult.PC_ERROR:
-                        thrA.Abort();
+                        threadProcessing.Abort();
                         this.Activate();
                         S.MyMessageBox.Show("This order cannot be voided. It may have settled already.", "PCCharge Server",
                             MessageBoxButton.OK, MessageBoxImage.Information);
                         return false;
                     case S.PCCharge.PCResult.PC_DISCONNECT:
-                        thrA.Abort();
+                        threadProcessing.Abort();
                         this.Activate();
                         S.MyMessageBox.Show("PcCharge must be running to swipe a card.", "PCCharge Server",
                             MessageBoxButton.OK, MessageBoxImage.Error);
                         return false;
                     case S.PCCharge.PCResult.PC_INVALID_CARD:
-                        thrA.Abort();
+                        threadProcessing.Abort();
                         this.Activate();
                         S.MyMessageBox.Show("Invalid Card. Process cannot be completed.", "PCCharge Server",
                             MessageBoxButton.OK, MessageBoxImage.Error);
                         return false;
                     case S.PCCharge.PCResult.PC_INVALID_TRANS:
-                        thrA.Abort();
+                        threadProcessing.Abort();
                         this.Activate();
                         S.MyMessageBox.Show("Invalid Transaction. Process cannot be completed.", "PCCharge Server",
                             MessageBoxButton.OK, MessageBoxImage.Error);
                         return false;
                     default:
-                        thrA.Abort();
+                        threadProcessing.Abort();
                         this.Activate();
                         if (pccharge.authCode == null)
                             S.MyMessageBox.Show("Payment Gateway is not running.", "PCCharge Server",
@@ -522,9 +521,9 @@ namespace Salon {
             if (String.IsNullOrEmpty(getValueWindow.returnValue)) {
                 return;
             }
-            string orderID;
+            string transCode;
             try {
-                orderID = getValueWindow.returnValue;
+                transCode = getValueWindow.returnValue;
             } catch (Exception ex) {
                 S.MyMessageBox.Show("Enter the correct value.\n\n" + ex.Message
                     , S.MyMessageBox.STR_ERROR, MessageBoxButton.OK, MessageBoxImage.Hand);
@@ -540,7 +539,7 @@ namespace Salon {
             }
 
             S.Order voidOrder = new S.Order();
-            voidOrder.GetOneOrderFromTroutD(orderID);
+            voidOrder.GetOneOrderFromTroutD(transCode);
             if (!VoidOrder(voidOrder)) {
                 return;
             }
@@ -561,9 +560,9 @@ namespace Salon {
             if (String.IsNullOrEmpty(getValueWindow.returnValue)) {
                 return;
             }
-            string orderID;
+            string authCode;
             try {
-                orderID = getValueWindow.returnValue;
+                authCode = getValueWindow.returnValue;
             } catch (Exception ex) {
                 S.MyMessageBox.Show("Enter the correct value.\n\n" + ex.Message
                     , S.MyMessageBox.STR_ERROR, MessageBoxButton.OK, MessageBoxImage.Hand);
@@ -579,7 +578,7 @@ namespace Salon {
             }
 
             S.Order voidOrder = new S.Order();
-            voidOrder.GetOneOrderFromAuthCode(orderID);
+            voidOrder.GetOneOrderFromAuthCode(authCode);
             if (!VoidOrder(voidOrder)) {
                 return;
             }
@@ -646,24 +645,24 @@ namespace Salon {
 
             List<S.Order> searchedOrderList = new List<S.Order>();
 
-            string strQuery2 = string.Empty;
-            strQuery2 += "SELECT * ";
-            strQuery2 += "FROM orders ";
-            strQuery2 += "WHERE ";
+            string strQuery = string.Empty;
+            strQuery += "SELECT * ";
+            strQuery += "FROM orders ";
+            strQuery += "WHERE ";
 
             if (popupGetDateWindow.dateFrom != Convert.ToDateTime(null)) {
-                strQuery2 += "orders.datetime_payment >= '" + popupGetDateWindow.dateFrom.ToString("s", System.Globalization.CultureInfo.InvariantCulture) + "' ";
+                strQuery += "orders.datetime_payment >= '" + popupGetDateWindow.dateFrom.ToString("s", System.Globalization.CultureInfo.InvariantCulture) + "' ";
             }
 
             if (popupGetDateWindow.dateFrom != Convert.ToDateTime(null) && popupGetDateWindow.dateTo != Convert.ToDateTime(null)) {
-                strQuery2 += "AND ";
+                strQuery += "AND ";
             }
 
             if (popupGetDateWindow.dateFrom != Convert.ToDateTime(null)) {
-                strQuery2 += "orders.datetime_payment <= '" + popupGetDateWindow.dateTo.ToString("s", System.Globalization.CultureInfo.InvariantCulture) + "' ";
+                strQuery += "orders.datetime_payment <= '" + popupGetDateWindow.dateTo.ToString("s", System.Globalization.CultureInfo.InvariantCulture) + "' ";
             }
 
-            searchedOrder.QueryGetOrderInfo(searchedOrderList, strQuery2);
+            searchedOrder.QueryGetOrderInfo(searchedOrderList, strQuery);
 
 
 
@@ -679,7 +678,7 @@ namespace Salon {
                 return;
             }
 
-            #region CreditCard Void 수정
+            #region CreditCard Void
             if (Global.CreditCardIntegration && selectOrderWindow.selectedOrder.Payment_method_creditcard > 0) {
                 if (Global.CreditCardIntegrationOption == "S80" || Global.CreditCardIntegrationOption == "S300") { 
                     SqlConnection conn = new SqlConnection(Global.DB_REMOTE_CONNECT_INFO);
@@ -799,13 +798,13 @@ namespace Salon {
             S.Card card = popupSwipwCardWindow.newCard;
             S.Order searchedOrder = new S.Order();
 
-            string strQuery2 = string.Empty;
-            strQuery2 += "SELECT * ";
-            strQuery2 += "FROM orders ";
-            strQuery2 += "WHERE ";
-            strQuery2 += "card_last_code = '" + card.CardAccountNumberTruncation + "' AND card_status = 'ACTIVE' ";
-            strQuery2 += "AND card_exp_date = '" + card.CardExpDate + "' ";
-            searchedOrder.QueryGetOrderInfo(orderList, strQuery2);
+            string strQuery = string.Empty;
+            strQuery += "SELECT * ";
+            strQuery += "FROM orders ";
+            strQuery += "WHERE ";
+            strQuery += "card_last_code = '" + card.CardAccountNumberTruncation + "' AND card_status = 'ACTIVE' ";
+            strQuery += "AND card_exp_date = '" + card.CardExpDate + "' ";
+            searchedOrder.QueryGetOrderInfo(orderList, strQuery);
 
             ManagementSalesVoidWindow selectOrderWindow = new ManagementSalesVoidWindow();
             selectOrderWindow.pos = this.pos;
