@@ -343,19 +343,19 @@ namespace Salon
         {
             bool isFinished = false;
 
-            Category temp = null;
+            Category duplicate = null;
             if (currentStatus == 1)
             {
                 // Both names are upper-cased and the parent is ignored, so an existing "Nails"
                 // blocks "NAILS" under any parent.
-                temp = pos.categoryList.FindLast(x => x.Category_name.ToUpper() == txtBoxTopCategoryName.Text.ToUpper());
+                duplicate = pos.categoryList.FindLast(x => x.Category_name.ToUpper() == txtBoxTopCategoryName.Text.ToUpper());
             }
             else if (currentStatus == 2)
             {
-                temp = pos.categoryList.FindLast(x => x.Category_name.ToUpper() == txtBoxSubCategoryName.Text.ToUpper());
+                duplicate = pos.categoryList.FindLast(x => x.Category_name.ToUpper() == txtBoxSubCategoryName.Text.ToUpper());
             }
 
-            if (temp != null)
+            if (duplicate != null)
             {
                 MyMessageBox.Show("Duplicated Category name!");
                 return false;
@@ -469,8 +469,7 @@ namespace Salon
         }
         private bool isAvailabeUpdateCategory(Category selectedCategory)
         {
-            bool result = true;
-            return result;
+            return true;
         }
         /// <summary>
         /// Any service whose Service_Category_Id equals this id blocks the delete.
@@ -507,21 +506,21 @@ namespace Salon
         private bool updateCategory()
         {
             bool isFinished = false;
-            Category temp = null;
+            Category duplicate = null;
             if (currentStatus == 3)
             {
                 // Excluding the row's own id lets a category be saved with its name unchanged,
                 // while still blocking a name another category already uses, compared without
                 // regard to case.
-                temp = pos.categoryList.FindLast(x => x.Category_name.ToUpper() == txtBoxTopCategoryName.Text.ToUpper() && x.Category_id != selectedCategory.Category_id);
+                duplicate = pos.categoryList.FindLast(x => x.Category_name.ToUpper() == txtBoxTopCategoryName.Text.ToUpper() && x.Category_id != selectedCategory.Category_id);
             }
             else if (currentStatus == 10)
             {
-                temp = pos.categoryList.FindLast(x => x.Category_name.ToUpper() == txtBoxSubCategoryName.Text.ToUpper() && x.Category_id != selectedCategory.Category_id);
+                duplicate = pos.categoryList.FindLast(x => x.Category_name.ToUpper() == txtBoxSubCategoryName.Text.ToUpper() && x.Category_id != selectedCategory.Category_id);
             }
            
 
-            if (temp != null)
+            if (duplicate != null)
             {
                 MyMessageBox.Show("Duplicated Category name!");
                 return false;
@@ -657,9 +656,7 @@ namespace Salon
 
         private bool validCategoryTextBox()
         {
-            bool isFinished = true;
-
-            return isFinished;
+            return true;
         }
 
         private void ExcuteFocused(object sender, RoutedEventArgs e)
