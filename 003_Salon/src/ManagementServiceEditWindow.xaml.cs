@@ -324,27 +324,27 @@ namespace Salon
         {
             // This returns 0 for a new item, and the cached count when the lookup throws, after
             // the error is shown.
-            long xInventory = 0;
+            long inventoryCount = 0;
 
             try
             {
                 if(selectedService == null)
                 {
-                    xInventory = 0;
-                    return xInventory;
+                    inventoryCount = 0;
+                    return inventoryCount;
                 }
 
-                SalonDB.Model.ProductInventory iInventorychk = new SalonDB.Model.ProductInventory();
+                SalonDB.Model.ProductInventory productInventory = new SalonDB.Model.ProductInventory();
               
-                xInventory = iInventorychk.GetCurrentInventoryServeID(selectedService.Service_Id);
+                inventoryCount = productInventory.GetCurrentInventoryServeID(selectedService.Service_Id);
             }
             catch (Exception ex)
             {
                 MyMessageBox.Show(ex.Message, "getCurrentInventoryCount", MessageBoxButton.OK, MessageBoxImage.Error);
-                xInventory = selectedService.Current_Inventory;
+                inventoryCount = selectedService.Current_Inventory;
             }
 
-            return xInventory;
+            return inventoryCount;
         }
 
         private void btnClickExcute(object sender, RoutedEventArgs e)
@@ -945,9 +945,9 @@ namespace Salon
                 return false;
             }
 
-            if (txtBoxServiceName.Text.Length > 20)
+            if (txtBoxServiceName.Text.Length > SalonDB.Global.ServiceNameLength)
             {
-                MyMessageBox.Show("Service name cannot be more than " + 20.ToString() + " characters long.");
+                MyMessageBox.Show("Service name cannot be more than " + SalonDB.Global.ServiceNameLength.ToString() + " characters long.");
                 txtBoxServiceName.Focus();
 
                 return false;
@@ -1002,9 +1002,8 @@ namespace Salon
             PopupGetColorWindow colorGetter = new PopupGetColorWindow();
             colorGetter.ShowDialog();
 
-            var result = colorGetter.DialogResult;
             // DialogResult is a nullable bool; only true applies the picked colour.
-            if (result == true)
+            if (colorGetter.DialogResult == true)
             {
                 this.btnServiceSample.Foreground = new SolidColorBrush(colorGetter.selectedColor);
                 this.BtnFGColor.Background = new SolidColorBrush(colorGetter.selectedColor);
@@ -1020,8 +1019,7 @@ namespace Salon
             PopupGetColorWindow colorGetter = new PopupGetColorWindow();
             colorGetter.ShowDialog();
 
-            var result = colorGetter.DialogResult;
-            if (result == true)
+            if (colorGetter.DialogResult == true)
             {
                 this.btnServiceSample.Background = new SolidColorBrush(colorGetter.selectedColor);
                 this.BtnBGColor.Background = new SolidColorBrush(colorGetter.selectedColor);
@@ -1292,12 +1290,12 @@ namespace Salon
                 return;
             }
 
-            InventoryAdd xInv = new InventoryAdd();
-            xInv.ShowDialog();
+            InventoryAdd inventoryAddWindow = new InventoryAdd();
+            inventoryAddWindow.ShowDialog();
 
-            if (xInv.DialogResult != null)
+            if (inventoryAddWindow.DialogResult != null)
             {
-                if ((bool)xInv.DialogResult == true)
+                if ((bool)inventoryAddWindow.DialogResult == true)
                 {
                     SalonDB.Model.ProductInventory iInventory = new SalonDB.Model.ProductInventory();
 
@@ -1307,11 +1305,11 @@ namespace Salon
                     iInventory.Order_id         = -1;
                     iInventory.OrderDetail_id   = -1;
                     iInventory.Tr_date          = System.DateTime.Now.ToString();
-                    iInventory.Tr_type          = xInv.ServiceCode;
+                    iInventory.Tr_type          = inventoryAddWindow.ServiceCode;
                     // The before-quantity comes from the displayed count. Shown 12 plus 5 gives
                     // 17.
                     iInventory.Qty_before       = Convert.ToInt32(txtinventory.Text);
-                    iInventory.Qty_transaction  = xInv.Quantity;
+                    iInventory.Qty_transaction  = inventoryAddWindow.Quantity;
                     iInventory.Qty_after        = iInventory.Qty_before + iInventory.Qty_transaction; 
                     iInventory.Active           = true;
 
@@ -1334,12 +1332,12 @@ namespace Salon
                 return;
             }
 
-            InventoryRemove xInv = new InventoryRemove();
-            xInv.ShowDialog();
+            InventoryRemove inventoryRemoveWindow = new InventoryRemove();
+            inventoryRemoveWindow.ShowDialog();
 
-            if (xInv.DialogResult != null)
+            if (inventoryRemoveWindow.DialogResult != null)
             {
-                if ((bool)xInv.DialogResult == true)
+                if ((bool)inventoryRemoveWindow.DialogResult == true)
                 {
                     SalonDB.Model.ProductInventory iInventory = new SalonDB.Model.ProductInventory();
 
@@ -1348,9 +1346,9 @@ namespace Salon
                     iInventory.Order_id         = -1;
                     iInventory.OrderDetail_id   = -1;
                     iInventory.Tr_date          = System.DateTime.Now.ToString();
-                    iInventory.Tr_type          = xInv.ServiceCode;
+                    iInventory.Tr_type          = inventoryRemoveWindow.ServiceCode;
                     iInventory.Qty_before       = Convert.ToInt32(txtinventory.Text);
-                    iInventory.Qty_transaction  = xInv.Quantity;
+                    iInventory.Qty_transaction  = inventoryRemoveWindow.Quantity;
                     // Nothing here stops the count going below zero: 2 minus 5 gives -3.
                     iInventory.Qty_after        = iInventory.Qty_before - iInventory.Qty_transaction;
                     iInventory.Active           = true;
