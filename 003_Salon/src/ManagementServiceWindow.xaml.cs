@@ -326,13 +326,11 @@ namespace Salon
                     BrushConverter conv = new BrushConverter();
                     if (!string.IsNullOrEmpty(c.Category_backgroundcolor))
                     {
-                        SolidColorBrush background1 = conv.ConvertFromString(c.Category_backgroundcolor) as SolidColorBrush;
-                        newBtnCategory.Background = background1;
+                        newBtnCategory.Background = conv.ConvertFromString(c.Category_backgroundcolor) as SolidColorBrush;
                     }
                     if (!string.IsNullOrEmpty(c.Category_fontcolor))
                     {
-                        SolidColorBrush Foreground1 = conv.ConvertFromString(c.Category_fontcolor) as SolidColorBrush;
-                        newBtnCategory.Foreground = Foreground1;
+                        newBtnCategory.Foreground = conv.ConvertFromString(c.Category_fontcolor) as SolidColorBrush;
                     }
 
                     // Style is applied after the colors. Values set directly on the button still
@@ -380,13 +378,11 @@ namespace Salon
                     BrushConverter conv = new BrushConverter();
                     if (!string.IsNullOrEmpty(c.Category_backgroundcolor))
                     {
-                        SolidColorBrush background1 = conv.ConvertFromString(c.Category_backgroundcolor) as SolidColorBrush;
-                        newBtnCategory.Background = background1;
+                        newBtnCategory.Background = conv.ConvertFromString(c.Category_backgroundcolor) as SolidColorBrush;
                     }
                     if (!string.IsNullOrEmpty(c.Category_fontcolor))
                     {
-                        SolidColorBrush Foreground1 = conv.ConvertFromString(c.Category_fontcolor) as SolidColorBrush;
-                        newBtnCategory.Foreground = Foreground1;
+                        newBtnCategory.Foreground = conv.ConvertFromString(c.Category_fontcolor) as SolidColorBrush;
                     }
 
                     newBtnCategory.Style = FindResource(Global.StyleCategory) as Style;
@@ -466,13 +462,11 @@ namespace Salon
                     BrushConverter conv = new BrushConverter();
                     if (svc.Service_Btn_Color != string.Empty)
                     {
-                        SolidColorBrush background1 = conv.ConvertFromString(svc.Service_Btn_Color) as SolidColorBrush;
-                        result.Background = background1;
+                        result.Background = conv.ConvertFromString(svc.Service_Btn_Color) as SolidColorBrush;
                     }
                     if (svc.Service_Font_Color != string.Empty)
                     {
-                        SolidColorBrush Foreground1 = conv.ConvertFromString(svc.Service_Font_Color) as SolidColorBrush;
-                        result.Foreground = Foreground1;
+                        result.Foreground = conv.ConvertFromString(svc.Service_Font_Color) as SolidColorBrush;
                     }
 
                     return result;
@@ -557,12 +551,10 @@ namespace Salon
                 btnClear.Content = string.Empty;
 
                 BrushConverter conv = new BrushConverter();
-                SolidColorBrush background1 = conv.ConvertFromString(pos.posSystemConfig.BtnBgColor) as SolidColorBrush;
-                btnClear.Background = background1;
+                btnClear.Background = conv.ConvertFromString(pos.posSystemConfig.BtnBgColor) as SolidColorBrush;
 
                 conv = new BrushConverter();
-                SolidColorBrush Foreground1 = conv.ConvertFromString(pos.posSystemConfig.BtnFtColor) as SolidColorBrush;
-                btnClear.Foreground = Foreground1;
+                btnClear.Foreground = conv.ConvertFromString(pos.posSystemConfig.BtnFtColor) as SolidColorBrush;
             }
 
             // Sub 카테고리에만 버튼 표시
@@ -612,13 +604,11 @@ namespace Salon
                                 BrushConverter conv = new BrushConverter();
                                 if (s.Service_Btn_Color != string.Empty)
                                 {
-                                    SolidColorBrush background1 = conv.ConvertFromString(s.Service_Btn_Color) as SolidColorBrush;
-                                    button.Background = background1;
+                                    button.Background = conv.ConvertFromString(s.Service_Btn_Color) as SolidColorBrush;
                                 }
                                 if (s.Service_Font_Color != string.Empty)
                                 {
-                                    SolidColorBrush Foreground1 = conv.ConvertFromString(s.Service_Font_Color) as SolidColorBrush;
-                                    button.Foreground = Foreground1;
+                                    button.Foreground = conv.ConvertFromString(s.Service_Font_Color) as SolidColorBrush;
                                 }
 
                             }
@@ -882,23 +872,22 @@ namespace Salon
                             // button position, (x, y)
                             string[] result = (e.Source as FrameworkElement).Name.ToArray().Select(x => x.ToString()).ToArray();
                             // Walks the name one character at a time, keeping the last two
-                            // character codes. For "btnSvc35" it ends with y='3' and x='5', and
-                            // subtracting '0' gives y=3 and x=5. The assignment below then swaps
-                            // the local names, so servicePositionX gets 3, the column digit,
-                            // matching how names are built elsewhere.
-                            int y = -1, x = -1;
+                            // character codes. For "btnSvc35" it ends with posX='3' and posY='5',
+                            // and subtracting '0' gives posX=3 and posY=5, so servicePositionX
+                            // gets 3, the column digit, matching how names are built elsewhere.
+                            int posX = -1, posY = -1;
 
                             foreach (string c in result)
                             {
-                                y = x;
-                                x = char.Parse(c);
+                                posX = posY;
+                                posY = char.Parse(c);
                             }
 
-                            x -= '0';
-                            y -= '0';
+                            posY -= '0';
+                            posX -= '0';
 
-                            serviceEditWindow.servicePositionX = y;
-                            serviceEditWindow.servicePositionY = x;
+                            serviceEditWindow.servicePositionX = posX;
+                            serviceEditWindow.servicePositionY = posY;
                         }
                                                 
                         // category id
