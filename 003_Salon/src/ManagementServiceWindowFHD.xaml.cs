@@ -275,14 +275,12 @@ namespace Salon
                     if (!string.IsNullOrEmpty(category.Category_backgroundcolor))
                     {
                         var bc1 = new BrushConverter();
-                        var brush1 = bc1.ConvertFromString(category.Category_backgroundcolor) as SolidColorBrush;
-                        categoryBtn.Background = brush1;
+                        categoryBtn.Background = bc1.ConvertFromString(category.Category_backgroundcolor) as SolidColorBrush;
                     }
                     if (!string.IsNullOrEmpty(category.Category_fontcolor))
                     {
                         var bc2 = new BrushConverter();
-                        var brush2 = bc2.ConvertFromString(category.Category_fontcolor) as SolidColorBrush;
-                        categoryBtn.Foreground = brush2;
+                        categoryBtn.Foreground = bc2.ConvertFromString(category.Category_fontcolor) as SolidColorBrush;
                     }
                     // FindResource throws if the style or brush key is not in the resource tree.
                     categoryBtn.Style = (Style)FindResource(Global.StyleCategory);
@@ -324,14 +322,12 @@ namespace Salon
                     if (!string.IsNullOrEmpty(category.Category_backgroundcolor))
                     {
                         var bc1 = new BrushConverter();
-                        var brush1 = bc1.ConvertFromString(category.Category_backgroundcolor) as SolidColorBrush;
-                        categoryBtn.Background = brush1;
+                        categoryBtn.Background = bc1.ConvertFromString(category.Category_backgroundcolor) as SolidColorBrush;
                     }
                     if (!string.IsNullOrEmpty(category.Category_fontcolor))
                     {
                         var bc2 = new BrushConverter();
-                        var brush2 = bc2.ConvertFromString(category.Category_fontcolor) as SolidColorBrush;
-                        categoryBtn.Foreground = brush2;
+                        categoryBtn.Foreground = bc2.ConvertFromString(category.Category_fontcolor) as SolidColorBrush;
                     }
                     categoryBtn.Style = (Style)FindResource(Global.StyleCategory);
                     categoryBtn.BorderBrush = (Brush)FindResource("SC_DarkGray");
@@ -362,21 +358,21 @@ namespace Salon
             // Put assigned Service to Buttons if Service does not exist, return hidden ButtonObject.
             foreach (Button btnOnUI in btnServices.Children)
             {
-                Button temp = checkInServiceList(btnOnUI, selectedSubCategoryId);
+                Button btnInServiceList = checkInServiceList(btnOnUI, selectedSubCategoryId);
 
                 // Slots with no service stay hidden, so only occupied positions are visible.
-                if (temp.Visibility == Visibility.Visible)
+                if (btnInServiceList.Visibility == Visibility.Visible)
                 {
-                    btnOnUI.Name = temp.Name;
-                    btnOnUI.Content = new TextBlock() { Text = temp.Content.ToString(), TextWrapping = System.Windows.TextWrapping.Wrap };
-                    btnOnUI.Visibility = temp.Visibility;
-                    if (temp.Background != null)
+                    btnOnUI.Name = btnInServiceList.Name;
+                    btnOnUI.Content = new TextBlock() { Text = btnInServiceList.Content.ToString(), TextWrapping = System.Windows.TextWrapping.Wrap };
+                    btnOnUI.Visibility = btnInServiceList.Visibility;
+                    if (btnInServiceList.Background != null)
                     {
-                        btnOnUI.Background = temp.Background;
+                        btnOnUI.Background = btnInServiceList.Background;
                     }
-                    if (temp.Foreground != null)
+                    if (btnInServiceList.Foreground != null)
                     {
-                        btnOnUI.Foreground = temp.Foreground;
+                        btnOnUI.Foreground = btnInServiceList.Foreground;
                     }
                     btnOnUI.Padding = new Thickness(2, 0, 2, 0);
                 }
@@ -408,15 +404,13 @@ namespace Salon
                     var bc1 = new BrushConverter();
                     if (service.Service_Btn_Color != string.Empty)
                     {
-                        var b1 = bc1.ConvertFromString(service.Service_Btn_Color) as SolidColorBrush;
-                        btnService.Background = b1;
+                        btnService.Background = bc1.ConvertFromString(service.Service_Btn_Color) as SolidColorBrush;
                     }
 
                     var bc2 = new BrushConverter();
                     if (service.Service_Font_Color != string.Empty)
                     {
-                        var b2 = bc2.ConvertFromString(service.Service_Font_Color) as SolidColorBrush;
-                        btnService.Foreground = b2;
+                        btnService.Foreground = bc2.ConvertFromString(service.Service_Font_Color) as SolidColorBrush;
                     }
                     return btnService;
                 }
@@ -495,11 +489,9 @@ namespace Salon
                 var bc1 = new BrushConverter();
                 // BtnBgColor and BtnFtColor from posSystemConfig must be valid colour strings, or
                 // the conversion throws before any service is drawn.
-                var new_btnBgColor = bc1.ConvertFromString(pos.posSystemConfig.BtnBgColor) as SolidColorBrush;
-                btnOnUI.Background = new_btnBgColor;
+                btnOnUI.Background = bc1.ConvertFromString(pos.posSystemConfig.BtnBgColor) as SolidColorBrush;
                 var bc2 = new BrushConverter();
-                var new_btnFtColor = bc2.ConvertFromString(pos.posSystemConfig.BtnFtColor) as SolidColorBrush;
-                btnOnUI.Foreground = new_btnFtColor;
+                btnOnUI.Foreground = bc2.ConvertFromString(pos.posSystemConfig.BtnFtColor) as SolidColorBrush;
             }
 
             if (selectedCategory != null)
@@ -551,15 +543,13 @@ namespace Salon
                                 // putServiceToButton.
                                 if (service.Service_Btn_Color != string.Empty)
                                 {
-                                    var b1 = bc1.ConvertFromString(service.Service_Btn_Color) as SolidColorBrush;
-                                    btnOnUI.Background = b1;
+                                    btnOnUI.Background = bc1.ConvertFromString(service.Service_Btn_Color) as SolidColorBrush;
                                 }
 
                                 var bc2 = new BrushConverter();
                                 if (service.Service_Font_Color != string.Empty)
                                 {
-                                    var b2 = bc2.ConvertFromString(service.Service_Font_Color) as SolidColorBrush;
-                                    btnOnUI.Foreground = b2;
+                                    btnOnUI.Foreground = bc2.ConvertFromString(service.Service_Font_Color) as SolidColorBrush;
                                 }
                             }
                         }
@@ -763,9 +753,8 @@ namespace Salon
                             int n_y = -1;
                             foreach (char c in newServiceName)
                             {
-                                char k = char.Parse(c.ToString());
                                 n_x = n_y;
-                                n_y = k;
+                                n_y = char.Parse(c.ToString());
                             }
                             n_y = n_y - 48;
                             n_x = n_x - 48;
