@@ -235,7 +235,7 @@ namespace Salon {
                 }
 
 
-                var threadProcessing = new System.Threading.Thread(Util.TreadProcessing);
+                var threadProcessing = new System.Threading.Thread(Util.ThreadProcessing);
                 threadProcessing.Name = "Popup Card Processing Window";
                 threadProcessing.Priority = System.Threading.ThreadPriority.Highest;
                 threadProcessing.IsBackground = true;

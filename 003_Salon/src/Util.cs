@@ -10,7 +10,7 @@ namespace Salon
         /// Thread body that shows the progress window modally while a card transaction runs; the
         /// thread must be STA. An interrupt closes the window.
         /// </summary>
-        public static void TreadProcessing()
+        public static void ThreadProcessing()
         {
             ProcessbarWindow window = new ProcessbarWindow();
             try
