@@ -1419,18 +1419,18 @@ namespace Salon
         /// <summary>
         /// Hides all forty grid buttons first, so that cells with no active service for this
         /// sub-category stay hidden, then shows and labels the matching ones. Every child of
-        /// btnServices must be a Button, because each foreach casts to it.
+        /// grdServices must be a Button, because each foreach casts to it.
         /// </summary>
         private bool createServiceButtons(int selectedSubCategoryId)
         {
             try
             {
-                foreach (Button buttonOnUI in btnServices.Children)
+                foreach (Button buttonOnUI in grdServices.Children)
                 {
                     buttonOnUI.Visibility = Visibility.Collapsed;
                 }
 
-                foreach (Button buttonOnUI in btnServices.Children)
+                foreach (Button buttonOnUI in grdServices.Children)
                 {
                     Button buttonOnMemory = checkInServiceList(buttonOnUI, selectedSubCategoryId);
                     if (buttonOnMemory.Visibility == Visibility.Visible)

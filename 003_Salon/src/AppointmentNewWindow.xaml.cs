@@ -1007,11 +1007,11 @@ namespace Salon
         {
             try
             {
-                foreach (Button btn in this.btnServices.Children)
+                foreach (Button btn in this.grdServices.Children)
                 {
                     btn.Visibility = Visibility.Hidden;
                 }
-                foreach (Button btn in this.btnServices.Children)
+                foreach (Button btn in this.grdServices.Children)
                 {
                     Button scratchButton = checkInServiceList(btn, selectedSubCategoryId);
                     if (scratchButton.Visibility == Visibility.Visible)

@@ -1212,14 +1212,14 @@ namespace Salon
         {
             try
             {
-                // Every child of btnServices must be a Button, or the cast throws. All buttons are
+                // Every child of grdServices must be a Button, or the cast throws. All buttons are
                 // hidden first so that cells with no service in the new category stay hidden.
-                foreach (Button ButtonOnUI in btnServices.Children)
+                foreach (Button ButtonOnUI in grdServices.Children)
                 {
                     ButtonOnUI.Visibility = System.Windows.Visibility.Hidden;
                 }
 
-                foreach (Button ButtonOnUI in btnServices.Children)
+                foreach (Button ButtonOnUI in grdServices.Children)
                 {
                     Button ButtonOnMemory = checkInServiceList(ButtonOnUI, selectedSubCategoryId);
 

@@ -407,14 +407,14 @@ namespace Salon
         {
             // Hides all forty grid buttons first. The second loop then shows only the buttons that
             // checkInServiceList finds a service for in the given category.
-            foreach (Button btn in btnServices.Children)
+            foreach (Button btn in grdServices.Children)
             {
                 btn.Visibility = Visibility.Hidden;
             }
 
             // Copies the name, text and colors from the template button that checkInServiceList
             // returns. Buttons with no service stay hidden.
-            foreach (Button btnOnUI in btnServices.Children)
+            foreach (Button btnOnUI in grdServices.Children)
             {
                 Button bnInServiceList = checkInServiceList(btnOnUI, selectedSubCategoryId);
                 if (bnInServiceList.Visibility == Visibility.Visible)
@@ -543,7 +543,7 @@ namespace Salon
         private void putServiceToButton()
         {
             //Clear
-            foreach (Button btnClear in btnServices.Children)
+            foreach (Button btnClear in grdServices.Children)
             {
                 // Every button is reset to the configured default text and colors. loadButtons
                 // only paints the slots that have a service, so without this reset a slot would
@@ -569,11 +569,11 @@ namespace Salon
             // screen.
             if (selectedCategory.Parent_id == 0)
             {
-                btnServices.Visibility = Visibility.Hidden;
+                grdServices.Visibility = Visibility.Hidden;
             }
             else
             {
-                btnServices.Visibility = Visibility.Visible;
+                grdServices.Visibility = Visibility.Visible;
             }
         }
 
@@ -592,7 +592,7 @@ namespace Salon
                 {
                     if (s.Service_Category_Id == selectedCategoryId)
                     {
-                        foreach (Button button in btnServices.Children)
+                        foreach (Button button in grdServices.Children)
                         {
                             string serviceBtnName = "btnSvc" + s.Service_Pos_X.ToString() + s.Service_Pos_Y.ToString();
                             string text = s.Service_Name.ToString();

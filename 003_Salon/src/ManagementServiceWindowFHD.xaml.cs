@@ -348,15 +348,15 @@ namespace Salon
         private bool createServiceButtons(int selectedSubCategoryId)
         {
             // Initial All buttons to Hidden.
-            foreach (var child in btnServices.Children)
+            foreach (var child in grdServices.Children)
             {
-                // The cast assumes every child of btnServices is a Button, as the XAML declares.
+                // The cast assumes every child of grdServices is a Button, as the XAML declares.
                 var btn = child as System.Windows.Controls.Button;
                 btn.Visibility = Visibility.Hidden;
             }
 
             // Put assigned Service to Buttons if Service does not exist, return hidden ButtonObject.
-            foreach (Button btnOnUI in btnServices.Children)
+            foreach (Button btnOnUI in grdServices.Children)
             {
                 Button btnInServiceList = checkInServiceList(btnOnUI, selectedSubCategoryId);
 
@@ -483,7 +483,7 @@ namespace Salon
         private void putServiceToButton()
         {
             // Clear All of Buttons
-            foreach (Button btnOnUI in btnServices.Children)
+            foreach (Button btnOnUI in grdServices.Children)
             {
                 btnOnUI.Content = string.Empty;
                 var bc1 = new BrushConverter();
@@ -503,11 +503,11 @@ namespace Salon
             // service slots here.
             if (selectedCategory.Parent_id == 0)
             {
-                btnServices.Visibility = Visibility.Hidden;
+                grdServices.Visibility = Visibility.Hidden;
             }
             else
             {
-                btnServices.Visibility = Visibility.Visible;
+                grdServices.Visibility = Visibility.Visible;
             }
         }
 
@@ -523,7 +523,7 @@ namespace Salon
                 {
                     if (service.Service_Category_Id == selectedCategoryId)
                     {
-                        foreach (Button btnOnUI in btnServices.Children)
+                        foreach (Button btnOnUI in grdServices.Children)
                         {
                             int col = service.Service_Pos_X;
                             int row = service.Service_Pos_Y;

@@ -807,12 +807,12 @@ namespace Salon
 		{
 			try
 			{
-				foreach (Button b in btnServices.Children)
+				foreach (Button b in grdServices.Children)
 				{
 					b.Visibility = Visibility.Hidden;
 				}
 
-				foreach (Button b in btnServices.Children)
+				foreach (Button b in grdServices.Children)
 				{
 					Button button = checkInServiceList(b, selectedSubCategoryId);
 					if (button.Visibility == Visibility.Visible)

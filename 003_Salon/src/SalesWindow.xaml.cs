@@ -1730,13 +1730,13 @@ namespace Salon
             try
             {
                 // Initialize all buttons
-                foreach (Button button in btnServices.Children)
+                foreach (Button button in grdServices.Children)
                 {
                     button.Visibility = System.Windows.Visibility.Hidden;
                 }
 
                 // Create buttons with information coming from a database
-                foreach (Button button in this.btnServices.Children)
+                foreach (Button button in this.grdServices.Children)
                 {
                     Button btnTemp = CheckInServiceList(button, selectedSubCategoryId);
                     if (btnTemp.Visibility == System.Windows.Visibility.Visible)

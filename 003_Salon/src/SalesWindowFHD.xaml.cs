@@ -579,7 +579,7 @@ namespace Salon
         }
         #endregion
 
-        #region btnServices on left
+        #region grdServices on left
         /// <summary>
         /// The handler name gives column then row, matching Service_Pos_X and Service_Pos_Y of the
         /// services.
@@ -1651,7 +1651,7 @@ namespace Salon
             try
             {
                 //일단 Collapsed를 하나씩 살려주면서 데이터를 넣어서 보여준다.
-                foreach (Button b in btnServices.Children)
+                foreach (Button b in grdServices.Children)
                 {
                     // All service buttons are hidden first so buttons from the previously shown
                     // sub-category do not stay visible.
@@ -1659,7 +1659,7 @@ namespace Salon
                 }
 
                 //원래의 버튼 값과 DB에서 읽어온 값들과 비교해서 
-                foreach (Button uiButton in btnServices.Children)
+                foreach (Button uiButton in grdServices.Children)
                 {
                     Button CheckedButton = CheckInServiceList(uiButton, selectedSubCategoryId);
 
