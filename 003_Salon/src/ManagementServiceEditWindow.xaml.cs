@@ -336,7 +336,7 @@ namespace Salon
 
                 SalonDB.Model.ProductInventory productInventory = new SalonDB.Model.ProductInventory();
               
-                inventoryCount = productInventory.GetCurrentInventoryServeID(selectedService.Service_Id);
+                inventoryCount = productInventory.GetCurrentInventoryByServiceID(selectedService.Service_Id);
             }
             catch (Exception ex)
             {

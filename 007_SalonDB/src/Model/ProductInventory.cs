@@ -400,7 +400,7 @@ namespace SalonDB.Model
         /// <summary>
         /// The stock after the latest movement of this service's product; 0 when it has none.
         /// </summary>
-        public long GetCurrentInventoryServeID(int parServiceID)
+        public long GetCurrentInventoryByServiceID(int parServiceID)
         {
             DB MyDB = new DB();
             try
