@@ -103,7 +103,7 @@ namespace Salon
         /// Copies one customer into the form. A failure is reported and leaves the fields after the
         /// failing one unfilled.
         /// </summary>
-        private void putFiledInfo(Customer customer)
+        private void putFieldInfo(Customer customer)
         {
             try
             {
@@ -179,7 +179,7 @@ namespace Salon
                 if (string.IsNullOrEmpty(txtBoxRewardCardID.Text))
                 {
                     btnAddRewardCard.Visibility = Visibility.Visible;
-                    if (customer.Customer_id == 0)
+                    if (customer.Customer_id == SalonDB.Global.CUSTOMER_WALKIN_ID)
                     {
                         btnAddRewardCard.Visibility = Visibility.Hidden;
                     }
@@ -312,7 +312,7 @@ namespace Salon
                 // makes Convert.ToInt32 throw, which the outer catch reports.
                 selectedCustomer.Customer_id = Convert.ToInt32(txtBoxID.Text);
 
-                if (selectedCustomer.Customer_id == 0)
+                if (selectedCustomer.Customer_id == SalonDB.Global.CUSTOMER_WALKIN_ID)
                 {
                     MyMessageBox.Show("\"Walk-in\" customer cannot be updated.", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
                     return;
@@ -370,7 +370,7 @@ namespace Salon
                 else
                 {
                     // Convert.ToDateTime(null) gives DateTime.MinValue, which equals
-                    // default(DateTime). That is the no-birth-date value that putFiledInfo shows
+                    // default(DateTime). That is the no-birth-date value that putFieldInfo shows
                     // blank and FilterMembers skips.
                     selectedCustomer.Customer_dob = Convert.ToDateTime(null);
                 }
@@ -456,7 +456,7 @@ namespace Salon
                     selectedCustomer.Customer_saved_point = Convert.ToDouble(txtBoxSavedPoint.Text);
 
                 confirmation = MyMessageBox.Show("Would you like to register this customer?", MyMessageBox.STR_QUESTION, MessageBoxButton.YesNo, MessageBoxImage.Question);
-                if (selectedCustomer.Customer_id == 0)
+                if (selectedCustomer.Customer_id == SalonDB.Global.CUSTOMER_WALKIN_ID)
                 {
                     MyMessageBox.Show("A \"walk-in\" Customer cannot be removed.", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Warning);
                     return;
@@ -488,7 +488,7 @@ namespace Salon
             }
         }
 
-        private void clearAllFiled()
+        private void clearAllFields()
         {
             try
             {
@@ -544,7 +544,7 @@ namespace Salon
 
                 int customer_id = Convert.ToInt32(txtBoxID.Text);
 
-                if (customer_id == 0)
+                if (customer_id == SalonDB.Global.CUSTOMER_WALKIN_ID)
                 {
                     MyMessageBox.Show("A walk-in customer cannot be removed.", MyMessageBox.STR_WARNING, MessageBoxButton.OK, MessageBoxImage.Warning);
                     return;
@@ -620,7 +620,7 @@ namespace Salon
                     dgCustomers.ItemsSource = null;
                     dgCustomers.ItemsSource = customerList;
 
-                    clearAllFiled();
+                    clearAllFields();
                 }
             }
             catch (Exception ex)
@@ -642,14 +642,14 @@ namespace Salon
 
                     if (selectedCustomer != null)
                     {
-                        putFiledInfo(selectedCustomer);
+                        putFieldInfo(selectedCustomer);
                     }
                     e.Handled = true;
                 }
                 else
                 {
                     selectedCustomer = null;
-                    clearAllFiled();
+                    clearAllFields();
                 }
             }
             catch (Exception ex)
@@ -771,7 +771,7 @@ namespace Salon
 
                 // The form is cleared first. Selecting row 0 below refills it from the first
                 // match, and with no match it stays empty.
-                clearAllFiled();
+                clearAllFields();
                 if (findKeyword.Length > 0)
                 {
                     // Each customer is added at most once. The first test that matches adds it and
@@ -969,7 +969,7 @@ namespace Salon
                         dgCustomers.Items.Refresh();
 
                         btnAddRewardCard.Visibility = Visibility.Hidden;
-                        putFiledInfo(selectedCustomer);
+                        putFieldInfo(selectedCustomer);
                     }
                 }
             }
@@ -1024,7 +1024,7 @@ namespace Salon
             string changeReason = string.Empty;
             try
             {
-                if (selectedCustomer.Customer_id == 0)
+                if (selectedCustomer.Customer_id == SalonDB.Global.CUSTOMER_WALKIN_ID)
                 {
                     MyMessageBox.Show("You cannot change the points on a \"Walk-In\" cutomer's card.", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Information);
                     return;
@@ -1166,7 +1166,7 @@ namespace Salon
                 Customer selectedCustomer = dgCustomers.SelectedItem as Customer;
                 if (selectedCustomer != null)
                 {
-                    if (selectedCustomer.Customer_id == 0)
+                    if (selectedCustomer.Customer_id == SalonDB.Global.CUSTOMER_WALKIN_ID)
                     {
                         MyMessageBox.Show("This is a \"walk-in\" customer. Please select another customer.", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Information);
                         return;
