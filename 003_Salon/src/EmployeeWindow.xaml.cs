@@ -212,10 +212,10 @@ namespace Salon
                         return;
                     }
 
-                    foreach (Employee e1 in pos.employeeList)
+                    foreach (Employee employee in pos.employeeList)
                     {
-                        if (e1.Employee_id != selectedEmployee.Employee_id &&
-                            e1.Employee_id == Convert.ToInt32(this.TxtBoxID.Text))
+                        if (employee.Employee_id != selectedEmployee.Employee_id &&
+                            employee.Employee_id == Convert.ToInt32(this.TxtBoxID.Text))
                         {
                             MyMessageBox.Show("This ID already exists.", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Warning);
                             this.TxtBoxID.Focus();
@@ -512,7 +512,7 @@ namespace Salon
             }
         }
 
-        private void clearAllFiled()
+        private void clearAllFields()
         {
             this.TxtBoxID.Clear();
             this.TxtBoxPassword.Clear();
@@ -591,7 +591,7 @@ namespace Salon
                         employeeList.RemoveAll(x => x.Employee_id == employee_id);
                         this.dgEmployees.ItemsSource = null;
                         this.dgEmployees.ItemsSource = employeeList;
-                        clearAllFiled();
+                        clearAllFields();
                     }
                 }
                 catch (Exception ex)
@@ -615,7 +615,7 @@ namespace Salon
             else
             {
                 selectedEmployee = null;
-                clearAllFiled();
+                clearAllFields();
             }
         }
 
