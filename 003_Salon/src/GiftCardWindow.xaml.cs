@@ -93,7 +93,7 @@ namespace Salon
 
         }
 
-        private void clearAllFiled()
+        private void clearAllFields()
         {
             txtBoxGiftCardID.Clear();
             txtBoxGiftCardAmount.Clear();
@@ -152,7 +152,7 @@ namespace Salon
             }
 
             // GC ID 체크
-            if (txtBoxGiftCardID.Text.Replace("-", "").Replace(" ", "").Length <= 10)
+            if (txtBoxGiftCardID.Text.Replace("-", "").Replace(" ", "").Length <= Global.GIFTCARD_ID_LENGTH)
             {
                 // The new values are held here and written into the selected card only after the
                 // save question below is answered Yes.
@@ -255,7 +255,7 @@ namespace Salon
                     dgGiftCards.ItemsSource = pos.giftcardList;
                     dgGiftCards.Items.Refresh();
 
-                    clearAllFiled();
+                    clearAllFields();
 
                     //Egiftcard_id
 
@@ -526,7 +526,7 @@ namespace Salon
 
                         dgGiftCards.ItemsSource = pos.giftcardList;
                         dgGiftCards.Items.Refresh();
-                        clearAllFiled();
+                        clearAllFields();
                         newOrderDetailList.Add(newOrderItem);
                     }
                 }
@@ -564,7 +564,7 @@ namespace Salon
             else
             {
                 selectedGiftCard = null;
-                clearAllFiled();
+                clearAllFields();
             }
         }
 
