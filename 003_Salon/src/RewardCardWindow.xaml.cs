@@ -54,7 +54,7 @@ namespace Salon
             selectFirstCell();
         }
 
-        private void clearAllFiled()
+        private void clearAllFields()
         {
             txtBoxRewardCardID.Text = string.Empty;
             txtBoxCustomerID.Text = string.Empty;
@@ -135,14 +135,14 @@ namespace Salon
 
         private void btnUpdate_Click(object sender, RoutedEventArgs e)
         {
-            bool flag;
+            bool isValid;
             if (selectedRewardCard == null)
             {
                 MyMessageBox.Show("Select a Reward Card from the list.", "Information", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                 return;
             }
 
-            flag = true;
+            isValid = true;
             string newRewardCardID = string.Empty;
             double newRewardCardAmount = 0;
             // The ID is only accepted with at most 10 characters once dashes and spaces are
@@ -166,7 +166,7 @@ namespace Salon
                 {
                     MyMessageBox.Show("Invalid Point", "Warning", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                     txtBoxRewardCardAmount.Focus();
-                    flag = false;
+                    isValid = false;
                     return;
                 }
             }
@@ -178,7 +178,7 @@ namespace Salon
             }
 
             MessageBoxResult result = MyMessageBox.Show("Do you want to save the information on this reward card?", MyMessageBox.STR_CONFIRM, MessageBoxButton.YesNo, MessageBoxImage.Question);
-            if (flag && result == MessageBoxResult.Yes)
+            if (isValid && result == MessageBoxResult.Yes)
             {
                 selectedRewardCard.RewardCard_id = newRewardCardID;
                 selectedRewardCard.RewardCard_amount = newRewardCardAmount;
@@ -258,7 +258,7 @@ namespace Salon
 
                     dgCards.ItemsSource = pos.rewardcardList;
                     dgCards.Items.Refresh();
-                    clearAllFiled();
+                    clearAllFields();
 
                     RewardCardHistory history = new RewardCardHistory();
                     history.RewardCard_id = rewardCard.RewardCard_id;
@@ -304,7 +304,7 @@ namespace Salon
             else
             {
                 selectedRewardCard = null;
-                clearAllFiled();
+                clearAllFields();
             }
         }
 
@@ -517,7 +517,7 @@ namespace Salon
                     dgCards.ItemsSource = pos.rewardcardList.FindAll(x => x.RewardCard_status == "Expired");
                 }
                 else
-                    dgCards.ItemsSource = pos.rewardcardList.FindAll(x => (x.RewardCard_reg_date >= x.RewardCard_renew_date ? x.RewardCard_reg_date : x.RewardCard_renew_date).AddYears((int)pos.posSystemConfig.reward_expire_years).Year == intFilterYear && (x.RewardCard_reg_date >= x.RewardCard_renew_date ? x.RewardCard_reg_date : x.RewardCard_renew_date).AddYears((int)pos.posSystemConfig.reward_expire_years).Month == intFilterMonth);
+                    dgCards.ItemsSource = pos.rewardcardList.FindAll(x => (x.RewardCard_reg_date >= x.RewardCard_renew_date ? x.RewardCard_reg_date : x.RewardCard_renew_date).AddYears(pos.posSystemConfig.reward_expire_years).Year == intFilterYear && (x.RewardCard_reg_date >= x.RewardCard_renew_date ? x.RewardCard_reg_date : x.RewardCard_renew_date).AddYears(pos.posSystemConfig.reward_expire_years).Month == intFilterMonth);
             }
             catch (Exception ex)
             {
