@@ -209,8 +209,7 @@ namespace Salon
         {
             foreach (object obj in GridMonth.Children)
             {
-                var type = obj.GetType();
-                if (type == typeof(RadioButton))
+                if (obj.GetType() == typeof(RadioButton))
                 {
                     if (((RadioButton)obj).IsChecked == true)
                     {
@@ -228,8 +227,7 @@ namespace Salon
         {
             foreach (object obj in GridSelectDuration.Children)
             {
-                var type = obj.GetType();
-                if (type == typeof(RadioButton))
+                if (obj.GetType() == typeof(RadioButton))
                 {
                     if (((RadioButton)obj).IsChecked == true)
                     {
@@ -244,8 +242,7 @@ namespace Salon
         {
             foreach (object obj in GridMonth.Children)
             {
-                var type = obj.GetType();
-                if (type == typeof(RadioButton))
+                if (obj.GetType() == typeof(RadioButton))
                 {
                     ((RadioButton)obj).IsChecked = false;
                 }
@@ -257,8 +254,7 @@ namespace Salon
         {
             foreach (object obj in GridSelectDuration.Children)
             {
-                var type = obj.GetType();
-                if (type == typeof(RadioButton))
+                if (obj.GetType() == typeof(RadioButton))
                 {
                     ((RadioButton)obj).IsChecked = false;
                 }
@@ -303,8 +299,7 @@ namespace Salon
             if (radionButton == null)
                 return birthmonth;
 
-            string eachName = radionButton.Name;
-            switch (eachName)
+            switch (radionButton.Name)
             {
                 case "BtnJan": birthmonth = 1; break;
                 case "BtnFeb": birthmonth = 2; break;
@@ -342,8 +337,7 @@ namespace Salon
             nextMonthStart = nextMonthStart.AddMonths(1);
             thisMonthEnd = nextMonthStart.AddDays(-1);
 
-            string eachName = radionButton.Name;
-            switch (eachName)
+            switch (radionButton.Name)
             {
                 case "BtnThisMonth":
                     DtPkBirthFromMonth.Text = Now.Month.ToString();
@@ -422,8 +416,7 @@ namespace Salon
                     break;
             }
 
-            string msg = String.Format("From : {0}/{1}\nTo      : {2}/{3}", DtPkBirthFromMonth.Text, DtPkBirthFromDay.Text, DtPkBirthToMonth.Text, DtPkBirthToDay.Text);
-            MyMessageBox.Show(msg);
+            MyMessageBox.Show(String.Format("From : {0}/{1}\nTo      : {2}/{3}", DtPkBirthFromMonth.Text, DtPkBirthFromDay.Text, DtPkBirthToMonth.Text, DtPkBirthToDay.Text));
         }
         #endregion
 
@@ -436,8 +429,7 @@ namespace Salon
         {
             foreach (object obj in this.LastVisit_GridSelectDuration.Children)
             {
-                var type = obj.GetType();
-                if (type == typeof(RadioButton))
+                if (obj.GetType() == typeof(RadioButton))
                 {
                     if (((RadioButton)obj).IsChecked == true)
                     {
@@ -452,8 +444,7 @@ namespace Salon
         {
             foreach (object obj in this.LastVisit_GridSelectDuration.Children)
             {
-                var type = obj.GetType();
-                if (type == typeof(RadioButton))
+                if (obj.GetType() == typeof(RadioButton))
                 {
                     ((RadioButton)obj).IsChecked = false;
                 }
@@ -492,8 +483,7 @@ namespace Salon
             Now = System.DateTime.Now;
             DateTime today = new DateTime(Now.Year, Now.Month, Now.Day, 0, 0, 0);
             
-            string eachName = radionButton.Name;
-            switch (eachName)
+            switch (radionButton.Name)
             {
                 case "BtnVisitThisMonth":
                     // Starts at midnight on the 1st. Every preset ends at Now, so today's visits
