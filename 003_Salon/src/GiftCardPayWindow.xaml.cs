@@ -224,9 +224,9 @@ namespace Salon
 
             // This check runs after the lookup but before the existence test, so an 11-digit id is
             // rejected with the length message even if a matching card exists.
-            if( giftcardID.ToString().Length > 10)
+            if( giftcardID.ToString().Length > Global.GIFTCARD_ID_LENGTH)
             {
-                MyMessageBox.Show("Gift Card ID should be  "+10+" digits.", "", MessageBoxButton.OK, MessageBoxImage.Information);
+                MyMessageBox.Show("Gift Card ID should be  "+Global.GIFTCARD_ID_LENGTH+" digits.", "", MessageBoxButton.OK, MessageBoxImage.Information);
                 return false;
             }
 
@@ -360,8 +360,7 @@ namespace Salon
         private void btnBackSpace_Click(object sender, RoutedEventArgs e)
         {
 
-            Key key = Key.Back;
-            KeyEventArgs keyEventArgs = new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, key);
+            KeyEventArgs keyEventArgs = new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, Key.Back);
             keyEventArgs.RoutedEvent = Keyboard.KeyDownEvent;
 
             InputManager.Current.ProcessInput(keyEventArgs);
