@@ -148,7 +148,7 @@ namespace Salon
 
                 string name = "";
                 string cellPhone = "";
-                bool canSendText = false;
+                bool canSendEmail = false;
                 string carrierUrl = "";
                 string birthday = "";
                 string lastvisit = "";
@@ -170,9 +170,9 @@ namespace Salon
                             cellPhone = "";
                         }
 
-                        // Despite the name, this flag is the email check. It becomes Column99,
+                        // This flag is the email check. It becomes Column99,
                         // which the Send checkbox binds to.
-                        canSendText = false;
+                        canSendEmail = false;
                         carrierUrl = Convert.ToString(row["MobileCarrierUrl"]);
                         birthday = Convert.ToString(row["BirthMonth"]) + "/" + Convert.ToString(row["BirthDay"]);
                         if (row["customer_lastvisit_date"] == DBNull.Value)
@@ -187,18 +187,18 @@ namespace Salon
                         email = Convert.ToString(row["customer_email"]).ToString();
                         if (email.Contains("@"))
                         {
-                            canSendText = true;
+                            canSendEmail = true;
                         }
                         else
                         {
-                            canSendText = false;
+                            canSendEmail = false;
                         }
 
                         selectedCnt++;
 
                         // Column10 keeps the same flag as text, and Column99 as a bool. Only
                         // Column99 is editable through the grid.
-                        reports.Add(new ReportTemplate() { Column01=name, Column02=birthday, Column03=lastvisit, Column04=cellPhone, Column10=Convert.ToString(canSendText), Column99 = canSendText, Column05=email, Column11=carrierUrl});
+                        reports.Add(new ReportTemplate() { Column01=name, Column02=birthday, Column03=lastvisit, Column04=cellPhone, Column10=Convert.ToString(canSendEmail), Column99 = canSendEmail, Column05=email, Column11=carrierUrl});
                     }
                 }
                 
@@ -267,10 +267,10 @@ namespace Salon
             try
             {
                 string name = ((TextBox)sender).Name;
-                object text = ((TextBox)sender).Text;
+                string text = ((TextBox)sender).Text;
 
                 PopupKeyboardWindow pw = new PopupKeyboardWindow();
-                pw.inputText = text as string;
+                pw.inputText = text;
                 pw.ShowDialog();
                 ((TextBox)sender).Text = pw.inputText;
 
@@ -371,10 +371,10 @@ namespace Salon
 
 
                 var random = new Random();
-                var i = new byte[256 * 256 * 4];
-                random.NextBytes(i);
+                var pixels = new byte[256 * 256 * 4];
+                random.NextBytes(pixels);
 
-                BitmapSource.Create(256, 256, 96, 96, System.Windows.Media.PixelFormats.Pbgra32, null, i, 256 * 4);
+                BitmapSource.Create(256, 256, 96, 96, System.Windows.Media.PixelFormats.Pbgra32, null, pixels, 256 * 4);
 
                 var visual = new DrawingVisual();
                 using (DrawingContext context = visual.RenderOpen())
@@ -384,7 +384,7 @@ namespace Salon
                     context.DrawImage(imgPicture.Source, new Rect(0, 0, 400, 280));
 
                     // Define the Typeface for the formatted text
-                    Typeface arialosb =
+                    Typeface boldTypeface =
                     new Typeface(new FontFamily("Segoe UI"),
                         FontStyles.Normal,
                         FontWeights.Bold,
@@ -395,7 +395,7 @@ namespace Salon
                         System.Globalization.CultureInfo.InvariantCulture,
                         FlowDirection.LeftToRight,
                         
-                        arialosb,
+                        boldTypeface,
                         20,
                         Brushes.Black),
                     new System.Windows.Point(60, 190));
@@ -404,7 +404,7 @@ namespace Salon
                         System.Globalization.CultureInfo.InvariantCulture,
                         FlowDirection.LeftToRight,
 
-                        arialosb,
+                        boldTypeface,
                         20,
                         Brushes.Black),
                     new System.Windows.Point(60, 220));
@@ -413,7 +413,7 @@ namespace Salon
                         System.Globalization.CultureInfo.InvariantCulture,
                         FlowDirection.LeftToRight,
 
-                        arialosb,
+                        boldTypeface,
                         16,
                         Brushes.Black),
                     new System.Windows.Point(20, 250));
@@ -421,9 +421,7 @@ namespace Salon
 
                 // The preview shows the composed drawing, so later Apply clicks reload from
                 // imagePath rather than from this image.
-                var drawingImage = new DrawingImage(visual.Drawing);
-
-                imgPicture.Source = drawingImage;
+                imgPicture.Source = new DrawingImage(visual.Drawing);
 
                 Image img = new Image();
                 img.Width = 379; 
@@ -443,10 +441,10 @@ namespace Salon
                 var bitmapInner = new RenderTargetBitmap((int)img.Width, (int)img.Height, 96, 96, System.Windows.Media.PixelFormats.Default);
                 bitmapInner.Render(drawingVisualInner);
                 BitmapFrame bitmapImageInner = BitmapFrame.Create(bitmapInner);
-                PngBitmapEncoder image1Inner = new PngBitmapEncoder();
-                image1Inner.Frames.Add(bitmapImageInner);
+                PngBitmapEncoder encoderInner = new PngBitmapEncoder();
+                encoderInner.Frames.Add(bitmapImageInner);
                 // Then save it to Steam and close it all down
-                image1Inner.Save(fileStreamInner);
+                encoderInner.Save(fileStreamInner);
                 fileStreamInner.Dispose();
                 fileStreamInner.Close();
                 
@@ -504,7 +502,7 @@ namespace Salon
         /// Only rows whose Send box is checked are mailed, one message per row. A failure on one
         /// row is reported, and the loop continues with the next.
         /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void btnSendMessage_Click(object sender, RoutedEventArgs e)
         {
 
             try
@@ -624,7 +622,7 @@ namespace Salon
 
                 String name;
                 String cellPhone;
-                bool canSendText;
+                bool canSendEmail;
                 String carrierUrl;
                 String birthday;
                 String lastvisit;
@@ -663,7 +661,7 @@ namespace Salon
                         cellPhone = "";
                     }
 
-                    canSendText = false;
+                    canSendEmail = false;
                     carrierUrl = Convert.ToString(items[i].MobileCarrierUrl);
                     // The birthday is zero-padded here, such as 03/05. The date-range path shows
                     // 3/5.
@@ -682,15 +680,15 @@ namespace Salon
                     // already added remain.
                     if (email.Contains("@"))
                     {
-                        canSendText = true;
+                        canSendEmail = true;
                     }
                     else
                     {
-                        canSendText = false;
+                        canSendEmail = false;
                     }
 
                     selectedCnt++;
-                    reports.Add(new ReportTemplate() { Column01 = name, Column02 = birthday, Column03 = lastvisit, Column04 = cellPhone, Column10 = Convert.ToString(canSendText), Column99 = canSendText, Column05 = email, Column11 = carrierUrl });
+                    reports.Add(new ReportTemplate() { Column01 = name, Column02 = birthday, Column03 = lastvisit, Column04 = cellPhone, Column10 = Convert.ToString(canSendEmail), Column99 = canSendEmail, Column05 = email, Column11 = carrierUrl });
 
                 }
             }
