@@ -59,7 +59,7 @@ namespace Salon
         {
             try
             {
-                ((PosCommon)pos.MSR.activeMsr).DeviceEnabled = true;
+                pos.MSR.activeMsr.DeviceEnabled = true;
                 pos.MSR.activeMsr.DataEventEnabled = true;
             }
             catch (Exception ex)
@@ -72,7 +72,7 @@ namespace Salon
         {
             try
             {
-                ((PosCommon)pos.MSR.activeMsr).DeviceEnabled = false;
+                pos.MSR.activeMsr.DeviceEnabled = false;
                 pos.MSR.activeMsr.DataEventEnabled = false;
             }
             catch (Exception ex)
@@ -112,7 +112,7 @@ namespace Salon
 
                 // The normalized ID may be at most 10 characters long. An empty result after
                 // stripping still passes this check.
-                if (txtBoxGiftCardID.Text.Replace("-", "").Replace(" ", "").Replace(";", "").Replace("?", "").Length <= 10)
+                if (txtBoxGiftCardID.Text.Replace("-", "").Replace(" ", "").Replace(";", "").Replace("?", "").Length <= Global.GIFTCARD_ID_LENGTH)
                 {
                     try
                     {
@@ -235,7 +235,7 @@ namespace Salon
 
             // Refill strips only dashes and spaces. The other characters were already removed in
             // TextChanged.
-            if (txtBoxGiftCardID.Text.Replace("-", "").Replace(" ", "").Length <= 10)
+            if (txtBoxGiftCardID.Text.Replace("-", "").Replace(" ", "").Length <= Global.GIFTCARD_ID_LENGTH)
             {
                 // Refill replaces newGiftCard with the existing list entry. The refill amount and
                 // action are therefore written onto that stored card object, not onto a copy.
@@ -370,10 +370,10 @@ namespace Salon
                 // Removes the "%GIFT-1" prefix that a swiped gift card carries, leaving only the
                 // card number.
                 this.txtBoxGiftCardID.Text = this.txtBoxGiftCardID.Text.Replace("%GIFT-1", "");
-                String ulGiftCardID;
+                String giftCardID;
                 try
                 {
-                    ulGiftCardID = txtBoxGiftCardID.Text;
+                    giftCardID = txtBoxGiftCardID.Text;
                 }
                 catch (Exception ex)
                 {
@@ -385,7 +385,7 @@ namespace Salon
                 //To check the local variable first
                 foreach (OrderDetail od in this.OrderDetailList)
                 {
-                    if (od.GiftCard_id == ulGiftCardID)
+                    if (od.GiftCard_id == giftCardID)
                     {
                         MyMessageBox.Show("The Gift Card ID already exists.", MyMessageBox.STR_INFORMATION,
                                                          MessageBoxButton.OK, MessageBoxImage.Information);
@@ -395,7 +395,7 @@ namespace Salon
 
                 // This result is kept in a field so that Add and Refill refuse the number later.
                 // The next edit resets it to null when the text no longer matches a reward card.
-                rewardcard = pos.rewardcardList.Find(item => item.RewardCard_id == ulGiftCardID);
+                rewardcard = pos.rewardcardList.Find(item => item.RewardCard_id == giftCardID);
 
                 if (rewardcard != null)
                 {
@@ -406,7 +406,7 @@ namespace Salon
 
                 // A known gift card number offers Refill and an unknown one offers Add, so only
                 // one of the two actions is ever visible.
-                if (pos.giftcardList.Find(item => item.GiftCard_id == ulGiftCardID) != null)
+                if (pos.giftcardList.Find(item => item.GiftCard_id == giftCardID) != null)
                 {
                     this.btnAdd.Visibility = Visibility.Collapsed;
                     this.btnRefill.Visibility = Visibility.Visible;
@@ -450,10 +450,9 @@ namespace Salon
         {
             //====================================DELETE button ========================
 
-            var key = Key.Back;
             // Backspace is sent through the input manager as a real key press, so the focused box
             // deletes at the caret as usual.
-            var backKeyEvnet = new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, key) { RoutedEvent = Keyboard.KeyDownEvent };
+            var backKeyEvnet = new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, Key.Back) { RoutedEvent = Keyboard.KeyDownEvent };
             InputManager.Current.ProcessInput(backKeyEvnet);
         }
 
