@@ -84,7 +84,7 @@ namespace Salon
         {
             try
             {
-                bool checkNum = true;
+                bool isValid = true;
 
                 Customer newCustomer = new Customer();
 
@@ -186,7 +186,7 @@ namespace Salon
                     {
                         MyMessageBox.Show("Phone number format is incorrect.", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Information);
                         txtBoxMobile.Focus();
-                        checkNum = false;
+                        isValid = false;
                         return;
                     }
                 }
@@ -215,7 +215,7 @@ namespace Salon
                         {
                             MyMessageBox.Show("Carrier is incorrect.", MyMessageBox.STR_WARNING, MessageBoxButton.OK, MessageBoxImage.Warning);
                             ComBoxCarrier.Focus();
-                            checkNum = false;
+                            isValid = false;
                             return;
                         }
                     }
@@ -224,7 +224,7 @@ namespace Salon
                         MyMessageBox.Show("The mobile carrier has not been selected. Please choose a mobile carrier.", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Information);
                         ComBoxCarrier.Focus();
                         ComBoxCarrier.IsDropDownOpen = true;
-                        checkNum = false;
+                        isValid = false;
                         return;
                     }
                 }
@@ -244,7 +244,7 @@ namespace Salon
                     {
                         MyMessageBox.Show("DOB format is incorrect.", "", MessageBoxButton.OK, MessageBoxImage.Information);
                         txtBoxDOB.Focus();
-                        checkNum = false;
+                        isValid = false;
                         return;
                     }
                 }
@@ -262,7 +262,7 @@ namespace Salon
                 // validation.
                 newCustomer.Customer_regDate = DateTime.Now;
 
-                if (checkNum)
+                if (isValid)
                 {
                     bool hasExisted = false;
 
@@ -581,13 +581,13 @@ namespace Salon
         /// The reward card box has no focus handler; it is filled only through this button, and
         /// trailing line breaks are cut the same way.
         /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void BtnKeyRewardCardNo_Click(object sender, RoutedEventArgs e)
         {
-            string Text = (txtRewardCardNo.Text == null) ? "" : (string)txtRewardCardNo.Text;
+            string cardNoText = (txtRewardCardNo.Text == null) ? "" : txtRewardCardNo.Text;
 
             PopupKeyboardWindow popupKeyboardWindow = new PopupKeyboardWindow();
             popupKeyboardWindow.pos = pos;
-            popupKeyboardWindow.inputText = Text;
+            popupKeyboardWindow.inputText = cardNoText;
             popupKeyboardWindow.ShowDialog();
             txtRewardCardNo.Text = popupKeyboardWindow.inputText;
 
