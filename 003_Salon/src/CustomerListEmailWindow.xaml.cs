@@ -86,7 +86,7 @@ namespace Salon
                 foreach (Customer customer in dgCustomers.SelectedItems)
                 {
                     // Customers with id 0 are skipped, so they never reach the selected list.
-                    if (customer != null && customer.Customer_id!=0)
+                    if (customer != null && customer.Customer_id!=Global.CUSTOMER_WALKIN_ID)
                     {
                         this.SelectedCustomers.Add(customer);
                     }
@@ -518,9 +518,9 @@ namespace Salon
             }
 
             // Removes one customer with id 0, the first one found, from the result.
-            if (filteredCustomerList.Exists(x => x.Customer_id == 0))
+            if (filteredCustomerList.Exists(x => x.Customer_id == Global.CUSTOMER_WALKIN_ID))
             {
-                filteredCustomerList.Remove(filteredCustomerList.FirstOrDefault(x => x.Customer_id == 0));
+                filteredCustomerList.Remove(filteredCustomerList.FirstOrDefault(x => x.Customer_id == Global.CUSTOMER_WALKIN_ID));
             }
 
             if (UseTop10)
@@ -531,27 +531,26 @@ namespace Salon
                 order.GetTop10Orders(Top10Custmoers, UseOneYear, LastVistFrom, LastVistTo);
 
                 filteredCustomerList.Clear();
-                foreach (KeyValuePair<int, int> customer in Top10Custmoers)
+                foreach (KeyValuePair<int, int> customerSales in Top10Custmoers)
                 {
                     // Ids with no matching customer are skipped. For a match, the total is written
                     // onto the shared customer object, so it also shows through pos.customerList.
-                    Customer prosp = pos.customerList.Find(x => x.Customer_id == customer.Key);
-                    if (prosp != null)
+                    Customer topCustomer = pos.customerList.Find(x => x.Customer_id == customerSales.Key);
+                    if (topCustomer != null)
                     {
-                        prosp.Customer_sales_total = customer.Value;
-                        filteredCustomerList.Add(prosp);
+                        topCustomer.Customer_sales_total = customerSales.Value;
+                        filteredCustomerList.Add(topCustomer);
                     }
                 }
 
-                // Columns 6 and 5 are Sales Total and Last Visit, in XAML order. Top spender
-                // results show the totals in place of the last visit date.
-                dgCustomers.Columns[6].Visibility = Visibility.Visible;
-                dgCustomers.Columns[5].Visibility = Visibility.Hidden;
+                // Top spender results show the totals in place of the last visit date.
+                SalesTotal.Visibility = Visibility.Visible;
+                LastVisit.Visibility = Visibility.Hidden;
             }
             else
             {
-                dgCustomers.Columns[6].Visibility = Visibility.Hidden;
-                dgCustomers.Columns[5].Visibility = Visibility.Visible;
+                SalesTotal.Visibility = Visibility.Hidden;
+                LastVisit.Visibility = Visibility.Visible;
             }
 
             // Unlike FilterMembers, no row is preselected here.
