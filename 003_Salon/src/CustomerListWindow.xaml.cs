@@ -198,7 +198,7 @@ namespace Salon
                 Customer selectedItem = dgCustomers.SelectedItem as Customer;
                 if (selectedItem != null)
                 {
-                    if (selectedItem.Customer_id == 0)
+                    if (selectedItem.Customer_id == Global.CUSTOMER_WALKIN_ID)
                     {
                         MyMessageBox.Show("\"Walk-in\" customers cannot be selected. Please choose another customer.", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Information);
                         return;
