@@ -386,22 +386,20 @@ namespace Salon
         {
             // Backspace goes through WPF input processing as a KeyDown, so the focused TextBox
             // deletes the character before the caret as it would for a physical key.
-            Key key = Key.Back;
 
             // The timestamp is 0 and the source is the keyboard's active source; the event is
             // routed to the element that has keyboard focus.
-            KeyEventArgs e2 = new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, key);
-            e2.RoutedEvent = Keyboard.KeyDownEvent;
-            InputManager.Current.ProcessInput(e2);
+            KeyEventArgs keyEventArgs = new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, Key.Back);
+            keyEventArgs.RoutedEvent = Keyboard.KeyDownEvent;
+            InputManager.Current.ProcessInput(keyEventArgs);
         }
 
         private void btnEnter_Click(object sender, RoutedEventArgs e)
         {
             // Return becomes a line break because the XAML sets AcceptsReturn on the input box.
-            Key key = Key.Return;
-            KeyEventArgs e2 = new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, key);
-            e2.RoutedEvent = Keyboard.KeyDownEvent;
-            InputManager.Current.ProcessInput(e2);
+            KeyEventArgs keyEventArgs = new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, Key.Return);
+            keyEventArgs.RoutedEvent = Keyboard.KeyDownEvent;
+            InputManager.Current.ProcessInput(keyEventArgs);
         }
 
         private void btnClear_Click(object sender, RoutedEventArgs e)
@@ -498,10 +496,9 @@ namespace Salon
         private void btnArrow_Click(object sender, RoutedEventArgs e)
         {
             // The button's Name picks the key; any other name leaves Key.None.
-            string tag = ((RepeatButton)sender).Name;
             Key key = Key.None;
 
-            switch (tag)
+            switch (((RepeatButton)sender).Name)
             {
                 case "btnUp":
                     key = Key.Up;
@@ -513,9 +510,9 @@ namespace Salon
 
             // A held RepeatButton fires Click repeatedly, so each repeat moves the caret one line
             // in the multi-line box.
-            KeyEventArgs e2 = new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, key);
-            e2.RoutedEvent = Keyboard.KeyDownEvent;
-            InputManager.Current.ProcessInput(e2);
+            KeyEventArgs keyEventArgs = new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, key);
+            keyEventArgs.RoutedEvent = Keyboard.KeyDownEvent;
+            InputManager.Current.ProcessInput(keyEventArgs);
         }
 
         private void btnSearchEmpoyeeId_Click(object sender, RoutedEventArgs e)
