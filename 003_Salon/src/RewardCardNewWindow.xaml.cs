@@ -208,11 +208,11 @@ namespace Salon
         private void ExcuteFocused(object sender, RoutedEventArgs e)
         {
             string name = ((TextBox)sender).Name;
-            string strTemp = ((TextBox)sender).Text;
+            string currentText = ((TextBox)sender).Text;
 
             PopupKeyboardWindow popupKeyboardWindow = new PopupKeyboardWindow();
             popupKeyboardWindow.pos = pos;
-            popupKeyboardWindow.inputText = strTemp;
+            popupKeyboardWindow.inputText = currentText;
             popupKeyboardWindow.ShowDialog();
             ((TextBox)sender).Text = popupKeyboardWindow.inputText;
 
@@ -230,7 +230,7 @@ namespace Salon
 
             try
             {
-                String ulRewardCardID;
+                String rewardCardID;
                 // Reassigning Text raises this handler again with the cleaned value; swipe text
                 // such as ";1234?" becomes "1234".
                 txtBoxRewardCardID.Text = txtBoxRewardCardID.Text.Replace("?", "").Replace(";", "").Replace(" ", "");
@@ -247,7 +247,7 @@ namespace Salon
 
                 try
                 {
-                    ulRewardCardID = txtBoxRewardCardID.Text;
+                    rewardCardID = txtBoxRewardCardID.Text;
                 }
                 catch (Exception ex)
                 {
@@ -256,7 +256,7 @@ namespace Salon
                 }
 
                 // A match hides Add until the number is edited to one that is not taken.
-                if (this.pos.rewardcardList.Find(x => x.RewardCard_id == ulRewardCardID) != null)
+                if (this.pos.rewardcardList.Find(x => x.RewardCard_id == rewardCardID) != null)
                 {
                     btnAdd.Visibility = Visibility.Hidden;
                     MyMessageBox.Show("This card ID already exists.", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Information);
@@ -280,12 +280,12 @@ namespace Salon
         private void executeDigitButton_Click(object sender, RoutedEventArgs e)
         {
             string name = ((Button)sender).Name;
-            string strTemp = ((Button)sender).Content.ToString();
+            string digitText = ((Button)sender).Content.ToString();
 
             IInputElement target = Keyboard.FocusedElement;
             RoutedEvent routedEvent = TextCompositionManager.TextInputEvent;
 
-            target.RaiseEvent(new TextCompositionEventArgs(InputManager.Current.PrimaryKeyboardDevice, new TextComposition(InputManager.Current, target, strTemp))
+            target.RaiseEvent(new TextCompositionEventArgs(InputManager.Current.PrimaryKeyboardDevice, new TextComposition(InputManager.Current, target, digitText))
             {
                 RoutedEvent = routedEvent
             });
@@ -299,13 +299,12 @@ namespace Salon
         private void btnBackSpace_Click(object sender, RoutedEventArgs e)
         {
 
-            Key k = Key.Back;
-            KeyEventArgs key = new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, k)
+            KeyEventArgs keyEventArgs = new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, Key.Back)
             {
                 RoutedEvent = Keyboard.KeyDownEvent
             };
 
-            InputManager.Current.ProcessInput(key);
+            InputManager.Current.ProcessInput(keyEventArgs);
         }
 
         /// <summary>
