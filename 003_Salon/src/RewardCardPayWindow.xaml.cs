@@ -90,9 +90,9 @@ namespace Salon
             // next step, whether or not it was found.
             RewardCard matchedRewardcard = pos.rewardcardList.Find(x => x.RewardCard_id == rewardcardID);
 
-            if (rewardcardID.ToString().Length > 16)
+            if (rewardcardID.ToString().Length > Global.REWARDCARD_ID_LENGTH)
             {
-                MyMessageBox.Show("Reward Card ID should be " + 16 + " digits.", "", MessageBoxButton.OK, MessageBoxImage.Information);
+                MyMessageBox.Show("Reward Card ID should be " + Global.REWARDCARD_ID_LENGTH + " digits.", "", MessageBoxButton.OK, MessageBoxImage.Information);
                 return false;
             }
 
@@ -152,12 +152,12 @@ namespace Salon
         {
             // Pushes a Backspace key-down through the input system to the focused element. Because
             // the button is a RepeatButton, holding it deletes repeatedly.
-            var _event = new KeyEventArgs(
+            var keyEventArgs = new KeyEventArgs(
                 Keyboard.PrimaryDevice,
                 Keyboard.PrimaryDevice.ActiveSource, 0, Key.Back)
                 { RoutedEvent = Keyboard.KeyDownEvent };
 
-            InputManager.Current.ProcessInput(_event);
+            InputManager.Current.ProcessInput(keyEventArgs);
         }
         private bool isInputTextBox(TextBox targetTxtBox)
         {
@@ -224,7 +224,7 @@ namespace Salon
 
                 // Only one character is dropped per call. Each assignment that changes Text raises
                 // TextChanged again, so pasting 18 characters trims to 17, then to 16, then stops.
-                if (txtBoxRewardCardID.Text.Length > 16)
+                if (txtBoxRewardCardID.Text.Length > Global.REWARDCARD_ID_LENGTH)
                 {
                     txtBoxRewardCardID.Text = txtBoxRewardCardID.Text.Substring(0, txtBoxRewardCardID.Text.Length - 1);
                     txtBoxRewardCardID.Select(txtBoxRewardCardID.Text.Length, 0);
