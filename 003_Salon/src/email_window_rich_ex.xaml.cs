@@ -76,7 +76,7 @@ namespace Salon
             }
         }
 
-        private void BtnConvertHtml_Click(object sender, RoutedEventArgs e)
+        private void BtnSend_Click(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -163,9 +163,9 @@ namespace Salon
             try
             {
                 string controlName = (sender as TextBox).Name;
-                object inputObj = (sender as TextBox).Text;
+                string inputText = (sender as TextBox).Text;
                 PopupKeyboardWindow popupKbd = new PopupKeyboardWindow();
-                popupKbd.inputText = inputObj as string;
+                popupKbd.inputText = inputText;
                 // The modal keyboard edits a copy, and the text box is updated only after it
                 // closes.
                 popupKbd.ShowDialog();
@@ -188,8 +188,7 @@ namespace Salon
         {
             try
             {
-                string btnName = (sender as Button).Name;
-                switch (btnName)
+                switch ((sender as Button).Name)
                 {
                     case "BtnEditor":
                         this.curBoxStatus = BoxStatus.Editor;
@@ -277,8 +276,7 @@ namespace Salon
                     }
                 }
 
-                string btnName = (sender as Button).Name;
-                switch (btnName)
+                switch ((sender as Button).Name)
                 {
                     case "BtnTo":
                         this.TxtBoxTo.Text = mails;
