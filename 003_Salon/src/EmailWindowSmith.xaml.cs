@@ -56,9 +56,9 @@ namespace Salon
         /// Reads the boxes and the editor at the moment of the press. Uses a fixed SMTP server,
         /// port 587 and SSL.
         /// </summary>
-        private void BtnConvertHtml_Click(object sender, RoutedEventArgs e)
+        private void BtnSend_Click(object sender, RoutedEventArgs e)
         {
-            var attachfile = "";
+            var smtpId = "";
             string password = "";
             string smtpServer = "smtp.gmail.com";
             int portNum = 587;
@@ -72,7 +72,7 @@ namespace Salon
 
 
             
-            Email email = new SalonDB.Email(attachfile, password, smtpServer, strToAddresses,
+            Email email = new SalonDB.Email(smtpId, password, smtpServer, strToAddresses,
                                             strFromAddress,
                                             subject, 
                                             body,
