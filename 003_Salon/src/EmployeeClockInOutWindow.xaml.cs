@@ -59,8 +59,7 @@ namespace Salon
         {
             foreach (Employee employee in pos.employeeList)
             {
-                DayOfWeek day = DateTime.Now.DayOfWeek;
-                switch (day)
+                switch (DateTime.Now.DayOfWeek)
                 {
                     case DayOfWeek.Monday:
                         if (employee.Employee_work_mon == "Work")
