@@ -71,16 +71,16 @@ namespace Salon
         {
             try
             {
-                CustomerMemoWindow someDLG = new CustomerMemoWindow();
-                someDLG.selectedCustomer = selectedCustomer;
-                someDLG.selectedEmployee = selectedEmployee;
-                someDLG.pos = this.pos;
-                someDLG.ShowDialog();
+                CustomerMemoWindow memoWindow = new CustomerMemoWindow();
+                memoWindow.selectedCustomer = selectedCustomer;
+                memoWindow.selectedEmployee = selectedEmployee;
+                memoWindow.pos = this.pos;
+                memoWindow.ShowDialog();
                 // Kept so that refreshDataGrid can select the newly added note.
-                customerNote = someDLG.customerNote;
+                customerNote = memoWindow.customerNote;
                 
                 // Reload only when the dialog was confirmed.
-                if (someDLG.DialogResult == true)
+                if (memoWindow.DialogResult == true)
                 {
                     refreshDataGrid();
                 }
@@ -281,9 +281,9 @@ namespace Salon
                 // The refresh reselects by id, so after a delete nothing is selected.
                 refreshDataGrid();
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                MessageBox.Show(e1.ToString());
+                MessageBox.Show(ex.ToString());
             }
         }
 
