@@ -104,12 +104,12 @@ namespace Salon {
         private void BtnSelect_Click(object sender, RoutedEventArgs e) {
             try {
 
-                CustomerListEmailWindow EmailWindow = new CustomerListEmailWindow(pos);
-                EmailWindow.ShowDialog();
+                CustomerListEmailWindow customerListWindow = new CustomerListEmailWindow(pos);
+                customerListWindow.ShowDialog();
 
-                if (EmailWindow.DialogResult != true) return;
+                if (customerListWindow.DialogResult != true) return;
 
-                List<Customer> selectedCustomers = EmailWindow.SelectedCustomers;
+                List<Customer> selectedCustomers = customerListWindow.SelectedCustomers;
 
                 string emails = string.Empty;
                 for (int i = 0; i < selectedCustomers.Count; i++) {
@@ -133,8 +133,7 @@ namespace Salon {
         /// </summary>
         private void BtnKeyboard_Click(object sender, RoutedEventArgs e) {
             try {
-                var tag = (sender as Button).Name;
-                switch (tag) {
+                switch ((sender as Button).Name) {
                     case "BtnKeybdName": ExcuteFocused(TxtBoxName, e); break;
                     case "BtnKeybdCarrier": ExcuteFocused(TxtBoxCarrier, e); break;
                 }
