@@ -163,12 +163,12 @@ namespace Salon {
             try {
                 CloseKeyBoard();
 
-                CustomerListEmailWindow EmailWindow = new CustomerListEmailWindow(pos);
-                EmailWindow.ShowDialog();
+                CustomerListEmailWindow customerListWindow = new CustomerListEmailWindow(pos);
+                customerListWindow.ShowDialog();
 
-                if (EmailWindow.DialogResult != true) return;
+                if (customerListWindow.DialogResult != true) return;
 
-                List<Customer> selectedCustomers = EmailWindow.SelectedCustomers;
+                List<Customer> selectedCustomers = customerListWindow.SelectedCustomers;
 
                 string customerMobiles = string.Empty;
                 for (int i = 0; i < selectedCustomers.Count; i++) {
