@@ -53,20 +53,18 @@ namespace Salon
             // The key goes to whatever has focus, so the grid is focused first.
             // RepeatButton repeats it while the button is held.
             dgRewardCardHistory.Focus();
-            var _event = new KeyEventArgs(
+            InputManager.Current.ProcessInput(new KeyEventArgs(
  Keyboard.PrimaryDevice,
- Keyboard.PrimaryDevice.ActiveSource, 0, Key.Up) { RoutedEvent = Keyboard.KeyDownEvent };
-            InputManager.Current.ProcessInput(_event);
+ Keyboard.PrimaryDevice.ActiveSource, 0, Key.Up) { RoutedEvent = Keyboard.KeyDownEvent });
             e.Handled = true;
         }
 
         private void btnArrowDown_Click(object sender, RoutedEventArgs e)
         {
             dgRewardCardHistory.Focus();
-            var _event = new KeyEventArgs(
+            InputManager.Current.ProcessInput(new KeyEventArgs(
  Keyboard.PrimaryDevice,
- Keyboard.PrimaryDevice.ActiveSource, 0, Key.Down) { RoutedEvent = Keyboard.KeyDownEvent };
-            InputManager.Current.ProcessInput(_event);
+ Keyboard.PrimaryDevice.ActiveSource, 0, Key.Down) { RoutedEvent = Keyboard.KeyDownEvent });
             e.Handled = true;
         }
 
@@ -81,10 +79,9 @@ namespace Salon
                 dgRewardCardHistory.Focus();
                 dgRewardCardHistory.CurrentCell = dgRewardCardHistory.SelectedCells[0];
 
-                var _event = new KeyEventArgs(
+                InputManager.Current.ProcessInput(new KeyEventArgs(
  Keyboard.PrimaryDevice,
- Keyboard.PrimaryDevice.ActiveSource, 0, Key.Next) { RoutedEvent = Keyboard.KeyDownEvent };
-                InputManager.Current.ProcessInput(_event);
+ Keyboard.PrimaryDevice.ActiveSource, 0, Key.Next) { RoutedEvent = Keyboard.KeyDownEvent });
 
             }
             catch (Exception ex)
@@ -102,10 +99,9 @@ namespace Salon
                 dgRewardCardHistory.Focus();
                 dgRewardCardHistory.CurrentCell = dgRewardCardHistory.SelectedCells[0];
 
-                var _event = new KeyEventArgs(
+                InputManager.Current.ProcessInput(new KeyEventArgs(
  Keyboard.PrimaryDevice,
- Keyboard.PrimaryDevice.ActiveSource, 0, Key.Prior) { RoutedEvent = Keyboard.KeyDownEvent };
-                InputManager.Current.ProcessInput(_event);
+ Keyboard.PrimaryDevice.ActiveSource, 0, Key.Prior) { RoutedEvent = Keyboard.KeyDownEvent });
             }
             catch (Exception ex)
             {
