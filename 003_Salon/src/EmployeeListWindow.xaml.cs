@@ -28,7 +28,7 @@ namespace Salon
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             empList = pos.employeeList;
-            dataGrid1.ItemsSource = empList;
+            dgEmployees.ItemsSource = empList;
         }
         private void btnClose_Click(object sender, RoutedEventArgs e)
         {
@@ -41,7 +41,7 @@ namespace Salon
         /// </summary>
         private void btnUp_Click(object sender, RoutedEventArgs e)
         {
-            int index = dataGrid1.SelectedIndex;
+            int index = dgEmployees.SelectedIndex;
             if (index < 0)
             {
                 index = 0;
@@ -52,11 +52,11 @@ namespace Salon
 
             if (newindex >= 0)
             {
-                dataGrid1.SelectedIndex = newindex;
+                dgEmployees.SelectedIndex = newindex;
                 index = newindex;
                 // The new selection is laid out before ScrollIntoView brings it into view.
-                dataGrid1.UpdateLayout();
-                dataGrid1.ScrollIntoView(dataGrid1.SelectedItem);
+                dgEmployees.UpdateLayout();
+                dgEmployees.ScrollIntoView(dgEmployees.SelectedItem);
             }
             else
             {
@@ -70,26 +70,26 @@ namespace Salon
         /// </summary>
         private void btnDown_Click(object sender, RoutedEventArgs e)
         {
-            int index = dataGrid1.SelectedIndex;
+            int index = dgEmployees.SelectedIndex;
 
-            if (index == dataGrid1.Items.Count)
+            if (index == dgEmployees.Items.Count)
             {
-                index = dataGrid1.Items.Count;
+                index = dgEmployees.Items.Count;
                 return;
             }
 
             int newindex = index + 1;
 
-            if (newindex < dataGrid1.Items.Count)
+            if (newindex < dgEmployees.Items.Count)
             {
-                dataGrid1.SelectedIndex = newindex;
+                dgEmployees.SelectedIndex = newindex;
                 index = newindex;
-                dataGrid1.UpdateLayout();
-                dataGrid1.ScrollIntoView(dataGrid1.SelectedItem);
+                dgEmployees.UpdateLayout();
+                dgEmployees.ScrollIntoView(dgEmployees.SelectedItem);
             }
             else
             {
-                index = dataGrid1.Items.Count;
+                index = dgEmployees.Items.Count;
             }
         }
 
@@ -99,8 +99,8 @@ namespace Salon
         /// </summary>
         private void btnSelect_Click(object sender, RoutedEventArgs e)
         {
-            var SelectedIndex = dataGrid1.SelectedIndex;
-            SalonDB.Employee selectedItem = dataGrid1.SelectedItem as SalonDB.Employee;
+            var SelectedIndex = dgEmployees.SelectedIndex;
+            SalonDB.Employee selectedItem = dgEmployees.SelectedItem as SalonDB.Employee;
             if (selectedItem != null)
             {
                 selectedEmployee_Id = selectedItem.Employee_id;
