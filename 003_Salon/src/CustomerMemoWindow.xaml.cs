@@ -472,7 +472,7 @@ namespace Salon
                             // employee picked in this window is not applied to an existing note.
                             customerNote.Description = txtBoxInputText.Text;
                             customerNote.Last_edited_date = DateTime.Now;
-                            if (customerNote.updateCustomerToDB() == false)
+                            if (customerNote.updateCustomerNoteToDB() == false)
                             {
                                 return;
                             }

@@ -249,7 +249,7 @@ namespace SalonDB
         /// <summary>
         /// Writes every field back to the row with this customer_note_id.
         /// </summary>
-        public bool updateCustomerToDB()
+        public bool updateCustomerNoteToDB()
         {
             bool result = false;
             string sQuery = string.Empty;
