@@ -181,12 +181,8 @@ namespace SalonDB
 
         private string FormatCardNumber(string inData)
         {
-            string returnValue = string.Empty;
-
             // 숫자 이외의 문자 제거
-            returnValue = Regex.Replace(inData, "[^0-9]", string.Empty);
-
-            return returnValue;
+            return Regex.Replace(inData, "[^0-9]", string.Empty);
         }
 
         /// <summary>
