@@ -51,7 +51,7 @@ namespace SalonDB
 
 
 
-        private void orderValue_Clear()
+        private void paymentValue_Clear()
         {
             // Minus one marks an unset id, method or amount. Convert.ToDateTime of a null string
             // gives DateTime.MinValue.
@@ -68,7 +68,7 @@ namespace SalonDB
 /// </summary>
         public bool addPaymentToDB()
         {
-            bool volume = false;
+            bool result = false;
 
             // 쿼리문.
             string SQL = "";
@@ -94,7 +94,7 @@ namespace SalonDB
                         payment_added_datetime.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture) + "' )";
 
                     // A failed command or a failed DbConnect leaves the result false.
-                    volume = DB1.DbCommand(SQL);
+                    result = DB1.DbCommand(SQL);
                 }
                 
 
@@ -105,14 +105,14 @@ namespace SalonDB
                 // rethrown.
                 MessageBox.Show(E.Message, "Error : addPaymentToDB"
                     , MessageBoxButton.OK, MessageBoxImage.Error);
-                volume = false;
+                result = false;
             }
             finally
             {
                 // Runs on every path, including a failed connect or an exception.
                 DB1.DbClose();
             }
-return volume;
+return result;
         }
 
         /// <summary>
