@@ -44,7 +44,6 @@ namespace SalonDB
         public bool SendQueryToDB(string inputQuery)
         {
             bool isSuccess = false;
-            string query = inputQuery;
 
             try
             {
@@ -52,7 +51,7 @@ namespace SalonDB
                     return false;
 
                 this.DbOpen();
-                this.DbCommand(query);
+                this.DbCommand(inputQuery);
                 isSuccess = true;
             }
             catch (Exception e)
@@ -507,14 +506,14 @@ namespace SalonDB
             SqlConnection conn = new SqlConnection();
             string connStr = "Data Source=" + Global.DB_SERVER + ";Initial Catalog=master;User ID=" + Global.DB_ID + ";Pwd=" + Global.DB_PWD;
             conn.ConnectionString = connStr;
-            String createDB = "DROP DATABASE [" + EscapeSqlIdentifier(dbname) + "]";
+            String dropDB = "DROP DATABASE [" + EscapeSqlIdentifier(dbname) + "]";
 
             // As in CreateNewDatabase, a failure to open the connection is not caught here.
             conn.Open();
 
             try
             {
-                int i = Convert.ToInt32(new SqlCommand(createDB, conn).ExecuteScalar());
+                int i = Convert.ToInt32(new SqlCommand(dropDB, conn).ExecuteScalar());
             }
             catch (Exception err)
             {
@@ -624,7 +623,7 @@ namespace SalonDB
 
                 connection.Open();
 
-                var x = 0;
+                var commandNumber = 0;
                 foreach (string CommandString in command)
                 {
                     if (CommandString.Trim() != String.Empty)
@@ -632,7 +631,7 @@ namespace SalonDB
                         SqlCommand cmd = new SqlCommand(CommandString, connection);
                         // The counter advances only for non-blank pieces, while the total counts
                         // every piece, so the last number shown can be below the total.
-                        Console.WriteLine(String.Format("{0} / {1}", x++, command.Count()));
+                        Console.WriteLine(String.Format("{0} / {1}", commandNumber++, command.Count()));
                         // The first failing piece ends the loop. Pieces already run stay applied,
                         // because no transaction wraps them.
                         cmd.ExecuteNonQuery();
@@ -918,11 +917,11 @@ namespace SalonDB
 
 
             // Uses the default registry view of the running process.
-            foreach (String k in rk.GetSubKeyNames())
+            foreach (String subKeyName in rk.GetSubKeyNames())
             {
-                foreach (String s in rk.OpenSubKey(k).GetValueNames())
+                foreach (String instanceName in rk.OpenSubKey(subKeyName).GetValueNames())
                 {
-                    MessageBox.Show("Sql instance name:" + s);
+                    MessageBox.Show("Sql instance name:" + instanceName);
                 }
             }
         }
