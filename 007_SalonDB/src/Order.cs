@@ -2475,23 +2475,23 @@ namespace SalonDB
                         // several rows match, the one read last supplies order_id. If none match,
                         // result stays false and no payments or detail lines are written.
                         SqlDataReader reader;
-                        String sqlQuery1 = "SELECT * FROM orders ";
-                        sqlQuery1 += "WHERE ";
-                        sqlQuery1 += "employee_id = @employee_id ";
-                        sqlQuery1 += "AND ";
-                        sqlQuery1 += "datetime_payment = @datetime_payment ";
+                        String lookupQuery = "SELECT * FROM orders ";
+                        lookupQuery += "WHERE ";
+                        lookupQuery += "employee_id = @employee_id ";
+                        lookupQuery += "AND ";
+                        lookupQuery += "datetime_payment = @datetime_payment ";
                         
-                        SqlCommand sqlCommand1 = new SqlCommand(sqlQuery1, myDB.conn);
+                        SqlCommand lookupCommand = new SqlCommand(lookupQuery, myDB.conn);
                 
-                        sqlCommand1.Parameters.AddWithValue("@employee_id", this.employee_id);
-                        sqlCommand1.Parameters.AddWithValue("@datetime_payment", this.datetime_payment);
+                        lookupCommand.Parameters.AddWithValue("@employee_id", this.employee_id);
+                        lookupCommand.Parameters.AddWithValue("@datetime_payment", this.datetime_payment);
 
                         
 
-                        sqlCommand1.ExecuteNonQuery();
+                        lookupCommand.ExecuteNonQuery();
                         
                         // The reader stays open while order_id is taken from each matching row.
-                        reader = sqlCommand1.ExecuteReader();
+                        reader = lookupCommand.ExecuteReader();
                         while (reader.Read())
                         {
                             this.order_id = Convert.ToInt64(reader["order_id"]);
