@@ -121,7 +121,7 @@ namespace SalonDB
         /// </summary>
         public object Clone()
         {
-            OrderDetail orderDetail = new OrderDetail
+            return new OrderDetail
             {
                 order_detail_id = this.order_detail_id,
                 order_id = this.order_id,
@@ -155,8 +155,6 @@ namespace SalonDB
                 employee_lastName = this.employee_lastName,
                 product_code = this.product_code
             };
-
-            return orderDetail;
         }
 
         /// <summary>
@@ -168,7 +166,7 @@ namespace SalonDB
         public object CloneAndCancel()
         {
 
-            OrderDetail orderDetail = new OrderDetail
+            return new OrderDetail
             {
                 order_detail_id = this.order_detail_id,
                 order_id = this.order_id,
@@ -203,8 +201,6 @@ namespace SalonDB
                 employee_lastName = this.employee_lastName,
                 product_code = this.product_code
             };
-
-            return orderDetail;
         }
 
         #endregion
@@ -1333,30 +1329,30 @@ namespace SalonDB
             // Split always returns at least one element, even for an empty name, so the Count >= 1
             // branch always runs. Repeated spaces produce empty words that count toward the
             // totals.
-            List<String> m_list = parEmployee_name.Split(' ').ToList();
+            List<String> nameWords = parEmployee_name.Split(' ').ToList();
 
-            if (m_list.Count >= 1)
+            if (nameWords.Count >= 1)
             {
-                lastName = m_list[m_list.Count - 1];
-                if (m_list.Count == 1)
+                lastName = nameWords[nameWords.Count - 1];
+                if (nameWords.Count == 1)
                 {
                     firstName = "";
                 }
-                else if (m_list.Count == 2)
+                else if (nameWords.Count == 2)
                 {
-                    firstName = m_list[0];
+                    firstName = nameWords[0];
                 }
-                else if (m_list.Count == 3)
+                else if (nameWords.Count == 3)
                 {
-                    firstName = m_list[0] + " " + m_list[1];
+                    firstName = nameWords[0] + " " + nameWords[1];
                 }
-                else if (m_list.Count == 4)
+                else if (nameWords.Count == 4)
                 {
-                    firstName = m_list[0] + " " + m_list[1] + " " + m_list[2];
+                    firstName = nameWords[0] + " " + nameWords[1] + " " + nameWords[2];
                 }
                 else
                 {
-                    firstName = m_list[0];
+                    firstName = nameWords[0];
                 }
             }
 
