@@ -326,7 +326,7 @@ namespace SalonDB
             // as a scratch row and end up holding the last row read. Returns false if the
             // connection fails or any row throws, and in that case the list keeps the rows added
             // before the error.
-            bool info = false;
+            bool result = false;
 
             serviceList.Clear();
             SqlDataReader reader;
@@ -475,13 +475,13 @@ namespace SalonDB
                         }
                     }
                     reader.Close();
-                    info = true;
+                    result = true;
                 }
             }
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "Get Service Information");
-                info = false;
+                result = false;
             }
             finally
             {
@@ -489,13 +489,13 @@ namespace SalonDB
                 // exception.
                 db.DbClose();
             }
-            return info;
+            return result;
         }
 
 
         public bool GetServiceInfoFromCloud(List<Service> serviceList, int parSyncStatus)
         {
-            bool info = false;
+            bool result = false;
 
             try
             {
@@ -598,15 +598,15 @@ namespace SalonDB
                     }
                 }
                 dbCon.Close();
-                info = true;
+                result = true;
             }
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "Error : SyncCloudDB", MessageBoxButton.OK, MessageBoxImage.Hand);
-                info = false;
+                result = false;
             }
 
-            return info;
+            return result;
         }
 
         // ADD NEW SERVICE TO DB AND GET SERVICE ID
@@ -675,12 +675,12 @@ namespace SalonDB
                     Query += "service_category_id = @service_category_id ";
                     Query += "AND service_added_date = @service_added_date ";
 
-                    SqlCommand cmd2 = new SqlCommand(Query, db.conn);
-                    cmd2.Parameters.AddWithValue("@service_category_id", service_category_id);
-                    cmd2.Parameters.AddWithValue("@service_added_date", service_added_date);
-                    cmd2.ExecuteNonQuery();
+                    SqlCommand lookupCmd = new SqlCommand(Query, db.conn);
+                    lookupCmd.Parameters.AddWithValue("@service_category_id", service_category_id);
+                    lookupCmd.Parameters.AddWithValue("@service_added_date", service_added_date);
+                    lookupCmd.ExecuteNonQuery();
 
-                    SqlDataReader reader = cmd2.ExecuteReader();
+                    SqlDataReader reader = lookupCmd.ExecuteReader();
 
                     while (reader.Read())
                     {
@@ -882,7 +882,7 @@ namespace SalonDB
         /// <returns></returns>
         public Service getServiceUsingID(string parID)
         {
-            Service n_service = null;
+            Service foundService = null;
             SqlDataReader reader;
             var db = new DB();
             try
@@ -985,7 +985,7 @@ namespace SalonDB
                         {
                             current_inventory = 0;
                         }
-                        n_service = new Service
+                        foundService = new Service
                         {
                             service_id = service_id,
                             service_category_id = service_category_id,
@@ -1016,13 +1016,13 @@ namespace SalonDB
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "Get Service Information");
-                n_service = null;
+                foundService = null;
             }
             finally
             {
                 db.DbClose();
             }
-            return n_service;
+            return foundService;
         }
 
         // Cloud
@@ -1400,11 +1400,11 @@ namespace SalonDB
                             Query += "AND service_category_id = @service_category_id ";
                             Query += "AND service_added_date = @service_added_date";
 
-                            SqlCommand cmd2 = new SqlCommand(Query, db.conn);
-                            cmd2.Parameters.AddWithValue("@service_name", s.service_name);
-                            cmd2.Parameters.AddWithValue("@service_category_id", s.service_category_id);
-                            cmd2.Parameters.AddWithValue("@service_added_date", s.service_added_date);
-                            SqlDataReader reader = cmd2.ExecuteReader();
+                            SqlCommand lookupCmd = new SqlCommand(Query, db.conn);
+                            lookupCmd.Parameters.AddWithValue("@service_name", s.service_name);
+                            lookupCmd.Parameters.AddWithValue("@service_category_id", s.service_category_id);
+                            lookupCmd.Parameters.AddWithValue("@service_added_date", s.service_added_date);
+                            SqlDataReader reader = lookupCmd.ExecuteReader();
                             while (reader.Read())
                             {
                                 service_id = Convert.ToInt32(reader["service_id"]);
