@@ -684,28 +684,28 @@ namespace SalonDB
 
                     // The new row is looked up again by first name and registration date.
                     // bRet becomes true only if the row with the new id is among the matches.
-                    string strSqlc = "SELECT * FROM customers ";
-                    strSqlc += "WHERE ";
+                    string strSqlLookup = "SELECT * FROM customers ";
+                    strSqlLookup += "WHERE ";
 
                     if (customer_first_name != null)
-                        strSqlc += "customer_first_name = @customer_first_name ";
+                        strSqlLookup += "customer_first_name = @customer_first_name ";
                     // AND is added only when both conditions are present, so the WHERE clause
                     // holds one or two terms.
                     if (customer_first_name != null && customer_reg_date != Convert.ToDateTime(null))
-                        strSqlc += "AND ";
+                        strSqlLookup += "AND ";
                     if (customer_reg_date != Convert.ToDateTime(null))
-                        strSqlc += "customer_reg_date = @customer_reg_date ";
+                        strSqlLookup += "customer_reg_date = @customer_reg_date ";
 
-                    System.Data.SqlClient.SqlCommand sqlCmdc = new System.Data.SqlClient.SqlCommand(strSqlc, db.conn);
+                    System.Data.SqlClient.SqlCommand sqlCmdLookup = new System.Data.SqlClient.SqlCommand(strSqlLookup, db.conn);
                     if (customer_first_name != null)
-                        sqlCmdc.Parameters.AddWithValue("@customer_first_name", customer_first_name);
+                        sqlCmdLookup.Parameters.AddWithValue("@customer_first_name", customer_first_name);
                     // @customer_reg_date is always bound, even when the WHERE clause does not use
                     // it. An unused parameter is ignored by SQL Server.
-                    sqlCmdc.Parameters.AddWithValue("@customer_reg_date", customer_reg_date);
+                    sqlCmdLookup.Parameters.AddWithValue("@customer_reg_date", customer_reg_date);
 
-                    sqlCmdc.ExecuteNonQuery();
+                    sqlCmdLookup.ExecuteNonQuery();
 
-                    System.Data.SqlClient.SqlDataReader drTable = sqlCmdc.ExecuteReader();
+                    System.Data.SqlClient.SqlDataReader drTable = sqlCmdLookup.ExecuteReader();
 
                     while (drTable.Read())
                     {
