@@ -208,7 +208,7 @@ namespace SalonDB
         {
             // The new object has no PropertyChanged subscribers. Strings are shared, but they are
             // immutable, so changing one copy's field does not affect the other.
-            InvoiceHoldDetail object_clone = new InvoiceHoldDetail
+            return new InvoiceHoldDetail
             {
                 id = id,
                 invoiceHoldId = invoiceHoldId,
@@ -231,8 +231,6 @@ namespace SalonDB
                 status = status,
 
             };
-
-            return object_clone;
         }
 
         /// <summary>
@@ -790,17 +788,17 @@ namespace SalonDB
 
                     query += "ORDER BY Id ";
 
-                    SqlCommand cmd1 = new SqlCommand(query, conn.conn);
-                    cmd1.Parameters.AddWithValue("@ItemId", ItemId);
+                    SqlCommand lookupCmd = new SqlCommand(query, conn.conn);
+                    lookupCmd.Parameters.AddWithValue("@ItemId", ItemId);
                     if (HoldTime != Convert.ToDateTime(null))
                     {
-                        cmd1.Parameters.AddWithValue("@HoldTime", HoldTime);
+                        lookupCmd.Parameters.AddWithValue("@HoldTime", HoldTime);
                     }
-                    cmd1.ExecuteNonQuery();
+                    lookupCmd.ExecuteNonQuery();
 
                     SqlDataReader dataReader;
 
-                    dataReader = cmd1.ExecuteReader();
+                    dataReader = lookupCmd.ExecuteReader();
                     while (dataReader.Read())
                     {
                         Id = Convert.ToInt64(dataReader["Id"]);
@@ -994,14 +992,14 @@ namespace SalonDB
                 {
                     conn.DbOpen();
 
-                    String data = "";
+                    String query = "";
 
-                    data = "DELETE FROM InvoiceHoldDetail ";
+                    query = "DELETE FROM InvoiceHoldDetail ";
                     // Removes only the row whose Id equals this object's id. An id of 0 matches no
                     // row.
-                    data += "WHERE Id = " + id + " ";
+                    query += "WHERE Id = " + id + " ";
 
-                    conn.DbCommand(data);
+                    conn.DbCommand(query);
                 }
             }
             catch (Exception ex)
@@ -1026,14 +1024,14 @@ namespace SalonDB
                 {
                     conn.DbOpen();
 
-                    String data = "";
+                    String query = "";
 
                     // The caller's text is appended directly after the table name, so it must
                     // start with WHERE. An empty queryWhere deletes every row in the table.
-                    data = "DELETE FROM InvoiceHoldDetail ";
-                    data += queryWhere;
+                    query = "DELETE FROM InvoiceHoldDetail ";
+                    query += queryWhere;
 
-                    conn.DbCommand(data);
+                    conn.DbCommand(query);
                 }
             }
             catch (Exception ex)
