@@ -783,7 +783,7 @@ namespace SalonDB
         }
 
         // UPDATE SERVICE TO DB
-        public bool updateServiceToDB2()
+        public bool updateServiceFromCloudToDB()
         {
             bool result = false;
             DB db = new DB();
@@ -1265,7 +1265,7 @@ namespace SalonDB
                         else if (dataTable.Rows[0]["SyncStatus"].ToString() == "0")
                         {
                             // The cloud values go into this instance's fields, not into s, because
-                            // updateServiceToDB2 writes from this instance. They must all be
+                            // updateServiceFromCloudToDB writes from this instance. They must all be
                             // filled before that call.
                             service_category_id = Convert.ToInt32(dataTable.Rows[0]["CategoryID"]);
                             service_name = dataTable.Rows[0]["ServiceName"].ToString();
@@ -1279,7 +1279,7 @@ namespace SalonDB
                             reorder_level = Convert.ToInt32(dataTable.Rows[0]["ReorderLevel"]);
                             product_code = dataTable.Rows[0]["ProductCode"].ToString();
                             // This equals s.service_id, because of the WHERE clause, so
-                            // updateServiceToDB2 updates the local row that s came from.
+                            // updateServiceFromCloudToDB updates the local row that s came from.
                             service_id = Convert.ToInt32(dataTable.Rows[0]["Service_ID"]);
 
                             if (dataTable.Rows[0]["BackColor"] == DBNull.Value)
@@ -1305,10 +1305,10 @@ namespace SalonDB
                             service_point_rate_or_amount = Convert.ToDouble(dataTable.Rows[0]["PointRateOrAmount"]);
                             service_commission_rate_or_amount = Convert.ToDouble(dataTable.Rows[0]["CommissionRateOrAmount"]);
 
-                            // updateServiceToDB2 does not write status, added date, item type or
+                            // updateServiceFromCloudToDB does not write status, added date, item type or
                             // manual price. Those local columns keep their values, and the fields
                             // not copied above never reach the table.
-                            updateServiceToDB2();
+                            updateServiceFromCloudToDB();
                             // Runs only after the local row has taken the cloud values. On the
                             // next sync the row goes through the branch that pushes local values
                             // up.
