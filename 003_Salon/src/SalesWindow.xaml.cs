@@ -2528,7 +2528,7 @@ namespace Salon
                     if (selectedInvoiceHold.UpdateInvoiceHoldToDB() == false) return;
 
                     // Remove existing information by INVOICE_HOLD_ID
-                    InvoiceHoldDetail.DoInvoiceHoldDetailToDB("WHERE InvoiceHoldId = " + selectedInvoiceHold.Id);
+                    InvoiceHoldDetail.DeleteInvoiceHoldDetailsWhere("WHERE InvoiceHoldId = " + selectedInvoiceHold.Id);
                     // Add invoice detail info to the database
                     foreach (InvoiceHoldDetail invoiceHoldDetailTemp in invoiceDetailListTemp)
                     {

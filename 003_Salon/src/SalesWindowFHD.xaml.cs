@@ -2456,7 +2456,7 @@ namespace Salon
                     // Called with a filter on this hold's id before the current lines are added
                     // again, so the detail rows in the database follow the order list as it is
                     // now.
-                    InvoiceHoldDetail.DoInvoiceHoldDetailToDB("WHERE InvoiceHoldId = " + selectedInvoiceHold.Id);
+                    InvoiceHoldDetail.DeleteInvoiceHoldDetailsWhere("WHERE InvoiceHoldId = " + selectedInvoiceHold.Id);
                     foreach (var invoiceHoldDetail in invoiceHoldDetailList)
                     {
                         invoiceHoldDetail.InvoiceHoldId = selectedInvoiceHold.Id;

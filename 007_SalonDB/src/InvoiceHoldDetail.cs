@@ -1015,7 +1015,7 @@ namespace SalonDB
             return true;
         }
 
-        public static Boolean DoInvoiceHoldDetailToDB( String queryWhere)
+        public static Boolean DeleteInvoiceHoldDetailsWhere( String queryWhere)
         {
             DB conn = new DB();
             try
