@@ -154,12 +154,12 @@ namespace Salon
 
         System.Windows.Size pageSize = new System.Windows.Size(ReceiptPrintDialog.PrintableAreaWidth - margin * 2, (ReceiptPrintDialog.PrintableAreaHeight - 0) * 200);
 
-        PrintDocumentImageableArea p = null;
-        XpsDocumentWriter xpsdw = PrintQueue.CreateXpsDocumentWriter(ref p);
+        PrintDocumentImageableArea imageableArea = null;
+        XpsDocumentWriter xpsdw = PrintQueue.CreateXpsDocumentWriter(ref imageableArea);
 
         DocumentPaginator paginator2 = ((IDocumentPaginatorSource)flowDocument).DocumentPaginator;
 
-        paginator2.PageSize = new System.Windows.Size(p.MediaSizeWidth, p.MediaSizeHeight);
+        paginator2.PageSize = new System.Windows.Size(imageableArea.MediaSizeWidth, imageableArea.MediaSizeHeight);
 
         // Change dodument paginator page size (MaxPageWidth)
         paginator = flowDocument as IDocumentPaginatorSource;
@@ -609,8 +609,8 @@ namespace Salon
           // PrintHeader, so the website, email and order date lines are lost. The value 5551234567
           // prints as 555-123-4567, extra leading digits go into the first group (15551234567
           // prints 1555-123-4567), and leading zeros are dropped.
-          string addr3 = string.Format("{0:###-###-####}", Convert.ToUInt64(company.Company_phone));
-          MakeSecContents("SecHeader", TextAlignment.Center, addr3);
+          string phone = string.Format("{0:###-###-####}", Convert.ToUInt64(company.Company_phone));
+          MakeSecContents("SecHeader", TextAlignment.Center, phone);
         }
 
         if (!string.IsNullOrEmpty(company.Company_website)) {
@@ -938,20 +938,20 @@ namespace Salon
         // The gift card use is found by matching the payment time to the second. Milliseconds are
         // ignored and the first match wins, so two payments in the same second resolve to the same
         // history entry.
-        GiftCardHistory h = pos.giftcardhistoryList.Find(x => x.GiftCard_use_date.Year == orderInfo.DateTime_payment.Year
+        GiftCardHistory giftCardHistory = pos.giftcardhistoryList.Find(x => x.GiftCard_use_date.Year == orderInfo.DateTime_payment.Year
                                                               && x.GiftCard_use_date.Month == orderInfo.DateTime_payment.Month
                                                               && x.GiftCard_use_date.Day == orderInfo.DateTime_payment.Day
                                                               && x.GiftCard_use_date.Hour == orderInfo.DateTime_payment.Hour
                                                               && x.GiftCard_use_date.Minute == orderInfo.DateTime_payment.Minute
                                                               && x.GiftCard_use_date.Second == orderInfo.DateTime_payment.Second);
-        if (h != null) {
-          string usedGiftCardID = h.GiftCard_id;
+        if (giftCardHistory != null) {
+          string usedGiftCardID = giftCardHistory.GiftCard_id;
           GiftCard usedGiftCard = pos.giftcardList.Find(x => x.GiftCard_id == usedGiftCardID);
 
           // The balance is the card's current amount in giftcardList at print time. If the id is
           // not in giftcardList, usedGiftCard is null, the exception ends this method and the
           // trailing blank row is not added.
-          if (h.GiftCard_use_amount > 0) {
+          if (giftCardHistory.GiftCard_use_amount > 0) {
             double balance = usedGiftCard.GiftCard_amount;
             TableInsertItem2Column("TabRowPaymentMethods", "Remained Gift Card Amount :", TextAlignment.Left, string.Format("{0:$#,##0.00}", balance), TextAlignment.Right);
             TableInsertItem2Column("TabRowPaymentMethods", "  => Card # : " + orderInfo.Paid_giftcard_id, TextAlignment.Left, string.Empty, TextAlignment.Right, true);
@@ -1070,8 +1070,8 @@ namespace Salon
         double cardAmt = orderInfo.Payment_method_creditcard;
         double checkAmt = orderInfo.Payment_method_check;
 
-        double zero = orderInfo.Order_zeropay;
-        double zero2 = orderInfo.Order_zeropayCashDC;
+        double zeropay = orderInfo.Order_zeropay;
+        double zeropayCashDC = orderInfo.Order_zeropayCashDC;
 
         MakeSecContents("SecHeader", TextAlignment.Left, string.Format("Order # : {0}", orderInfo.Order_id.ToString()));
 
@@ -1124,15 +1124,15 @@ namespace Salon
         }
 
         if (discount > 0) {
-          if (zero2 > 0) {
+          if (zeropayCashDC > 0) {
             // The discount is split only when more than 0.50 is left after the cash DC part.
-            // Discount 12.00 with zero2 10.00 prints D/C -$2.00 and the DC line -$10.00. Discount
-            // 10.40 with zero2 10.00 prints only the -$10.00 line.
-            if (discount - zero2 > 0.5) {
-              TableInsertItem2Column("TabRowTotal", "D/C :", TextAlignment.Right, string.Format("{0:$#,##0.00}", (discount - zero2) * -1), TextAlignment.Right);
-              TableInsertItem2Column("TabRowTotal", PosSystemConfig.ZeropayCashDCDescription + " :", TextAlignment.Right, string.Format("{0:$#,##0.00}", zero2 * -1), TextAlignment.Right);
+            // Discount 12.00 with zeropayCashDC 10.00 prints D/C -$2.00 and the DC line -$10.00.
+            // Discount 10.40 with zeropayCashDC 10.00 prints only the -$10.00 line.
+            if (discount - zeropayCashDC > 0.5) {
+              TableInsertItem2Column("TabRowTotal", "D/C :", TextAlignment.Right, string.Format("{0:$#,##0.00}", (discount - zeropayCashDC) * -1), TextAlignment.Right);
+              TableInsertItem2Column("TabRowTotal", PosSystemConfig.ZeropayCashDCDescription + " :", TextAlignment.Right, string.Format("{0:$#,##0.00}", zeropayCashDC * -1), TextAlignment.Right);
             } else {
-              TableInsertItem2Column("TabRowTotal", PosSystemConfig.ZeropayCashDCDescription + " :", TextAlignment.Right, string.Format("{0:$#,##0.00}", zero2 * -1), TextAlignment.Right);
+              TableInsertItem2Column("TabRowTotal", PosSystemConfig.ZeropayCashDCDescription + " :", TextAlignment.Right, string.Format("{0:$#,##0.00}", zeropayCashDC * -1), TextAlignment.Right);
             }
           } else {
             TableInsertItem2Column("TabRowTotal", "D/C :", TextAlignment.Right, string.Format("{0:$#,##0.00}", discount * -1), TextAlignment.Right);
@@ -1144,8 +1144,8 @@ namespace Salon
 
         // The zeropay amount prints after Total only when Zeropay is "True" and the amount is
         // positive.
-        if (PosSystemConfig.Zeropay == "True" && zero > 0) {
-          TableInsertItem2Column("TabRowTotal", PosSystemConfig.ZeropayDescription + " :", TextAlignment.Right, string.Format("{0:$#,##0.00}", zero), TextAlignment.Right);
+        if (PosSystemConfig.Zeropay == "True" && zeropay > 0) {
+          TableInsertItem2Column("TabRowTotal", PosSystemConfig.ZeropayDescription + " :", TextAlignment.Right, string.Format("{0:$#,##0.00}", zeropay), TextAlignment.Right);
         }
 
         TableInsertItem2Column("TabRowTotal", string.Empty, TextAlignment.Right, string.Empty, TextAlignment.Right);
@@ -1877,16 +1877,16 @@ namespace Salon
                   orderInfoList.Add(orderInfo);
                 }
 
-                List<Order> orderList2 = (from x in orderInfoList where x.Customer_id > 0 select x).ToList();
-                resvNum = (from x in orderInfoList where x.Customer_id == 0 select x).ToList().Count();
-                walkNum = orderList2.Count();
-                gridCustomerInfo = " (R:" + walkNum.ToString() + ", W:" + resvNum + ")";
+                List<Order> reservedOrderList = (from x in orderInfoList where x.Customer_id > 0 select x).ToList();
+                walkNum = (from x in orderInfoList where x.Customer_id == 0 select x).ToList().Count();
+                resvNum = reservedOrderList.Count();
+                gridCustomerInfo = " (R:" + resvNum.ToString() + ", W:" + walkNum + ")";
               } else {
-                walkNum = 0;
                 resvNum = 0;
+                walkNum = 0;
               }
 
-              TableInsertItem3Column("TabRowDailyReport", "# of Customers : " + (walkNum + resvNum).ToString() + gridCustomerInfo, TextAlignment.Left, "", TextAlignment.Left, "", TextAlignment.Left, true);
+              TableInsertItem3Column("TabRowDailyReport", "# of Customers : " + (resvNum + walkNum).ToString() + gridCustomerInfo, TextAlignment.Left, "", TextAlignment.Left, "", TextAlignment.Left, true);
               // Items,   Qty,   Amount
               TableInsertItem3Column("TabRowDailyReport", "Items", TextAlignment.Left, "Qty", TextAlignment.Right, "Amount", TextAlignment.Right);
               // '--------------------------------------------------------------
@@ -1956,10 +1956,10 @@ namespace Salon
             TableInsertItem2Column("TabRowPaymentMethods", "* Point :", TextAlignment.Right, string.Format("{0:$#,##0.00}", totalPoint), TextAlignment.Right);
           }
 
-          string dateTime2 = string.Format("{0:MM/dd/yyyy hh:mm tt}", DateTime.Now);
+          string printedDate = string.Format("{0:MM/dd/yyyy hh:mm tt}", DateTime.Now);
 
           MakeSecContents("SecFooter", TextAlignment.Center, string.Empty);
-          MakeSecContents("SecFooter", TextAlignment.Center, "Printed @ " + dateTime2);
+          MakeSecContents("SecFooter", TextAlignment.Center, "Printed @ " + printedDate);
           MakeSecContents("SecFooter", TextAlignment.Center, string.Empty);
           MakeSecContents("SecFooter", TextAlignment.Center, string.Empty);
 
