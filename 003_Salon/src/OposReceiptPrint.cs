@@ -43,7 +43,7 @@ namespace Salon
                     path_logo = path_logo + "Logo.jpg";
                     if (receiptPrinter.CapRecBitmap)
                     {
-                        bool err = false;
+                        bool logoRegistered = false;
                         // Allows up to five attempts. Only the "not initialized" failure waits one
                         // second before the next attempt; any other PosControlException goes
                         // straight to the next attempt.
@@ -57,7 +57,7 @@ namespace Salon
                                 // alignment). For example, a 576-dot line gives a 384-dot logo.
                                 // The header prints it later with the escape sequence ESC|1B.
                                 receiptPrinter.SetBitmap(1, PrinterStation.Receipt, path_logo, receiptPrinter.RecLineWidth - (receiptPrinter.RecLineWidth/3), -2);
-                                err = true;
+                                logoRegistered = true;
                                 break;
                             }
                             catch (PosControlException ex)
@@ -247,8 +247,8 @@ namespace Salon
         /// </summary>
         public string MakePrintThreeString(int iLineChars, int iCenterPosition, string strBuf, string strQty, string strPrice)
         {
-            string result = "";            
-            string result2 = "";
+            string strPrevSpaces = "";            
+            string strAfterSpaces = "";
             int iPrevSpace = 0;
             int iAfterSpace = 0;
 
@@ -266,18 +266,18 @@ namespace Salon
 
                 for (int i = 0; i < iPrevSpace; i++)
                 {
-                    result += " ";
+                    strPrevSpaces += " ";
                 }
                 for (int i = 0; i < iAfterSpace; i++)
                 {
-                    result2 += " ";
+                    strAfterSpaces += " ";
                 }
 
             }
             catch (Exception)
             {
             }
-            return strBuf + result + strQty + result2 + strPrice;
+            return strBuf + strPrevSpaces + strQty + strAfterSpaces + strPrice;
         }
 
         /// <summary>
@@ -463,7 +463,7 @@ namespace Salon
                 
                 Company company = pos.company;
                 string name = company.Company_name;
-                string name2 = company.Company_corporation_name;
+                string corporationName = company.Company_corporation_name;
                 string address1, address2;
                 // When there is no second address line, it is left out rather than printing a
                 // trailing space. A null Company_address2 is not equal to string.Empty and goes
@@ -479,13 +479,13 @@ namespace Salon
                     address2 = String.Format("{0}, {1} {2}\n", company.Company_city, company.Company_state, company.Company_zip);
                 }
 
-                string phoe = String.Empty;
+                string phone = String.Empty;
                 if (!String.IsNullOrEmpty(company.Company_phone))
                 {
                     // The phone must be digits only for Convert.ToUInt64. Any other character
                     // throws, and the catch below then skips the rest of the header. Example:
                     // "5551234567" prints as "TEL: 555-123-4567".
-                    phoe = String.Format("TEL: {0:###-###-####}\n", Convert.ToUInt64(company.Company_phone));
+                    phone = String.Format("TEL: {0:###-###-####}\n", Convert.ToUInt64(company.Company_phone));
                 }
                 string email = String.Empty;
                 if (!String.IsNullOrEmpty(company.Company_email))
@@ -509,13 +509,13 @@ namespace Salon
                 // line.
                 receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001b|10uF");
                 receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001b|10uF");
-                if (name2 != null)
+                if (corporationName != null)
                 {
-                    receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001b|rA" + name2 + "\n");
+                    receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001b|rA" + corporationName + "\n");
                 }
                 receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|N" + address1);
                 receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|N" + address2);
-                receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|N" + phoe);
+                receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|N" + phone);
                 if (!String.IsNullOrEmpty(company.Company_email))
                 {
                     receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|N" + email);
@@ -836,8 +836,7 @@ namespace Salon
                 double paymentCustomer = orderInfo.Tendered, change = orderInfo.Change, discount = orderInfo.Discount_amount;
                 double tipCC = orderInfo.Order_tip;
                 string line = "";
-                DateTime x = orderInfo.DateTime_payment;
-                string printTime = string.Format("{0:MMM dd,yyyy hh:mm tt}", x);
+                string printTime = string.Format("{0:MMM dd,yyyy hh:mm tt}", orderInfo.DateTime_payment);
 
                 receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|10uF");
                 receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|10uF");
@@ -855,15 +854,15 @@ namespace Salon
                     } else {
                         receiptPrinter.PrintNormal(PrinterStation.Receipt, "Employee : ");
                         string tempOutString = string.Empty;
-                        List<string> ls = new List<string>();
+                        List<string> empNames = new List<string>();
                         foreach (OrderDetail orderDetail in Orders) {
                             // Adds each distinct, non-empty name once.
-                            if (!string.IsNullOrEmpty(orderDetail.Employee_name) && !ls.Contains(orderDetail.Employee_name)) { ls.Add(orderDetail.Employee_name); }
+                            if (!string.IsNullOrEmpty(orderDetail.Employee_name) && !empNames.Contains(orderDetail.Employee_name)) { empNames.Add(orderDetail.Employee_name); }
                         }
                         string empOutString = string.Empty;
-                        for (int i = 0; i < ls.Count; ++i) {
-                            empOutString += ls[i];
-                            if (i < ls.Count-1) { empOutString += ", "; }
+                        for (int i = 0; i < empNames.Count; ++i) {
+                            empOutString += empNames[i];
+                            if (i < empNames.Count-1) { empOutString += ", "; }
                         }
                         receiptPrinter.PrintNormal(PrinterStation.Receipt, empOutString + "\n");
                     }
@@ -1172,8 +1171,7 @@ namespace Salon
                 double paymentCustomer = orderInfo.Tendered, change = orderInfo.Change, discount = orderInfo.Discount_amount;
                 double tipCC = orderInfo.Order_tip;
                 string line = "";
-                DateTime x = orderInfo.DateTime_payment;
-                string printTime = string.Format("{0:MMM dd,yyyy hh:mm tt}", x);
+                string printTime = string.Format("{0:MMM dd,yyyy hh:mm tt}", orderInfo.DateTime_payment);
 
                 receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|10uF");
                 receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|10uF");
@@ -1296,8 +1294,7 @@ namespace Salon
                 double paymentCustomer = orderInfo.Tendered, change = orderInfo.Change, discount = orderInfo.Discount_amount;
                 string line = "";
                 string control_emp = string.Empty;
-                DateTime x = orderInfo.DateTime_payment;
-                string printTime = string.Format("{0:MMM dd,yyyy hh:mm tt}", x);
+                string printTime = string.Format("{0:MMM dd,yyyy hh:mm tt}", orderInfo.DateTime_payment);
 
                 receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|10uF");
                 receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|10uF");
@@ -1404,8 +1401,7 @@ namespace Salon
 
                 string line = "";
 
-                DateTime x = orderInfo.DateTime_payment;
-                string printTime = string.Format("{0:MMM dd,yyyy hh:mm tt}", x);
+                string printTime = string.Format("{0:MMM dd,yyyy hh:mm tt}", orderInfo.DateTime_payment);
 
                 receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|10uF");
                 receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|10uF");
@@ -1501,8 +1497,7 @@ namespace Salon
 
                 string line = "";
 
-                DateTime x = orderInfo.DateTime_payment;
-                string printTime = string.Format("{0:MMM dd,yyyy hh:mm tt}", x);
+                string printTime = string.Format("{0:MMM dd,yyyy hh:mm tt}", orderInfo.DateTime_payment);
 
                 receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|10uF");
                 receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|10uF");
@@ -1600,7 +1595,7 @@ namespace Salon
                             Double totalSales = 0;
                             Double totalGross = 0;
                             Double totalTax = 0;
-                            Double totalNet = 0;
+                            Double totalWithTip = 0;
                             Double totalTip = 0;
                             Double totalDisc = 0;
                             Double totalCommission = 0;
@@ -1608,35 +1603,35 @@ namespace Salon
                             Double totalCash = 0;
                             Double totalCC = 0;
                             Double totalGiftCard = 0;
-                            Double totalWPoint = 0;
+                            Double totalNetIncome = 0;
                             Double totalPoint = 0;
 
 
-                            Company c = pos.company;
-                            string cname = c.Company_name;
-                            string cname2 = c.Company_corporation_name;
+                            Company company = pos.company;
+                            string companyName = company.Company_name;
+                            string corporationName = company.Company_corporation_name;
                             string addr1, addr2;
-                            if (c.Company_address2 != string.Empty)
+                            if (company.Company_address2 != string.Empty)
                             {
-                                addr1 = String.Format("{0} {1}\n", c.Company_address1, c.Company_address2);
-                                addr2 = String.Format("{0}, {1} {2}\n", c.Company_city, c.Company_state, c.Company_zip);
+                                addr1 = String.Format("{0} {1}\n", company.Company_address1, company.Company_address2);
+                                addr2 = String.Format("{0}, {1} {2}\n", company.Company_city, company.Company_state, company.Company_zip);
                             }
                             else
                             {
-                                addr1 = String.Format("{0}\n", c.Company_address1);
-                                addr2 = String.Format("{0}, {1} {2}\n", c.Company_city, c.Company_state, c.Company_zip);
+                                addr1 = String.Format("{0}\n", company.Company_address1);
+                                addr2 = String.Format("{0}, {1} {2}\n", company.Company_city, company.Company_state, company.Company_zip);
                             }
                             // A digits-only phone is formatted, any other non-empty phone is
                             // printed as stored, and an empty one is left out.
                             string phone = String.Empty;
                             ulong phoneDigits;
-                            if (UInt64.TryParse(c.Company_phone, out phoneDigits))
+                            if (UInt64.TryParse(company.Company_phone, out phoneDigits))
                             {
                                 phone = String.Format("TEL: {0:###-###-####}\n", phoneDigits);
                             }
-                            else if (!String.IsNullOrEmpty(c.Company_phone))
+                            else if (!String.IsNullOrEmpty(company.Company_phone))
                             {
-                                phone = String.Format("TEL: {0}\n", c.Company_phone);
+                                phone = String.Format("TEL: {0}\n", company.Company_phone);
                             }
                             
                             line = MakePrintLine(receiptPrinter.RecLineChars, "-");
@@ -1649,12 +1644,12 @@ namespace Salon
 
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|10uF");
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|10uF");
-                            receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|cA\u001B|2C" + cname + "\n");
+                            receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|cA\u001B|2C" + companyName + "\n");
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|10uF");
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|10uF");
-                            if (cname2 != null)
+                            if (corporationName != null)
                             {
-                                receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|rA" + cname2 + "\n");
+                                receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|rA" + corporationName + "\n");
                             }
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|10uF");
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|10uF");
@@ -1794,11 +1789,11 @@ namespace Salon
                             // Gross equals sales plus tax, and total adds tips. For example, 100 +
                             // 8 = 108, then + 15 = 123.
                             totalGross = totalSales + totalTax;
-                            totalNet = totalGross + totalTip;
+                            totalWithTip = totalGross + totalTip;
                             // Net income equals sales minus commission, discount, gift-card sales
                             // and points. For example, 1000 - 300 - 50 - 100 - 20 = 530. Tax and
                             // tip are not included.
-                            totalWPoint = totalSales - totalCommission - totalDisc - totalGiftCardSales - totalPoint;
+                            totalNetIncome = totalSales - totalCommission - totalDisc - totalGiftCardSales - totalPoint;
 
 
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|cA\u001B|2CTotal Summary\n");
@@ -1814,7 +1809,7 @@ namespace Salon
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, line + "\n");
                             line = MakePrintString(receiptPrinter.RecLineChars, "Tip", String.Format("{0:C" + "\0.00}", totalTip));
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, line + "\n");
-                            line = MakePrintString(receiptPrinter.RecLineChars, "Total", String.Format("{0:C" + "\0.00}", totalNet));
+                            line = MakePrintString(receiptPrinter.RecLineChars, "Total", String.Format("{0:C" + "\0.00}", totalWithTip));
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, line + "\n");
 
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|20uF");
@@ -1827,7 +1822,7 @@ namespace Salon
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, line + "\n");
                             line = MakePrintString(receiptPrinter.RecLineChars, "Discount", String.Format("{0:C" + "\0.00}", totalDisc));
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, line + "\n");
-                            line = MakePrintString(receiptPrinter.RecLineChars, "Net Income", String.Format("{0:C" + "\0.00}", totalWPoint));
+                            line = MakePrintString(receiptPrinter.RecLineChars, "Net Income", String.Format("{0:C" + "\0.00}", totalNetIncome));
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, line + "\n");
 
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|20uF");
