@@ -74,8 +74,8 @@ namespace Salon
                 double dblChange = orderInfo.Change;
                 double dblDiscountAmount = orderInfo.Discount_amount;
                 double dblTips = orderInfo.Order_tip;
-                double dbltipPaidCreditCard = orderInfo.Payment_method_creditcard;
-                double dbltipPaidCheck = orderInfo.Payment_method_check;
+                double dblPaidCreditCard = orderInfo.Payment_method_creditcard;
+                double dblPaidCheck = orderInfo.Payment_method_check;
 
                 #region Twilio SMS alert
                 if (!String.IsNullOrEmpty(parMobilePhoneNo))
@@ -177,11 +177,11 @@ namespace Salon
                 // Each tip line shows the whole Order_tip. The condition only checks that the
                 // matching payment-method amount is positive, so both lines appear when both
                 // amounts are positive.
-                if (dbltipPaidCreditCard > 0)
+                if (dblPaidCreditCard > 0)
                 {
                     footMsg += "Tip (By Credit Card) : " + String.Format("{0:$#,##0.00}", dblTips) + "\n";
                 }
-                if (dbltipPaidCheck > 0)
+                if (dblPaidCheck > 0)
                 {
                     footMsg += "Tip (By Check) : " + String.Format("{0:$#,##0.00}", dblTips) + "\n";
                 }
@@ -292,8 +292,8 @@ namespace Salon
                 double dblChange = orderInfo.Change;
                 double dblDiscountAmount = orderInfo.Discount_amount;
                 double dblTips = orderInfo.Order_tip;
-                double dbltipPaidCreditCard = orderInfo.Payment_method_creditcard;
-                double dbltipPaidCheck = orderInfo.Payment_method_check;
+                double dblPaidCreditCard = orderInfo.Payment_method_creditcard;
+                double dblPaidCheck = orderInfo.Payment_method_check;
 
                 // The distinct employee names are gathered here with the same equality test as in
                 // PrintReceipt. A Hair business skips this step.
