@@ -16,27 +16,27 @@ namespace Salon
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.timer1 = new System.Windows.Forms.Timer(this.components);
+            this.timerSlide = new System.Windows.Forms.Timer(this.components);
             this.tlSecondScreen = new System.Windows.Forms.TableLayoutPanel();
             this.plLabelTop = new System.Windows.Forms.Panel();
             this.lTop = new System.Windows.Forms.Label();
             this.plLabelBottom = new System.Windows.Forms.Panel();
             this.lBottom = new System.Windows.Forms.Label();
-            this.timer2 = new System.Windows.Forms.Timer(this.components);
+            this.timerScroll = new System.Windows.Forms.Timer(this.components);
             this.plPicture = new System.Windows.Forms.Panel();
-            this.pictureBox1 = new System.Windows.Forms.PictureBox();
+            this.picSlide = new System.Windows.Forms.PictureBox();
             this.tlSecondScreen.SuspendLayout();
             this.plLabelTop.SuspendLayout();
             this.plLabelBottom.SuspendLayout();
             this.plPicture.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.picSlide)).BeginInit();
             this.SuspendLayout();
             // 
-            // timer1
+            // timerSlide
             // 
-            this.timer1.Enabled = true;
-            this.timer1.Interval = 3000;
-            this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+            this.timerSlide.Enabled = true;
+            this.timerSlide.Interval = 3000;
+            this.timerSlide.Tick += new System.EventHandler(this.timerSlide_Tick);
             // 
             // tlSecondScreen
             // 
@@ -102,14 +102,14 @@ namespace Salon
             this.lBottom.Text = "Hello Buy one get one free!";
             this.lBottom.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
-            // timer2
+            // timerScroll
             // 
-            this.timer2.Interval = 20;
-            this.timer2.Tick += new System.EventHandler(this.timer2_Tick);
+            this.timerScroll.Interval = 20;
+            this.timerScroll.Tick += new System.EventHandler(this.timerScroll_Tick);
             // 
             // plPicture
             // 
-            this.plPicture.Controls.Add(this.pictureBox1);
+            this.plPicture.Controls.Add(this.picSlide);
             this.plPicture.Dock = System.Windows.Forms.DockStyle.Fill;
             this.plPicture.Location = new System.Drawing.Point(0, 60);
             this.plPicture.Margin = new System.Windows.Forms.Padding(0);
@@ -117,17 +117,17 @@ namespace Salon
             this.plPicture.Size = new System.Drawing.Size(1024, 648);
             this.plPicture.TabIndex = 5;
             // 
-            // pictureBox1
+            // picSlide
             // 
-            this.pictureBox1.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
-            this.pictureBox1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.pictureBox1.Location = new System.Drawing.Point(0, 0);
-            this.pictureBox1.Margin = new System.Windows.Forms.Padding(0);
-            this.pictureBox1.Name = "pictureBox1";
-            this.pictureBox1.Size = new System.Drawing.Size(1024, 648);
-            this.pictureBox1.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
-            this.pictureBox1.TabIndex = 1;
-            this.pictureBox1.TabStop = false;
+            this.picSlide.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
+            this.picSlide.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.picSlide.Location = new System.Drawing.Point(0, 0);
+            this.picSlide.Margin = new System.Windows.Forms.Padding(0);
+            this.picSlide.Name = "picSlide";
+            this.picSlide.Size = new System.Drawing.Size(1024, 648);
+            this.picSlide.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
+            this.picSlide.TabIndex = 1;
+            this.picSlide.TabStop = false;
             // 
             // frmSecondScreen
             // 
@@ -148,18 +148,18 @@ namespace Salon
             this.plLabelBottom.ResumeLayout(false);
             this.plLabelBottom.PerformLayout();
             this.plPicture.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.picSlide)).EndInit();
             this.ResumeLayout(false);
         }
 
-        private System.Windows.Forms.Timer timer1;
+        private System.Windows.Forms.Timer timerSlide;
         private System.Windows.Forms.TableLayoutPanel tlSecondScreen;
-        private System.Windows.Forms.Timer timer2;
+        private System.Windows.Forms.Timer timerScroll;
         private System.Windows.Forms.Panel plLabelTop;
         private System.Windows.Forms.Label lTop;
         private System.Windows.Forms.Panel plLabelBottom;
         private System.Windows.Forms.Label lBottom;
         private System.Windows.Forms.Panel plPicture;
-        private System.Windows.Forms.PictureBox pictureBox1;
+        private System.Windows.Forms.PictureBox picSlide;
     }
 }

@@ -16,7 +16,7 @@ namespace Salon
     public partial class frmSecondScreen : Form
     {
         #region Properties
-        private String[] folder;                // contain the files from a selected folder
+        private String[] imageFiles;            // contain the files from a selected folder
 
         private int Current;                    // the current image
 
@@ -73,18 +73,18 @@ namespace Salon
         private void slideImage()
         {
             // Wraps to the first image after the last one, so Current stays within
-            // 0..folder.Length - 1.
-            if (this.Current == folder.Length - 1)
+            // 0..imageFiles.Length - 1.
+            if (this.Current == imageFiles.Length - 1)
             {
                 this.Current = 0;
 
-                this.displayImage(folder[this.Current], this.pictureBox1);
+                this.displayImage(imageFiles[this.Current], this.picSlide);
             }
             else
             {
                 this.Current += 1;
 
-                this.displayImage(folder[this.Current], this.pictureBox1);
+                this.displayImage(imageFiles[this.Current], this.picSlide);
             }
         }
 
@@ -97,7 +97,7 @@ namespace Salon
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void timer1_Tick(object sender, EventArgs e)
+        private void timerSlide_Tick(object sender, EventArgs e)
         {
             this.slideImage();
         }
@@ -184,31 +184,31 @@ namespace Salon
 
                 // Example: 3 jpg, 1 jpeg and 2 bmp give 6 slots, with the bmp files copied in from
                 // offset 4.
-                folder = new string[jpg.Length + jpeg.Length + bmp.Length];
+                imageFiles = new string[jpg.Length + jpeg.Length + bmp.Length];
 
-                Array.Copy(jpg, 0, folder, 0, jpg.Length);
-                Array.Copy(jpeg, 0, folder, jpg.Length, jpeg.Length);
-                Array.Copy(bmp, 0, folder, (jpg.Length + jpeg.Length), bmp.Length);
+                Array.Copy(jpg, 0, imageFiles, 0, jpg.Length);
+                Array.Copy(jpeg, 0, imageFiles, jpg.Length, jpeg.Length);
+                Array.Copy(bmp, 0, imageFiles, (jpg.Length + jpeg.Length), bmp.Length);
 
 
                 this.Current = 0;
 
                 // With no images this indexes an empty array and throws, so the form closes with
                 // Error set.
-                this.displayImage(folder[this.Current], this.pictureBox1);
+                this.displayImage(imageFiles[this.Current], this.picSlide);
 
-                timer2.Enabled = true;
+                timerScroll.Enabled = true;
 
                 // Overrides the designer interval of 20.
-                timer2.Interval = 10;
+                timerScroll.Interval = 10;
 
             }
             catch (System.Exception ex)
             {
-                // timer1 is enabled in the designer and already running, so it is stopped here to
-                // keep it from indexing folder after a failed load.
-                timer1.Stop();
-                timer2.Stop();
+                // timerSlide is enabled in the designer and already running, so it is stopped here
+                // to keep it from indexing imageFiles after a failed load.
+                timerSlide.Stop();
+                timerScroll.Stop();
                 SalonDB.MyMessageBox.Show(ex.Message, SalonDB.MyMessageBox.STR_ERROR + " : Please check image folder.", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
                 // Set before Close so the caller can read it once the form is gone.
                 Error = true;
@@ -222,7 +222,7 @@ namespace Salon
 
         }
 
-        private void timer2_Tick(object sender, EventArgs e)
+        private void timerScroll_Tick(object sender, EventArgs e)
         {
             // Resets a label to the right edge only once it is wholly off the left side. With
             // Width 455, that happens when Left reaches -456.
