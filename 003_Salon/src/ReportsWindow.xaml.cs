@@ -835,8 +835,8 @@ namespace Salon
         private void btnSendEmail_Click(object sender, RoutedEventArgs e)
         {
             // pos must be assigned before the window is shown, or this line throws.
-            Company c = pos.company;
-            sendEmail2(c.Company_name, Global.AutoSalesEmailAddress);
+            Company company = pos.company;
+            sendEmail2(company.Company_name, Global.AutoSalesEmailAddress);
         }
 
         private void sendEmail(string parCustomerName, string parEmail)
