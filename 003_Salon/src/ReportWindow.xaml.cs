@@ -254,7 +254,7 @@ namespace Salon
         {
             try
             {
-                List<Order> orderInfo = new List<Order>();
+                List<Order> orderList = new List<Order>();
                 PopupGetDateWindow pSelectDateWindow = new PopupGetDateWindow();
                 pSelectDateWindow.pos = pos;
                 DateTime dateFrom = Convert.ToDateTime(null);
@@ -283,9 +283,9 @@ namespace Salon
                     stringQuery += "AND ";
                     stringQuery += "orders.datetime_payment <= '" + dateTo.ToString("s", System.Globalization.CultureInfo.InvariantCulture) + "' ";
 
-                    // orderInfo is the list handed to the printer below, so it has to be filled
+                    // orderList is the list handed to the printer below, so it has to be filled
                     // before the printer switch.
-                    order.QueryGetOrderInfo(orderInfo, stringQuery);
+                    order.QueryGetOrderInfo(orderList, stringQuery);
 
                     // The Windows receipt printer takes precedence. The OPOS printer is used only
                     // when that one is unavailable and pos.receiptPrint exists. With neither, the
@@ -300,13 +300,13 @@ namespace Salon
                         switch (((Button)sender).Name)
                         {
                             case "btnSummaryOfSalesBoth":
-                                myReceiptPrinter.PrintDailySalesReport(orderInfo, dateFrom, dateTo, "Both");
+                                myReceiptPrinter.PrintDailySalesReport(orderList, dateFrom, dateTo, "Both");
                                 break;
                             case "btnSummaryOfSalesEmployee":
-                                myReceiptPrinter.PrintDailySalesReport(orderInfo, dateFrom, dateTo, "Employee");
+                                myReceiptPrinter.PrintDailySalesReport(orderList, dateFrom, dateTo, "Employee");
                                 break;
                             case "btnSummaryOfSalesSummary":
-                                myReceiptPrinter.PrintDailySalesReport(orderInfo, dateFrom, dateTo, "Summary");
+                                myReceiptPrinter.PrintDailySalesReport(orderList, dateFrom, dateTo, "Summary");
                                 break;
                         }
 
@@ -316,13 +316,13 @@ namespace Salon
                         switch (((Button)sender).Name)
                         {
                             case "btnSummaryOfSalesBoth":
-                                pos.receiptPrint.printDailySalesReport(orderInfo, dateFrom, dateTo, "Both");
+                                pos.receiptPrint.printDailySalesReport(orderList, dateFrom, dateTo, "Both");
                                 break;
                             case "btnSummaryOfSalesEmployee":
-                                pos.receiptPrint.printDailySalesReport(orderInfo, dateFrom, dateTo, "Employee");
+                                pos.receiptPrint.printDailySalesReport(orderList, dateFrom, dateTo, "Employee");
                                 break;
                             case "btnSummaryOfSalesSummary":
-                                pos.receiptPrint.printDailySalesReport(orderInfo, dateFrom, dateTo, "Summary");
+                                pos.receiptPrint.printDailySalesReport(orderList, dateFrom, dateTo, "Summary");
                                 break;
                         }
                     }
