@@ -113,16 +113,16 @@ namespace Salon
             {
                 var srcTextBox = ((TextBox)sender);
                 string strDate = srcTextBox.Text;
-                CalendarWindow cb = new CalendarWindow();
-                cb.DispalyMode = CalendarMode.Month;
+                CalendarWindow calendarWindow = new CalendarWindow();
+                calendarWindow.DispalyMode = CalendarMode.Month;
                 if (!string.IsNullOrEmpty(strDate))
-                    cb.selectedDate = Convert.ToDateTime(strDate);
+                    calendarWindow.selectedDate = Convert.ToDateTime(strDate);
 
-                cb.ShowDialog();
-                if (cb.DialogResult == true)
+                calendarWindow.ShowDialog();
+                if (calendarWindow.DialogResult == true)
                 {
-                    DateTime selectedDate = cb.returnDate;
-                    srcTextBox.Text = cb.returnDate.ToShortDateString();
+                    DateTime selectedDate = calendarWindow.returnDate;
+                    srcTextBox.Text = calendarWindow.returnDate.ToShortDateString();
                 }
                 // Moves focus away from the read-only date boxes so they are not left highlighted
                 // after the dialog.
