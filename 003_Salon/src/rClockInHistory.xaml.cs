@@ -69,7 +69,7 @@ namespace Salon
         decimal decTotalTerminal;
         decimal decTotalRecurring;
 
-        private WaitForm waitform_sample1 = new WaitForm();
+        private WaitForm waitForm = new WaitForm();
          
         #endregion
 
@@ -245,11 +245,11 @@ namespace Salon
                     " order by employee_id ASC " ,conn) { CommandType = CommandType.Text };
                 selectCommand.Parameters.AddWithValue("@dtFrom", dtFrom);
                 selectCommand.Parameters.AddWithValue("@dtTo", dtTo);
-                SqlDataAdapter adapter1 = new SqlDataAdapter(selectCommand);
+                SqlDataAdapter adapter = new SqlDataAdapter(selectCommand);
                 DataSet RptClockIn = new DataSet();
                 // Fill opens the closed connection itself and closes it again after reading, so no
                 // explicit Open is needed here.
-                adapter1.Fill(RptClockIn);                
+                adapter.Fill(RptClockIn);                
                 // The collection is cleared only after a successful fill. If the query throws, the
                 // grid keeps the rows from the previous load.
                 reports.Clear();
