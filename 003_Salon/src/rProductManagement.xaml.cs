@@ -184,25 +184,25 @@ namespace Salon
                 strToPrint += EscPrinterHelper.escClear + "     Name      R. Level    Qty    U.Price" + "\n";
                 strToPrint += "==========================================" + "\n";
 
-                string temp = "";
+                string strLine = "";
                 for (int i = 0; i < reports.Count; i++)
                 {
-                    temp = " ";
+                    strLine = " ";
                     if (reports[i].Column01.Length > 13)
-                        temp += reports[i].Column01.Substring(0, 13) + " ";
+                        strLine += reports[i].Column01.Substring(0, 13) + " ";
                     else
-                        temp += reports[i].Column01.PadRight(13) + " ";
+                        strLine += reports[i].Column01.PadRight(13) + " ";
 
-                    temp += "   ";
+                    strLine += "   ";
                     // PadLeft never shortens text, so a value wider than its field makes the line
                     // longer than 40 characters.
-                    temp += reports[i].Column03.PadLeft(4); // Reorder
-                    temp += reports[i].Column04.PadLeft(8); // Quantiry
-                    temp += reports[i].Column05.PadLeft(10); // Unit Price
+                    strLine += reports[i].Column03.PadLeft(4); // Reorder
+                    strLine += reports[i].Column04.PadLeft(8); // Quantiry
+                    strLine += reports[i].Column05.PadLeft(10); // Unit Price
                    
 
 
-                    strToPrint += temp + "\n";
+                    strToPrint += strLine + "\n";
                 }
 
                 strToPrint += "\n";
@@ -244,7 +244,7 @@ namespace Salon
         /// </summary>
         private void showReorderOnly()
         {
-            List<ReportTemplate> report = new List<ReportTemplate>();
+            List<ReportTemplate> reorderRows = new List<ReportTemplate>();
             foreach (ReportTemplate r in reports)
             {
                 // Column03 and Column04 must hold whole numbers within Int16 range, -32768 to
@@ -253,13 +253,13 @@ namespace Salon
                 int tempQTy = Convert.ToInt16(r.Column04);
                 if (tempReorderLevel >= tempQTy)
                 {
-                    report.Add(r);
+                    reorderRows.Add(r);
                 }
             }
             // Matches are gathered first and the collection is refilled afterwards, since changing
             // a collection while enumerating it throws.
             reports.Clear();
-            foreach (var rr in report)
+            foreach (var rr in reorderRows)
             {
                 reports.Add(rr);
             }
