@@ -50,14 +50,14 @@ namespace Salon
       try
       {
         SalonDB.Model.ProductInventory model = new SalonDB.Model.ProductInventory();
-        List<SalonDB.Model.ProductInventory> lst = new List<SalonDB.Model.ProductInventory>();
-        // Fills lst with the inventory rows for this ServiceID; ServiceID and ServiceName must be
+        List<SalonDB.Model.ProductInventory> inventoryRows = new List<SalonDB.Model.ProductInventory>();
+        // Fills inventoryRows with the inventory rows for this ServiceID; ServiceID and ServiceName must be
         // set before the window loads.
-        model.GetInventoryInfo(lst, this.ServiceID);
+        model.GetInventoryInfo(inventoryRows, this.ServiceID);
 
         // With no history rows the method returns before clearing, so the grid keeps whatever it
         // already held.
-        if (lst.Count() <= 0)
+        if (inventoryRows.Count() <= 0)
         {
           return;
         }
@@ -66,7 +66,7 @@ namespace Salon
         // Clears only after a non-empty result, so a reload replaces the rows instead of appending
         // to them.
         reports.Clear();
-        foreach (SalonDB.Model.ProductInventory item in lst)
+        foreach (SalonDB.Model.ProductInventory item in inventoryRows)
         {
           ReportTemplate rpt = new ReportTemplate();
 
@@ -132,7 +132,7 @@ namespace Salon
     {
       try
       {
-        string tmpPrinterName = Global.ReceiptPrinterName;
+        string printerName = Global.ReceiptPrinterName;
 
         // EPSON RECEIPT FORMAT
         string printString = "";
@@ -141,36 +141,36 @@ namespace Salon
         printString = EscPrinterHelper.escCenter + EscPrinterHelper.escBigCharOn + "Inventory History \n";
         printString += EscPrinterHelper.escClear + " Date       Type        Before   Qty After\n";
         printString += "==========================================\n";
-        string tmpPrint = "";
+        string printLine = "";
 
         for (int i = 0; i < reports.Count; i++)
         {
-          tmpPrint = " ";
+          printLine = " ";
 
           // The date is cut or padded to 10 characters and the type to 12; the three quantities
           // are right-aligned in 6, so a row is 42 characters wide.
           if (reports[i].Column01.Length > 10)
           {
-            tmpPrint += reports[i].Column01.Substring(0, 10) + " ";
+            printLine += reports[i].Column01.Substring(0, 10) + " ";
           }
           else
           {
-            tmpPrint += reports[i].Column01.PadRight(10) + " ";
+            printLine += reports[i].Column01.PadRight(10) + " ";
           }
 
           if (reports[i].Column02.Length > 12)
           {
-            tmpPrint += reports[i].Column02.Substring(0, 12);
+            printLine += reports[i].Column02.Substring(0, 12);
           }
           else
           {
-            tmpPrint += reports[i].Column02.PadRight(12);
+            printLine += reports[i].Column02.PadRight(12);
           }
-          tmpPrint += reports[i].Column03.PadLeft(6);
-          tmpPrint += reports[i].Column04.PadLeft(6);
-          tmpPrint += reports[i].Column05.PadLeft(6);
+          printLine += reports[i].Column03.PadLeft(6);
+          printLine += reports[i].Column04.PadLeft(6);
+          printLine += reports[i].Column05.PadLeft(6);
 
-          printString += tmpPrint + "\n";
+          printString += printLine + "\n";
         }// for
 
         printString += "\n";
@@ -180,7 +180,7 @@ namespace Salon
         printString += EscPrinterHelper.escCutPaperAfterFeed;
         printString += "\n\n\n";
 
-        EscPrinterHelper.PrintString(tmpPrinterName, printString);
+        EscPrinterHelper.PrintString(printerName, printString);
       }
       catch (Exception ex)
       {
