@@ -610,13 +610,13 @@ namespace Salon
                 // showing the previous range.
                 reports.Clear();
 
-                DataTable dtWalkIn = ds.Tables[0];
+                DataTable dtOrders = ds.Tables[0];
                 // Counted per order row. The figure shown after "R:" is the number of orders with
                 // a nonzero customer_id, and the figure after "W:" is the number with customer_id
                 // 0. The unboxing cast needs customer_id to be a non-null SQL int; any other value
                 // sends the whole load to the catch.
-                int walkins = dtWalkIn.Rows.Cast<DataRow>().Where(row => (int)row["customer_id"] != 0).Count();
-                int reservations = dtWalkIn.Rows.Cast<DataRow>().Where(row => (int)row["customer_id"] == 0).Count();
+                int reservations = dtOrders.Rows.Cast<DataRow>().Where(row => (int)row["customer_id"] != 0).Count();
+                int walkins = dtOrders.Rows.Cast<DataRow>().Where(row => (int)row["customer_id"] == 0).Count();
                 if (ds.Tables[0].Rows.Count > 0)
                 {
                     foreach (DataRow rw in ds.Tables[0].Rows)
@@ -736,24 +736,24 @@ namespace Salon
                         {
                             for (int j = 0; j < ds2.Tables[0].Rows.Count; j++)
                             {
-                                ReportTemplate row2 = new ReportTemplate();
+                                ReportTemplate detailRow = new ReportTemplate();
 
-                                row2.Column01 = ds2.Tables[0].Rows[j]["order_detail_id"].ToString();
-                                row2.Column02 = "2";
-                                row2.Column03 = "";
-                                row2.Column04 = "";
-                                row2.Column05 = "";
-                                row2.Column06 = ds2.Tables[0].Rows[j]["item_name"].ToString() ?? "";
-                                row2.Column07 = ds2.Tables[0].Rows[j]["employee_name"].ToString() ?? "";
-                                row2.Column08 = Convert.ToDecimal(ds2.Tables[0].Rows[j]["item_price"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) ?? "";
-                                row2.Column09 = Convert.ToDecimal(ds2.Tables[0].Rows[j]["discount"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) ?? "";
-                                row2.Column10 = (Convert.ToDecimal(ds2.Tables[0].Rows[j]["item_price"]) - Convert.ToDecimal(ds2.Tables[0].Rows[j]["discount"])).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) ?? "";
-                                row2.Column12 = Convert.ToDecimal(ds2.Tables[0].Rows[j]["card_tip"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) ?? "";
+                                detailRow.Column01 = ds2.Tables[0].Rows[j]["order_detail_id"].ToString();
+                                detailRow.Column02 = "2";
+                                detailRow.Column03 = "";
+                                detailRow.Column04 = "";
+                                detailRow.Column05 = "";
+                                detailRow.Column06 = ds2.Tables[0].Rows[j]["item_name"].ToString() ?? "";
+                                detailRow.Column07 = ds2.Tables[0].Rows[j]["employee_name"].ToString() ?? "";
+                                detailRow.Column08 = Convert.ToDecimal(ds2.Tables[0].Rows[j]["item_price"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) ?? "";
+                                detailRow.Column09 = Convert.ToDecimal(ds2.Tables[0].Rows[j]["discount"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) ?? "";
+                                detailRow.Column10 = (Convert.ToDecimal(ds2.Tables[0].Rows[j]["item_price"]) - Convert.ToDecimal(ds2.Tables[0].Rows[j]["discount"])).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) ?? "";
+                                detailRow.Column12 = Convert.ToDecimal(ds2.Tables[0].Rows[j]["card_tip"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) ?? "";
                                 // The Tip total sums the line-level card_tip values. The order_tip
                                 // shown on header rows is never added in.
                                 decTip += Convert.ToDecimal(ds2.Tables[0].Rows[j]["card_tip"]);
 
-                                reports.Add(row2);
+                                reports.Add(detailRow);
 
                             }
                         }
@@ -763,7 +763,7 @@ namespace Salon
                 DB_connection.Close();
 
                 // Example: 12 orders, 9 of them with a nonzero customer_id, show "12 (R:9, W:3)".
-                txtNoCustomers.Text = (walkins + reservations).ToString() + " (R:" + walkins.ToString() + ", W:" + reservations.ToString() + ")";
+                txtNoCustomers.Text = (reservations + walkins).ToString() + " (R:" + reservations.ToString() + ", W:" + walkins.ToString() + ")";
                 txtDCAmt.Text = "$" + decDiscount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                 txtCashAmt.Text = "$" + decCash.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                 txtCardAmt.Text = "$" + decCard.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
@@ -917,18 +917,18 @@ namespace Salon
                                 strSubTotGiftAmt = "GC:(" + decGiftAmt.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + ")";
                                 strSubTotAmt = "TO:" + (decCashAmt + decCardAmt + decCheckAmt).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
 
-                                ReportTemplate row3 = new ReportTemplate();
-                                row3.Column00 = "";
-                                row3.Column01 = "Total";
-                                row3.Column02 = "8";
-                                row3.Column03 = "";
-                                row3.Column04 = "";
-                                row3.Column05 = "";
-                                row3.Column06 = strSubTotCashAmt;
-                                row3.Column07 = strSubTotCheckAmt;
-                                row3.Column08 = strSubTotGiftAmt;
-                                row3.Column09 = strSubTotAmt;
-                                reports.Add(row3);
+                                ReportTemplate subtotalRow = new ReportTemplate();
+                                subtotalRow.Column00 = "";
+                                subtotalRow.Column01 = "Total";
+                                subtotalRow.Column02 = "8";
+                                subtotalRow.Column03 = "";
+                                subtotalRow.Column04 = "";
+                                subtotalRow.Column05 = "";
+                                subtotalRow.Column06 = strSubTotCashAmt;
+                                subtotalRow.Column07 = strSubTotCheckAmt;
+                                subtotalRow.Column08 = strSubTotGiftAmt;
+                                subtotalRow.Column09 = strSubTotAmt;
+                                reports.Add(subtotalRow);
                                 i++;
 
                                 decCashAmt = 0;
@@ -950,30 +950,30 @@ namespace Salon
                             reports.Add(row);
                             i++;
 
-                            ReportTemplate row2 = new ReportTemplate();
-                            row2.Column00 = "";
+                            ReportTemplate itemRow = new ReportTemplate();
+                            itemRow.Column00 = "";
 
                             // Column01 : orderID
-                            row2.Column01 = Convert.ToInt64(rw["orderID"]).ToString();
-                            row2.Column02 = "1";
+                            itemRow.Column01 = Convert.ToInt64(rw["orderID"]).ToString();
+                            itemRow.Column02 = "1";
 
                             string strPaymentDate = "";
                             string strDateFormat = "MM/dd/yy h:mm tt";
                             strPaymentDate = rw["trDate"] == DBNull.Value ? "" : Convert.ToDateTime(rw["trDate"]).ToString(strDateFormat);
-                            row2.Column03 = strPaymentDate ?? "";
-                            row2.Column04 = Convert.ToString(rw["orderID"]);
-                            //row2.Column05 customer name
-                            row2.Column05 = " " + Convert.ToString(rw["customerName"]);
+                            itemRow.Column03 = strPaymentDate ?? "";
+                            itemRow.Column04 = Convert.ToString(rw["orderID"]);
+                            //itemRow.Column05 customer name
+                            itemRow.Column05 = " " + Convert.ToString(rw["customerName"]);
                             // Column06 itemName
-                            row2.Column06 = " " + Convert.ToString(rw["itemName"]);
-                            row2.Column07 = "";
-                            row2.Column08 = Convert.ToString(rw["itemPrice"]);
-                            row2.Column09 = Convert.ToString(rw["itemDiscount"]);
+                            itemRow.Column06 = " " + Convert.ToString(rw["itemName"]);
+                            itemRow.Column07 = "";
+                            itemRow.Column08 = Convert.ToString(rw["itemPrice"]);
+                            itemRow.Column09 = Convert.ToString(rw["itemDiscount"]);
 
                             // The net item price is price minus discount. Column10 is formatted
                             // with the OS UI culture.
                             decItemPrice = (Convert.ToDecimal(rw["itemPrice"]) - Convert.ToDecimal(rw["itemDiscount"]));
-                            row2.Column10 = decItemPrice.ToString("0.00", System.Globalization.CultureInfo.InstalledUICulture);
+                            itemRow.Column10 = decItemPrice.ToString("0.00", System.Globalization.CultureInfo.InstalledUICulture);
 
 
                             // The whole net item price goes to the first method that is nonzero,
@@ -982,17 +982,17 @@ namespace Salon
                             // buckets. Negative amounts count as nonzero.
                             if (Convert.ToDecimal(rw["payment_method_cash"]) != 0)
                             {
-                                row2.Column11 = "$";
+                                itemRow.Column11 = "$";
                                 decCashAmt += decItemPrice;
                             }
                             else if (Convert.ToDecimal(rw["payment_method_creditcard"]) != 0)
                             {
-                                row2.Column11 = "CARD";
+                                itemRow.Column11 = "CARD";
                                 decCardAmt += decItemPrice;
                             }
                             else if (Convert.ToDecimal(rw["payment_method_check"]) != 0)
                             {
-                                row2.Column11 = "CHK";
+                                itemRow.Column11 = "CHK";
                                 decCheckAmt += decItemPrice;
                             }
 
@@ -1006,7 +1006,7 @@ namespace Salon
                                 decGiftAmt += decItemPrice;
                             }
 
-                            reports.Add(row2);
+                            reports.Add(itemRow);
                             i++;
                             strEmpName = Convert.ToString(rw["empName"]);
                         }
@@ -1071,18 +1071,18 @@ namespace Salon
                         strSubTotGiftAmt = "GC:(" + decGiftAmt.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + ")";
                         strSubTotAmt = "TO:" + (decCashAmt + decCardAmt + decCheckAmt).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
 
-                        ReportTemplate row3 = new ReportTemplate();
-                        row3.Column00 = "";
-                        row3.Column01 = "Total";
-                        row3.Column02 = "8";
-                        row3.Column03 = "";
-                        row3.Column04 = "";
-                        row3.Column05 = "";
-                        row3.Column06 = strSubTotCashAmt;
-                        row3.Column07 = strSubTotCheckAmt;
-                        row3.Column08 = strSubTotGiftAmt;
-                        row3.Column09 = strSubTotAmt;
-                        reports.Add(row3);
+                        ReportTemplate subtotalRow = new ReportTemplate();
+                        subtotalRow.Column00 = "";
+                        subtotalRow.Column01 = "Total";
+                        subtotalRow.Column02 = "8";
+                        subtotalRow.Column03 = "";
+                        subtotalRow.Column04 = "";
+                        subtotalRow.Column05 = "";
+                        subtotalRow.Column06 = strSubTotCashAmt;
+                        subtotalRow.Column07 = strSubTotCheckAmt;
+                        subtotalRow.Column08 = strSubTotGiftAmt;
+                        subtotalRow.Column09 = strSubTotAmt;
+                        reports.Add(subtotalRow);
                         i++;
                     }
 
