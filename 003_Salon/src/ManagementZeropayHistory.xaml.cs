@@ -123,15 +123,15 @@ namespace Salon
 
                 reports.Clear();
                 DataTable table = ds.Tables[0];
-                int zeropayCount = (from DataRow row in table.Rows
+                int registeredCount = (from DataRow row in table.Rows
                                     where (int)row["customer_id"] != 0
                                     select row).Count();
-                int cashCount = (from DataRow row in table.Rows
+                int walkInCount = (from DataRow row in table.Rows
                                  where (int)row["customer_id"] == 0
                                  select row).Count();
 
-                String dtPayment;
-                String strDate = "MM/dd/yy h:mm tt";
+                String strPaymentDate;
+                String strDateFormat = "MM/dd/yy h:mm tt";
 
                 // With no rows, the grid is empty and every total shows $0.00.
                 if (ds.Tables[0].Rows.Count > 0)
@@ -141,8 +141,8 @@ namespace Salon
                         var reportTemplate = new ReportTemplate();
 
                         reportTemplate.Column01 = Convert.ToInt64(dtRow["order_id"]).ToString();
-                        dtPayment = dtRow["datetime_payment"] == DBNull.Value ? "" : Convert.ToDateTime(dtRow["datetime_payment"]).ToString(strDate);
-                        reportTemplate.Column02 = dtPayment ?? "";
+                        strPaymentDate = dtRow["datetime_payment"] == DBNull.Value ? "" : Convert.ToDateTime(dtRow["datetime_payment"]).ToString(strDateFormat);
+                        reportTemplate.Column02 = strPaymentDate ?? "";
                         reportTemplate.Column03 = Convert.ToString(dtRow["order_id"]);
                         reportTemplate.Column04 = Convert.ToString(dtRow["customer_name"]);
                         reportTemplate.Column05 = Convert.ToDecimal(dtRow["order_subtotal"]).ToString("0.00", CultureInfo.InvariantCulture) ?? "";
@@ -192,7 +192,7 @@ namespace Salon
                 txtTotalAmt.Text = "$" + decTotalAmt.ToString("0.00", CultureInfo.InvariantCulture);
                 txtTax.Text = "$" + decTax.ToString("0.00", CultureInfo.InvariantCulture);
                 txtSurcharge.Text = "$" + decSurcharge.ToString("0.00", CultureInfo.InvariantCulture);
-                txtFanalAmt.Text = "$" + decFinalAmt.ToString("0.00", CultureInfo.InvariantCulture);
+                txtFinalAmt.Text = "$" + decFinalAmt.ToString("0.00", CultureInfo.InvariantCulture);
 
             }
             catch (Exception ex)
@@ -301,7 +301,7 @@ namespace Salon
                 }
 
                 receiptData = receiptData + "     ------------------------------------\n";
-                receiptData = receiptData + "          Final Amount: " + txtFanalAmt.Text.PadLeft(10) + "\n";
+                receiptData = receiptData + "          Final Amount: " + txtFinalAmt.Text.PadLeft(10) + "\n";
                 receiptData = receiptData + "\n\n\n";
 
                 receiptData = receiptData + EscPrinterHelper.escCutPaperAfterFeed;
@@ -337,17 +337,17 @@ namespace Salon
             {
                 // sender is the date text box, not the button. Its current text preselects the
                 // calendar date, and empty text leaves it unset.
-                string format = ((TextBox)sender).Text;
+                string strDate = ((TextBox)sender).Text;
 
                 CalendarWindow dateWindow = new CalendarWindow();
 
                 dateWindow.DispalyMode = CalendarMode.Month;
 
-                if (!string.IsNullOrEmpty(format))
+                if (!string.IsNullOrEmpty(strDate))
                 {
                     // Text that does not parse as a date throws and is reported by the catch
                     // below.
-                    dateWindow.selectedDate = DateTime.Parse(format);
+                    dateWindow.selectedDate = DateTime.Parse(strDate);
                 }
 
                 dateWindow.ShowDialog();
