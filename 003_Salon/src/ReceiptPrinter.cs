@@ -148,7 +148,7 @@ namespace Salon
       return true;
     }
 
-    public bool SetPage2() {
+    public bool SetPageToMediaSize() {
       try {
         int margin = Global.ReceiptPrinterMargin;
 
