@@ -360,7 +360,7 @@ namespace Salon
             bool allPass = true;
 
             RewardCard newRewardCard = new RewardCard();
-            txtRewardCardNo.Text.Replace("-", "").Replace(" ", "").Replace(";", "").Replace("?", "");
+            txtRewardCardNo.Text = txtRewardCardNo.Text.Replace("-", "").Replace(" ", "").Replace(";", "").Replace("?", "");
 
             // An empty number is refused before any list lookups.
             if (string.IsNullOrEmpty(txtRewardCardNo.Text))
