@@ -298,12 +298,11 @@ namespace Salon
                 if (this.txtBoxKeyword.Text.Substring(0,1).ToString() == ".")
                 {
                     FilterMembersWithPhone();
+                    return;
                 }
             }
 
-            // FilterMembers always runs after FilterMembersWithPhone and replaces its result,
-            // because the dot is stripped and the digits are then matched anywhere in id, names,
-            // mobile, card or birth month.
+            // Any other keyword is matched anywhere in id, names, mobile, card or birth month.
             this.FilterMembers();
         }
 
