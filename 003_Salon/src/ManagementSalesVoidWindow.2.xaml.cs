@@ -343,7 +343,7 @@ namespace Salon
                             targetEmployee.Employee_last_name != null)
                         {
                             List<Order> searchedList = new List<Order>();
-                            searchedList = orderList.FindAll(x => x.Customer_id == targetEmployee.Employee_id);
+                            searchedList = orderList.FindAll(x => x.Employee_id == targetEmployee.Employee_id);
                             dgBox.ItemsSource = (searchedList);
                             dgBox.Items.Refresh();
                             selectFirstCell();
