@@ -318,7 +318,7 @@ namespace Salon
                         Employee selectedEmployee = newWindow.selectedEmployee;
                         if (selectedEmployee.Employee_id >= 0 && selectedEmployee.Employee_first_name != null && selectedEmployee.Employee_last_name != null) {
 
-                            List<Order> tempOrderList = orderList.FindAll(x => x.Customer_id == selectedEmployee.Employee_id);
+                            List<Order> tempOrderList = orderList.FindAll(x => x.Employee_id == selectedEmployee.Employee_id);
                             dgBox.ItemsSource = tempOrderList;
                             dgBox.Items.Refresh();
 
