@@ -557,6 +557,30 @@ namespace Salon
 							selectedOrder.Card_status = "VOID ACTIVE";
 						}
 					}
+					else if (SalonDB.Global.CreditCardIntegrationOption == "S80" || SalonDB.Global.CreditCardIntegrationOption == "S300")
+					{
+						// With integration the sale went through the terminal, so it is voided (or, once
+						// settled, refunded) there from its CCTransactions row.
+						System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand(" select * from CCTransactions where InvoiceNos = @InvoiceNos and Status = 1 and AuthCode != '-1' order by TrDate",
+							new System.Data.SqlClient.SqlConnection(SalonDB.Global.DB_REMOTE_CONNECT_INFO));
+						cmd.Parameters.AddWithValue("@InvoiceNos", Convert.ToString(selectedOrder.Order_id));
+						System.Data.DataSet ds = new System.Data.DataSet();
+						new System.Data.SqlClient.SqlDataAdapter(cmd).Fill(ds);
+						if (ds.Tables[0].Rows.Count > 0)
+						{
+							dlgPaymentSP30Void dlg = new dlgPaymentSP30Void();
+							dlg.Total = (Convert.ToDecimal(ds.Tables[0].Rows[0]["Amount"]) + Convert.ToDecimal(ds.Tables[0].Rows[0]["Tip"])).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+							dlg.CustomerName = Convert.ToString(ds.Tables[0].Rows[0]["Name"]);
+							dlg.InvoiceNos = Convert.ToString(ds.Tables[0].Rows[0]["InvoiceNos"]);
+							dlg.RefNum = Convert.ToString(ds.Tables[0].Rows[0]["RefNum"]);
+							dlg.Type = Convert.ToString(ds.Tables[0].Rows[0]["BatchNum"]) == "-1" ? 1 : 2;
+							dlg.ShowDialog();
+							if (dlg.DialogResult != System.Windows.Forms.DialogResult.OK)
+							{
+								return false;
+							}
+						}
+					}
 				}
 
 				if (paidGiftCard > 0)

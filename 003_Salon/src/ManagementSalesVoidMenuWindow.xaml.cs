@@ -349,6 +349,26 @@ namespace Salon {
 
             if ((tmpCreditCardPayment + dTemp_tips) > 0) {
                 if (Global.CreditCardIntegration) {
+                    // btnDate_Click reverses the card itself and passes VOID SALE or REFUND SALE; for the other searches it is reversed here.
+                    if ((Global.CreditCardIntegrationOption == "S80" || Global.CreditCardIntegrationOption == "S300") && selectedOrder.Card_status != "VOID SALE" && selectedOrder.Card_status != "REFUND SALE") {
+                        SqlCommand cmd = new SqlCommand(" select * from CCTransactions where InvoiceNos = @InvoiceNos and Status = 1 and AuthCode != '-1' order by TrDate", new SqlConnection(Global.DB_REMOTE_CONNECT_INFO));
+                        cmd.Parameters.AddWithValue("@InvoiceNos", Convert.ToString(selectedOrder.Order_id));
+                        DataSet ds = new DataSet();
+                        new SqlDataAdapter(cmd).Fill(ds);
+                        if (ds.Tables[0].Rows.Count > 0) {
+                            dlgPaymentSP30Void dlg = new dlgPaymentSP30Void();
+                            dlg.Total = (Convert.ToDecimal(ds.Tables[0].Rows[0]["Amount"]) + Convert.ToDecimal(ds.Tables[0].Rows[0]["Tip"])).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+                            dlg.CustomerName = Convert.ToString(ds.Tables[0].Rows[0]["Name"]);
+                            dlg.InvoiceNos = Convert.ToString(ds.Tables[0].Rows[0]["InvoiceNos"]);
+                            dlg.RefNum = Convert.ToString(ds.Tables[0].Rows[0]["RefNum"]);
+                            dlg.Type = Convert.ToString(ds.Tables[0].Rows[0]["BatchNum"]) == "-1" ? 1 : 2; // 1 void a sale, 2 refund a settled one
+                            dlg.ShowDialog();
+                            if (dlg.DialogResult != System.Windows.Forms.DialogResult.OK) {
+                                return false;
+                            }
+                            selectedOrder.Card_status = dlg.Type == 1 ? "VOID SALE" : "REFUND SALE";
+                        }
+                    }
                 } else {
                     if (!string.IsNullOrEmpty(selectedOrder.Card_last_code) && !string.IsNullOrEmpty(selectedOrder.Card_auth_code) && !string.IsNullOrEmpty(selectedOrder.Card_troutd)) {
                         if (!voidCreditCardByPaymentGateway(selectedOrder)) {
@@ -357,6 +377,10 @@ namespace Salon {
                         selectedOrder.Card_status = "VOID ACTIVE";
                     }
                 }
+            }
+            // Only btnDate_Click marks the order before this; the other searches pass it as sold.
+            if (selectedOrder.Card_status != "VOID ACTIVE" && selectedOrder.Card_status != "REFUND SALE") {
+                selectedOrder.Card_status = "VOID SALE";
             }
 
             if (tmpGiftcardPayment > 0) {
