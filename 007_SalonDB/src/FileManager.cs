@@ -278,8 +278,6 @@ namespace SalonDB
                         if (childNode[emPcMerchantNumber] != null)
                             Global.sPC_MerchantId = childNode[emPcMerchantNumber].InnerText;
                     }
-
-                    Global.bPC_Use = false;
                 }
             }
             catch (System.IO.IOException ex)
