@@ -165,8 +165,8 @@ namespace SalonDB.Model
                         if (!DBNull.Value.Equals(MyRs["order_id"])) order_id = Convert.ToInt32(MyRs["order_id"]);
                         if (!DBNull.Value.Equals(MyRs["orderDetail_id"])) orderDetail_id = Convert.ToInt32(MyRs["orderDetail_id"]);
                         // Kept as text from DateTime.ToString(), so its format follows the current
-                        // thread culture. The add and update methods send this text back as the
-                        // tr_date parameter.
+                        // thread culture. The add and update methods parse this text back into a
+                        // DateTime for the tr_date parameter.
                         if (!DBNull.Value.Equals(MyRs["tr_date"])) tr_date = Convert.ToDateTime(MyRs["tr_date"]).ToString();
                         // Convert.ToInt16 accepts only -32768 to 32767 before the value is widened
                         // to int.
@@ -299,7 +299,7 @@ namespace SalonDB.Model
                         MyCmd.Parameters.AddWithValue("@product_code", product_code);
                     MyCmd.Parameters.AddWithValue("@order_id", order_id);
                     MyCmd.Parameters.AddWithValue("@orderDetail_id", orderDetail_id);
-                    MyCmd.Parameters.AddWithValue("@tr_date", tr_date);
+                    MyCmd.Parameters.AddWithValue("@tr_date", string.IsNullOrEmpty(tr_date) ? (object)tr_date : Convert.ToDateTime(tr_date));
                     MyCmd.Parameters.AddWithValue("@tr_type", tr_type);
                     MyCmd.Parameters.AddWithValue("@qty_transaction", qty_transaction);
                     MyCmd.Parameters.AddWithValue("@qty_before", qty_before);
@@ -362,7 +362,7 @@ namespace SalonDB.Model
                         MyCmd.Parameters.AddWithValue("@product_code", product_code);
                     MyCmd.Parameters.AddWithValue("@order_id", order_id);
                     MyCmd.Parameters.AddWithValue("@orderDetail_id", orderDetail_id);
-                    MyCmd.Parameters.AddWithValue("@tr_date", tr_date);
+                    MyCmd.Parameters.AddWithValue("@tr_date", string.IsNullOrEmpty(tr_date) ? (object)tr_date : Convert.ToDateTime(tr_date));
                     MyCmd.Parameters.AddWithValue("@qty_transaction", qty_transaction);
                     MyCmd.Parameters.AddWithValue("@qty_before", qty_before);
                     MyCmd.Parameters.AddWithValue("@qty_after", qty_after);
