@@ -1322,6 +1322,7 @@ namespace SalonDB
                         insertCloudServiceInfo(s);
                     }
                 }
+                result = true;
             }
             dbCon.Close();
             return result;
