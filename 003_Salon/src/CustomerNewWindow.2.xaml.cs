@@ -1016,6 +1016,11 @@ namespace Salon
                             dgCustomers.Items.Refresh();
                             dgCustomers.SelectedIndex = customerList.FindIndex(delegate(Customer x) { return x.Customer_id == selectedCustomer.Customer_id; });
                         }
+                        else
+                        {
+                            MyMessageBox.Show("Failed to save customer information to database.", MyMessageBox.STR_ERROR, MessageBoxButton.OK, MessageBoxImage.Error);
+                            return;
+                        }
 
                     }
                     catch (Exception ex)

@@ -1065,6 +1065,11 @@ namespace Salon
                             dgCustomers.Items.Refresh();
                             dgCustomers.SelectedIndex = customerList.FindIndex(x => (x.Customer_id == selectedCustomer.Customer_id));
                         }
+                        else
+                        {
+                            MyMessageBox.Show("Failed to save customer information to database.", MyMessageBox.STR_ERROR, MessageBoxButton.OK, MessageBoxImage.Error);
+                            return;
+                        }
                     }
                     catch (Exception ex)
                     {
