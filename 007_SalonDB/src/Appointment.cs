@@ -625,7 +625,8 @@ namespace SalonDB
 
                     var command = new SqlCommand(query, aDB.conn);
                     command.Parameters.AddWithValue("@AppointmentStatus", appointment_status ?? string.Empty);
-                    command.Parameters.AddWithValue("@WaitingTime", appointment_waiting_time);
+                    if (appointment_waiting_time != Convert.ToDateTime(null))
+                        command.Parameters.AddWithValue("@WaitingTime", appointment_waiting_time);
                     command.ExecuteNonQuery();
                     Method_Result = true;
                 }
