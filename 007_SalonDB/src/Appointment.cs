@@ -829,6 +829,8 @@ namespace SalonDB
             try
             {
                 var aDBManager = new DBManager();
+                if (!aDBManager.CheckExistColumnInDB("Appointments", "Status", "int"))
+                    return false;
             }
             catch (Exception Ex)
             {

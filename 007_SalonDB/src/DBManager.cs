@@ -1235,6 +1235,10 @@ namespace SalonDB
             if (!Customer.UpdateTable())
                 return false;
 
+            // Appointments Status column
+            if (!Appointment.UpdateTable())
+                return false;
+
             // Reward Point Change History
             if (!RewardPointChangeHistory.CreateTable())
                 return false;
