@@ -194,6 +194,8 @@ namespace Salon
         private void btnUpdate_Click(object sender, RoutedEventArgs e)
         {
             bool success = true;
+            // The edits go to a copy, which takes the listed employee's place only once it is saved.
+            Employee selectedEmployee = (Employee)this.selectedEmployee?.Clone();
             // Set Employee Fields
             try
             {
@@ -498,6 +500,8 @@ namespace Salon
                 {
                     if (selectedEmployee.updateEmployeeToDB())
                     {
+                        employeeList[employeeList.IndexOf(this.selectedEmployee)] = selectedEmployee;
+                        this.selectedEmployee = selectedEmployee;
                         this.dgEmployees.ItemsSource = employeeList;
                         this.dgEmployees.Items.Refresh();
                         this.dgEmployees.SelectedIndex = employeeList.FindIndex(x => x.Employee_id == selectedEmployee.Employee_id);

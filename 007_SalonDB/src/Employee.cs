@@ -66,6 +66,14 @@ namespace SalonDB
         }
 
         /// <summary>
+        /// A copy of every field, the stored ID too, so the copy updates the same row.
+        /// </summary>
+        public object Clone()
+        {
+            return MemberwiseClone();
+        }
+
+        /// <summary>
         /// Orders employees by Employee_id.
         /// </summary>
         public class SortByEmployeeId : IComparer<Employee>
