@@ -301,6 +301,8 @@ namespace Salon
             try
             {
                 bool result = true;
+                // The edits go to a copy, which takes the listed customer's place only once it is saved.
+                Customer selectedCustomer = (Customer)this.selectedCustomer?.Clone();
                 MessageBoxResult confirmation;
                 if (selectedCustomer == null)
                 {
@@ -468,6 +470,8 @@ namespace Salon
                     {
                         if (selectedCustomer.updateCustomerToDB() == true)
                         {
+                            customerList[customerList.IndexOf(this.selectedCustomer)] = selectedCustomer;
+                            this.selectedCustomer = selectedCustomer;
                             // Rebinding to the full list drops any search filter, and then the
                             // saved customer is reselected by id.
                             dgCustomers.ItemsSource = customerList;

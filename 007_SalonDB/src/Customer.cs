@@ -229,6 +229,14 @@ namespace SalonDB
         }
 
         /// <summary>
+        /// A copy of every field, so the copy updates the same row.
+        /// </summary>
+        public object Clone()
+        {
+            return MemberwiseClone();
+        }
+
+        /// <summary>
         /// Orders customers by ascending customer_id. Both arguments must be non-null, because the
         /// comparer reads their fields directly.
         /// </summary>
