@@ -275,6 +275,8 @@ namespace Salon
             try
             {
                 bool result = true;
+                // The edits go to a copy, which takes the listed customer's place only once it is saved.
+                Customer selectedCustomer = (Customer)this.selectedCustomer?.Clone();
 
                 if (selectedCustomer == null)
                 {
@@ -432,9 +434,8 @@ namespace Salon
                     selectedCustomer.Customer_saved_point = Convert.ToDouble(this.txtBoxSavedPoint.Text);
                 }
 
-                // The confirmation is asked after all the fields above have already been written
-                // to selectedCustomer. Those edits stay in the shared list even if the user
-                // answers No.
+                // The confirmation is asked after all the fields above have been written to the
+                // copy, so answering No leaves the shared list as it was.
                 MessageBoxResult rlt = MyMessageBox.Show("Would you like to register this customer?", MyMessageBox.STR_QUESTION, MessageBoxButton.YesNo, MessageBoxImage.Question);
 
                 if (selectedCustomer.Customer_id == 0)
@@ -451,6 +452,8 @@ namespace Salon
                         {
                             if (selectedCustomer.updateCustomerToDB())
                             {
+                                customerList[customerList.IndexOf(this.selectedCustomer)] = selectedCustomer;
+                                this.selectedCustomer = selectedCustomer;
                                 // After a save, the list is sorted again by ID and the same
                                 // customer is reselected by ID, because its row index may have
                                 // moved.
