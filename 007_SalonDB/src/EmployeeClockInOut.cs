@@ -118,9 +118,9 @@ namespace SalonDB
         #region CRUD
 
         /// <summary>
-        /// Only employee is used to filter. Every clock entry for that employee is read, and this
-        /// instance ends up holding the last one. Returns true whenever the query ran, even if it
-        /// found no rows.
+        /// Only employee is used to filter. Every clock entry for that employee is read, oldest
+        /// first, and this instance ends up holding the latest one. Returns true whenever the
+        /// query ran, even if it found no rows.
         /// </summary>
         public bool GetEmployeeClockInOutInfo(Employee employee, DateTime today, string clockInOutStatus=null,string clockInOutLastValue=null)
         {
@@ -145,6 +145,7 @@ namespace SalonDB
                     sqlQuery += " * ";
                     sqlQuery += "FROM employee_clockinout ";
                     sqlQuery += "WHERE employee_id = " + employee.Employee_id + " ";
+                    sqlQuery += "ORDER BY employee_clockin_time, employee_clockinout_id";
                     
                     db.DbCommand(sqlQuery);
                     objectReader = db.DbExecuteReader();
