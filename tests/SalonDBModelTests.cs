@@ -1,3 +1,4 @@
+using System.Xml;
 using SalonDB;
 using Xunit;
 
@@ -28,6 +29,14 @@ namespace Salon.Tests
         {
             Assert.Equal("", new Card().CardAccountNumberTruncation);
             Assert.Equal("12", new Card { CardAccountNumber = "12" }.CardAccountNumberTruncation);
+        }
+
+        [Fact]
+        public void CreateNode_KeepsASettingWithAnAmpersandOrLessThanAsText()
+        {
+            XmlNode node = new FileManager().CreateNode(new XmlDocument(), "Message", "Nails & Spa <Open>");
+
+            Assert.Equal("Nails & Spa <Open>", node.InnerText);
         }
     }
 }

@@ -172,14 +172,13 @@ namespace SalonDB
         }
 
         /// <summary>
-        /// Builds an element whose content is parsed as markup, not stored as plain text. A value
-        /// holding '&lt;' or '&amp;' is read as XML, so unbalanced markup throws XmlException; in
-        /// WriteXmlFile that lands in its catch and the save is skipped.
+        /// Builds an element whose content is the value as plain text, so a value holding '&lt;'
+        /// or '&amp;' is escaped on save and read back unchanged.
         /// </summary>
         public XmlNode CreateNode(XmlDocument xmlDoc, string name, string innerXml)
         {
             XmlElement xmlElem = xmlDoc.CreateElement(string.Empty, name, string.Empty); // 노드 생성
-            xmlElem.InnerXml = innerXml;
+            xmlElem.InnerText = innerXml;
             return xmlElem;
         }
 
