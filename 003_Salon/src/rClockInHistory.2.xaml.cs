@@ -479,10 +479,11 @@ namespace Salon
                 strPrintText += EscPrinterHelper.escClear + "      Time In        Time Out     Duration\n";
                 strPrintText += "==========================================\n";
 
-                // The report starts at the selected row, not at the person's first row, and stops
-                // at the first row with another name. Earlier rows for the same employee are only
-                // included when the first of them is selected.
-                for (int i = dgBox.SelectedIndex; i < reports.Count; i++)
+                // The report starts at the person's first row, whichever of their rows is
+                // selected, and stops at the first row with another name.
+                int firstRow = dgBox.SelectedIndex;
+                while (firstRow > 0 && reports[firstRow - 1].Column02 == strEmpName) firstRow--;
+                for (int i = firstRow; i < reports.Count; i++)
                 {
                     strTemp = "";
                     // This stops at the first different name, which relies on the rows being

@@ -555,10 +555,12 @@ namespace Salon
 
                 string strInfo = "";
 
-                // Starts at the selected row and walks forward until the name changes. With the
-                // employee_id ordering, this covers that employee's rows from the selected one
-                // downward.
-                for (int i = dgBox.SelectedIndex ; i < reports.Count; i++)
+                // Starts at the employee's first row, whichever of their rows is selected, and
+                // walks forward until the name changes. With the employee_id ordering, this covers
+                // all of that employee's rows.
+                int firstRow = dgBox.SelectedIndex;
+                while (firstRow > 0 && reports[firstRow - 1].Column02 == strEmployee) firstRow--;
+                for (int i = firstRow; i < reports.Count; i++)
                 {
                 
                     strInfo = "";
