@@ -112,12 +112,12 @@ namespace SalonDB.Model
         }
         /// <summary>
         /// Resets the row buffer so a NULL column leaves a known value: -1 for ids and type, empty
-        /// text, zero quantities, active true. service_id is not touched here, so callers set it
-        /// themselves.
+        /// text, zero quantities, active true.
         /// </summary>
         private void productInventoryValue_Clear()
         {
             inventory_id = -1;
+            service_id = -1;
             product_code = "";
             order_id = -1;
             orderDetail_id = -1;
