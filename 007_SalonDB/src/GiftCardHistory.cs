@@ -205,6 +205,7 @@ namespace SalonDB
                         strQuery += "" + " AND giftcard_use_customer_id = " + giftcard_use_customer_id;
                         strQuery += "" + " AND giftcard_use_employee_id = " + giftcard_use_employee_id;
                         strQuery += "" + " AND giftcard_use_date = '" + giftcard_use_date.ToString("s", CultureInfo.InvariantCulture) + "' ";
+                        strQuery += "ORDER BY giftcard_history_id";
                         dB.DbCommand(strQuery);
                         using (SqlDataReader Reader = dB.DbExecuteReader())
                         {

@@ -270,6 +270,7 @@ namespace SalonDB
                         strBuf += "WHERE ";
                         strBuf += "customer_id = " + customer_id;
                         strBuf += " AND rewardcard_use_date = " + "'" + rewardcard_use_date.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "' ";
+                        strBuf += "ORDER BY rewardcard_history_id";
 
                         // 쿼리 전송
                         db.DbCommand(strBuf);
@@ -278,7 +279,7 @@ namespace SalonDB
                         SqlDataReader sqlReader = db.DbExecuteReader();
 
                         // If several rows share the same customer and use date, the last row read
-                        // wins, so the id kept may belong to a different record.
+                        // wins, which is the newest, the one just inserted.
                         while (sqlReader.Read())
                         {
                             rewardcard_history_id = Convert.ToUInt64(sqlReader["rewardcard_history_id"]);
