@@ -950,11 +950,10 @@ namespace SalonDB
                             this.AppointmentDetailList = new List<AppointmentDetail>();
                             this.AppointmentDetailList.Add(appointmentDetail);
 
-                            addAppointmentToDB();
-           
-                            // Runs after the local insert. addAppointmentToDB catches its own
-                            // errors, so this line is reached even when the insert failed.
-                            updateCloudStatus(appointment_subject, "1");
+                            // The cloud row is marked imported only when the local insert
+                            // succeeded, so a failed booking is pulled again on the next run.
+                            if (addAppointmentToDB())
+                                updateCloudStatus(appointment_subject, "1");
 
 
                         }
