@@ -958,6 +958,7 @@ namespace SalonDB
 
                         }
                     }
+                    Method_Result = true;
                 }
              
                 
