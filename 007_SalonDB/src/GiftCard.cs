@@ -209,9 +209,7 @@ namespace SalonDB
                     }
                     strQuery += "" + ", giftcard_used = '" + EscapeSql(giftcard_used) + "'";
                     strQuery += "" + " WHERE giftcard_id = '" + EscapeSql(giftcard_id) + "'";
-                    dB.DbCommand(strQuery);
-
-                    blnRetFlag = true;
+                    blnRetFlag = dB.DbCommand(strQuery);
                 }
 
             }
@@ -246,9 +244,7 @@ namespace SalonDB
 
                     strQuery += "DELETE FROM giftcards ";
                     strQuery += "" + "WHERE giftcard_id = '" + EscapeSql(giftcard_id) + "'";
-                    dB.DbCommand(strQuery);
-
-                    blnRetFlag = true;
+                    blnRetFlag = dB.DbCommand(strQuery);
                 }
 
             }
