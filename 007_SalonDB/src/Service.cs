@@ -1496,8 +1496,7 @@ namespace SalonDB
                 {
                     foreach (Service s in ServiceList)
                     {
-                        // Test for pull from product
-                        if (s.service_type == "Product" && s.service_id == 3487)
+                        if (s.service_type == "Product")
                         {
                             // Reset before each call. getInventorySalesTotal leaves both fields
                             // untouched when its query throws, and without the reset a failed
