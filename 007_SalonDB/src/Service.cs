@@ -1507,8 +1507,8 @@ namespace SalonDB
 
                             Query = "UPDATE Services ";
                             Query += "SET ";
-                            Query += "SalesTotal = " + intTotalCount + ", ";
-                            Query += "SalesCount = " + decSalesTotal.ToString(CultureInfo.InvariantCulture) + " ";
+                            Query += "SalesTotal = " + decSalesTotal.ToString(CultureInfo.InvariantCulture) + ", ";
+                            Query += "SalesCount = " + intTotalCount + " ";
                             Query += "WHERE Service_ID = " + s.service_id + " And ";
                             Query += "StoreCode = " + Global.HostStoreCode;
 
