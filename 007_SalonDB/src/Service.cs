@@ -507,7 +507,7 @@ namespace SalonDB
 
                 if (dbCon.IsConnect())
                 {
-                    string Query = "SELECT ID, Service_ID, SyncStatus, ServiceName, Price, PosX, PosY, Status, Description,  ServiceType, ItemType, ManualPrice, ReorderLevel, ProductCode, BackColor, FontColor, CommissionFrom, CommissionRateOrAmount, PointFrom, PointRateOrAmount,  CategoryID FROM Services WHERE STORECODE = " + Global.HostStoreCode
+                    string Query = "SELECT ID, Service_ID, SyncStatus, ServiceName, Price, PosX, PosY, Status, Description,  ServiceType, TaxRate, ItemType, ManualPrice, ReorderLevel, ProductCode, BackColor, FontColor, CommissionFrom, CommissionRateOrAmount, PointFrom, PointRateOrAmount,  CategoryID FROM Services WHERE STORECODE = " + Global.HostStoreCode
                         + " AND SyncStatus = " + parSyncStatus;
 
                     MySql.Data.MySqlClient.MySqlCommand myCommand = new MySql.Data.MySqlClient.MySqlCommand(Query, dbCon.Connection);
@@ -532,7 +532,7 @@ namespace SalonDB
                             service_added_date = System.DateTime.Now;
                             service_status = dataTable.Rows[i]["Status"].ToString();
                             service_type = dataTable.Rows[i]["ServiceType"].ToString();
-                            service_tax_rate = Convert.ToDouble(dataTable.Rows[i]["Price"]);
+                            service_tax_rate = Convert.ToDouble(dataTable.Rows[i]["TaxRate"]);
                             item_type = dataTable.Rows[i]["ItemType"].ToString();
                             service_manual_price = dataTable.Rows[i]["ManualPrice"].ToString();
                             reorder_level = Convert.ToInt32(dataTable.Rows[i]["ReorderLevel"]);
