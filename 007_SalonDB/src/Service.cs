@@ -468,6 +468,7 @@ namespace SalonDB
                                     service_manual_price = service_manual_price,
                                     reorder_level = reorder_level,
                                     product_code = product_code,
+                                    current_inventory = current_inventory,
                                     Service_cloud = reader["service_cloud"].ToString(),
                                     // A NULL duration reads as "0", the form the edit windows store for none.
                                     Service_Duration = reader["service_duration"] == DBNull.Value ? "0" : reader["service_duration"].ToString()
@@ -1007,7 +1008,8 @@ namespace SalonDB
                             item_type = item_type,
                             service_manual_price = service_manual_price,
                             reorder_level = reorder_level,
-                            product_code = product_code
+                            product_code = product_code,
+                            current_inventory = current_inventory
                         };
                     }
                     reader.Close();
