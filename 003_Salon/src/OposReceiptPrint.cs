@@ -1801,28 +1801,28 @@ namespace Salon
 
                             line = MakePrintString(receiptPrinter.RecLineChars, "Qty", String.Format("{0}", totalQty));
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, line + "\n");
-                            line = MakePrintString(receiptPrinter.RecLineChars, "Sales", String.Format("{0:C"+  "\0.00}", totalSales));
+                            line = MakePrintString(receiptPrinter.RecLineChars, "Sales", String.Format("{0:$#,##0.00}", totalSales));
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, line + "\n");
-                            line = MakePrintString(receiptPrinter.RecLineChars, "Tax", String.Format("{0:C" + "\0.00}", totalTax));
+                            line = MakePrintString(receiptPrinter.RecLineChars, "Tax", String.Format("{0:$#,##0.00}", totalTax));
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, line + "\n");
-                            line = MakePrintString(receiptPrinter.RecLineChars, "Gross Sales", String.Format("{0:C" + "\0.00}", totalGross));
+                            line = MakePrintString(receiptPrinter.RecLineChars, "Gross Sales", String.Format("{0:$#,##0.00}", totalGross));
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, line + "\n");
-                            line = MakePrintString(receiptPrinter.RecLineChars, "Tip", String.Format("{0:C" + "\0.00}", totalTip));
+                            line = MakePrintString(receiptPrinter.RecLineChars, "Tip", String.Format("{0:$#,##0.00}", totalTip));
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, line + "\n");
-                            line = MakePrintString(receiptPrinter.RecLineChars, "Total", String.Format("{0:C" + "\0.00}", totalWithTip));
+                            line = MakePrintString(receiptPrinter.RecLineChars, "Total", String.Format("{0:$#,##0.00}", totalWithTip));
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, line + "\n");
 
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|20uF");
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|20uF");
 
 
-                            line = MakePrintString(receiptPrinter.RecLineChars, "Commission", String.Format("{0:C" + "\0.00}", totalCommission));
+                            line = MakePrintString(receiptPrinter.RecLineChars, "Commission", String.Format("{0:$#,##0.00}", totalCommission));
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, line + "\n");
-                            line = MakePrintString(receiptPrinter.RecLineChars, "Sales By GiftCard", String.Format("{0:C" + "\0.00}", totalGiftCardSales));
+                            line = MakePrintString(receiptPrinter.RecLineChars, "Sales By GiftCard", String.Format("{0:$#,##0.00}", totalGiftCardSales));
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, line + "\n");
-                            line = MakePrintString(receiptPrinter.RecLineChars, "Discount", String.Format("{0:C" + "\0.00}", totalDisc));
+                            line = MakePrintString(receiptPrinter.RecLineChars, "Discount", String.Format("{0:$#,##0.00}", totalDisc));
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, line + "\n");
-                            line = MakePrintString(receiptPrinter.RecLineChars, "Net Income", String.Format("{0:C" + "\0.00}", totalNetIncome));
+                            line = MakePrintString(receiptPrinter.RecLineChars, "Net Income", String.Format("{0:$#,##0.00}", totalNetIncome));
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, line + "\n");
 
                             receiptPrinter.PrintNormal(PrinterStation.Receipt, "\u001B|20uF");
