@@ -1290,9 +1290,17 @@ namespace Salon
             }
 
             BitmapImage bitMapImage = new BitmapImage();
-            bitMapImage.BeginInit();
-            bitMapImage.UriSource = new Uri(strFilePath);
-            bitMapImage.EndInit();
+            try
+            {
+                bitMapImage.BeginInit();
+                bitMapImage.UriSource = new Uri(strFilePath);
+                bitMapImage.EndInit();
+            }
+            catch (Exception ex)
+            {
+                MyMessageBox.Show(ex.Message, MyMessageBox.STR_ERROR + " : Picture_MouseDoubleClick", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
 
             // The clicked button's name picks the picture slot and its column; each of btnPic1 to
             // btnPic4 maps to one of Pic_Path1 to Pic_Path4.

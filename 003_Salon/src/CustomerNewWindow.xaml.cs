@@ -1311,9 +1311,17 @@ namespace Salon
             else return;
 
             BitmapImage bi = new BitmapImage();
-            bi.BeginInit();
-            bi.UriSource = new Uri(filePath);
-            bi.EndInit();
+            try
+            {
+                bi.BeginInit();
+                bi.UriSource = new Uri(filePath);
+                bi.EndInit();
+            }
+            catch (Exception ex)
+            {
+                MyMessageBox.Show(ex.Message, MyMessageBox.STR_ERROR + " : Picture_MouseDoubleClick", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
 
             // The slot is chosen by the button's x:Name, so these cases must match btnPic1 to
             // btnPic4 in the XAML.
