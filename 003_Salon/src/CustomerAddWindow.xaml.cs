@@ -56,8 +56,7 @@ namespace Salon
 
                 if (Global.UseCloudingReport == "1")
                 {
-                    // This text is later looked up by Name in pos.carrierList, so saving with a
-                    // mobile number fails unless a carrier with that exact name exists.
+                    // While this label is shown, saving with a mobile number asks for no carrier.
                     ComBoxCarrier.Text = "Cloud Enabled";
                 }
 
@@ -191,9 +190,9 @@ namespace Salon
                     }
                 }
 
-                // A carrier is required only when a mobile number was given; with no mobile, the
-                // combo is ignored.
-                if (!string.IsNullOrEmpty(newCustomer.Customer_mobile))
+                // A carrier is required only when a mobile number was given and the cloud label is
+                // not shown; otherwise the combo is ignored.
+                if (!string.IsNullOrEmpty(newCustomer.Customer_mobile) && ComBoxCarrier.Text != "Cloud Enabled")
                 {
                     if (!string.IsNullOrEmpty(ComBoxCarrier.Text))
                     {

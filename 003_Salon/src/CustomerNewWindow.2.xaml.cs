@@ -171,8 +171,7 @@ namespace Salon
                 }
 
                 // With cloud reporting on ("1"), the combo shows a fixed label in place of the
-                // customer's carrier. Update then looks this label up in pos.carrierList, and that
-                // lookup fails unless a carrier has this name.
+                // customer's carrier. Update keeps the stored carrier while the label is shown.
                 if(Global.UseCloudingReport == "1")
                 {
                     ComBoxCarrier.Text = "Cloud Enabled";
@@ -374,9 +373,9 @@ namespace Salon
                 }
 
                 // A customer with a mobile number must also have a carrier whose name exactly
-                // matches the combo text. First() throws when no name matches, and that is
-                // reported as a carrier format error.
-                if (!String.IsNullOrEmpty(selectedCustomer.Customer_mobile))
+                // matches the combo text, unless the cloud label is shown. First() throws when no
+                // name matches, and that is reported as a carrier format error.
+                if (!String.IsNullOrEmpty(selectedCustomer.Customer_mobile) && ComBoxCarrier.Text != "Cloud Enabled")
                 {
                     if (!String.IsNullOrEmpty(ComBoxCarrier.Text))
                     {

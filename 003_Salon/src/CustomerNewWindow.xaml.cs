@@ -190,8 +190,8 @@ namespace Salon
                 }
 
                 // With UseCloudingReport set to "1", the box shows "Cloud Enabled" instead of the
-                // customer's carrier. btnUpdate_Click looks the box text up by name in
-                // pos.carrierList.
+                // customer's carrier, and btnUpdate_Click keeps the stored carrier. Any other box
+                // text is looked up by name in pos.carrierList.
                 if (SalonDB.Global.UseCloudingReport == "1")
                     ComBoxCarrier.Text = "Cloud Enabled";
                 else
@@ -407,8 +407,9 @@ namespace Salon
                     selectedCustomer.Customer_mobile = string.Empty;
                 }
 
-                // A carrier is required only when a mobile number is kept.
-                if (!string.IsNullOrEmpty(selectedCustomer.Customer_mobile))
+                // A carrier is required only when a mobile number is kept and the cloud label is not
+                // shown.
+                if (!string.IsNullOrEmpty(selectedCustomer.Customer_mobile) && ComBoxCarrier.Text != "Cloud Enabled")
                 {
                     if (!string.IsNullOrEmpty(ComBoxCarrier.Text))
                     {
