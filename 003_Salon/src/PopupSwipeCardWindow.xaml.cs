@@ -320,10 +320,11 @@ namespace Salon {
                     chars = inData.ToCharArray(0, inData.Length);
                     if (chars.Length > 2) {
                         if (chars[inData.Length - 2] == '\r' && chars[inData.Length - 1] == '\n') {
-                            new Card().CardTrackParsing(inData);
+                            Card parsedCard = new Card();
+                            parsedCard.CardTrackParsing(inData);
                             // Strips the track sentinels and the terminator, so ";12345?\r\n"
                             // becomes "12345". That bare text is both the account number and the
-                            // reward-list key.
+                            // reward-list key; a credit swipe keeps the parsed card instead.
                             inData = inData.Replace(";", "");
                             inData = inData.Replace("?", "");
                             inData = inData.Replace("\n", "");
@@ -335,22 +336,27 @@ namespace Salon {
                             newCard.CardHolderName = "";
 
                             GrdSwipedCard.Visibility = Visibility.Collapsed;
-                            // Every completed keyboard swipe must match the reward card list and
-                            // must not be "Not Available". Otherwise the popup stays open,
-                            // ReturnValue is unchanged, no DialogResult is set and the box is
-                            // cleared for the next swipe.
-                            RewardCard rewardCard = pos.rewardcardList.Find(x => x.RewardCard_id == inData);
-                            if (rewardCard == null) {
-                                MyMessageBox.Show("The reward card does not exist.", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Asterisk);
-                                TxtBox.Clear();
-                                return;
+                            // Every completed keyboard swipe that is not a credit card must match
+                            // the reward card list and must not be "Not Available". Otherwise the
+                            // popup stays open, ReturnValue is unchanged, no DialogResult is set
+                            // and the box is cleared for the next swipe.
+                            if (isCreditCard) {
+                                newCard = parsedCard;
                             }
                             else {
-                                if(rewardCard.RewardCard_status == "Not Available") {
-                                    MyMessageBox.Show("This card is not available.\n", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Asterisk);
-                                    rewardCard = null;
+                                RewardCard rewardCard = pos.rewardcardList.Find(x => x.RewardCard_id == inData);
+                                if (rewardCard == null) {
+                                    MyMessageBox.Show("The reward card does not exist.", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                                     TxtBox.Clear();
                                     return;
+                                }
+                                else {
+                                    if(rewardCard.RewardCard_status == "Not Available") {
+                                        MyMessageBox.Show("This card is not available.\n", MyMessageBox.STR_INFORMATION, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                                        rewardCard = null;
+                                        TxtBox.Clear();
+                                        return;
+                                    }
                                 }
                             }
 
